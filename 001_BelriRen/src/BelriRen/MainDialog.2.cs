@@ -1,0 +1,773 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+using Tekla.Structures.Model;
+using Tekla.Structures.Geometry3d;
+using Tekla.Structures.Model.UI;
+using Tekla.Structures.Filtering;
+using Tekla.Structures.Filtering.Categories;
+using Tekla.Structures.Dialog;
+using Tekla.Structures.Dialog.UIControls;
+
+using System.Configuration;
+using System.Threading;
+using System.IO;
+
+namespace BelriRen
+{
+    public partial class MainDialog : ApplicationFormBase
+    {
+        /// <summary>
+        /// Collects into parts, recursively, the main part, the sub-assemblies, the children and
+        /// the secondaries of the assembly. The list is appended to and never cleared. A part
+        /// reachable through more than one of these routes is added once for each route, so
+        /// duplicates are possible.
+        /// </summary>
+        public void GetAssemblyParts(Assembly assembly, ref List<Part> parts)
+        {
+            ModelObject mMainPart = assembly.GetMainPart();
+
+            if (mMainPart != null)
+            {
+                // The match is on the exact runtime type name. Derived types that are not listed
+                // here are skipped silently.
+                switch (mMainPart.GetType().ToString())
+                {
+                    case "Tekla.Structures.Model.Beam":
+                    case "Tekla.Structures.Model.ContourPlate":
+                    case "Tekla.Structures.Model.PolyBeam":
+                    case "Tekla.Structures.Model.Part":
+                        parts.Add(mMainPart as Part);
+                        break;
+                    case "Tekla.Structures.Model.Assembly":
+                        GetAssemblyParts(mMainPart as Assembly, ref parts);
+                        break;
+                }
+            }
+
+            foreach (ModelObject mSubassembly in assembly.GetSubAssemblies())
+            {
+                switch (mSubassembly.GetType().ToString())
+                {
+                    case "Tekla.Structures.Model.Assembly":
+                        GetAssemblyParts(mSubassembly as Assembly, ref parts);
+                        break;
+                    case "Tekla.Structures.Model.Beam":
+                    case "Tekla.Structures.Model.ContourPlate":
+                    case "Tekla.Structures.Model.PolyBeam":
+                    case "Tekla.Structures.Model.Part":
+                        parts.Add(mSubassembly as Part);
+                        break;
+
+                    default: break;
+                }
+            }
+
+            ModelObjectEnumerator AssemblyChildrens = assembly.GetChildren();
+            while (AssemblyChildrens.MoveNext())
+            {
+                // Exceptions raised while reading a child are swallowed, so one bad child does not
+                // stop the rest of the walk.
+                try
+                {
+                    if (AssemblyChildrens.Current != null)
+                    {
+                        switch (AssemblyChildrens.Current.GetType().ToString())
+                        {
+                            case "Tekla.Structures.Model.Beam":
+                            case "Tekla.Structures.Model.ContourPlate":
+                            case "Tekla.Structures.Model.PolyBeam":
+                            case "Tekla.Structures.Model.Part":
+                                parts.Add(AssemblyChildrens.Current as Part);
+                                break;
+                            case "Tekla.Structures.Model.Assembly":
+                                GetAssemblyParts(AssemblyChildrens.Current as Assembly, ref parts);
+                                break;
+                            default: break;
+                        }
+                    }
+
+                }
+                catch { }
+            }
+
+
+            foreach (ModelObject mSecondary in assembly.GetSecondaries())
+            {
+                switch (mSecondary.GetType().ToString())
+                {
+                    case "Tekla.Structures.Model.Assembly":
+                        GetAssemblyParts(mSecondary as Assembly, ref parts);
+                        break;
+                    case "Tekla.Structures.Model.Beam":
+                    case "Tekla.Structures.Model.ContourPlate":
+                    case "Tekla.Structures.Model.PolyBeam":
+                    case "Tekla.Structures.Model.Part":
+                        parts.Add(mSecondary as Part);
+                        break;
+                    default: break;
+                }
+            }
+        }
+        public string GetTranslate(string origin)
+        {
+            return localization.GetText(origin);
+        }
+        /// <summary>
+        /// When the dialog is closing while isOpen is true, Yes saves the pending data, Cancel
+        /// keeps the form open, and No discards the data. In every case the picker threads are
+        /// stopped, and the layout and dialog state are written out.
+        /// </summary>
+        public void MainDialog_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (isOpen)
+            {
+                if (isLoading || ManualEdited)
+                {
+                    DialogResult mAnswer = MessageBox.Show(localization.GetText("updatesaveattribbody"), Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+
+                    if (mAnswer == DialogResult.Yes)
+                    {
+                        try
+                        {
+                            TSEvents.UnRegister();
+                        }
+                        catch
+                        {
+
+                        }
+
+                        if (isLoading)
+                        {
+                            SaveComponentsFile();
+                        }
+
+                        if (ManualEdited)
+                        {
+
+                            SaveSequencesFile();
+                        }
+                    }
+                    else if (mAnswer == DialogResult.Cancel)
+                    {
+                        // Cancelling the close skips stopping the threads below, but the layout
+                        // and dialog state are still saved at the end of the method.
+                        e.Cancel = true;
+                    }
+                    else
+                    {
+                        try
+                        {
+                            TSEvents.UnRegister();
+                        }
+                        catch
+                        {
+                            // If unregistering the events fails, the method saves only the layout
+                            // and returns early. It skips stopping the threads and skips
+                            // dialogState.SaveTo.
+                            SaveWindowLayout();
+                            return;
+                        }
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        TSEvents.UnRegister();
+                    }
+                    catch
+                    {
+                        SaveWindowLayout();
+                        return;
+                    }
+                }
+            }
+            else
+            {
+                // When isOpen is false, the prompt offers only Yes or No, so the user cannot
+                // cancel the close.
+                if ((isLoading || ManualEdited) && MessageBox.Show(localization.GetText("updatesaveattribbody"), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                {
+                    if (isLoading)
+                    {
+                        SaveComponentsFile();
+                    }
+
+                    if (ManualEdited)
+                    {
+
+                        SaveSequencesFile();
+                    }
+                }
+            }
+
+            if (!e.Cancel)
+            {
+                foreach (Thread PartsPickerThread in PartsPickerThreads)
+                {
+                    try
+                    {
+                        if (PartsPickerThread.ThreadState != ThreadState.Aborted)
+                        {
+                            // Abort is requested first. Interrupt is then called on a thread that
+                            // is still alive, to wake it if it is blocked in a wait or sleep. Any
+                            // exception raised while doing this is ignored for each thread.
+                            PartsPickerThread.Abort();
+
+                            if (PartsPickerThread.IsAlive)
+                            {
+                                PartsPickerThread.Interrupt();
+                            }
+                        }
+                    }
+                    catch
+                    {
+
+                    }
+                }
+            }
+            SaveWindowLayout();
+
+            dialogState.SaveTo(settingsFilePath);
+        }
+
+        public void UnSetFilter()
+        {
+            // The filter files are deleted from the model's Filters folder, and then SetFilter
+            // recreates them. This gives filters rebuilt from the current settings rather than the
+            // saved files.
+            string mFilterPath = model.GetInfo().ModelPath + "\\Filters";
+
+            if (File.Exists(mFilterPath + "\\CS_Sequencing_BC.SMCBFE"))
+            {
+                File.Delete(mFilterPath + "\\CS_Sequencing_BC.SMCBFE");
+            }
+
+            if (File.Exists(mFilterPath + "\\CS_Sequencing_BC.BIN"))
+            {
+                File.Delete(mFilterPath + "\\CS_Sequencing_BC.BIN");
+            }
+
+            if (File.Exists(mFilterPath + "\\CS_Sequencing_BC2.BIN"))
+            {
+                File.Delete(mFilterPath + "\\CS_Sequencing_BC2.BIN");
+            }
+
+            if (File.Exists(mFilterPath + "\\CS_Sequencing_GC.SPHCFV"))
+            {
+                File.Delete(mFilterPath + "\\CS_Sequencing_GC.SPHCFV");
+            }
+            SetFilter();
+        }
+
+
+
+        private static int CompareModelObjectsById(ModelObject x, ModelObject y)
+        {
+            // Subtracting IDs can overflow when the two IDs are far apart with opposite signs,
+            // giving the wrong sign. Model object IDs are normally positive, so the difference
+            // orders them ascending.
+            return (x.Identifier.ID - y.Identifier.ID);
+        }
+        private static int ComparePartPositionsById(PartPosition x, PartPosition y)
+        {
+            // Orders PartPosition entries by their part's model ID, ascending, using the same
+            // subtraction as CompareModelObjectsById.
+            return (x.partObject.Identifier.ID - y.partObject.Identifier.ID);
+        }
+        private static List<Beam> SplitPolyBeamIntoBeams(PolyBeam Original_PolyBeam)
+        {
+            List<Beam> All_Cut_PolyBeams = new List<Beam>();
+            List<Point> points = new List<Point>();
+
+            // The contour points are copied, so building the segments never changes the points of
+            // the original polybeam.
+            foreach (Point tPoint in Original_PolyBeam.Contour.ContourPoints)
+            {
+                points.Add(new Point(tPoint));
+            }
+
+            ModelObjectEnumerator Booleans = Original_PolyBeam.GetBooleans();
+
+            List<ModelObject> CutPlanes_BooleanParts = new List<ModelObject>();
+            List<Tekla.Structures.Model.Fitting> Fittings = new List<Tekla.Structures.Model.Fitting>();
+
+            while (Booleans.MoveNext())
+            {
+                switch (Booleans.Current.GetType().ToString())
+                {
+                    case "Tekla.Structures.Model.CutPlane":
+                    case "Tekla.Structures.Model.BooleanPart":
+                        CutPlanes_BooleanParts.Add(Booleans.Current);
+                        break;
+                    case "Tekla.Structures.Model.Fitting":
+                        Fittings.Add(Booleans.Current as Tekla.Structures.Model.Fitting);
+                        break;
+                }
+            }
+
+            //Determine whether fitting is applied to first've or last've polybeam's element
+            List<MainDialog.Fitting> Final_Fittings = new List<MainDialog.Fitting>();
+            // Each fitting is assigned to one end of the polybeam by comparing the distance from
+            // its plane origin to the first contour point and to the last contour point. A tie
+            // goes to the start, because the comparison is less-or-equal.
+            if (Fittings.Count > 0)
+            {
+                Point StartPoint = points[0];
+                Point EndPoint = points[points.Count - 1];
+
+                foreach (Tekla.Structures.Model.Fitting fitting in Fittings)
+                {
+                    double L1 = pelnovel.Geo.GetDistanceBeetveenTwoPoints3D(StartPoint, fitting.Plane.Origin);
+                    double L2 = pelnovel.Geo.GetDistanceBeetveenTwoPoints3D(EndPoint, fitting.Plane.Origin);
+
+                    Final_Fittings.Add(new MainDialog.Fitting(fitting, pelnovel.Compare.LE(L1, L2)));
+                }
+            }
+
+            bool UseOnFirst = true;
+            bool Last = false;
+
+            // A contour with N points gives N-1 straight segments. With 4 points, j runs 0..2 and
+            // builds beams 0-1, 1-2 and 2-3. With fewer than 2 points no beam is built and an
+            // empty list is returned.
+            for (int j = 0; j < points.Count - 1; j++)
+            {
+                int k = j + 1;
+                // Last is true only for the segment that ends at the final contour point.
+                Last = k == points.Count - 1;
+                Beam beam1 = new Beam();
+                beam1.StartPoint = new Point(points[j]);
+                beam1.EndPoint = new Point(points[k]);
+                beam1.DeformingData = pelnovel.Model.CopyDeformingData(Original_PolyBeam.DeformingData);
+                beam1.Material = Original_PolyBeam.Material;
+                beam1.Position = pelnovel.Model.CopyPosition(Original_PolyBeam.Position);
+                beam1.Profile = Original_PolyBeam.Profile;
+                // The class is set to the two segment indices joined together, so segment 0-1 gets
+                // "01" and segment 10-11 gets "1011".
+                beam1.Class = j.ToString() + k.ToString();
+
+                if (beam1.Insert())
+                {
+                    // Every cut plane and boolean part of the polybeam is copied onto every
+                    // segment, not only onto the segment that it touches.
+                    foreach (ModelObject tmObject in CutPlanes_BooleanParts)
+                    {
+                        switch (tmObject.GetType().ToString())
+                        {
+                            case "Tekla.Structures.Model.CutPlane":
+                                {
+                                    CutPlane mCutPlane = tmObject as CutPlane;
+                                    CutPlane obj = new CutPlane();
+                                    obj.Father = beam1;
+                                    obj.Plane.AxisX = new Vector(mCutPlane.Plane.AxisX);
+                                    obj.Plane.AxisY = new Vector(mCutPlane.Plane.AxisY);
+                                    obj.Plane.Origin = new Vector(mCutPlane.Plane.Origin);
+                                    obj.Insert();
+                                }
+                                break;
+                            case "Tekla.Structures.Model.BooleanPart":
+                                {
+                                    BooleanPart mBooleanPart = tmObject as BooleanPart;
+                                    pelnovel.Model.PartCutByExistingPart(beam1, mBooleanPart.OperativePart);
+                                }
+                                break;
+                        }
+
+                    }
+
+                    // Fittings are placed only on the first inserted segment and on the last one.
+                    // Fittings that were nearer the polybeam start go on the first, the rest go on
+                    // the last.
+                    if (UseOnFirst || Last)
+                    {
+                        foreach (MainDialog.Fitting fitting in Final_Fittings)
+                        {
+                            if ((fitting.UseOnFirst && UseOnFirst) || (!fitting.UseOnFirst && Last))
+                            {
+                                Tekla.Structures.Model.Fitting obj = new Tekla.Structures.Model.Fitting();
+                                obj.Father = beam1;
+                                obj.Plane.AxisX = new Vector(fitting.Fit.Plane.AxisX);
+                                obj.Plane.AxisY = new Vector(fitting.Fit.Plane.AxisY);
+                                obj.Plane.Origin = new Point(fitting.Fit.Plane.Origin);
+                                obj.Insert();
+                            }
+                        }
+                        // UseOnFirst is cleared only after a segment inserts successfully. If the
+                        // first segment fails to insert, the next successful segment takes the
+                        // start fittings instead.
+                        UseOnFirst = false;
+                    }
+
+                    // A segment whose solid is missing, or whose bounding box has collapsed to a
+                    // single point after the cuts, is deleted and left out of the result.
+                    Solid tmSolid = beam1.GetSolid();
+                    if (tmSolid != null && tmSolid.MaximumPoint != null && tmSolid.MinimumPoint != null && !pelnovel.Geo.CompareTwoPoints3D(tmSolid.MaximumPoint, tmSolid.MinimumPoint))
+                    {
+                        All_Cut_PolyBeams.Add(beam1);
+                    }
+                    else
+                    {
+                        beam1.Delete();
+                    }
+                }
+            }
+
+            return All_Cut_PolyBeams;
+        }
+
+        private void SubscribeFilterChangeHandlers()
+        {
+            InitializeFilterControls();
+            CheckBox_AutoFilter.CheckedChanged += new EventHandler(FilterControl_Changed);
+            ComboBoxSortDrawingSheetMethod.SelectedIndexChanged += new EventHandler(FilterControl_Changed);
+            ComboBoxSortDrawingGroupMethod.SelectedIndexChanged += new EventHandler(FilterControl_Changed);
+            ComboBoxSortDrawingSingleMethod.ImageListComboBoxSelectedIndexChanged += new EventHandler(FilterControl_Changed);
+            ComboBoxPartSortingMethod.ImageListComboBoxSelectedIndexChanged += new EventHandler(FilterControl_Changed);
+        }
+
+        private string GetNormalizedDatePattern()
+        {
+            // The date pattern is rebuilt from its separator-split pieces. Only the one-character
+            // pieces are rewritten by the lookup replacements, and then the pieces are joined
+            // again with the culture's own separator after the prefix string.
+            string mPattern = Application.CurrentCulture.DateTimeFormat.ShortDatePattern;
+            string mSeparator = Application.CurrentCulture.DateTimeFormat.DateSeparator;
+            string[] mPatternParts = mPattern.Split(mSeparator.ToCharArray());
+
+            for (int i = 0; i < mPatternParts.Length; i++)
+            {
+                if (mPatternParts[i].Length == 1)
+                {
+                    mPatternParts[i] = mPatternParts[i].Replace(ResourceLookup.LookupString(11815), ResourceLookup.LookupString(11813));
+                    mPatternParts[i] = mPatternParts[i].Replace(ResourceLookup.LookupString(9430), ResourceLookup.LookupString(11800));
+                }
+            }
+
+            mPattern = ResourceLookup.LookupString(11807);
+
+            // The separator is added between the pieces but not after the last one.
+            for (int j = 0; j < mPatternParts.Length; j++)
+            {
+                if (j + 1 != mPatternParts.Length)
+                {
+                    mPattern = mPattern + mPatternParts[j] + mSeparator;
+                }
+                else
+                {
+                    mPattern += mPatternParts[j];
+                }
+            }
+
+            return mPattern;
+        }
+
+        private void RefreshPartsGridGuarded()
+        {
+            // canRefresh stops re-entrant refreshes while a refresh is in progress. The finally
+            // block always re-enables refreshing, even after the swallowed exception.
+            if (canRefresh)
+            {
+                try
+                {
+                    canRefresh = false;
+                    UpdateSelectedRows(resultGrid);
+                    RefreshPartsGrid();
+                    SelectMatchingRows();
+                }
+                catch
+                {
+
+                }
+                finally
+                {
+                    canRefresh = true;
+                }
+            }
+        }
+
+        private void RestoreWindowLayout()
+        {
+            this.Width = modelSettings.Setting51;
+            this.Height = modelSettings.Setting50;
+            CheckBox_All.Checked = modelSettings.Setting53;
+
+            // A stored size of zero or less, such as on a first run, falls back to 1170 by 500.
+            if (this.Width <= 0)
+            {
+                this.Width = 1170;
+            }
+
+            if (this.Height <= 0)
+            {
+                this.Height = 500;
+            }
+
+            // If the window's top-left corner lies outside the primary screen's working area, the
+            // window is moved to 0,0 so that it stays reachable.
+            if (this.Location.Y > Screen.PrimaryScreen.WorkingArea.Bottom || this.Location.Y < Screen.PrimaryScreen.WorkingArea.Top || this.Location.X > Screen.PrimaryScreen.WorkingArea.Right || this.Location.X < Screen.PrimaryScreen.WorkingArea.Left)
+            {
+                this.Location = new System.Drawing.Point(0, 0);
+            }
+
+            CheckBox_Drawings.Checked = modelSettings.Setting56;
+            CheckBox_Parts.Checked = modelSettings.Setting57;
+            CheckBox_Assemblies.Checked = modelSettings.Setting58;
+            CheckBox_Connections.Checked = modelSettings.Setting59;
+            TabControl_Sorting.SelectedTab = TabPage_Sorting;
+
+            // Auto-sizing is turned off while the stored widths are applied, because in Fill mode
+            // the grid would redistribute the widths. It is turned back on after the widths are
+            // set.
+            resultGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
+            DataGridView_ResultDrawings.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
+            No_Column.Width = modelSettings.Setting19;
+            Assembly_Position_Column.Width = modelSettings.Setting15;
+            Single_Position_Column.Width = modelSettings.Setting16;
+            Cast_Unit_Column.Width = modelSettings.Setting04;
+            Profile_Column.Width = modelSettings.Setting20;
+            Length_Column.Width = modelSettings.Setting18;
+            Length_String_Column.Width = modelSettings.Setting21;
+            Angle_Column.Width = modelSettings.Setting09;
+            Material_Column.Width = modelSettings.Setting08;
+            Weight_Column.Width = modelSettings.Setting22;
+            Weight_String_Column.Width = modelSettings.Setting10;
+            Bolt_Column.Width = modelSettings.Setting11;
+            Work_Point_Column.Width = modelSettings.Setting12;
+            Work_Points_Column.Width = modelSettings.Setting17;
+            Polibeam_Column.Width = modelSettings.Setting14;
+            Welding_Column.Width = modelSettings.Setting49;
+            Position_X_Column.Width = modelSettings.Setting03;
+            Position_Y_Column.Width = modelSettings.Setting02;
+            Position_Z_Column.Width = modelSettings.Setting07;
+            Position_Zs_Column.Width = modelSettings.Setting06;
+            Part_Extra1_Column.Width = modelSettings.Setting01;
+            Part_Extra2_Column.Width = modelSettings.Setting05;
+            Part_Extra3_Column.Width = modelSettings.Setting48;
+            Part_Extra4_Column.Width = modelSettings.Setting13;
+            Part_Extra5_Column.Width = modelSettings.Setting60;
+
+            // The Option tab is selected before its widths are applied. This is presumably so that
+            // its controls have been laid out, and then the Sorting tab is reselected.
+            TabControl_Sorting.SelectedTab = TabPage_Option;
+
+            CheckBox_BoltChecker.Width = modelSettings.Setting39;
+            CheckBox_RebarChecker.Width = modelSettings.Setting38;
+            DA_Column.Width = modelSettings.Setting27;
+            DRDB_Column.Width = modelSettings.Setting23;
+            TM_Column.Width = modelSettings.Setting41;
+            TC_Column.Width = modelSettings.Setting37;
+            Sheet_Position_Nos_Column.Width = modelSettings.Setting46;
+            Sheet_Status_Column.Width = modelSettings.Setting47;
+            Part_Position_Column.Width = modelSettings.Setting32;
+            Part_Position_Nos_Column.Width = modelSettings.Setting33;
+            Drawing_No_Column.Width = modelSettings.Setting36;
+            Title_2_Column.Width = modelSettings.Setting34;
+            Title_3_Column.Width = modelSettings.Setting40;
+            Connection_Code_Column.Width = modelSettings.Setting44;
+            Installed_Column.Width = modelSettings.Setting45;
+            Reviced_Column.Width = modelSettings.Setting30;
+            Revise_Count_Column.Width = modelSettings.Setting31;
+            DateRelease_Column.Width = modelSettings.Setting35;
+            Mark_Column.Width = modelSettings.Setting42;
+            Drawing_Extra1_Column.Width = modelSettings.Setting43;
+            Drawing_Extra2_Column.Width = modelSettings.Setting28;
+            Drawing_Extra3_Column.Width = modelSettings.Setting29;
+            // Position_X, Position_Y and Position_Z are assigned a second time here, from other
+            // settings. These later values overwrite the earlier ones, and SaveWindowLayout writes
+            // each width to both settings.
+            Position_Y_Column.Width = modelSettings.Setting24;
+            Position_X_Column.Width = modelSettings.Setting25;
+            Position_Z_Column.Width = modelSettings.Setting26;
+
+            TabControl_Sorting.SelectedTab = TabPage_Sorting;
+
+            resultGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            DataGridView_ResultDrawings.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            ComboBox_Display.SelectedIndex = modelSettings.Setting55;
+        }
+
+        private void InitializeControlAttributes(object sender, EventArgs e)
+        {
+            InitializeComboItems();
+            SetAttributeValue(startTextBox, 1);
+            SetAttributeValue(stepTextBox, 1);
+            SetAttributeValue(prefixTextBox, ResourceLookup.LookupString(11792));
+            SetAttributeValue(suffixTextBox, ResourceLookup.LookupString(11796));
+            SetAttributeValue(separatorTextBox, ResourceLookup.LookupString(12282));
+            SetAttributeValue(scopeCombo, 0);
+            SetAttributeValue(sortCombo, 0);
+            SetAttributeValue(modeCombo, 0);
+            SetAttributeValue(attributeNameTextBox, ResourceLookup.LookupString(12286));
+            SetAttributeValue(phaseTextBox, ResourceLookup.LookupString(12277));
+            SetAttributeValue(lotTextBox, ResourceLookup.LookupString(12251));
+            SetAttributeValue(zoneTextBox, ResourceLookup.LookupString(12247));
+            SetAttributeValue(levelTextBox, ResourceLookup.LookupString(12230));
+            SetAttributeValue(orderCombo, 0);
+            SetAttributeValue(groupTextBox, SequenceRecord.DefaultGroup);
+            SetAttributeValue(nameTextBox, SequenceRecord.DefaultName);
+            SetAttributeValue(ceilingTextBox, SequenceRecord.DefaultCeiling);
+            SetAttributeValue(widthTextBox, SequenceRecord.DefaultWidth);
+            SetAttributeValue(capacityTextBox, SequenceRecord.DefaultCapacity);
+            SetAttributeValue(limitTextBox, SequenceRecord.DefaultLimit);
+            SetAttributeValue(marginTextBox, SequenceRecord.DefaultMargin);
+            SetAttributeValue(spacingTextBox, SequenceRecord.DefaultSpacing);
+            SetAttributeValue(sequenceStepTextBox, SequenceRecord.DefaultStep);
+            SetAttributeValue(dateFormatTextBox, ResourceLookup.LookupString(12213));
+            SetAttributeValue(startNumberBox, 1);
+            SetAttributeValue(actionCombo, 0);
+            SetAttributeValue(ComboBoxStartNoSeparatorsOnSingle, string.Empty);
+            SetAttributeValue(dateModeCombo, 0);
+            SetAttributeValue(dateTextBox, SequenceRecord.DefaultDateText);
+            SetAttributeValue(statusCombo, 0);
+            SetAttributeValue(CheckBoxAttribFillterParts, false);
+            SetAttributeValue(ComboBoxSortDrawingSheetMethod, 0);
+            SetAttributeValue(ComboBoxSortDrawingGroupMethod, 0);
+            SetAttributeValue(ComboBoxSortDrawingSingleMethod, 0);
+            SetAttributeValue(ComboBoxPartSortingMethod, 15);
+            SetAttributeValue(sortDirectionCombo, 0);
+            SetAttributeValue(CheckBoxUseAttrib, true);
+            // Stepping backwards through every tab except the last one forces each tab page to be
+            // created, before the layout is restored.
+            for (int i = TabControl_Sorting.TabCount - 2; i > -1; i--)
+            {
+                TabControl_Sorting.SelectedIndex = i;
+            }
+
+            RestoreWindowLayout();
+        }
+
+        private void LoadPickStrings(object sender, EventArgs e)
+        {
+            RefreshImageLists();
+            PickSnakesString = localization.GetText(ResourceLookup.LookupString(12192));
+            PickPartsString = localization.GetText(ResourceLookup.LookupString(12177));
+        }
+
+        private void PopulateComboBox(object sender, EventArgs e)
+        {
+            try
+            {
+                ComboBox mResult = (ComboBox)sender;
+
+                if (mResult.Name == this.ComboBoxStartNoSeparatorsOnSingle.Name)
+                {
+                    // The current text must be an integer. A parse failure is swallowed, and the
+                    // list is left unchanged.
+                    int mValue = int.Parse(mResult.Text);
+                    mResult.Items.Clear();
+                    mResult.Items.AddRange(ComboItemsA);
+
+                    // A value of zero selects the second fixed item. Any other value is added to
+                    // the list as a culture-formatted entry and then selected.
+                    if (mValue == 0)
+                    {
+                        mResult.SelectedIndex = 1;
+                        return;
+                    }
+                    else
+                    {
+                        mResult.Items.Add(mValue.ToString("N0", Thread.CurrentThread.CurrentCulture));
+                    }
+
+                    mResult.SelectedIndex = mResult.Items.Count - 1;
+                }
+            }
+            catch
+            {
+            }
+        }
+        private void SaveWindowLayout()
+        {
+            modelSettings.Setting50 = this.Height;
+            modelSettings.Setting51 = this.Width;
+            modelSettings.Setting56 = CheckBox_Drawings.Checked;
+            modelSettings.Setting58 = CheckBox_Assemblies.Checked;
+            modelSettings.Setting59 = CheckBox_Connections.Checked;
+            modelSettings.Setting57 = CheckBox_Parts.Checked;
+
+            modelSettings.Setting53 = CheckBox_All.Checked;
+
+            modelSettings.Setting19 = No_Column.Width;
+            modelSettings.Setting15 = Assembly_Position_Column.Width;
+            modelSettings.Setting16 = Single_Position_Column.Width;
+            modelSettings.Setting04 = Cast_Unit_Column.Width;
+            modelSettings.Setting20 = Profile_Column.Width;
+            modelSettings.Setting18 = Length_Column.Width;
+            modelSettings.Setting21 = Length_String_Column.Width;
+            modelSettings.Setting09 = Angle_Column.Width;
+            modelSettings.Setting08 = Material_Column.Width;
+            modelSettings.Setting22 = Weight_Column.Width;
+            modelSettings.Setting10 = Weight_String_Column.Width;
+            modelSettings.Setting11 = Bolt_Column.Width;
+            modelSettings.Setting12 = Work_Point_Column.Width;
+            modelSettings.Setting17 = Work_Points_Column.Width;
+            modelSettings.Setting14 = Polibeam_Column.Width;
+            modelSettings.Setting49 = Welding_Column.Width;
+            modelSettings.Setting03 = Position_X_Column.Width;
+            modelSettings.Setting02 = Position_Y_Column.Width;
+            modelSettings.Setting07 = Position_Z_Column.Width;
+            modelSettings.Setting06 = Position_Zs_Column.Width;
+            modelSettings.Setting01 = Part_Extra1_Column.Width;
+            modelSettings.Setting05 = Part_Extra2_Column.Width;
+            modelSettings.Setting48 = Part_Extra3_Column.Width;
+            modelSettings.Setting13 = Part_Extra4_Column.Width;
+            modelSettings.Setting60 = Part_Extra5_Column.Width;
+
+            modelSettings.Setting39 = CheckBox_BoltChecker.Width;
+            modelSettings.Setting38 = CheckBox_RebarChecker.Width;
+            modelSettings.Setting27 = DA_Column.Width;
+            modelSettings.Setting23 = DRDB_Column.Width;
+            modelSettings.Setting41 = TM_Column.Width;
+            modelSettings.Setting37 = TC_Column.Width;
+            modelSettings.Setting46 = Sheet_Position_Nos_Column.Width;
+            modelSettings.Setting47 = Sheet_Status_Column.Width;
+            modelSettings.Setting32 = Part_Position_Column.Width;
+            modelSettings.Setting30 = Reviced_Column.Width;
+            modelSettings.Setting44 = Connection_Code_Column.Width;
+            modelSettings.Setting40 = Title_3_Column.Width;
+            modelSettings.Setting34 = Title_2_Column.Width;
+            modelSettings.Setting36 = Drawing_No_Column.Width;
+            modelSettings.Setting33 = Part_Position_Nos_Column.Width;
+            modelSettings.Setting45 = Installed_Column.Width;
+            modelSettings.Setting31 = Revise_Count_Column.Width;
+            modelSettings.Setting42 = Mark_Column.Width;
+            modelSettings.Setting35 = DateRelease_Column.Width;
+            modelSettings.Setting43 = Drawing_Extra1_Column.Width;
+            modelSettings.Setting28 = Drawing_Extra2_Column.Width;
+            modelSettings.Setting29 = Drawing_Extra3_Column.Width;
+            modelSettings.Setting24 = Position_Y_Column.Width;
+            modelSettings.Setting25 = Position_X_Column.Width;
+            modelSettings.Setting26 = Position_Z_Column.Width;
+            modelSettings.Setting55 = ComboBox_Display.SelectedIndex;
+            modelSettings.SaveSettings();
+        }
+
+        private void SetSettingsFilePath()
+        {
+            // The settings path comes from the per-user roaming and local exe configuration path,
+            // with part of the string replaced.
+            settingsFilePath = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal).FilePath;
+            settingsFilePath = settingsFilePath.Replace(ResourceLookup.LookupString(8600), ResourceLookup.LookupString(12165));
+            dialogState.LoadFrom(settingsFilePath);
+        }
+
+        /// <summary>
+        /// modelSettings is reset to its defaults and the layout is reapplied. The paint handlers
+        /// are detached while this happens so the panels do not repaint partway through.
+        /// </summary>
+        private void RefreshPaintHandlers(object sender, EventArgs e)
+        {
+            // The paint handlers are removed before they are added again, so repeated calls never
+            // leave a handler attached twice.
+            modelSettings.ResetToDefaults();
+            legendPanel.Paint -= new PaintEventHandler(LegendPanel_Paint);
+            DataGridView_ResultDrawings.Paint -= new PaintEventHandler(DataGridView_ResultDrawings_Paint);
+            RestoreWindowLayout();
+            DataGridView_ResultDrawings.Paint += new PaintEventHandler(DataGridView_ResultDrawings_Paint);
+            legendPanel.Paint += new PaintEventHandler(LegendPanel_Paint);
+        }
+    }
+}

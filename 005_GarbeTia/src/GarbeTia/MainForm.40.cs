@@ -1,0 +1,1004 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Tekla.Structures.Dialog;
+using Tekla.Structures.Dialog.UIControls;
+using Tekla.Structures.Geometry3d;
+using Tekla.Structures;
+using TSM = Tekla.Structures.Model;
+using System.ComponentModel;
+using System.Data.SQLite;
+using System.Data;
+
+namespace GarbeTia
+{
+    public partial class MainForm : ApplicationFormBase
+    {
+        /// <summary>
+        /// This method writes the header cell for each active column.
+        /// </summary>
+        private void ReportAttributeErrors(ReportWriter writer)
+        {
+            // Writes one header cell per active column, in activeColumns order, so the header
+            // lines up with the data rows written in the same order.
+            for (int c = 0; c < activeColumns.Count; c++)
+            {
+                string column = activeColumns[c];
+
+                if (column == ResourceStrings.Decode(45918))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2217)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41724))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(5691)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(18925))
+                {
+                    // This column gets no header text, but the writer still advances so the later
+                    // headers stay above their own columns.
+                    writer.NextColumn();
+                }
+                else if (column == ResourceStrings.Decode(41615))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2381)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41617))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2396)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41637))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2413)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41641))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2430)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41661))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2319)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41800))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2343)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41822))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2354)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41836))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2509)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41851))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2529)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41746))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2437)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41771))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2458)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41921))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2492)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41948))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2644)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41953))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2662)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41974))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2672)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41979))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2562)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41864))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2588)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41887))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2600)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41899))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2753)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41914))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2781)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42062))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2798)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42066))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2815)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42080))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2698)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42098))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2721)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(41996))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2744)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42000))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2890)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42023))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2918)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42039))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2931)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42183))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2824)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42194))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2848)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42221))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2872)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42231))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3023)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42234))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3039)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(45657))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(5950)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42125))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3055)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42128))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3071)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42139))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2959)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42159))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2968)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42170))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2992)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(42326))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3145)), new ReportWriter.TextStyle[0]);
+                }
+                else if (column == ResourceStrings.Decode(45941))
+                {
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3169)), new ReportWriter.TextStyle[0]);
+                }
+                else if (weldHeader.uda && activeColumns[c].ToUpper().StartsWith(ResourceStrings.Decode(19091)))
+                {
+                    // Keeps everything after the first four characters, so the cell shows the
+                    // localized label followed by the bare attribute name.
+                    string newHeaderElement = (activeColumns[c]).Substring(4, activeColumns[c].Length - 4);
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19103)) + ResourceStrings.Decode(7748) + newHeaderElement, new ReportWriter.TextStyle[0]);
+                }
+                else if (weldHeader.template && activeColumns[c].StartsWith(ResourceStrings.Decode(19104)))
+                {
+                    // Keeps everything after the first nine characters, the length of the prefix
+                    // this branch assumes.
+                    string newHeaderElement = (activeColumns[c]).Substring(9, activeColumns[c].Length - 9);
+                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19113)) + ResourceStrings.Decode(7748) + newHeaderElement, new ReportWriter.TextStyle[0]);
+                }
+            }
+        }
+
+        /// <summary>
+        /// This method does the main work of the program.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void ApplyRevisionChanges(object sender, DoWorkEventArgs e)
+        {
+
+            // Cancellation is checked between every step, so a stop request leaves the remaining
+            // steps undone rather than half-run.
+            if (CheckCancellation(e))
+            {
+                return;
+            }
+
+            // setting the displayed text of the buttons during the process on NOT ACTIVE
+            SetTabPagesEnabled(4, false);
+
+            // The inputs are locked while the worker runs, so the selections read later cannot
+            // change mid-run.
+            SetControlEnabled(optionsGroup, false);
+            SetControlEnabled(includeChangesCheckBox, false);
+            SetControlEnabled(includeNewCheckBox, false);
+            SetControlEnabled(clearOnStartCheck, false);
+            SetControlEnabled(openButton, false);
+            SetControlEnabled(modelPathTextBox, false);
+            SetControlText(actionButton2, csLocalization.GetText(ResourceStrings.Decode(41485)));
+            SetControlText(statusLabel2, csLocalization.GetText(ResourceStrings.Decode(41516)));
+            SetControlEnabled(saveLoad, false);
+            SetControlEnabled(actionButton, false);
+
+            // Fresh lists for each run, so results from an earlier comparison never mix into this
+            // one.
+            changedWelds = new ArrayList();
+            newWelds = new ArrayList();
+            deletedWelds = new ArrayList();
+
+            if (CheckCancellation(e))
+            {
+                return;
+            }
+
+            try
+            {
+                // These id lists are rebuilt before loading, because LoadWeldChanges fills them
+                // and StampWeldProperties reads them.
+                PartIdRegistry.IdList17 = new List<int>();
+                PartIdRegistry.IdList5 = new List<int>();
+                PartIdRegistry.IdList11 = new List<int>();
+                PartIdRegistry.IdList23 = new List<int>();
+
+                if (CheckCancellation(e))
+                {
+                    return;
+                }
+
+                // A failed or cancelled load ends the run before anything is stamped or written.
+                if (!LoadWeldChanges(e))
+                {
+                    return;
+                }
+
+                if (CheckCancellation(e))
+                {
+                    return;
+                }
+
+                if (exportCheck.Checked)
+                {
+                    // Properties are stamped on the model objects only when export is checked,
+                    // using the ids collected by the load.
+                    RevisionReporter.StampWeldProperties(model, PartIdRegistry.IdList17, PartIdRegistry.IdList5, PartIdRegistry.IdList11, PartIdRegistry.IdList23, aboutDateTextBox.Text);
+                }
+
+                if (CheckCancellation(e))
+                {
+                    return;
+                }
+            }
+            catch (Exception)
+            {
+                // On any failure the database connection is closed and the run goes on to build
+                // the report file name.
+                this.dbConnection.Close();
+            }
+                        
+            if (CheckCancellation(e))
+            {
+                return;
+            }
+
+            string source = this.model.GetInfo().ModelPath;
+
+            string target_path_and_ext = modelPathTextBox.Text;
+            // Each list entry must hold a space-separated first part and a time as its second
+            // part, and that time must have three ':' parts. Otherwise the indexing below throws.
+            string target_extension_upper = listNames[GetListBoxSelectedIndex(rightListBox)];
+            string source_extension_upper = listNames[GetListBoxSelectedIndex(leftListBox)];
+
+            string[] target_extension = target_extension_upper.Split(' ');
+            string[] source_extension = source_extension_upper.Split(' ');
+
+            string[] time_target = target_extension[1].Split(':');
+            string[] time_source = source_extension[1].Split(':');
+
+            // The last element after splitting on backslashes is the file name typed by the user.
+            string[] splitTarget = target_path_and_ext.Split('\\');
+
+            // Length 2 means the name has exactly one dot. A name with no dot, or with several
+            // dots, takes the other branch.
+            string[] splitTargetTwo = splitTarget[splitTarget.Length - 1].Split('.'); // this is for getting the extension from the target file
+
+            source = EnsureOutputFolder(splitTarget, source, target_path_and_ext);
+            
+            // The output name is the base name followed by the target revision stamp and then the
+            // source revision stamp, with the typed extension kept when there is one.
+            if (splitTargetTwo.Length == 2)
+            {
+                target_path_and_ext = splitTargetTwo[0] + ResourceStrings.Decode(41521) + target_extension[0] + ResourceStrings.Decode(7772) + time_target[0] + ResourceStrings.Decode(7786) + time_target[1] + ResourceStrings.Decode(41532) + time_target[2] + ResourceStrings.Decode(41534) + source_extension[0] + ResourceStrings.Decode(7772) + time_source[0] + ResourceStrings.Decode(7786) + time_source[1] + ResourceStrings.Decode(41532) + time_source[2] + ResourceStrings.Decode(41530) + splitTargetTwo[1];
+            }
+            else
+            {
+                // Without a single extension, a fixed ending is appended in place of one.
+                target_path_and_ext = splitTargetTwo[0] + ResourceStrings.Decode(41521) + target_extension[0] + ResourceStrings.Decode(7772) + time_target[0] + ResourceStrings.Decode(7786) + time_target[1] + ResourceStrings.Decode(41532) + time_target[2] + ResourceStrings.Decode(41534) + source_extension[0] + ResourceStrings.Decode(7772) + time_source[0] + ResourceStrings.Decode(7786) + time_source[1] + ResourceStrings.Decode(41532) + time_source[2] + ResourceStrings.Decode(41669);
+            }
+
+            // Joins the output folder returned by EnsureOutputFolder with the generated file name.
+            source = source + ResourceStrings.Decode(7784) + target_path_and_ext;
+
+            if (CheckCancellation(e))
+            {
+                return;
+            }
+
+            // The result gates every file write below and the revision file export at the end.
+            bool fileexists = CanAccessFile(source, target_path_and_ext);
+                     
+            if (CheckCancellation(e))
+            {
+                return;
+            }
+
+            try
+            {
+                // Both operands are plain bools, so the non-short-circuit & gives the same result
+                // as &&.
+                if ((splitTargetTwo.Length == 2) & (fileexists == true))
+                {
+                    string extension = splitTargetTwo[1];
+                    // The extension picks the writer: one value goes to ExportReport and another
+                    // to WriteReport.
+                    if (extension == ResourceStrings.Decode(41667))
+                    {
+                        ExportReport(source);
+                    }
+                    else if (extension == ResourceStrings.Decode(41679))
+                    {
+                        WriteReport(source);
+                    }
+                    else
+                    {
+                        // An unrecognised extension gets a fixed suffix added and is exported like
+                        // the first case.
+                        source = source + ResourceStrings.Decode(41675);
+                        ExportReport(source);
+                    }
+                }
+                else if ((splitTargetTwo.Length == 1) & (fileexists == true))
+                {
+                    // A name without a dot is exported with the generated ending already added
+                    // above.
+                    ExportReport(source);
+                }
+            }
+            catch
+            {
+
+            }
+
+            if (CheckCancellation(e))
+            {
+                return;
+            }
+
+            SetControlText(statusLabel2, csLocalization.GetText(ResourceStrings.Decode(41680)));
+
+            // The revision file is exported only when its option is checked and the target file
+            // could be accessed.
+            if (includeNewCheckBox.Checked & fileexists)
+            {
+                ExportRevisionFile();
+            }
+        }
+
+        /// <summary>
+        /// This method reads the changed, new and deleted reinforcements between the two selected revisions.
+        /// </summary>
+        /// <param name="e"></param>
+        /// <returns></returns>
+        private bool LoadReinforcementRevisions(DoWorkEventArgs e)
+        {
+
+            // The report lines feed the header parser, which sets the reinforcementHeader flags
+            // and fills attributeNames in report order.
+            List<string> reinforcementStrings = BuildReportLines(true, false);
+
+            attributeNames = new List<string>();
+            reinforcementHeader = new ReinforcementHeader(ref attributeNames);
+            ReportOptions program = new ReportOptions(this);
+            program.ParseReinforcementHeader(ref reinforcementHeader, ref attributeNames, reinforcementStrings);
+
+            if (CheckCancellation(e))
+            {
+                return false;
+            }
+
+            // From here on, every return path closes this connection.
+            dbConnection.Open();
+
+            string selectString = string.Empty;
+
+
+
+            SQLiteCommand selectCommand = new SQLiteCommand();
+            selectCommand.Connection = dbConnection;
+            selectCommand.CommandText = ResourceStrings.Decode(1084);
+
+            if (CheckCancellation(e))
+            {
+                dbConnection.Close();
+                return true;
+            }
+
+            List<int> targetCombAndSourceCombInts = new List<int>();
+
+            try
+            {
+                // Ids are stored in row order. Later they are indexed by list box position, so the
+                // list boxes must show the revisions in this same order.
+                SQLiteDataReader selectReader = selectCommand.ExecuteReader();
+
+                while (selectReader.Read())
+                {
+
+                    targetCombAndSourceCombInts.Add(selectReader.GetInt32(0));
+
+                }
+                selectReader.Close();
+            }
+
+            catch
+            {
+
+            }
+
+            if (CheckCancellation(e))
+            {
+                dbConnection.Close();
+                return false;
+            }
+
+            List<string> udas = new List<string>();
+
+            int idBase = 0;
+
+            // If the id attribute was not requested, an id column is put first, so idBase 0 points
+            // at it.
+            if (!attributeNames.Contains(ResourceStrings.Decode(51248)))
+            {
+                selectString = selectString + ResourceStrings.Decode(51393);
+                idBase = 0;
+            }
+
+            // Each attribute adds its column only when its header flag is set. The column order
+            // follows attributeNames.
+            for (int u = 0; u < attributeNames.Count; u++)
+            {
+
+                if (attributeNames[u] == ResourceStrings.Decode(51248))
+                {
+                    if (reinforcementHeader.idNumber)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51393);
+                        // idBase records where the id column lands, so the readers below parse the
+                        // id from that position.
+                        idBase = u;
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(19013))
+                {
+                    if (reinforcementHeader.reinforcementClass)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51414);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51416))
+                {
+                    if (reinforcementHeader.endFromPlaneOffset)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51446);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51341))
+                {
+                    if (reinforcementHeader.endHookShape)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51356);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51373))
+                {
+                    if (reinforcementHeader.endHookAngle)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51388);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51533))
+                {
+                    if (reinforcementHeader.endHookLength)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51549);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51567))
+                {
+                    if (reinforcementHeader.endHookRadius)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51583);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51465))
+                {
+                    if (reinforcementHeader.endPoint)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51475);
+                    }
+                    
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51488))
+                {
+                    if (reinforcementHeader.endPointOffsetType)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51518);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51669))
+                {
+                    if (reinforcementHeader.endPointOffsetValue)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51692);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51588))
+                {
+                    if (reinforcementHeader.excludeType)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51593);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51609))
+                {
+                    if (reinforcementHeader.father)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51629);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51632))
+                {
+                    if (reinforcementHeader.fromPlaneOffset)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51778);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51806))
+                {
+                    if (reinforcementHeader.grade)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51812);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(18865))
+                {
+                    if (reinforcementHeader.name)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51822);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(45660))
+                {
+                    if (reinforcementHeader.size)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51831);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51832))
+                {
+                    if (reinforcementHeader.spacings)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51713);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51734))
+                {
+                    if (reinforcementHeader.spacingType)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51739);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51755))
+                {
+                    if (reinforcementHeader.startFromPlaneOffset)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51907);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51940))
+                {
+                    if (reinforcementHeader.startHookShape)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51957);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51840))
+                {
+                    if (reinforcementHeader.startHookAngle)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51857);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51884))
+                {
+                    if (reinforcementHeader.startHookLength)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51902);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(52042))
+                {
+                    if (reinforcementHeader.startHookRadius)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(52068);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(52080))
+                {
+                    if (reinforcementHeader.startPoint)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(51972);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(51979))
+                {
+                    if (reinforcementHeader.startPointOffsetType)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(52003);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(52164))
+                {
+                    if (reinforcementHeader.startPointOffsetValue)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(52189);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(52215))
+                {
+                    if (reinforcementHeader.stirrupType)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(52100);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(52116))
+                {
+                    if (reinforcementHeader.radiusValues)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(52122);
+                    }
+
+                }
+                else if (attributeNames[u] == ResourceStrings.Decode(52139))
+                {
+                    if (reinforcementHeader.meshType)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(52157);
+                    }
+
+
+                }
+                else if (attributeNames[u].ToUpper().StartsWith(ResourceStrings.Decode(19091)))
+                {
+                    if (reinforcementHeader.uda)
+                    {
+                        // User attribute columns are selected by the name after the prefix. The
+                        // same name is kept in udas for the comparison clauses.
+                        selectString = selectString + ResourceStrings.Decode(46318) + attributeNames[u].Substring(4, attributeNames[u].Length - 4) + ResourceStrings.Decode(40041);
+                        udas.Add(attributeNames[u].Substring(4, attributeNames[u].Length - 4));
+                    }
+                }
+                else if (attributeNames[u].StartsWith(ResourceStrings.Decode(19104)))
+                {
+                    if (reinforcementHeader.template)
+                    {
+                        selectString = selectString + ResourceStrings.Decode(46318) + attributeNames[u].Substring(9, attributeNames[u].Length - 9) + ResourceStrings.Decode(40041);
+                        udas.Add(attributeNames[u].Substring(9, attributeNames[u].Length - 9));
+                    }
+                }
+                else
+                {
+                    // Any attribute name not matched above still adds a fixed column to the select
+                    // list.
+                    selectString = selectString + ResourceStrings.Decode(52290);
+                }
+            }
+
+            if (CheckCancellation(e))
+            {
+                dbConnection.Close();
+                return false;
+            }
+
+
+            string uda_string_new_old = String.Empty;
+            string uda_string_sel = String.Empty;
+
+            //building the select string query for the desired udas
+            foreach (string s in udas)
+            {
+                // Runs a logged query for each user attribute before the comparison clauses that
+                // use it are assembled.
+                ExecuteQueryLogged(ResourceStrings.Decode(30571), s);
+                // Two clause lists are built per attribute: one for the changed-rows query and one
+                // for the changed-table query.
+                uda_string_new_old = uda_string_new_old + string.Format(ResourceStrings.Decode(1243), s);
+                uda_string_sel = uda_string_sel + string.Format(ResourceStrings.Decode(23042), s);
+            }
+
+            SQLiteCommand commandChangedReinforcements = new SQLiteCommand();
+            commandChangedReinforcements.Connection = dbConnection;
+            // The changed query covers the two selected revisions in both orders and adds the user
+            // attribute clauses.
+            commandChangedReinforcements.CommandText = ResourceStrings.Decode(39293) + selectString + ResourceStrings.Decode(52308) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(16259) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(52445) + uda_string_new_old + ResourceStrings.Decode(9904);
+
+            SQLiteCommand commandNewReinforcements = new SQLiteCommand();
+            commandNewReinforcements.Connection = dbConnection;
+            // New and deleted use the same query shape with the two revision ids swapped. Deleted
+            // is new read with left and right exchanged.
+            commandNewReinforcements.CommandText = ResourceStrings.Decode(39293) + selectString + ResourceStrings.Decode(49211) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(49395) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(49338);
+
+            SQLiteCommand commandDeletedReinforcements = new SQLiteCommand();
+            commandDeletedReinforcements.Connection = dbConnection;
+            commandDeletedReinforcements.CommandText = ResourceStrings.Decode(39293) + selectString + ResourceStrings.Decode(49211) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(49395) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(49338);
+
+            SQLiteCommand commandChangedReinforcementsTable = new SQLiteCommand();
+            commandChangedReinforcementsTable.Connection = dbConnection;
+            // A separate query over the same revision pair, read only for the ids it returns.
+            commandChangedReinforcementsTable.CommandText = ResourceStrings.Decode(49498) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(16259) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(49662) + uda_string_sel + ResourceStrings.Decode(9904);
+
+            if (CheckCancellation(e))
+            {
+                dbConnection.Close();
+                return false;
+            }
+
+            try
+            {
+
+                SQLiteDataReader selectReader;
+
+                if (changedCheckBox.Checked)
+                {
+                    selectReader = commandChangedReinforcements.ExecuteReader();
+
+                    while (selectReader.Read()) // for each of these changes we read out the each column and also the id
+                    {
+                        ArrayList revisedReinforcement = new ArrayList();
+
+                        // fieldCount keeps the column count of the last row read, and
+                        // changedReinforcements rows hold that many values.
+                        fieldCount = selectReader.FieldCount;
+
+                        // The id column must hold integer text. A parse failure leaves the try
+                        // block and is shown in a message box.
+                        int selecIntOneBase = Int32.Parse(selectReader[idBase].ToString());
+
+
+                        for (int m = 0; m < selectReader.FieldCount; m++)
+                        {
+
+                            // Two specific values, compared in upper case, are replaced with fixed
+                            // display strings. All other values are stored as read.
+                            if ((selectReader[m].ToString().ToUpper()) == ResourceStrings.Decode(6782))
+                            {
+                                revisedReinforcement.Add(ResourceStrings.Decode(55272));
+                            }
+                            else if ((selectReader[m].ToString().ToUpper()) == ResourceStrings.Decode(55284))
+                            {
+                                revisedReinforcement.Add(ResourceStrings.Decode(55282));
+                            }
+                            else
+                            {
+                                revisedReinforcement.Add(selectReader[m]);
+                            }
+
+                        }
+
+                        // Ids are added once even if a reinforcement appears in several rows.
+                        if (!PartIdRegistry.IdList18.Contains(selecIntOneBase))
+                        {
+                            PartIdRegistry.IdList18.Add(selecIntOneBase);
+                        }
+
+                        changedReinforcements.Add(revisedReinforcement);
+                    }
+                    selectReader.Close();
+
+                    // Only ids are taken from this query. They go to IdList24, separate from the
+                    // changed-row ids in IdList18.
+                    selectReader = commandChangedReinforcementsTable.ExecuteReader();
+
+                    while (selectReader.Read())
+                    {
+                        int selectIntOneBase = Int32.Parse(selectReader[idBase].ToString());
+
+                        if (!PartIdRegistry.IdList24.Contains(selectIntOneBase))
+                        {
+                            PartIdRegistry.IdList24.Add(selectIntOneBase);
+                        }
+                    }
+                    selectReader.Close();
+
+                }
+
+                if (CheckCancellation(e))
+                {
+                    dbConnection.Close();
+                    return false;
+                }
+
+                if (newCheckBox.Checked)
+                {
+                    selectReader = commandNewReinforcements.ExecuteReader();
+
+                    while (selectReader.Read())
+                    {
+                        ArrayList createdReinforcement = new ArrayList();
+
+                        fieldCount = selectReader.FieldCount;
+
+                        selectReader[idBase].ToString();
+                        selectReader[idBase + 1].ToString();
+
+                        int selectInt = Int32.Parse(selectReader[idBase].ToString());
+
+
+                        for (int k = 0; k < selectReader.FieldCount; k++)
+                        {
+
+                            if ((selectReader[k].ToString().ToUpper()) == ResourceStrings.Decode(6782))
+                            {
+                                createdReinforcement.Add(ResourceStrings.Decode(55272));
+                            }
+                            else if ((selectReader[k].ToString().ToUpper()) == ResourceStrings.Decode(55284))
+                            {
+                                createdReinforcement.Add(ResourceStrings.Decode(55282));
+                            }
+                            else
+                            {
+                                createdReinforcement.Add(selectReader[k]);
+                            }
+
+                        }
+
+
+
+                        // New reinforcement ids go to IdList6 without duplicates.
+                        if (!PartIdRegistry.IdList6.Contains(selectInt))
+                        {
+                            PartIdRegistry.IdList6.Add(selectInt);
+                        }
+
+                        newReinforcements.Add(createdReinforcement);
+                    }
+                    selectReader.Close();
+
+
+                }
+
+                if (CheckCancellation(e))
+                {
+                    dbConnection.Close();
+                    return false;
+                }
+
+                if (deletedCheckBox.Checked)
+                {
+                    selectReader = commandDeletedReinforcements.ExecuteReader();
+
+                    while (selectReader.Read())
+                    {
+                        ArrayList deletedReinforcement = new ArrayList();
+
+                        fieldCount = selectReader.FieldCount;
+
+                        int selectInt = Int32.Parse(selectReader[idBase].ToString());
+
+                        for (int n = 0; n < selectReader.FieldCount; n++)
+                        {
+
+                            if (((selectReader[n].ToString().ToUpper()) == ResourceStrings.Decode(6782)))
+                            {
+                                deletedReinforcement.Add(ResourceStrings.Decode(55272));
+                            }
+                            else if (((selectReader[n].ToString().ToUpper()) == ResourceStrings.Decode(55284)))
+                            {
+                                deletedReinforcement.Add(ResourceStrings.Decode(55282));
+                            }
+                            else
+                            {
+                                deletedReinforcement.Add(selectReader[n]);
+                            }
+
+                        }
+
+
+                        // Deleted reinforcement ids go to IdList12 without duplicates.
+                        if (!PartIdRegistry.IdList12.Contains(selectInt))
+                        {
+                            PartIdRegistry.IdList12.Add(selectInt);
+                        }
+
+                        deletedReinforcements.Add(deletedReinforcement);
+                    }
+                    selectReader.Close();
+
+
+                }
+
+            }
+            catch (Exception e2)
+            {
+                // Any query or parse error is shown to the user. The connection is still closed
+                // and the method returns true.
+                MessageBox.Show(e2.ToString());
+            }
+
+
+            // Reached after both success and a reported error, so the connection is closed on both
+            // paths.
+            dbConnection.Close();
+
+            return true;
+        }
+    }
+}
