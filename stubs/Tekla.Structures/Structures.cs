@@ -1,0 +1,97 @@
+// Stand-in for the Tekla Structures API (not the real product): the host's main window, settings and shared enums.
+using System;
+using System.Windows.Forms;
+
+namespace Tekla.Structures
+{
+    public static class TeklaStructures
+    {
+        private static Form mainWindow;
+
+        // A hidden window standing for the host's main window, made on first use.
+        public static IWin32Window MainWindow
+        {
+            get
+            {
+                if (mainWindow == null || mainWindow.IsDisposed)
+                {
+                    mainWindow = new Form { Text = "Tekla Structures", ShowInTaskbar = false };
+                    mainWindow.CreateControl();
+                }
+                return mainWindow;
+            }
+        }
+    }
+
+    public static class TeklaStructuresSettings
+    {
+        // An advanced option is read from the environment variable of that name.
+        public static bool GetAdvancedOption(string variableName, ref string value)
+        {
+            string v = Environment.GetEnvironmentVariable(variableName);
+            if (v == null)
+            {
+                return false;
+            }
+            value = v;
+            return true;
+        }
+    }
+
+    public enum PositionTypeEnum
+    {
+        COLLISION_PLANE,
+        BOX_PLANE,
+        MIDDLE_PLANE,
+        GUSSET_PLANE,
+    }
+
+    public enum AutoDirectionTypeEnum
+    {
+        AUTODIR_NA,
+        AUTODIR_BASIC,
+        AUTODIR_DETAIL,
+        AUTODIR_FROM_ATTRIBUTE_FILE,
+    }
+}
+
+namespace Tekla.Structures.CustomPropertyPlugin
+{
+    public interface ICustomPropertyPlugin
+    {
+        string GetStringProperty(int objectId);
+
+        int GetIntegerProperty(int objectId);
+
+        double GetDoubleProperty(int objectId);
+    }
+}
+
+// Namespaces the files import without calling anything in them; each holds one marker type so the imports resolve.
+namespace Tekla.Structures.Datatype
+{
+    public class DistanceList
+    {
+    }
+}
+
+namespace Tekla.Structures.Filtering
+{
+    public class FilterExpression
+    {
+    }
+}
+
+namespace Tekla.Structures.Filtering.Categories
+{
+    public class PartFilterExpressions
+    {
+    }
+}
+
+namespace Tekla.Structures.Drawing
+{
+    public class DrawingHandler
+    {
+    }
+}
