@@ -130,7 +130,6 @@ namespace Tekla.Structures.Catalogs
             PROFILE_T,
         }
 
-        public string ProfileName { get; set; }
         public ProfileItemTypeEnum ProfileItemType { get; set; }
 
         // PROFILE rows: name (a prefix for parametric profiles), type, and "parametric" or "library".
@@ -144,7 +143,6 @@ namespace Tekla.Structures.Catalogs
                     : r[3] == "library" && profileString == r[1];
                 if (match)
                 {
-                    ProfileName = profileString;
                     ProfileItemType = (ProfileItemTypeEnum)Enum.Parse(typeof(ProfileItemTypeEnum), r[2]);
                     return true;
                 }

@@ -15,15 +15,7 @@ namespace Tekla.Structures.Model
             return Is(Father, id) || base.IsChildOf(id);
         }
 
-        public enum BooleanTypeEnum
-        {
-            BOOLEAN_CUT,
-            BOOLEAN_ADD,
-            BOOLEAN_WELDPREP,
-        }
-
         public Part OperativePart { get; set; }
-        public BooleanTypeEnum Type { get; set; }
 
         internal override ModelObjectEnum TypeEnum
         {

@@ -253,7 +253,7 @@ namespace Tekla.Structures.Geometry3d
             return r;
         }
 
-        public Matrix GetTranspose()
+        internal Matrix GetTranspose()
         {
             Matrix r = new Matrix();
             for (int i = 0; i < 3; i++)
@@ -298,11 +298,6 @@ namespace Tekla.Structures.Geometry3d
             r[3, 1] = -t.Y;
             r[3, 2] = -t.Z;
             return r;
-        }
-
-        public static Matrix ByCoordinateSystems(CoordinateSystem from, CoordinateSystem to)
-        {
-            return FromCoordinateSystem(from) * ToCoordinateSystem(to);
         }
 
         public static Matrix Rotate(double angle, Vector axis)
@@ -427,11 +422,6 @@ namespace Tekla.Structures.Geometry3d
         public double Length()
         {
             return Distance.PointToPoint(Point1, Point2);
-        }
-
-        public Vector GetDirectionVector()
-        {
-            return new Vector(Point2 - Point1).GetNormal();
         }
     }
 

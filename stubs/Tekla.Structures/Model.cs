@@ -161,11 +161,6 @@ namespace Tekla.Structures.Model
             return new ModelObjectEnumerator(ModelStore.SelectAll(o => o.TypeEnum == type));
         }
 
-        public ModelObjectEnumerator GetAllObjectsWithType(Type[] types)
-        {
-            return new ModelObjectEnumerator(ModelStore.SelectAll(o => types.Contains(o.GetType())));
-        }
-
         // The filter stands for a selection filter: it keeps the objects whose name is the filter's name (all when empty).
         public ModelObjectEnumerator GetFilteredObjectsWithType(ModelObject.ModelObjectEnum type, string filterName)
         {

@@ -99,11 +99,6 @@ namespace Tekla.Structures.Model
             return new ModelObjectEnumerator(id == 0 ? new List<ModelObject>() : ModelStore.SelectAll(o => o.IsChildOf(id)));
         }
 
-        public ModelObject GetFatherComponent()
-        {
-            return FatherComponentId == 0 ? null : ModelStore.SelectCopy(FatherComponentId);
-        }
-
         // The current (stored) state of this object, or the object itself when not inserted.
         internal ModelObject Current()
         {

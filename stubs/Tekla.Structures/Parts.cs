@@ -43,10 +43,6 @@ namespace Tekla.Structures.Model
 
     public class DeformingData
     {
-        public double Angle { get; set; }
-        public double Angle2 { get; set; }
-        public double Cambering { get; set; }
-        public bool Shortening { get; set; }
     }
 
     public class NumberingSeries
@@ -64,12 +60,10 @@ namespace Tekla.Structures.Model
     public class Phase
     {
         public int PhaseNumber { get; set; }
-        public string PhaseName { get; set; }
 
         public Phase()
         {
             PhaseNumber = 1;
-            PhaseName = string.Empty;
         }
     }
 
@@ -123,8 +117,6 @@ namespace Tekla.Structures.Model
 
     public class Chamfer
     {
-        public double X { get; set; }
-        public double Y { get; set; }
     }
 
     public class Contour
@@ -134,11 +126,6 @@ namespace Tekla.Structures.Model
         public Contour()
         {
             ContourPoints = new ArrayList();
-        }
-
-        public void AddContourPoint(ContourPoint point)
-        {
-            ContourPoints.Add(point);
         }
     }
 
@@ -241,12 +228,6 @@ namespace Tekla.Structures.Model
             return new ModelObjectEnumerator(ModelStore.SelectAll(o => o is BoltGroup && o.IsChildOf(id)));
         }
 
-        public ModelObjectEnumerator GetWelds()
-        {
-            int id = Identifier.ID;
-            return new ModelObjectEnumerator(ModelStore.SelectAll(o => o is BaseWeld && o.IsChildOf(id)));
-        }
-
         public Assembly GetAssembly()
         {
             int id = Identifier.ID;
@@ -255,13 +236,7 @@ namespace Tekla.Structures.Model
 
         public bool GetPhase(out Phase phase)
         {
-            phase = new Phase { PhaseNumber = Phase.PhaseNumber, PhaseName = Phase.PhaseName };
-            return true;
-        }
-
-        public bool SetPhase(Phase phase)
-        {
-            Phase = new Phase { PhaseNumber = phase.PhaseNumber, PhaseName = phase.PhaseName };
+            phase = new Phase { PhaseNumber = Phase.PhaseNumber };
             return true;
         }
 
@@ -378,15 +353,6 @@ namespace Tekla.Structures.Model
 
     public class Beam : Part
     {
-        public enum BeamTypeEnum
-        {
-            BEAM,
-            PANEL,
-            STRIP_FOOTING,
-            COLUMN,
-            PAD_FOOTING,
-        }
-
         public Point StartPoint { get; set; }
         public Point EndPoint { get; set; }
 
@@ -400,11 +366,6 @@ namespace Tekla.Structures.Model
         {
             StartPoint = startPoint;
             EndPoint = endPoint;
-        }
-
-        public Beam(BeamTypeEnum type)
-            : this()
-        {
         }
 
         internal override ModelObjectEnum TypeEnum
@@ -489,12 +450,6 @@ namespace Tekla.Structures.Model
         internal override ModelObjectEnum TypeEnum
         {
             get { return ModelObjectEnum.CONTOURPLATE; }
-        }
-
-        public bool AddContourPoint(ContourPoint point)
-        {
-            Contour.AddContourPoint(point);
-            return true;
         }
 
         // The contour's normal (Newell), pointing to the side from which the points turn counter-clockwise.

@@ -40,13 +40,11 @@ namespace Tekla.Structures.Model
     {
         public PolyLine Shape { get; set; }
         public double Diameter { get; set; }
-        public ArrayList BendingRadiuses { get; set; }
 
         internal RebarGeometry(IEnumerable<Point> points, double diameter)
         {
             Shape = new PolyLine(new ArrayList(points.Select(p => new Point(p)).ToList()));
             Diameter = diameter;
-            BendingRadiuses = new ArrayList();
         }
     }
 
