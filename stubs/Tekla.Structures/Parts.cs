@@ -162,8 +162,6 @@ namespace Tekla.Structures.Model
         public Material Material { get; set; }
         public Position Position { get; set; }
         public DeformingData DeformingData { get; set; }
-        public NumberingSeries PartNumber { get; set; }
-        public NumberingSeries AssemblyNumber { get; set; }
         internal Phase Phase = new Phase();
 
         protected Part()
@@ -175,8 +173,6 @@ namespace Tekla.Structures.Model
             Material = new Material();
             Position = new Position();
             DeformingData = new DeformingData();
-            PartNumber = new NumberingSeries();
-            AssemblyNumber = new NumberingSeries();
         }
 
         // An inserted part gets an assembly of its own.
@@ -186,10 +182,7 @@ namespace Tekla.Structures.Model
             {
                 return false;
             }
-            Assembly assembly = new Assembly { Name = Name, MainPartId = Identifier.ID };
-            assembly.AssemblyNumber.Prefix = AssemblyNumber.Prefix;
-            assembly.AssemblyNumber.StartNumber = AssemblyNumber.StartNumber;
-            return ModelStore.Insert(assembly);
+            return ModelStore.Insert(new Assembly { Name = Name, MainPartId = Identifier.ID });
         }
 
         internal override void OnDeleted()
@@ -262,10 +255,6 @@ namespace Tekla.Structures.Model
                     return Finish;
                 case "PHASE":
                     return Phase.PhaseNumber;
-                case "PART_PREFIX":
-                    return PartNumber.Prefix;
-                case "ASSEMBLY_PREFIX":
-                    return AssemblyNumber.Prefix;
                 case "LENGTH":
                     return GetLength();
                 case "HEIGHT":
