@@ -221,6 +221,12 @@ namespace Tekla.Structures.Model
             return new ModelObjectEnumerator(ModelStore.SelectAll(o => o is BoltGroup && o.IsChildOf(id)));
         }
 
+        public ModelObjectEnumerator GetWelds()
+        {
+            int id = Identifier.ID;
+            return new ModelObjectEnumerator(ModelStore.SelectAll(o => o is BaseWeld && o.IsChildOf(id)));
+        }
+
         public Assembly GetAssembly()
         {
             int id = Identifier.ID;
