@@ -8,6 +8,14 @@ namespace Tekla.Structures.Model
 {
     public class BooleanPart : ModelObject
     {
+        public enum BooleanTypeEnum
+        {
+            BOOLEAN_CUT,
+            BOOLEAN_ADD,
+            BOOLEAN_WELDPREP,
+        }
+
+        public BooleanTypeEnum Type { get; set; }
         public ModelObject Father { get; set; }
 
         internal override bool IsChildOf(int id)

@@ -162,6 +162,7 @@ namespace Tekla.Structures.Model
         public Material Material { get; set; }
         public Position Position { get; set; }
         public DeformingData DeformingData { get; set; }
+        public NumberingSeries AssemblyNumber { get; set; }
         internal Phase Phase = new Phase();
 
         protected Part()
@@ -173,6 +174,7 @@ namespace Tekla.Structures.Model
             Material = new Material();
             Position = new Position();
             DeformingData = new DeformingData();
+            AssemblyNumber = new NumberingSeries();
         }
 
         // An inserted part gets an assembly of its own.
@@ -182,7 +184,10 @@ namespace Tekla.Structures.Model
             {
                 return false;
             }
-            return ModelStore.Insert(new Assembly { Name = Name, MainPartId = Identifier.ID });
+            Assembly assembly = new Assembly { Name = Name, MainPartId = Identifier.ID };
+            assembly.AssemblyNumber.Prefix = AssemblyNumber.Prefix;
+            assembly.AssemblyNumber.StartNumber = AssemblyNumber.StartNumber;
+            return ModelStore.Insert(assembly);
         }
 
         internal override void OnDeleted()
@@ -445,6 +450,12 @@ namespace Tekla.Structures.Model
         internal override ModelObjectEnum TypeEnum
         {
             get { return ModelObjectEnum.CONTOURPLATE; }
+        }
+
+        public bool AddContourPoint(ContourPoint point)
+        {
+            Contour.ContourPoints.Add(point);
+            return true;
         }
 
         // The contour's normal (Newell), pointing to the side from which the points turn counter-clockwise.
