@@ -300,10 +300,16 @@ namespace Tekla.Structures.Model
             return base.Report(name);
         }
 
+        // The longer in-plane extent of the body in the part's own coordinates.
         internal virtual double GetLength()
         {
-            Solid solid = GetSolid();
-            return Distance.PointToPoint(solid.MinimumPoint, solid.MaximumPoint);
+            Matrix toLocal = MatrixFactory.ToCoordinateSystem(GetCoordinateSystem());
+            List<Point> points = GetPrisms().SelectMany(p => p.Section.Concat(p.Section.Select(q => q + p.Sweep))).Select(toLocal.Transform).ToList();
+            if (points.Count == 0)
+            {
+                return 0.0;
+            }
+            return Math.Max(points.Max(p => p.X) - points.Min(p => p.X), points.Max(p => p.Y) - points.Min(p => p.Y));
         }
 
         internal static Solid.Prism Box(Point start, Point end, Profile profile, Position position)
