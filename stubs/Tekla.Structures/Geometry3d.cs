@@ -7,7 +7,7 @@ namespace Tekla.Structures.Geometry3d
 {
     public class Point
     {
-        public const double EPSILON = 0.001;
+        internal const double EPSILON = 0.001;
         public double X;
         public double Y;
         public double Z;
@@ -45,7 +45,7 @@ namespace Tekla.Structures.Geometry3d
             return new Point(p1.X - p2.X, p1.Y - p2.Y, p1.Z - p2.Z);
         }
 
-        public static bool AreEqual(Point p1, Point p2)
+        internal static bool AreEqual(Point p1, Point p2)
         {
             if (ReferenceEquals(p1, p2))
             {
@@ -67,13 +67,6 @@ namespace Tekla.Structures.Geometry3d
         public override int GetHashCode()
         {
             return 0;
-        }
-
-        public void Translate(double x, double y, double z)
-        {
-            X += x;
-            Y += y;
-            Z += z;
         }
 
         public override string ToString()
@@ -129,12 +122,7 @@ namespace Tekla.Structures.Geometry3d
 
         public double Dot(Vector v)
         {
-            return Dot(this, v);
-        }
-
-        public static double Dot(Vector v1, Vector v2)
-        {
-            return v1.X * v2.X + v1.Y * v2.Y + v1.Z * v2.Z;
+            return X * v.X + Y * v.Y + Z * v.Z;
         }
 
         public Vector Cross(Vector v)
@@ -202,12 +190,7 @@ namespace Tekla.Structures.Geometry3d
             m[2, 2] = 1.0;
         }
 
-        public Matrix(Matrix other)
-        {
-            Array.Copy(other.m, m, 12);
-        }
-
-        public double this[int row, int column]
+        internal double this[int row, int column]
         {
             get { return m[row, column]; }
             set { m[row, column] = value; }
@@ -227,30 +210,6 @@ namespace Tekla.Structures.Geometry3d
                 v.X * m[0, 0] + v.Y * m[1, 0] + v.Z * m[2, 0],
                 v.X * m[0, 1] + v.Y * m[1, 1] + v.Z * m[2, 1],
                 v.X * m[0, 2] + v.Y * m[1, 2] + v.Z * m[2, 2]);
-        }
-
-        public static Point operator *(Matrix matrix, Point p)
-        {
-            return matrix.Transform(p);
-        }
-
-        // First a, then b.
-        public static Matrix operator *(Matrix a, Matrix b)
-        {
-            Matrix r = new Matrix();
-            for (int i = 0; i < 4; i++)
-            {
-                for (int j = 0; j < 3; j++)
-                {
-                    double s = i == 3 ? b.m[3, j] : 0.0;
-                    for (int k = 0; k < 3; k++)
-                    {
-                        s += a.m[i, k] * b.m[k, j];
-                    }
-                    r.m[i, j] = s;
-                }
-            }
-            return r;
         }
 
         internal Matrix GetTranspose()
@@ -300,7 +259,7 @@ namespace Tekla.Structures.Geometry3d
             return r;
         }
 
-        public static Matrix Rotate(double angle, Vector axis)
+        internal static Matrix Rotate(double angle, Vector axis)
         {
             Vector u = axis.GetNormal();
             double c = Math.Cos(angle);
@@ -381,11 +340,6 @@ namespace Tekla.Structures.Geometry3d
         public Point Origin { get; set; }
         public Vector Direction { get; set; }
 
-        public Line()
-            : this(new Point(), new Vector(1, 0, 0))
-        {
-        }
-
         public Line(Point p1, Point p2)
             : this(p1, new Vector(p2 - p1))
         {
@@ -441,11 +395,6 @@ namespace Tekla.Structures.Geometry3d
             MaxPoint = maxPoint;
         }
 
-        public AABB(AABB other)
-            : this(new Point(other.MinPoint), new Point(other.MaxPoint))
-        {
-        }
-
         public bool IsInside(Point p)
         {
             return p.X >= MinPoint.X - Point.EPSILON && p.X <= MaxPoint.X + Point.EPSILON
@@ -453,7 +402,7 @@ namespace Tekla.Structures.Geometry3d
                 && p.Z >= MinPoint.Z - Point.EPSILON && p.Z <= MaxPoint.Z + Point.EPSILON;
         }
 
-        public Point GetCenterPoint()
+        internal Point GetCenterPoint()
         {
             return new Point((MinPoint.X + MaxPoint.X) / 2, (MinPoint.Y + MaxPoint.Y) / 2, (MinPoint.Z + MaxPoint.Z) / 2);
         }
@@ -494,7 +443,7 @@ namespace Tekla.Structures.Geometry3d
             return p - n * new Vector(p - plane.Origin).Dot(n);
         }
 
-        public static Point PointToLine(Point p, Line line)
+        internal static Point PointToLine(Point p, Line line)
         {
             Vector d = line.Direction.GetNormal();
             return line.Origin + d * new Vector(p - line.Origin).Dot(d);
@@ -503,7 +452,7 @@ namespace Tekla.Structures.Geometry3d
 
     public static class Parallel
     {
-        public static bool VectorToVector(Vector v1, Vector v2)
+        internal static bool VectorToVector(Vector v1, Vector v2)
         {
             return v1.GetNormal().Cross(v2.GetNormal()).GetLength() < 1e-6;
         }
@@ -518,7 +467,7 @@ namespace Tekla.Structures.Geometry3d
             return Math.Abs(line.Direction.GetNormal().Dot(plane.GetNormal())) < 1e-6;
         }
 
-        public static bool LineToLine(Line line1, Line line2)
+        internal static bool LineToLine(Line line1, Line line2)
         {
             return VectorToVector(line1.Direction, line2.Direction);
         }

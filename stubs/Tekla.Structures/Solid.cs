@@ -129,19 +129,21 @@ namespace Tekla.Structures.Model
             return new FaceEnumerator(faces);
         }
 
-        // Where the line through the two points crosses the faces, in order from point1.
+        // Where the segment between the two points crosses the faces, in order from point1.
         public ArrayList Intersect(Point point1, Point point2)
         {
-            return new ArrayList(LineHits(point1, point2, double.NegativeInfinity, double.PositiveInfinity));
+            return new ArrayList(LineHits(point1, point2));
         }
 
         public ArrayList Intersect(LineSegment segment)
         {
-            return new ArrayList(LineHits(segment.Point1, segment.Point2, -1e-9, 1.0 + 1e-9));
+            return new ArrayList(LineHits(segment.Point1, segment.Point2));
         }
 
-        private List<Point> LineHits(Point p1, Point p2, double tMin, double tMax)
+        private List<Point> LineHits(Point p1, Point p2)
         {
+            const double tMin = -1e-9;
+            const double tMax = 1.0 + 1e-9;
             Vector d = new Vector(p2 - p1);
             List<KeyValuePair<double, Point>> hits = new List<KeyValuePair<double, Point>>();
             if (d.GetLength() == 0.0)
@@ -163,45 +165,6 @@ namespace Tekla.Structures.Model
             }
             return hits.OrderBy(h => h.Key).Select(h => h.Value).ToList();
         }
-
-        // For each face the plane through the three points crosses: per loop, the points where its edges cross the plane.
-        public IEnumerator IntersectAllFaces(Point point1, Point point2, Point point3)
-        {
-            Vector n = new Vector(point2 - point1).Cross(new Vector(point3 - point1)).GetNormal();
-            List<List<List<Point>>> result = new List<List<List<Point>>>();
-            foreach (Face face in faces)
-            {
-                List<List<Point>> cut = new List<List<Point>>();
-                foreach (List<Point> loop in face.Loops)
-                {
-                    List<Point> points = new List<Point>();
-                    for (int i = 0; i < loop.Count; i++)
-                    {
-                        Point a = loop[i];
-                        Point b = loop[(i + 1) % loop.Count];
-                        double da = new Vector(a - point1).Dot(n);
-                        double db = new Vector(b - point1).Dot(n);
-                        if (Math.Abs(da) < Point.EPSILON)
-                        {
-                            points.Add(new Point(a));
-                        }
-                        else if (da * db < 0.0 && Math.Abs(db) >= Point.EPSILON)
-                        {
-                            points.Add(a + new Vector(b - a) * (da / (da - db)));
-                        }
-                    }
-                    if (points.Count > 0)
-                    {
-                        cut.Add(points);
-                    }
-                }
-                if (cut.Count > 0)
-                {
-                    result.Add(cut);
-                }
-            }
-            return result.GetEnumerator();
-        }
     }
 }
 
@@ -217,7 +180,7 @@ namespace Tekla.Structures.Solid
             Loops = new List<List<Point>> { loop };
         }
 
-        public Vector Normal { get; private set; }
+        internal Vector Normal { get; private set; }
 
         public LoopEnumerator GetLoopEnumerator()
         {
