@@ -44,7 +44,7 @@ namespace Tekla.Structures.Catalogs
 
         public MaterialItemEnumerator GetMaterialItems()
         {
-            return new MaterialItemEnumerator(Rows("MATERIAL").Select(r => new MaterialItem { MaterialName = r[1] }).ToList());
+            return new MaterialItemEnumerator(Rows("MATERIAL").Select(r => new MaterialItem()).ToList());
         }
     }
 
@@ -111,7 +111,6 @@ namespace Tekla.Structures.Catalogs
 
     public class MaterialItem
     {
-        public string MaterialName { get; set; }
     }
 
     public class ProfileItem

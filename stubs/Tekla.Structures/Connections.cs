@@ -503,21 +503,12 @@ namespace Tekla.Structures.Model
 
     public class Component : BaseComponent
     {
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.COMPONENT; }
-        }
     }
 
     public class Connection : BaseComponent
     {
         private ModelObject primary;
         private ArrayList secondaries = new ArrayList();
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.CONNECTION; }
-        }
 
         public bool SetPrimaryObject(ModelObject modelObject)
         {

@@ -25,11 +25,6 @@ namespace Tekla.Structures.Model
 
         public Part OperativePart { get; set; }
 
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.BOOLEANPART; }
-        }
-
         public bool SetOperativePart(Part part)
         {
             OperativePart = part;
@@ -52,11 +47,6 @@ namespace Tekla.Structures.Model
         {
             Plane = new Plane();
         }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.FITTING; }
-        }
     }
 
     public class CutPlane : ModelObject
@@ -74,11 +64,6 @@ namespace Tekla.Structures.Model
         {
             Plane = new Plane();
         }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.CUTPLANE; }
-        }
     }
 
     public class CustomPart : ModelObject
@@ -87,11 +72,6 @@ namespace Tekla.Structures.Model
         private Point endPoint = new Point();
 
         public string Name { get; set; }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.CUSTOM_PART; }
-        }
 
         public bool SetInputPositions(Point start, Point end)
         {
@@ -115,11 +95,6 @@ namespace Tekla.Structures.Model
 
         public string Name { get; set; }
 
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.SEAM; }
-        }
-
         public bool SetInputPositions(Point start, Point end)
         {
             startPoint = start;
@@ -138,11 +113,6 @@ namespace Tekla.Structures.Model
     public class ReferenceModel : ModelObject
     {
         public string Filename { get; set; }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.REFERENCE_MODEL; }
-        }
     }
 
     public class ReferenceModelObject : ModelObject
@@ -152,10 +122,5 @@ namespace Tekla.Structures.Model
     public class PourObject : ModelObject
     {
         public int Class { get; set; }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.POUR; }
-        }
     }
 }

@@ -25,17 +25,6 @@ namespace Tekla.Structures.Model
             SINGLEREBAR = 10,
             REBARGROUP = 11,
             REBARMESH = 12,
-            BOOLEANPART = 13,
-            FITTING = 14,
-            CUTPLANE = 15,
-            CONNECTION = 16,
-            COMPONENT = 17,
-            BREP = 18,
-            CUSTOM_PART = 19,
-            REFERENCE_MODEL = 20,
-            POUR = 21,
-            REBAR_SET = 22,
-            SEAM = 23,
         }
 
         public Identifier Identifier { get; set; }

@@ -513,11 +513,6 @@ namespace Tekla.Structures.Model
             EndPoint = new Point();
         }
 
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.BREP; }
-        }
-
         internal override List<Solid.Prism> GetPrisms()
         {
             return new List<Solid.Prism> { Box(StartPoint, EndPoint, Profile, Position) };

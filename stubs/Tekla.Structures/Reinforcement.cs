@@ -351,11 +351,6 @@ namespace Tekla.Structures.Model
 
     public class RebarSet : ModelObject
     {
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.REBAR_SET; }
-        }
-
         public ModelObjectEnumerator GetReinforcements()
         {
             return GetChildren();
