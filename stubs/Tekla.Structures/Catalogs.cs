@@ -17,7 +17,7 @@ namespace Tekla.Structures.Catalogs
         {
             if (rows == null)
             {
-                string file = Path.Combine(Path.GetDirectoryName(typeof(CatalogHandler).Assembly.Location), "TeklaCatalog.txt");
+                string file = Path.Combine(Path.GetDirectoryName(new Uri(typeof(CatalogHandler).Assembly.CodeBase).LocalPath), "TeklaCatalog.txt");
                 rows = File.Exists(file)
                     ? File.ReadAllLines(file).Select(l => l.Split('#')[0].Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)).Where(r => r.Length > 0).ToList()
                     : new List<string[]>();

@@ -197,7 +197,14 @@ namespace Tekla.Structures.Model
 
         public Solid GetSolid()
         {
-            return new Solid(GetPrisms());
+            return new Solid(InCurrentPlane().GetPrisms());
+        }
+
+        // Solid and coordinate system are read from the stored part in the work plane current at
+        // the call, not in the one of the last Select (this part when it is not inserted).
+        internal Part InCurrentPlane()
+        {
+            return (Identifier.ID == 0 ? null : ModelStore.SelectCopy(Identifier) as Part) ?? this;
         }
 
         public Solid GetSolid(Solid.SolidCreationTypeEnum type)
@@ -277,15 +284,15 @@ namespace Tekla.Structures.Model
                 case "THICKNESS":
                     return Math.Min(section[0], section[1]);
                 case "VOLUME":
-                    return GetSolid().Volume();
+                    return new Solid(GetPrisms()).Volume();
                 case "MASS":
                 case "WEIGHT":
                     // Steel, 7850 kg/m3.
-                    return GetSolid().Volume() * 7.85e-6;
+                    return new Solid(GetPrisms()).Volume() * 7.85e-6;
             }
             if (name.StartsWith("GLOBAL_CENTER_", StringComparison.Ordinal))
             {
-                Solid solid = GetSolid();
+                Solid solid = new Solid(GetPrisms());
                 Point c = new AABB(solid.MinimumPoint, solid.MaximumPoint).GetCenterPoint();
                 switch (name.Substring(14))
                 {
@@ -301,9 +308,15 @@ namespace Tekla.Structures.Model
         }
 
         // The longer in-plane extent of the body in the part's own coordinates.
+        // The part's own frame, from its fields as they are.
+        internal virtual CoordinateSystem LengthFrame()
+        {
+            return new CoordinateSystem();
+        }
+
         internal virtual double GetLength()
         {
-            Matrix toLocal = MatrixFactory.ToCoordinateSystem(GetCoordinateSystem());
+            Matrix toLocal = MatrixFactory.ToCoordinateSystem(LengthFrame());
             List<Point> points = GetPrisms().SelectMany(p => p.Section.Concat(p.Section.Select(q => q + p.Sweep))).Select(toLocal.Transform).ToList();
             if (points.Count == 0)
             {
@@ -391,7 +404,8 @@ namespace Tekla.Structures.Model
 
         public override CoordinateSystem GetCoordinateSystem()
         {
-            return BeamCoordinateSystem(StartPoint, EndPoint, Position);
+            Beam beam = (Beam)InCurrentPlane();
+            return BeamCoordinateSystem(beam.StartPoint, beam.EndPoint, beam.Position);
         }
 
         public ArrayList GetCenterLine(bool withCutsFittings)
@@ -436,11 +450,12 @@ namespace Tekla.Structures.Model
 
         public override CoordinateSystem GetCoordinateSystem()
         {
-            if (Contour.ContourPoints.Count < 2)
+            PolyBeam beam = (PolyBeam)InCurrentPlane();
+            if (beam.Contour.ContourPoints.Count < 2)
             {
                 return new CoordinateSystem();
             }
-            return BeamCoordinateSystem((Point)Contour.ContourPoints[0], (Point)Contour.ContourPoints[1], Position);
+            return BeamCoordinateSystem((Point)beam.Contour.ContourPoints[0], (Point)beam.Contour.ContourPoints[1], beam.Position);
         }
     }
 
@@ -490,15 +505,26 @@ namespace Tekla.Structures.Model
             return new List<Solid.Prism> { new Solid.Prism(section, n * thickness) };
         }
 
-        public override CoordinateSystem GetCoordinateSystem()
+        internal override CoordinateSystem LengthFrame()
         {
             if (Contour.ContourPoints.Count < 2)
             {
                 return new CoordinateSystem();
             }
-            Point origin = (Point)Contour.ContourPoints[0];
-            Vector x = new Vector((Point)Contour.ContourPoints[1] - origin).GetNormal();
-            return new CoordinateSystem(new Point(origin), x, Normal().Cross(x));
+            Vector x = new Vector((Point)Contour.ContourPoints[1] - (Point)Contour.ContourPoints[0]);
+            return new CoordinateSystem((Point)Contour.ContourPoints[0], x, Normal().Cross(x));
+        }
+
+        public override CoordinateSystem GetCoordinateSystem()
+        {
+            ContourPlate plate = (ContourPlate)InCurrentPlane();
+            if (plate.Contour.ContourPoints.Count < 2)
+            {
+                return new CoordinateSystem();
+            }
+            Point origin = (Point)plate.Contour.ContourPoints[0];
+            Vector x = new Vector((Point)plate.Contour.ContourPoints[1] - origin).GetNormal();
+            return new CoordinateSystem(new Point(origin), x, plate.Normal().Cross(x));
         }
     }
 
@@ -518,9 +544,14 @@ namespace Tekla.Structures.Model
             return new List<Solid.Prism> { Box(StartPoint, EndPoint, Profile, Position) };
         }
 
-        public override CoordinateSystem GetCoordinateSystem()
+        internal override CoordinateSystem LengthFrame()
         {
             return BeamCoordinateSystem(StartPoint, EndPoint, Position);
+        }
+
+        public override CoordinateSystem GetCoordinateSystem()
+        {
+            return ((Brep)InCurrentPlane()).LengthFrame();
         }
     }
 
