@@ -81,13 +81,14 @@ namespace Tekla.Structures.Model
         // The bolts in the group's own coordinates: x along First-SecondPosition, y across.
         internal abstract List<Point> LocalPositions();
 
+        // In the work plane current at the call.
         public ArrayList BoltPositions
         {
             get
             {
-                CoordinateSystem cs = GetCoordinateSystem();
-                Matrix toGlobal = MatrixFactory.FromCoordinateSystem(cs);
-                return new ArrayList(LocalPositions().Select(p => toGlobal.Transform(p)).ToList());
+                BoltGroup current = (Identifier.ID == 0 ? null : ModelStore.SelectCopy(Identifier) as BoltGroup) ?? this;
+                Matrix toGlobal = MatrixFactory.FromCoordinateSystem(current.GetCoordinateSystem());
+                return new ArrayList(current.LocalPositions().Select(p => toGlobal.Transform(p)).ToList());
             }
         }
 

@@ -90,9 +90,11 @@ namespace Tekla.Structures.Model
         // One polyline per bar, in the current plane.
         internal abstract List<RebarGeometry> Bars();
 
+        // In the work plane current at the call.
         public ArrayList GetRebarGeometries(bool withHooks)
         {
-            return new ArrayList(Bars());
+            Reinforcement current = Identifier.ID == 0 ? null : ModelStore.SelectCopy(Identifier) as Reinforcement;
+            return new ArrayList((current ?? this).Bars());
         }
 
         // The diameter of a bar size: the catalog's for the size and grade, else the size's number.
