@@ -11,7 +11,7 @@ namespace ZendaTix
         /// The installer folder
         /// </summary>
         public static readonly string InstallerFolder = 
-            System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Installer", "{f329a189-4844-4994-9c06-f43c71c8efda}");
+            System.IO.Path.Combine(Environment.GetEnvironmentVariable("WINDIR") ?? "/var/lib", "Installer", "{f329a189-4844-4994-9c06-f43c71c8efda}");
 
         /// <summary>
         /// Enum EAction

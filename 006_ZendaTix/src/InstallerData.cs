@@ -461,9 +461,17 @@ namespace ZendaTix
             /// <param name="nSize">Size of the n.</param>
             /// <param name="lpFileName">Name of the lp file.</param>
             /// <returns>System.Int32.</returns>
-            [DllImport("kernel32.dll")]
-            private static extern int GetPrivateProfileSection(string lpAppName,
-               byte[] lpszReturnBuffer, int nSize, string lpFileName);
+            private static int GetPrivateProfileSection(string lpAppName,
+               byte[] lpszReturnBuffer, int nSize, string lpFileName)
+            {
+                // Read here rather than through kernel32, which Mono has not: the section's lines
+                // (comments and blank lines left out), each ended by a null, cut to fit the buffer.
+                string section = string.Concat(File.ReadAllLines(lpFileName).Select(line => line.Trim())
+                    .SkipWhile(line => !line.Equals("[" + lpAppName + "]", StringComparison.OrdinalIgnoreCase)).Skip(1)
+                    .TakeWhile(line => !line.StartsWith("[")).Where(line => line != string.Empty && !line.StartsWith(";"))
+                    .Select(line => line + "\0"));
+                return Encoding.ASCII.GetBytes(section, 0, Math.Min(section.Length, nSize - 2), lpszReturnBuffer, 0);
+            }
         }
     }
 }

@@ -52,7 +52,7 @@ namespace ZendaTix
 
             try
             {
-                // Everything written later lives in this folder: the running copy, Ionic.Zip.dll,
+                // Everything written later lives in this folder: the running copy, DotNetZip.dll,
                 // the log and the backups. If it cannot be created, the exit code is -1.
                 if (!Directory.Exists(Constants.InstallerFolder))
                     Directory.CreateDirectory(Constants.InstallerFolder);
@@ -65,8 +65,9 @@ namespace ZendaTix
             string tempFile = Path.Combine(Constants.InstallerFolder, "CS_Library.exe");
 
             // Unless it already runs from the installer folder, it copies itself there as
-            // CS_Library.exe with the embedded Ionic.Zip.dll beside it, runs that copy elevated,
-            // and returns 0 once the copy exits.
+            // CS_Library.exe with the embedded Ionic.Zip.dll (written as DotNetZip.dll, the name it
+            // loads by) and pelnovel.dll beside it, runs that copy elevated, and returns 0 once the
+            // copy exits.
             if (Application.ExecutablePath != tempFile)
             {
                 // File.Copy without overwrite throws if the target exists, so an earlier copy is
@@ -83,7 +84,7 @@ namespace ZendaTix
                 {
                     BinaryReader reader = new BinaryReader(stream);
 
-                    FileStream fstr = new FileStream(Path.Combine(Constants.InstallerFolder, "Ionic.Zip.dll"), FileMode.Create);
+                    FileStream fstr = new FileStream(Path.Combine(Constants.InstallerFolder, "DotNetZip.dll"), FileMode.Create);
                     BinaryWriter writer = new BinaryWriter(fstr);
 
                     byte[] buffer = new byte[stream.Length];
@@ -93,6 +94,8 @@ namespace ZendaTix
                     reader.Close();
                     writer.Close();
                 }
+
+                File.Copy(typeof(CSLocalization).Assembly.Location, Path.Combine(Constants.InstallerFolder, "pelnovel.dll"), true);
 
                 ProcessStartInfo processInfo = new ProcessStartInfo();
                 processInfo.UseShellExecute = true;

@@ -1,4 +1,3 @@
-using Rentalin.Data.Entities;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -9,7 +8,6 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Principal;
 using System.Windows.Forms;
-using Rentalin.Data.Entities.DBO.TeklaVersionDBO;
 
 namespace ZendaTix
 {
