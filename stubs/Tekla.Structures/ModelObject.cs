@@ -70,7 +70,7 @@ namespace Tekla.Structures.Model
 
         internal static bool Is(ModelObject o, int id)
         {
-            return o != null && o.Identifier != null && o.Identifier.ID == id;
+            return id != 0 && o != null && o.Identifier != null && o.Identifier.ID == id;
         }
 
         internal virtual void OnDeleted()
