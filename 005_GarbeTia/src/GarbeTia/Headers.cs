@@ -221,10 +221,10 @@ namespace GarbeTia
             weld_Changed_LocalPosition = 42;
             total_PointsPosition = 43;
 
-            // Both length columns share one unit, read through ResourceStrings.Decode, so changing
+            // Both length columns share one unit, read through StringTable.Decode, so changing
             // the key changes both.
-            length_AboveUnit = ResourceStrings.Decode(69662);
-            length_BelowUnit = ResourceStrings.Decode(69662);
+            length_AboveUnit = StringTable.Decode(69662);
+            length_BelowUnit = StringTable.Decode(69662);
             // Lengths default to two decimal places.
             length_AboveDec = 2;
             length_BelowDec = 2;

@@ -33,7 +33,7 @@ namespace GarbeTia
       // here.
       try
       {
-        ExecuteSql( ResourceStrings.Decode( 19762 ) );
+        ExecuteSql( StringTable.Decode( 19762 ) );
       }
       catch
       {
@@ -157,12 +157,12 @@ namespace GarbeTia
 
       // Enter Assembly directory listing here.
       string assemblyListFilePath = string.Empty;
-      TeklaStructuresSettings.GetAdvancedOption( ResourceStrings.Decode( 6695 ), ref assemblyListFilePath );
+      TeklaStructuresSettings.GetAdvancedOption( StringTable.Decode( 6695 ), ref assemblyListFilePath );
       string[] setAssemblyFilePath = assemblyListFilePath.Split(';');
       // The advanced option can list several directories separated by semicolons; only the first
       // is used.
       assemblyListFilePath = setAssemblyFilePath[0];
-      string assemblyListFileName = ResourceStrings.Decode( 20075 );
+      string assemblyListFileName = StringTable.Decode( 20075 );
       // If the configured file name already contains a backslash, it is treated as a full path and
       // the directory from the option is ignored.
       if ( assemblyListFileName.Split('\\').Length > 1 )
@@ -172,8 +172,8 @@ namespace GarbeTia
       // Enter file name for text file here.
       string newModelPathAndOutputFilename = model.GetInfo().ModelPath;
       string opStr = string.Empty;
-      TeklaStructuresSettings.GetAdvancedOption( ResourceStrings.Decode( 19980 ), ref opStr );
-      string revisionsFileName = ResourceStrings.Decode( 20007 );
+      TeklaStructuresSettings.GetAdvancedOption( StringTable.Decode( 19980 ), ref opStr );
+      string revisionsFileName = StringTable.Decode( 20007 );
       // The option value is split on dots, and the second piece names the output subfolder, so a
       // value without a dot throws IndexOutOfRange at sv[1].
       string[] sv = opStr.Split('.');
@@ -218,7 +218,7 @@ namespace GarbeTia
       if (origin == "Model")
         sw.WriteLine("(Original Part or Part with Changes Removed from the Model)");
       else
-        sw.WriteLine(ResourceStrings.Decode( 20215 ));
+        sw.WriteLine(StringTable.Decode( 20215 ));
       for (int rI = 0; rI < updatedProps.Count; rI++)
       {
         string upStr = updatedProps[rI];
@@ -254,7 +254,7 @@ namespace GarbeTia
       for ( int count = 0; count < span.Count; count++ )
       {
         string header = span[count];
-        if ( header == ResourceStrings.Decode( 18914 ) )
+        if ( header == StringTable.Decode( 18914 ) )
         {
           if (  partDiffs.id )
           {
@@ -266,7 +266,7 @@ namespace GarbeTia
           }
         }
           /*origin*/
-        else if ( header == ResourceStrings.Decode( 18925 ) )
+        else if ( header == StringTable.Decode( 18925 ) )
         {
           if (  partDiffs.newOrigin )
           {
@@ -275,7 +275,7 @@ namespace GarbeTia
             aeh.NextColumn();
           }
         }
-        else if ( header == ResourceStrings.Decode( 19465 ) )
+        else if ( header == StringTable.Decode( 19465 ) )
         {
           if (  partDiffs.name )
           {
@@ -286,7 +286,7 @@ namespace GarbeTia
             } );
           }
         }
-        else if ( header == ResourceStrings.Decode( 19487 ) )
+        else if ( header == StringTable.Decode( 19487 ) )
         {
           if ( partDiffs.prefix)
           {
@@ -297,7 +297,7 @@ namespace GarbeTia
              });
           }
         }
-        else if ( header == ResourceStrings.Decode( 19494 ) )
+        else if ( header == StringTable.Decode( 19494 ) )
         {
           if ( partDiffs.startNumber )
           {
@@ -308,7 +308,7 @@ namespace GarbeTia
              } );
           }
         }
-        else if ( header == ResourceStrings.Decode( 19499 ) )
+        else if ( header == StringTable.Decode( 19499 ) )
         {
           // Moved, changed, weld and bolt columns appear only when includeBoltPlateCutting is set
           // and the difference flag is set.
@@ -321,7 +321,7 @@ namespace GarbeTia
             } );
           }
         }
-        else if ( header == ResourceStrings.Decode( 19514 ) )
+        else if ( header == StringTable.Decode( 19514 ) )
         {
           if ( partDiffs.changed && includeBoltPlateCutting )
           {
@@ -332,7 +332,7 @@ namespace GarbeTia
             } );
           }
         }
-        else if ( header == ResourceStrings.Decode( 19663 ) )
+        else if ( header == StringTable.Decode( 19663 ) )
         {
           if ( partDiffs.weldChanged && includeBoltPlateCutting )
           {
@@ -343,7 +343,7 @@ namespace GarbeTia
             } );
           }
         }
-        else if ( header == ResourceStrings.Decode( 19676 ) )
+        else if ( header == StringTable.Decode( 19676 ) )
         {
           if ( partDiffs.boltChanged && includeBoltPlateCutting )
           {
@@ -354,7 +354,7 @@ namespace GarbeTia
              } );
           }
         }
-        else if ( header == ResourceStrings.Decode( 18847 ) )
+        else if ( header == StringTable.Decode( 18847 ) )
         {
           // Added, removed and the two columns after them are written unconditionally whenever
           // they appear in span.
@@ -364,7 +364,7 @@ namespace GarbeTia
            ReportWriter.TextStyle.Bold
            } );
         }
-        else if ( header == ResourceStrings.Decode( 18838 ) )
+        else if ( header == StringTable.Decode( 18838 ) )
         {
           aeh.WriteHighlightedCell( csLocalization.GetText( "removedFromModel" ), true, new ReportWriter.TextStyle[]
           {
@@ -372,29 +372,29 @@ namespace GarbeTia
             ReportWriter.TextStyle.Bold
             } );
         }
-        else if ( header == ResourceStrings.Decode( 18854 ) )
+        else if ( header == StringTable.Decode( 18854 ) )
         {
-          aeh.WriteHighlightedCell( csLocalization.GetText( ResourceStrings.Decode( 5782 ) ), true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell( csLocalization.GetText( StringTable.Decode( 5782 ) ), true, new ReportWriter.TextStyle[]
           {
             ReportWriter.TextStyle.Normal, 
             ReportWriter.TextStyle.Bold
             } );
         }
-        else if ( header == ResourceStrings.Decode( 18861 ) )
+        else if ( header == StringTable.Decode( 18861 ) )
         {
-          aeh.WriteHighlightedCell( csLocalization.GetText( ResourceStrings.Decode( 5786 ) ), true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell( csLocalization.GetText( StringTable.Decode( 5786 ) ), true, new ReportWriter.TextStyle[]
           {
             ReportWriter.TextStyle.Normal, 
             ReportWriter.TextStyle.Bold
             } );
         }
-        else if ( partDiffs.uda && span[count].ToUpper().StartsWith( ResourceStrings.Decode( 19091 ) ) )
+        else if ( partDiffs.uda && span[count].ToUpper().StartsWith( StringTable.Decode( 19091 ) ) )
         {
           // Removes the first four characters as a fixed-width prefix, so the prefix matched by
           // StartsWith must be four characters long, or the UDA name shown will be cut wrong; this
           // branch is reached only when no fixed header above matched first.
           string udaName = span[count].Substring(4, span[count].Length - 4);
-          aeh.WriteHighlightedCell(csLocalization.GetText( ResourceStrings.Decode( 19103 ) ) + ResourceStrings.Decode( 7748 ) + udaName, true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell(csLocalization.GetText( StringTable.Decode( 19103 ) ) + StringTable.Decode( 7748 ) + udaName, true, new ReportWriter.TextStyle[]
           {
             ReportWriter.TextStyle.Normal,
             ReportWriter.TextStyle.Bold
@@ -403,13 +403,13 @@ namespace GarbeTia
           // many dynamic columns were added, not the total number of header cells written.
           newCount++;
         }
-        else if ( partDiffs.template && span[count].StartsWith( ResourceStrings.Decode( 19104 ) ) )
+        else if ( partDiffs.template && span[count].StartsWith( StringTable.Decode( 19104 ) ) )
         {
           // Removes the first nine characters as a fixed-width prefix, so the template prefix
           // checked above must be nine characters long; unlike the UDA test, this match is
           // case-sensitive.
           string templateName = span[count].Substring(9, span[count].Length - 9);
-          aeh.WriteHighlightedCell(csLocalization.GetText( ResourceStrings.Decode( 19113 ) ) + ResourceStrings.Decode( 7748 ) + templateName, true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell(csLocalization.GetText( StringTable.Decode( 19113 ) ) + StringTable.Decode( 7748 ) + templateName, true, new ReportWriter.TextStyle[]
           {
             ReportWriter.TextStyle.Normal,
             ReportWriter.TextStyle.Bold

@@ -30,49 +30,49 @@ namespace GarbeTia
             string cellString = string.Empty;
             ReportWriter xlWorkSheet = new ReportWriter();
             Excel.Workbook workBook = xlWorkSheet.Workbook;
-            string text = ResourceStrings.Decode(20100);
+            string text = StringTable.Decode(20100);
             workBook.Author = text;
             Excel.Workbook titleBook = xlWorkSheet.Workbook;
-            string title = ResourceStrings.Decode(20100);
+            string title = StringTable.Decode(20100);
             titleBook.Title = title;
             Excel.Worksheet workSheet = xlWorkSheet.Worksheet;
-            string text2 = csLocalization.GetText(ResourceStrings.Decode(19195));
+            string text2 = csLocalization.GetText(StringTable.Decode(19195));
             workSheet.Name = text2;
             xlWorkSheet.NextRow();
             xlWorkSheet.NextRow();
-            xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(41582)), new TextStyle[0]);
+            xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(41582)), new TextStyle[0]);
             xlWorkSheet.NextColumn();
             xlWorkSheet.NextColumn();
             xlWorkSheet.NextColumn();
             xlWorkSheet.NextColumn();
             xlWorkSheet.NextColumn();
             xlWorkSheet.NextColumn();
-            xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19295)), new TextStyle[0]);
-            xlWorkSheet.WriteCell(DateTime.Now.Date.ToString(ResourceStrings.Decode(19297)), new TextStyle[0]);
+            xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(19295)), new TextStyle[0]);
+            xlWorkSheet.WriteCell(DateTime.Now.Date.ToString(StringTable.Decode(19297)), new TextStyle[0]);
             xlWorkSheet.NextRow();
-            xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19316)) + ResourceStrings.Decode(19592), new TextStyle[0]);
+            xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(19316)) + StringTable.Decode(19592), new TextStyle[0]);
             xlWorkSheet.WriteCell(model.GetInfo().ModelName.Split(new char[]{'.'})[0], new TextStyle[0]);
             xlWorkSheet.NextColumn();
             xlWorkSheet.NextColumn();
             xlWorkSheet.NextColumn();
             xlWorkSheet.NextColumn();
             xlWorkSheet.NextColumn();
-            xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19201)), new TextStyle[0]);
-            xlWorkSheet.WriteCell(DateTime.Now.ToString(ResourceStrings.Decode(19211)), new TextStyle[0]);
+            xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(19201)), new TextStyle[0]);
+            xlWorkSheet.WriteCell(DateTime.Now.ToString(StringTable.Decode(19211)), new TextStyle[0]);
             xlWorkSheet.NextRow();
             string[] array  = GetListBoxSelectedItem(rightListBox).ToString().Split(new char[] { ' ' });
             string[] array2 = GetListBoxSelectedItem(leftListBox).ToString().Split(new char[] { ' ' });
-            xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19228)) + ResourceStrings.Decode(19592), new TextStyle[0]);
+            xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(19228)) + StringTable.Decode(19592), new TextStyle[0]);
             xlWorkSheet.NextRow();
             xlWorkSheet.NextRow();
-            xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19241)) + ResourceStrings.Decode(19592), new TextStyle[0]);
+            xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(19241)) + StringTable.Decode(19592), new TextStyle[0]);
             xlWorkSheet.NextRow();
-            xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19418)), new TextStyle[0]);
+            xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(19418)), new TextStyle[0]);
             xlWorkSheet.NextColumn();
             xlWorkSheet.WriteCell(array[0].ToString(), new TextStyle[0]);
             xlWorkSheet.WriteCell(array[1].ToString(), new TextStyle[0]);
             xlWorkSheet.NextRow();
-            xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19432)), new TextStyle[0]);
+            xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(19432)), new TextStyle[0]);
             xlWorkSheet.NextColumn();
             xlWorkSheet.WriteCell(array2[0].ToString(), new TextStyle[0]);
             xlWorkSheet.WriteCell(array2[1].ToString(), new TextStyle[0]);
@@ -81,7 +81,7 @@ namespace GarbeTia
             int n = 0;
             if (changedBolts.Count > 0)
             {
-                xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(45185)), new TextStyle[0]);
+                xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(45185)), new TextStyle[0]);
                 xlWorkSheet.NextRow();
                 n = CountMarkedItems(xlWorkSheet);
             }
@@ -100,13 +100,13 @@ namespace GarbeTia
                 if (int.Parse(oldBolt[n].ToString()) == int.Parse(newBolt[n].ToString()))
                 {
                     cellString = string.Empty;
-                    string text3 = csLocalization.GetText(ResourceStrings.Decode(19340));
-                    string compareStateResult = csLocalization.GetText(ResourceStrings.Decode(19340));
+                    string text3 = csLocalization.GetText(StringTable.Decode(19340));
+                    string compareStateResult = csLocalization.GetText(StringTable.Decode(19340));
                     // newMarkMarkLoc is the index into the bolt row for the current report column.
                     // It starts at 1 when the 18914 column is absent from reportOrder, so the data
                     // index skips the first slot whether or not that column is listed.
                     int newMarkMarkLoc = 0;
-                    if (!reportOrder.Contains(ResourceStrings.Decode(18914)))
+                    if (!reportOrder.Contains(StringTable.Decode(18914)))
                     {
                         newMarkMarkLoc = 1;
                     }
@@ -116,7 +116,7 @@ namespace GarbeTia
                     // or the two rows read different fields.
                     for (int j = 0; j < reportOrder.Count; j++)
                     {
-                        if (reportOrder[j] == ResourceStrings.Decode(18914))
+                        if (reportOrder[j] == StringTable.Decode(18914))
                         {
                             if (boltHeader.id)
                             {
@@ -124,22 +124,22 @@ namespace GarbeTia
                                 // cellString is reset here rather than appended to, so whatever
                                 // was gathered before the 18914 column is dropped. Moving this
                                 // column later in reportOrder changes the summary text.
-                                cellString = csLocalization.GetText(ResourceStrings.Decode(41398)) + ResourceStrings.Decode(19374);
-                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                                cellString = csLocalization.GetText(StringTable.Decode(41398)) + StringTable.Decode(19374);
+                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                             }
                         }
-                        else  if (reportOrder[j] == ResourceStrings.Decode(18925))
+                        else  if (reportOrder[j] == StringTable.Decode(18925))
                         {
                             if (boltHeader.newOrigin)
                             {
-                                xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19418)), new TextStyle[0]);
+                                xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(19418)), new TextStyle[0]);
                             }
                             // The 18925 column has no data slot in the row. The decrement cancels
                             // the increment at the end of the loop, so the next column reads the
                             // same index.
                             newMarkMarkLoc--;
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45660))
+                        else if (reportOrder[j] == StringTable.Decode(45660))
                         {
                             if (boltHeader.size)
                             {
@@ -153,10 +153,10 @@ namespace GarbeTia
                                 {
                                     xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
                                 }
-                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45657))
+                        else if (reportOrder[j] == StringTable.Decode(45657))
                         {
                             if (boltHeader.standard)
                             {
@@ -168,10 +168,10 @@ namespace GarbeTia
                                 {
                                     xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
-                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45666))
+                        else if (reportOrder[j] == StringTable.Decode(45666))
                         {
                             if (boltHeader.type)
                             {
@@ -183,10 +183,10 @@ namespace GarbeTia
                                 {
                                     xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
-                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(18847))
+                        else if (reportOrder[j] == StringTable.Decode(18847))
                         {
                             if (boltHeader.length)
                             {
@@ -195,16 +195,16 @@ namespace GarbeTia
                                     // Length is rounded and formatted in the chosen unit, then the
                                     // 20156 text is replaced by 7786, so old and new cells share
                                     // one display format.
-                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.lengthUnit, oldBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
+                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.lengthUnit, oldBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.lengthUnit, oldBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.lengthUnit, oldBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
                                 }
-                                cellString = cellString + options.FormatRoundedValue(boltHeader.lengthUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)) + ResourceStrings.Decode(7748);
+                                cellString = cellString + options.FormatRoundedValue(boltHeader.lengthUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)) + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45679))
+                        else if (reportOrder[j] == StringTable.Decode(45679))
                         {
                             if (boltHeader.number)
                             {
@@ -216,10 +216,10 @@ namespace GarbeTia
                                 {
                                     xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
                                 }
-                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45686))
+                        else if (reportOrder[j] == StringTable.Decode(45686))
                         {
                             if (boltHeader.shape)
                             {
@@ -231,25 +231,25 @@ namespace GarbeTia
                                 {
                                     xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
-                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45692))
+                        else if (reportOrder[j] == StringTable.Decode(45692))
                         {
                             if (boltHeader.tolerance)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.toleranceUnit, oldBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
+                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.toleranceUnit, oldBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.toleranceUnit, oldBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.toleranceUnit, oldBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
                                 }
-                                cellString = cellString + options.FormatRoundedValue(boltHeader.toleranceUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)) + ResourceStrings.Decode(7748);
+                                cellString = cellString + options.FormatRoundedValue(boltHeader.toleranceUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)) + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45574))
+                        else if (reportOrder[j] == StringTable.Decode(45574))
                         {
                             if (boltHeader.holeType)
                             {
@@ -261,10 +261,10 @@ namespace GarbeTia
                                 {
                                     xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
-                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45583) || reportOrder[j] == ResourceStrings.Decode(45598))
+                        else if (reportOrder[j] == StringTable.Decode(45583) || reportOrder[j] == StringTable.Decode(45598))
                         {
                             // The two slotted hole columns share one branch, and either flag turns
                             // on both. The raw value is written without the rounding used for
@@ -273,16 +273,16 @@ namespace GarbeTia
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
                                 }
-                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45613))
+                        else if (reportOrder[j] == StringTable.Decode(45613))
                         {
                             if (boltHeader.rotateSlots)
                             {
@@ -294,10 +294,10 @@ namespace GarbeTia
                                 {
                                     xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
-                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                                cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45617))
+                        else if (reportOrder[j] == StringTable.Decode(45617))
                         {
                             if (boltHeader.bolt)
                             {
@@ -306,16 +306,16 @@ namespace GarbeTia
                                     // The written value is the new bolt's flag turned into
                                     // localized 19350 or 19340 text, even though this is the old
                                     // row. Only the bold style shows that old and new differ.
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
-                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340))) + ResourceStrings.Decode(7748);
+                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340))) + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45785) || reportOrder[j] == ResourceStrings.Decode(45794) || reportOrder[j] == ResourceStrings.Decode(45803))
+                        else if (reportOrder[j] == StringTable.Decode(45785) || reportOrder[j] == StringTable.Decode(45794) || reportOrder[j] == StringTable.Decode(45803))
                         {
                             // Any one washer flag turns on all three washer columns. The second
                             // pass checks only washer1, so with washer1 off and washer2 or washer3
@@ -324,16 +324,16 @@ namespace GarbeTia
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
-                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340))) + ResourceStrings.Decode(7748);
+                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340))) + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45630) || reportOrder[j] == ResourceStrings.Decode(45765) || reportOrder[j] == ResourceStrings.Decode(45772) || reportOrder[j] == ResourceStrings.Decode(45771) || reportOrder[j] == ResourceStrings.Decode(45778))
+                        else if (reportOrder[j] == StringTable.Decode(45630) || reportOrder[j] == StringTable.Decode(45765) || reportOrder[j] == StringTable.Decode(45772) || reportOrder[j] == StringTable.Decode(45771) || reportOrder[j] == StringTable.Decode(45778))
                         {
                             // The five hole columns share one branch and any one hole flag turns
                             // on all of them; each column still reads its own index.
@@ -341,31 +341,31 @@ namespace GarbeTia
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
-                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340))) + ResourceStrings.Decode(7748);
+                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340))) + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45820) || reportOrder[j] == ResourceStrings.Decode(45818))
+                        else if (reportOrder[j] == StringTable.Decode(45820) || reportOrder[j] == StringTable.Decode(45818))
                         {
                             if (boltHeader.nut1 || boltHeader.nut2)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
-                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340))) + ResourceStrings.Decode(7748);
+                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340))) + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45696) || reportOrder[j] == ResourceStrings.Decode(45712) || reportOrder[j] == ResourceStrings.Decode(45727) || reportOrder[j] == ResourceStrings.Decode(45734) || reportOrder[j] == ResourceStrings.Decode(45741))
+                        else if (reportOrder[j] == StringTable.Decode(45696) || reportOrder[j] == StringTable.Decode(45712) || reportOrder[j] == StringTable.Decode(45727) || reportOrder[j] == StringTable.Decode(45734) || reportOrder[j] == StringTable.Decode(45741))
                         {
                             // Any part flag turns on all five part columns in the old row, while
                             // the second pass checks only partToBoldTo. With only part1–part4 set,
@@ -377,7 +377,7 @@ namespace GarbeTia
                                     // A value equal to the 41569 text leaves the cell blank but
                                     // still takes a column, so the cells after it stay in line
                                     // with the old row.
-                                    if (oldBolt[newMarkMarkLoc].ToString() == ResourceStrings.Decode(41569))
+                                    if (oldBolt[newMarkMarkLoc].ToString() == StringTable.Decode(41569))
                                     {
                                         xlWorkSheet.NextColumn();
                                     }
@@ -386,7 +386,7 @@ namespace GarbeTia
                                         xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignRight });
                                     }
                                 }
-                                else  if (oldBolt[newMarkMarkLoc].ToString() == ResourceStrings.Decode(41569))
+                                else  if (oldBolt[newMarkMarkLoc].ToString() == StringTable.Decode(41569))
                                 {
                                     xlWorkSheet.NextColumn();
                                 }
@@ -397,10 +397,10 @@ namespace GarbeTia
                                 // In the summary text the 41569 value becomes an empty entry, yet
                                 // the 7748 separator is still added, so the number of fields does
                                 // not change.
-                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString() == ResourceStrings.Decode(41569) ? string.Empty : newBolt[newMarkMarkLoc].ToString()) + ResourceStrings.Decode(7748);
+                                cellString = cellString + (newBolt[newMarkMarkLoc].ToString() == StringTable.Decode(41569) ? string.Empty : newBolt[newMarkMarkLoc].ToString()) + StringTable.Decode(7748);
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45748))
+                        else if (reportOrder[j] == StringTable.Decode(45748))
                         {
                             // The 18925 entry and this column differ in width. This column reads
                             // two adjacent values (index and index + 1) and writes no cell in the
@@ -413,16 +413,16 @@ namespace GarbeTia
                                     // text3 starts as the localized 19340 text and changes to
                                     // 19350 when either value differs. The second pass reads text3
                                     // again, so it must not be reset between the two passes.
-                                    text3 = csLocalization.GetText(ResourceStrings.Decode(19350));
+                                    text3 = csLocalization.GetText(StringTable.Decode(19350));
                                 }
                                 xlWorkSheet.NextColumn();
-                                cellString = cellString + text3 + ResourceStrings.Decode(7748);
+                                cellString = cellString + text3 + StringTable.Decode(7748);
                             }
                             // This column uses two slots. With the increment at the end of the
                             // loop, the index moves on by two.
                             newMarkMarkLoc++;
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45898))
+                        else if (reportOrder[j] == StringTable.Decode(45898))
                         {
                             // The moved-bolt check parses three adjacent values as doubles and
                             // compares them with pelnovel.Compare.NE. Each of the three must
@@ -433,17 +433,17 @@ namespace GarbeTia
                                      pelnovel.Compare.NE(double.Parse(oldBolt[newMarkMarkLoc + 1].ToString()), double.Parse(newBolt[newMarkMarkLoc + 1].ToString())) ||
                                      pelnovel.Compare.NE(double.Parse(oldBolt[newMarkMarkLoc + 2].ToString()), double.Parse(newBolt[newMarkMarkLoc + 2].ToString())))
                                 {
-                                    compareStateResult = csLocalization.GetText(ResourceStrings.Decode(19350));
+                                    compareStateResult = csLocalization.GetText(StringTable.Decode(19350));
                                 }
                                 xlWorkSheet.NextColumn();
-                                cellString = cellString + compareStateResult + ResourceStrings.Decode(7748);
+                                cellString = cellString + compareStateResult + StringTable.Decode(7748);
                             }
                             // Three slots for this column: += 2 here plus the loop increment. For
                             // example, if this column starts at index 7, the next column reads
                             // index 10.
                             newMarkMarkLoc += 2;
                         }
-                        else if ((boltHeader.uda && reportOrder[j].ToUpper().StartsWith(ResourceStrings.Decode(19091))) || (boltHeader.template && reportOrder[j].StartsWith(ResourceStrings.Decode(19104))))
+                        else if ((boltHeader.uda && reportOrder[j].ToUpper().StartsWith(StringTable.Decode(19091))) || (boltHeader.template && reportOrder[j].StartsWith(StringTable.Decode(19104))))
                         {
                             if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                             {
@@ -453,7 +453,7 @@ namespace GarbeTia
                             {
                                 xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                             }
-                            cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                            cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                         }
                         else
                         {
@@ -474,7 +474,7 @@ namespace GarbeTia
                     // Changed values are bolded again, so a difference shows in both rows.
                     for (int j = 0; j < reportOrder.Count; j++)
                     {
-                        if (reportOrder[j] == ResourceStrings.Decode(18914))
+                        if (reportOrder[j] == StringTable.Decode(18914))
                         {
                             if (boltHeader.id)
                             {
@@ -483,15 +483,15 @@ namespace GarbeTia
                                 xlWorkSheet.NextColumn();
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(18925))
+                        else if (reportOrder[j] == StringTable.Decode(18925))
                         {
                             if (boltHeader.newOrigin)
                             {
-                                xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19432)), new TextStyle[0]);
+                                xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(19432)), new TextStyle[0]);
                             }
                             newMarkMarkLoc--;
                         }
-                        else  if (reportOrder[j] == ResourceStrings.Decode(45660))
+                        else  if (reportOrder[j] == StringTable.Decode(45660))
                         {
                             if (boltHeader.size)
                             {
@@ -505,7 +505,7 @@ namespace GarbeTia
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45657))
+                        else if (reportOrder[j] == StringTable.Decode(45657))
                         {
                             if (boltHeader.standard)
                             {
@@ -519,7 +519,7 @@ namespace GarbeTia
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45666))
+                        else if (reportOrder[j] == StringTable.Decode(45666))
                         {
                             if (boltHeader.type)
                             {
@@ -533,21 +533,21 @@ namespace GarbeTia
                                 }
                             }
                         }
-                        else  if (reportOrder[j] == ResourceStrings.Decode(18847))
+                        else  if (reportOrder[j] == StringTable.Decode(18847))
                         {
                             if (boltHeader.length)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.lengthUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
+                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.lengthUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.lengthUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.lengthUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.lengthDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45679))
+                        else if (reportOrder[j] == StringTable.Decode(45679))
                         {
                             if (boltHeader.number)
                             {
@@ -561,7 +561,7 @@ namespace GarbeTia
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45686))
+                        else if (reportOrder[j] == StringTable.Decode(45686))
                         {
                             if (boltHeader.shape)
                             {
@@ -575,21 +575,21 @@ namespace GarbeTia
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45692))
+                        else if (reportOrder[j] == StringTable.Decode(45692))
                         {
                             if (boltHeader.tolerance)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.toleranceUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
+                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.toleranceUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.toleranceUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(options.FormatRoundedValue(boltHeader.toleranceUnit, newBolt[newMarkMarkLoc].ToString(), boltHeader.toleranceDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45574))
+                        else if (reportOrder[j] == StringTable.Decode(45574))
                         {
                             if (boltHeader.holeType)
                             {
@@ -603,21 +603,21 @@ namespace GarbeTia
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45583) || reportOrder[j] == ResourceStrings.Decode(45598))
+                        else if (reportOrder[j] == StringTable.Decode(45583) || reportOrder[j] == StringTable.Decode(45598))
                         {
                             if (boltHeader.slottedHoleX || boltHeader.slottedHoleY)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().Replace(ResourceStrings.Decode(20156), ResourceStrings.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)), new TextStyle[] { TextStyle.AlignRight, TextStyle.Bold });
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45613))
+                        else if (reportOrder[j] == StringTable.Decode(45613))
                         {
                             if (boltHeader.rotateSlots)
                             {
@@ -631,69 +631,69 @@ namespace GarbeTia
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45617))
+                        else if (reportOrder[j] == StringTable.Decode(45617))
                         {
                             if (boltHeader.bolt)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45785) || reportOrder[j] == ResourceStrings.Decode(45794) || reportOrder[j] == ResourceStrings.Decode(45803))
+                        else if (reportOrder[j] == StringTable.Decode(45785) || reportOrder[j] == StringTable.Decode(45794) || reportOrder[j] == StringTable.Decode(45803))
                         {
                             if (boltHeader.washer1)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45630) || reportOrder[j] == ResourceStrings.Decode(45765) || reportOrder[j] == ResourceStrings.Decode(45772) || reportOrder[j] == ResourceStrings.Decode(45771) || reportOrder[j] == ResourceStrings.Decode(45778))
+                        else if (reportOrder[j] == StringTable.Decode(45630) || reportOrder[j] == StringTable.Decode(45765) || reportOrder[j] == StringTable.Decode(45772) || reportOrder[j] == StringTable.Decode(45771) || reportOrder[j] == StringTable.Decode(45778))
                         {
                             if (boltHeader.hole1 || boltHeader.hole2 || boltHeader.hole3 || boltHeader.hole4 || boltHeader.hole5)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45820) || reportOrder[j] == ResourceStrings.Decode(45818))
+                        else if (reportOrder[j] == StringTable.Decode(45820) || reportOrder[j] == StringTable.Decode(45818))
                         {
                             if (boltHeader.nut1 || boltHeader.nut2)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == ResourceStrings.Decode(41573) ? csLocalization.GetText(ResourceStrings.Decode(19350)) : csLocalization.GetText(ResourceStrings.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45696) || reportOrder[j] == ResourceStrings.Decode(45712) || reportOrder[j] == ResourceStrings.Decode(45727) || reportOrder[j] == ResourceStrings.Decode(45734) || reportOrder[j] == ResourceStrings.Decode(45741))
+                        else if (reportOrder[j] == StringTable.Decode(45696) || reportOrder[j] == StringTable.Decode(45712) || reportOrder[j] == StringTable.Decode(45727) || reportOrder[j] == StringTable.Decode(45734) || reportOrder[j] == StringTable.Decode(45741))
                         {
                             if (boltHeader.partToBoldTo)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    if (newBolt[newMarkMarkLoc].ToString() == ResourceStrings.Decode(41569))
+                                    if (newBolt[newMarkMarkLoc].ToString() == StringTable.Decode(41569))
                                     {
                                         xlWorkSheet.NextColumn();
                                     }
@@ -702,7 +702,7 @@ namespace GarbeTia
                                         xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString(), new TextStyle[] { TextStyle.AlignRight });
                                     }
                                 }
-                                else if (newBolt[newMarkMarkLoc].ToString() == ResourceStrings.Decode(41569))
+                                else if (newBolt[newMarkMarkLoc].ToString() == StringTable.Decode(41569))
                                 {
                                     xlWorkSheet.NextColumn();
                                 }
@@ -712,14 +712,14 @@ namespace GarbeTia
                                 }
                             }
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45748))
+                        else if (reportOrder[j] == StringTable.Decode(45748))
                         {
                             if (boltHeader.distanceBetweenBolt)
                             {
                                 // text3 holds localized text, while the comparison is against the
                                 // undecoded 10447 resource, so the bold choice depends on whether
                                 // that localized text equals it.
-                                if (text3 != ResourceStrings.Decode(10447))
+                                if (text3 != StringTable.Decode(10447))
                                 {
                                     xlWorkSheet.WriteCell(text3, new TextStyle[] { TextStyle.AlignLeft });
                                 }
@@ -730,11 +730,11 @@ namespace GarbeTia
                             }
                             newMarkMarkLoc++;
                         }
-                        else if (reportOrder[j] == ResourceStrings.Decode(45898))
+                        else if (reportOrder[j] == StringTable.Decode(45898))
                         {
                             if (boltHeader.movedBolts)
                             {
-                                if (compareStateResult != ResourceStrings.Decode(10447))
+                                if (compareStateResult != StringTable.Decode(10447))
                                 {
                                     xlWorkSheet.WriteCell(compareStateResult, new TextStyle[] { TextStyle.AlignLeft });
                                 }
@@ -745,7 +745,7 @@ namespace GarbeTia
                             }
                             newMarkMarkLoc += 2;
                         }
-                        else if ((boltHeader.uda && reportOrder[j].ToUpper().StartsWith(ResourceStrings.Decode(19091))) || (boltHeader.template && reportOrder[j].StartsWith(ResourceStrings.Decode(19104))))
+                        else if ((boltHeader.uda && reportOrder[j].ToUpper().StartsWith(StringTable.Decode(19091))) || (boltHeader.template && reportOrder[j].StartsWith(StringTable.Decode(19104))))
                         {
                             if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                             {
@@ -758,7 +758,7 @@ namespace GarbeTia
                             // This is the only branch in the second pass that adds to cellString.
                             // The text is added after cellString was already stored in
                             // markingInfo, so it never reaches the summary.
-                            cellString = cellString + newBolt[newMarkMarkLoc].ToString() + ResourceStrings.Decode(7748);
+                            cellString = cellString + newBolt[newMarkMarkLoc].ToString() + StringTable.Decode(7748);
                         }
                         else
                         {
@@ -773,7 +773,7 @@ namespace GarbeTia
             if (newBolts.Count != 0)
             {
                 xlWorkSheet.NextRow();
-                xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(41558)), new TextStyle[0]);
+                xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(41558)), new TextStyle[0]);
                 xlWorkSheet.NextRow();
                 // The return value is dropped here. Only the changed section uses it, as the index
                 // of the integer compared for each pair.
@@ -793,7 +793,7 @@ namespace GarbeTia
             if (deletedBolts.Count != 0)
             {
                 xlWorkSheet.NextRow();
-                xlWorkSheet.WriteCell(csLocalization.GetText(ResourceStrings.Decode(41403)), new TextStyle[0]);
+                xlWorkSheet.WriteCell(csLocalization.GetText(StringTable.Decode(41403)), new TextStyle[0]);
                 xlWorkSheet.NextRow();
                 CountMarkedItems(xlWorkSheet);
                 xlWorkSheet.NextRow();
@@ -816,7 +816,7 @@ namespace GarbeTia
             catch (Exception e)
             {
                 e.ToString();
-                MessageBox.Show(this, csLocalization.GetText(ResourceStrings.Decode(20104)), ResourceStrings.Decode(93), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(this, csLocalization.GetText(StringTable.Decode(20104)), StringTable.Decode(93), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             // Opening the saved workbook depends on includeDeletedCheckBox. If the save failed,
             // Process.Start can throw for a file that does not exist.
@@ -828,7 +828,7 @@ namespace GarbeTia
             // always-empty list, then the 41479 text.
             reportSections.Add(markingInfo);
             reportSections.Add(emptyInfo);
-            reportSections.Add(ResourceStrings.Decode(41479));
+            reportSections.Add(StringTable.Decode(41479));
         }
     }
 

@@ -20,7 +20,7 @@ namespace GarbeTia
             // one's. When they are equal or in order, the suffix stays empty.
             if (GetComboBoxSelectedIndex(oldUDADatecomboBox) > GetComboBoxSelectedIndex(newUDADatecomboBox))
             {
-                querySuffix = ResourceStrings.Decode(1079);
+                querySuffix = StringTable.Decode(1079);
             }
 
             SQLiteCommand command;
@@ -60,15 +60,15 @@ namespace GarbeTia
             summaryCommand.Connection = dbConnection;
             // The same two snapshot ids appear in both orders, old-then-new and then new-then-old,
             // so the query can compare the two snapshots in both directions.
-            summaryCommand.CommandText = ResourceStrings.Decode(10538) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(1732) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(1745) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(1732) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(11102) + querySuffix;
+            summaryCommand.CommandText = StringTable.Decode(10538) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(1732) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(1745) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(1732) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(11102) + querySuffix;
 
             SQLiteCommand partAssemblyCommand = new SQLiteCommand();
             partAssemblyCommand.Connection = dbConnection;
-            partAssemblyCommand.CommandText = ResourceStrings.Decode(14655) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(14836) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(14761);
+            partAssemblyCommand.CommandText = StringTable.Decode(14655) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(14836) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(14761);
 
             SQLiteCommand partAssemblyCommand2 = new SQLiteCommand();
             partAssemblyCommand2.Connection = dbConnection;
-            partAssemblyCommand2.CommandText = ResourceStrings.Decode(14655) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(14836) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(14761);
+            partAssemblyCommand2.CommandText = StringTable.Decode(14655) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(14836) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(14761);
 
             allAssembly = new ArrayList();
             newAssembly = new ArrayList();
@@ -79,33 +79,33 @@ namespace GarbeTia
 
             SQLiteCommand collectionCommand = new SQLiteCommand();
             collectionCommand.Connection = dbConnection;
-            collectionCommand.CommandText = ResourceStrings.Decode(11775) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(1732) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(1745) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(1732) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(11970) + querySuffix;
+            collectionCommand.CommandText = StringTable.Decode(11775) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(1732) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(1745) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(1732) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(11970) + querySuffix;
 
             SQLiteCommand summaryCommand2 = new SQLiteCommand();
             summaryCommand2.Connection = dbConnection;
-            summaryCommand2.CommandText = ResourceStrings.Decode(12160) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(15539) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(15824);
+            summaryCommand2.CommandText = StringTable.Decode(12160) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(15539) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(15824);
 
             SQLiteCommand summaryCommand3 = new SQLiteCommand();
             summaryCommand3.Connection = dbConnection;
-            summaryCommand3.CommandText = ResourceStrings.Decode(8212) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(15539) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(15824);
+            summaryCommand3.CommandText = StringTable.Decode(8212) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(15539) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(15824);
 
             SQLiteCommand removedCommand = new SQLiteCommand();
             removedCommand.Connection = dbConnection;
-            removedCommand.CommandText = ResourceStrings.Decode(15927) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(16374) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(16259) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(16374) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(16281) + queryUDA + ResourceStrings.Decode(14069);
+            removedCommand.CommandText = StringTable.Decode(15927) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(16374) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(16259) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(16374) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(16281) + queryUDA + StringTable.Decode(14069);
 
             SQLiteCommand newUDACommand = new SQLiteCommand();
             newUDACommand.Connection = dbConnection;
             // The second table id here comes from rightListBox, while oldUDACommand below uses the
             // combo box in that place.
-            newUDACommand.CommandText = ResourceStrings.Decode(13975) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(14177) + listTableID[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(14114);
+            newUDACommand.CommandText = StringTable.Decode(13975) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(14177) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(14114);
 
             SQLiteCommand oldUDACommand = new SQLiteCommand();
             oldUDACommand.Connection = dbConnection;
-            oldUDACommand.CommandText = ResourceStrings.Decode(13975) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + ResourceStrings.Decode(14177) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + ResourceStrings.Decode(14114);
+            oldUDACommand.CommandText = StringTable.Decode(13975) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(14177) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(14114);
 
             SQLiteCommand oldRevCommand = new SQLiteCommand();
             oldRevCommand.Connection = dbConnection;
-            oldRevCommand.CommandText = ResourceStrings.Decode(14309) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)];
+            oldRevCommand.CommandText = StringTable.Decode(14309) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)];
 
             SQLiteDataReader summaryReader;
 
@@ -322,7 +322,7 @@ namespace GarbeTia
                 {
                     // The deleted-parts query takes its snapshot ids from the list boxes, not from
                     // the combo boxes used for the other queries.
-                    string deletedPartsQuery = ResourceStrings.Decode(14228) + listTableID[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(10247) + listTableID[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(15824);
+                    string deletedPartsQuery = StringTable.Decode(14228) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(10247) + listTableID[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(15824);
                     LoadDeletedParts(deletedPartsQuery, outputPathBox.Text);
                 }
 
@@ -425,7 +425,7 @@ namespace GarbeTia
                 // This builds one query for each id, so the number of round trips equals
                 // listCollection.Count. The snapshot ids are taken from the list-box selections,
                 // not from the combo boxes that BuildRevisionData uses.
-                partorboltRelated.CommandText = ResourceStrings.Decode(8534) + idParts + ResourceStrings.Decode(8958) + idParts + ResourceStrings.Decode(8841) + listTableID[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(1732) + listTableID[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(1745) + listTableID[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(1732) + listTableID[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(8864);
+                partorboltRelated.CommandText = StringTable.Decode(8534) + idParts + StringTable.Decode(8958) + idParts + StringTable.Decode(8841) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(1732) + listTableID[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(1745) + listTableID[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(1732) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(8864);
 
                 summaryReader = partorboltRelated.ExecuteReader();
 
@@ -470,7 +470,7 @@ namespace GarbeTia
             // name. A name with no '.' is used whole.
             string modelName = model.GetInfo().ModelName.Split('.')[0];
              
-            string connectionString = "URI=file:" + path + ResourceStrings.Decode(7784) + modelName + ResourceStrings.Decode(9042);
+            string connectionString = "URI=file:" + path + StringTable.Decode(7784) + modelName + StringTable.Decode(9042);
 
             // The connection is only created here. The early close on cancellation comes before
             // Open, so nothing needs to be released yet.
@@ -525,15 +525,15 @@ namespace GarbeTia
 
             SQLiteCommand boltCommand = new SQLiteCommand();
             boltCommand.Connection = dbConnection;
-            boltCommand.CommandText = ResourceStrings.Decode(8970) + listTableID[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(1732) + listTableID[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(1745) + listTableID[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(1732) + listTableID[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(9262) + queryUDA + ResourceStrings.Decode(9904);
+            boltCommand.CommandText = StringTable.Decode(8970) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(1732) + listTableID[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(1745) + listTableID[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(1732) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(9262) + queryUDA + StringTable.Decode(9904);
 
             SQLiteCommand newUDACommand = new SQLiteCommand();
             newUDACommand.Connection = dbConnection;
-            newUDACommand.CommandText = ResourceStrings.Decode(10076) + listTableID[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(10046) + listTableID[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(14761);
+            newUDACommand.CommandText = StringTable.Decode(10076) + listTableID[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(10046) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(14761);
 
             SQLiteCommand oldUDACommand = new SQLiteCommand();
             oldUDACommand.Connection = dbConnection;
-            oldUDACommand.CommandText = ResourceStrings.Decode(10076) + listTableID[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(10046) + listTableID[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(14761);
+            oldUDACommand.CommandText = StringTable.Decode(10076) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(10046) + listTableID[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(14761);
 
             if (CheckCancellation(e))
             {

@@ -27,197 +27,197 @@ namespace GarbeTia
             {
                 string column = activeColumns[c];
 
-                if (column == ResourceStrings.Decode(45918))
+                if (column == StringTable.Decode(45918))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2217)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2217)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41724))
+                else if (column == StringTable.Decode(41724))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(5691)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(5691)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(18925))
+                else if (column == StringTable.Decode(18925))
                 {
                     // This column gets no header text, but the writer still advances so the later
                     // headers stay above their own columns.
                     writer.NextColumn();
                 }
-                else if (column == ResourceStrings.Decode(41615))
+                else if (column == StringTable.Decode(41615))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2381)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2381)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41617))
+                else if (column == StringTable.Decode(41617))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2396)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2396)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41637))
+                else if (column == StringTable.Decode(41637))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2413)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2413)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41641))
+                else if (column == StringTable.Decode(41641))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2430)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2430)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41661))
+                else if (column == StringTable.Decode(41661))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2319)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2319)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41800))
+                else if (column == StringTable.Decode(41800))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2343)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2343)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41822))
+                else if (column == StringTable.Decode(41822))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2354)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2354)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41836))
+                else if (column == StringTable.Decode(41836))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2509)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2509)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41851))
+                else if (column == StringTable.Decode(41851))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2529)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2529)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41746))
+                else if (column == StringTable.Decode(41746))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2437)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2437)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41771))
+                else if (column == StringTable.Decode(41771))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2458)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2458)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41921))
+                else if (column == StringTable.Decode(41921))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2492)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2492)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41948))
+                else if (column == StringTable.Decode(41948))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2644)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2644)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41953))
+                else if (column == StringTable.Decode(41953))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2662)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2662)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41974))
+                else if (column == StringTable.Decode(41974))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2672)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2672)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41979))
+                else if (column == StringTable.Decode(41979))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2562)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2562)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41864))
+                else if (column == StringTable.Decode(41864))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2588)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2588)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41887))
+                else if (column == StringTable.Decode(41887))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2600)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2600)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41899))
+                else if (column == StringTable.Decode(41899))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2753)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2753)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41914))
+                else if (column == StringTable.Decode(41914))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2781)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2781)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42062))
+                else if (column == StringTable.Decode(42062))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2798)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2798)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42066))
+                else if (column == StringTable.Decode(42066))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2815)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2815)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42080))
+                else if (column == StringTable.Decode(42080))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2698)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2698)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42098))
+                else if (column == StringTable.Decode(42098))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2721)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2721)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(41996))
+                else if (column == StringTable.Decode(41996))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2744)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2744)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42000))
+                else if (column == StringTable.Decode(42000))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2890)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2890)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42023))
+                else if (column == StringTable.Decode(42023))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2918)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2918)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42039))
+                else if (column == StringTable.Decode(42039))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2931)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2931)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42183))
+                else if (column == StringTable.Decode(42183))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2824)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2824)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42194))
+                else if (column == StringTable.Decode(42194))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2848)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2848)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42221))
+                else if (column == StringTable.Decode(42221))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2872)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2872)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42231))
+                else if (column == StringTable.Decode(42231))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3023)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3023)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42234))
+                else if (column == StringTable.Decode(42234))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3039)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3039)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(45657))
+                else if (column == StringTable.Decode(45657))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(5950)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(5950)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42125))
+                else if (column == StringTable.Decode(42125))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3055)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3055)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42128))
+                else if (column == StringTable.Decode(42128))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3071)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3071)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42139))
+                else if (column == StringTable.Decode(42139))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2959)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2959)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42159))
+                else if (column == StringTable.Decode(42159))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2968)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2968)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42170))
+                else if (column == StringTable.Decode(42170))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(2992)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2992)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(42326))
+                else if (column == StringTable.Decode(42326))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3145)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3145)), new ReportWriter.TextStyle[0]);
                 }
-                else if (column == ResourceStrings.Decode(45941))
+                else if (column == StringTable.Decode(45941))
                 {
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(3169)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3169)), new ReportWriter.TextStyle[0]);
                 }
-                else if (weldHeader.uda && activeColumns[c].ToUpper().StartsWith(ResourceStrings.Decode(19091)))
+                else if (weldHeader.uda && activeColumns[c].ToUpper().StartsWith(StringTable.Decode(19091)))
                 {
                     // Keeps everything after the first four characters, so the cell shows the
                     // localized label followed by the bare attribute name.
                     string newHeaderElement = (activeColumns[c]).Substring(4, activeColumns[c].Length - 4);
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19103)) + ResourceStrings.Decode(7748) + newHeaderElement, new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(19103)) + StringTable.Decode(7748) + newHeaderElement, new ReportWriter.TextStyle[0]);
                 }
-                else if (weldHeader.template && activeColumns[c].StartsWith(ResourceStrings.Decode(19104)))
+                else if (weldHeader.template && activeColumns[c].StartsWith(StringTable.Decode(19104)))
                 {
                     // Keeps everything after the first nine characters, the length of the prefix
                     // this branch assumes.
                     string newHeaderElement = (activeColumns[c]).Substring(9, activeColumns[c].Length - 9);
-                    writer.WriteCell(csLocalization.GetText(ResourceStrings.Decode(19113)) + ResourceStrings.Decode(7748) + newHeaderElement, new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(19113)) + StringTable.Decode(7748) + newHeaderElement, new ReportWriter.TextStyle[0]);
                 }
             }
         }
@@ -248,8 +248,8 @@ namespace GarbeTia
             SetControlEnabled(clearOnStartCheck, false);
             SetControlEnabled(openButton, false);
             SetControlEnabled(modelPathTextBox, false);
-            SetControlText(actionButton2, csLocalization.GetText(ResourceStrings.Decode(41485)));
-            SetControlText(statusLabel2, csLocalization.GetText(ResourceStrings.Decode(41516)));
+            SetControlText(actionButton2, csLocalization.GetText(StringTable.Decode(41485)));
+            SetControlText(statusLabel2, csLocalization.GetText(StringTable.Decode(41516)));
             SetControlEnabled(saveLoad, false);
             SetControlEnabled(actionButton, false);
 
@@ -340,16 +340,16 @@ namespace GarbeTia
             // source revision stamp, with the typed extension kept when there is one.
             if (splitTargetTwo.Length == 2)
             {
-                target_path_and_ext = splitTargetTwo[0] + ResourceStrings.Decode(41521) + target_extension[0] + ResourceStrings.Decode(7772) + time_target[0] + ResourceStrings.Decode(7786) + time_target[1] + ResourceStrings.Decode(41532) + time_target[2] + ResourceStrings.Decode(41534) + source_extension[0] + ResourceStrings.Decode(7772) + time_source[0] + ResourceStrings.Decode(7786) + time_source[1] + ResourceStrings.Decode(41532) + time_source[2] + ResourceStrings.Decode(41530) + splitTargetTwo[1];
+                target_path_and_ext = splitTargetTwo[0] + StringTable.Decode(41521) + target_extension[0] + StringTable.Decode(7772) + time_target[0] + StringTable.Decode(7786) + time_target[1] + StringTable.Decode(41532) + time_target[2] + StringTable.Decode(41534) + source_extension[0] + StringTable.Decode(7772) + time_source[0] + StringTable.Decode(7786) + time_source[1] + StringTable.Decode(41532) + time_source[2] + StringTable.Decode(41530) + splitTargetTwo[1];
             }
             else
             {
                 // Without a single extension, a fixed ending is appended in place of one.
-                target_path_and_ext = splitTargetTwo[0] + ResourceStrings.Decode(41521) + target_extension[0] + ResourceStrings.Decode(7772) + time_target[0] + ResourceStrings.Decode(7786) + time_target[1] + ResourceStrings.Decode(41532) + time_target[2] + ResourceStrings.Decode(41534) + source_extension[0] + ResourceStrings.Decode(7772) + time_source[0] + ResourceStrings.Decode(7786) + time_source[1] + ResourceStrings.Decode(41532) + time_source[2] + ResourceStrings.Decode(41669);
+                target_path_and_ext = splitTargetTwo[0] + StringTable.Decode(41521) + target_extension[0] + StringTable.Decode(7772) + time_target[0] + StringTable.Decode(7786) + time_target[1] + StringTable.Decode(41532) + time_target[2] + StringTable.Decode(41534) + source_extension[0] + StringTable.Decode(7772) + time_source[0] + StringTable.Decode(7786) + time_source[1] + StringTable.Decode(41532) + time_source[2] + StringTable.Decode(41669);
             }
 
             // Joins the output folder returned by EnsureOutputFolder with the generated file name.
-            source = source + ResourceStrings.Decode(7784) + target_path_and_ext;
+            source = source + StringTable.Decode(7784) + target_path_and_ext;
 
             if (CheckCancellation(e))
             {
@@ -373,11 +373,11 @@ namespace GarbeTia
                     string extension = splitTargetTwo[1];
                     // The extension picks the writer: one value goes to ExportReport and another
                     // to WriteReport.
-                    if (extension == ResourceStrings.Decode(41667))
+                    if (extension == StringTable.Decode(41667))
                     {
                         ExportReport(source);
                     }
-                    else if (extension == ResourceStrings.Decode(41679))
+                    else if (extension == StringTable.Decode(41679))
                     {
                         WriteReport(source);
                     }
@@ -385,7 +385,7 @@ namespace GarbeTia
                     {
                         // An unrecognised extension gets a fixed suffix added and is exported like
                         // the first case.
-                        source = source + ResourceStrings.Decode(41675);
+                        source = source + StringTable.Decode(41675);
                         ExportReport(source);
                     }
                 }
@@ -406,7 +406,7 @@ namespace GarbeTia
                 return;
             }
 
-            SetControlText(statusLabel2, csLocalization.GetText(ResourceStrings.Decode(41680)));
+            SetControlText(statusLabel2, csLocalization.GetText(StringTable.Decode(41680)));
 
             // The revision file is exported only when its option is checked and the target file
             // could be accessed.
@@ -447,7 +447,7 @@ namespace GarbeTia
 
             SQLiteCommand selectCommand = new SQLiteCommand();
             selectCommand.Connection = dbConnection;
-            selectCommand.CommandText = ResourceStrings.Decode(1084);
+            selectCommand.CommandText = StringTable.Decode(1084);
 
             if (CheckCancellation(e))
             {
@@ -489,9 +489,9 @@ namespace GarbeTia
 
             // If the id attribute was not requested, an id column is put first, so idBase 0 points
             // at it.
-            if (!attributeNames.Contains(ResourceStrings.Decode(51248)))
+            if (!attributeNames.Contains(StringTable.Decode(51248)))
             {
-                selectString = selectString + ResourceStrings.Decode(51393);
+                selectString = selectString + StringTable.Decode(51393);
                 idBase = 0;
             }
 
@@ -500,257 +500,257 @@ namespace GarbeTia
             for (int u = 0; u < attributeNames.Count; u++)
             {
 
-                if (attributeNames[u] == ResourceStrings.Decode(51248))
+                if (attributeNames[u] == StringTable.Decode(51248))
                 {
                     if (reinforcementHeader.idNumber)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51393);
+                        selectString = selectString + StringTable.Decode(51393);
                         // idBase records where the id column lands, so the readers below parse the
                         // id from that position.
                         idBase = u;
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(19013))
+                else if (attributeNames[u] == StringTable.Decode(19013))
                 {
                     if (reinforcementHeader.reinforcementClass)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51414);
+                        selectString = selectString + StringTable.Decode(51414);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51416))
+                else if (attributeNames[u] == StringTable.Decode(51416))
                 {
                     if (reinforcementHeader.endFromPlaneOffset)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51446);
+                        selectString = selectString + StringTable.Decode(51446);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51341))
+                else if (attributeNames[u] == StringTable.Decode(51341))
                 {
                     if (reinforcementHeader.endHookShape)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51356);
+                        selectString = selectString + StringTable.Decode(51356);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51373))
+                else if (attributeNames[u] == StringTable.Decode(51373))
                 {
                     if (reinforcementHeader.endHookAngle)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51388);
+                        selectString = selectString + StringTable.Decode(51388);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51533))
+                else if (attributeNames[u] == StringTable.Decode(51533))
                 {
                     if (reinforcementHeader.endHookLength)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51549);
+                        selectString = selectString + StringTable.Decode(51549);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51567))
+                else if (attributeNames[u] == StringTable.Decode(51567))
                 {
                     if (reinforcementHeader.endHookRadius)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51583);
+                        selectString = selectString + StringTable.Decode(51583);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51465))
+                else if (attributeNames[u] == StringTable.Decode(51465))
                 {
                     if (reinforcementHeader.endPoint)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51475);
+                        selectString = selectString + StringTable.Decode(51475);
                     }
                     
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51488))
+                else if (attributeNames[u] == StringTable.Decode(51488))
                 {
                     if (reinforcementHeader.endPointOffsetType)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51518);
+                        selectString = selectString + StringTable.Decode(51518);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51669))
+                else if (attributeNames[u] == StringTable.Decode(51669))
                 {
                     if (reinforcementHeader.endPointOffsetValue)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51692);
+                        selectString = selectString + StringTable.Decode(51692);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51588))
+                else if (attributeNames[u] == StringTable.Decode(51588))
                 {
                     if (reinforcementHeader.excludeType)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51593);
+                        selectString = selectString + StringTable.Decode(51593);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51609))
+                else if (attributeNames[u] == StringTable.Decode(51609))
                 {
                     if (reinforcementHeader.father)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51629);
+                        selectString = selectString + StringTable.Decode(51629);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51632))
+                else if (attributeNames[u] == StringTable.Decode(51632))
                 {
                     if (reinforcementHeader.fromPlaneOffset)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51778);
+                        selectString = selectString + StringTable.Decode(51778);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51806))
+                else if (attributeNames[u] == StringTable.Decode(51806))
                 {
                     if (reinforcementHeader.grade)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51812);
+                        selectString = selectString + StringTable.Decode(51812);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(18865))
+                else if (attributeNames[u] == StringTable.Decode(18865))
                 {
                     if (reinforcementHeader.name)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51822);
+                        selectString = selectString + StringTable.Decode(51822);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(45660))
+                else if (attributeNames[u] == StringTable.Decode(45660))
                 {
                     if (reinforcementHeader.size)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51831);
+                        selectString = selectString + StringTable.Decode(51831);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51832))
+                else if (attributeNames[u] == StringTable.Decode(51832))
                 {
                     if (reinforcementHeader.spacings)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51713);
+                        selectString = selectString + StringTable.Decode(51713);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51734))
+                else if (attributeNames[u] == StringTable.Decode(51734))
                 {
                     if (reinforcementHeader.spacingType)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51739);
+                        selectString = selectString + StringTable.Decode(51739);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51755))
+                else if (attributeNames[u] == StringTable.Decode(51755))
                 {
                     if (reinforcementHeader.startFromPlaneOffset)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51907);
+                        selectString = selectString + StringTable.Decode(51907);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51940))
+                else if (attributeNames[u] == StringTable.Decode(51940))
                 {
                     if (reinforcementHeader.startHookShape)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51957);
+                        selectString = selectString + StringTable.Decode(51957);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51840))
+                else if (attributeNames[u] == StringTable.Decode(51840))
                 {
                     if (reinforcementHeader.startHookAngle)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51857);
+                        selectString = selectString + StringTable.Decode(51857);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51884))
+                else if (attributeNames[u] == StringTable.Decode(51884))
                 {
                     if (reinforcementHeader.startHookLength)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51902);
+                        selectString = selectString + StringTable.Decode(51902);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(52042))
+                else if (attributeNames[u] == StringTable.Decode(52042))
                 {
                     if (reinforcementHeader.startHookRadius)
                     {
-                        selectString = selectString + ResourceStrings.Decode(52068);
+                        selectString = selectString + StringTable.Decode(52068);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(52080))
+                else if (attributeNames[u] == StringTable.Decode(52080))
                 {
                     if (reinforcementHeader.startPoint)
                     {
-                        selectString = selectString + ResourceStrings.Decode(51972);
+                        selectString = selectString + StringTable.Decode(51972);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(51979))
+                else if (attributeNames[u] == StringTable.Decode(51979))
                 {
                     if (reinforcementHeader.startPointOffsetType)
                     {
-                        selectString = selectString + ResourceStrings.Decode(52003);
+                        selectString = selectString + StringTable.Decode(52003);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(52164))
+                else if (attributeNames[u] == StringTable.Decode(52164))
                 {
                     if (reinforcementHeader.startPointOffsetValue)
                     {
-                        selectString = selectString + ResourceStrings.Decode(52189);
+                        selectString = selectString + StringTable.Decode(52189);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(52215))
+                else if (attributeNames[u] == StringTable.Decode(52215))
                 {
                     if (reinforcementHeader.stirrupType)
                     {
-                        selectString = selectString + ResourceStrings.Decode(52100);
+                        selectString = selectString + StringTable.Decode(52100);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(52116))
+                else if (attributeNames[u] == StringTable.Decode(52116))
                 {
                     if (reinforcementHeader.radiusValues)
                     {
-                        selectString = selectString + ResourceStrings.Decode(52122);
+                        selectString = selectString + StringTable.Decode(52122);
                     }
 
                 }
-                else if (attributeNames[u] == ResourceStrings.Decode(52139))
+                else if (attributeNames[u] == StringTable.Decode(52139))
                 {
                     if (reinforcementHeader.meshType)
                     {
-                        selectString = selectString + ResourceStrings.Decode(52157);
+                        selectString = selectString + StringTable.Decode(52157);
                     }
 
 
                 }
-                else if (attributeNames[u].ToUpper().StartsWith(ResourceStrings.Decode(19091)))
+                else if (attributeNames[u].ToUpper().StartsWith(StringTable.Decode(19091)))
                 {
                     if (reinforcementHeader.uda)
                     {
                         // User attribute columns are selected by the name after the prefix. The
                         // same name is kept in udas for the comparison clauses.
-                        selectString = selectString + ResourceStrings.Decode(46318) + attributeNames[u].Substring(4, attributeNames[u].Length - 4) + ResourceStrings.Decode(40041);
+                        selectString = selectString + StringTable.Decode(46318) + attributeNames[u].Substring(4, attributeNames[u].Length - 4) + StringTable.Decode(40041);
                         udas.Add(attributeNames[u].Substring(4, attributeNames[u].Length - 4));
                     }
                 }
-                else if (attributeNames[u].StartsWith(ResourceStrings.Decode(19104)))
+                else if (attributeNames[u].StartsWith(StringTable.Decode(19104)))
                 {
                     if (reinforcementHeader.template)
                     {
-                        selectString = selectString + ResourceStrings.Decode(46318) + attributeNames[u].Substring(9, attributeNames[u].Length - 9) + ResourceStrings.Decode(40041);
+                        selectString = selectString + StringTable.Decode(46318) + attributeNames[u].Substring(9, attributeNames[u].Length - 9) + StringTable.Decode(40041);
                         udas.Add(attributeNames[u].Substring(9, attributeNames[u].Length - 9));
                     }
                 }
@@ -758,7 +758,7 @@ namespace GarbeTia
                 {
                     // Any attribute name not matched above still adds a fixed column to the select
                     // list.
-                    selectString = selectString + ResourceStrings.Decode(52290);
+                    selectString = selectString + StringTable.Decode(52290);
                 }
             }
 
@@ -777,33 +777,33 @@ namespace GarbeTia
             {
                 // Runs a logged query for each user attribute before the comparison clauses that
                 // use it are assembled.
-                ExecuteQueryLogged(ResourceStrings.Decode(30571), s);
+                ExecuteQueryLogged(StringTable.Decode(30571), s);
                 // Two clause lists are built per attribute: one for the changed-rows query and one
                 // for the changed-table query.
-                uda_string_new_old = uda_string_new_old + string.Format(ResourceStrings.Decode(1243), s);
-                uda_string_sel = uda_string_sel + string.Format(ResourceStrings.Decode(23042), s);
+                uda_string_new_old = uda_string_new_old + string.Format(StringTable.Decode(1243), s);
+                uda_string_sel = uda_string_sel + string.Format(StringTable.Decode(23042), s);
             }
 
             SQLiteCommand commandChangedReinforcements = new SQLiteCommand();
             commandChangedReinforcements.Connection = dbConnection;
             // The changed query covers the two selected revisions in both orders and adds the user
             // attribute clauses.
-            commandChangedReinforcements.CommandText = ResourceStrings.Decode(39293) + selectString + ResourceStrings.Decode(52308) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(16259) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(52445) + uda_string_new_old + ResourceStrings.Decode(9904);
+            commandChangedReinforcements.CommandText = StringTable.Decode(39293) + selectString + StringTable.Decode(52308) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(16259) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(52445) + uda_string_new_old + StringTable.Decode(9904);
 
             SQLiteCommand commandNewReinforcements = new SQLiteCommand();
             commandNewReinforcements.Connection = dbConnection;
             // New and deleted use the same query shape with the two revision ids swapped. Deleted
             // is new read with left and right exchanged.
-            commandNewReinforcements.CommandText = ResourceStrings.Decode(39293) + selectString + ResourceStrings.Decode(49211) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(49395) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(49338);
+            commandNewReinforcements.CommandText = StringTable.Decode(39293) + selectString + StringTable.Decode(49211) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(49395) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(49338);
 
             SQLiteCommand commandDeletedReinforcements = new SQLiteCommand();
             commandDeletedReinforcements.Connection = dbConnection;
-            commandDeletedReinforcements.CommandText = ResourceStrings.Decode(39293) + selectString + ResourceStrings.Decode(49211) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(49395) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(49338);
+            commandDeletedReinforcements.CommandText = StringTable.Decode(39293) + selectString + StringTable.Decode(49211) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(49395) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(49338);
 
             SQLiteCommand commandChangedReinforcementsTable = new SQLiteCommand();
             commandChangedReinforcementsTable.Connection = dbConnection;
             // A separate query over the same revision pair, read only for the ids it returns.
-            commandChangedReinforcementsTable.CommandText = ResourceStrings.Decode(49498) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(16259) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + ResourceStrings.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + ResourceStrings.Decode(49662) + uda_string_sel + ResourceStrings.Decode(9904);
+            commandChangedReinforcementsTable.CommandText = StringTable.Decode(49498) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(16259) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(16374) + targetCombAndSourceCombInts[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(49662) + uda_string_sel + StringTable.Decode(9904);
 
             if (CheckCancellation(e))
             {
@@ -838,13 +838,13 @@ namespace GarbeTia
 
                             // Two specific values, compared in upper case, are replaced with fixed
                             // display strings. All other values are stored as read.
-                            if ((selectReader[m].ToString().ToUpper()) == ResourceStrings.Decode(6782))
+                            if ((selectReader[m].ToString().ToUpper()) == StringTable.Decode(6782))
                             {
-                                revisedReinforcement.Add(ResourceStrings.Decode(55272));
+                                revisedReinforcement.Add(StringTable.Decode(55272));
                             }
-                            else if ((selectReader[m].ToString().ToUpper()) == ResourceStrings.Decode(55284))
+                            else if ((selectReader[m].ToString().ToUpper()) == StringTable.Decode(55284))
                             {
-                                revisedReinforcement.Add(ResourceStrings.Decode(55282));
+                                revisedReinforcement.Add(StringTable.Decode(55282));
                             }
                             else
                             {
@@ -905,13 +905,13 @@ namespace GarbeTia
                         for (int k = 0; k < selectReader.FieldCount; k++)
                         {
 
-                            if ((selectReader[k].ToString().ToUpper()) == ResourceStrings.Decode(6782))
+                            if ((selectReader[k].ToString().ToUpper()) == StringTable.Decode(6782))
                             {
-                                createdReinforcement.Add(ResourceStrings.Decode(55272));
+                                createdReinforcement.Add(StringTable.Decode(55272));
                             }
-                            else if ((selectReader[k].ToString().ToUpper()) == ResourceStrings.Decode(55284))
+                            else if ((selectReader[k].ToString().ToUpper()) == StringTable.Decode(55284))
                             {
-                                createdReinforcement.Add(ResourceStrings.Decode(55282));
+                                createdReinforcement.Add(StringTable.Decode(55282));
                             }
                             else
                             {
@@ -956,13 +956,13 @@ namespace GarbeTia
                         for (int n = 0; n < selectReader.FieldCount; n++)
                         {
 
-                            if (((selectReader[n].ToString().ToUpper()) == ResourceStrings.Decode(6782)))
+                            if (((selectReader[n].ToString().ToUpper()) == StringTable.Decode(6782)))
                             {
-                                deletedReinforcement.Add(ResourceStrings.Decode(55272));
+                                deletedReinforcement.Add(StringTable.Decode(55272));
                             }
-                            else if (((selectReader[n].ToString().ToUpper()) == ResourceStrings.Decode(55284)))
+                            else if (((selectReader[n].ToString().ToUpper()) == StringTable.Decode(55284)))
                             {
-                                deletedReinforcement.Add(ResourceStrings.Decode(55282));
+                                deletedReinforcement.Add(StringTable.Decode(55282));
                             }
                             else
                             {
