@@ -21,7 +21,9 @@ namespace Apps.Tests
             string repo = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(repo, "Apps.sln")))
                 repo = Path.GetDirectoryName(repo.TrimEnd('/'));
-            Process.Start("bash", string.Format("\"{0}/stubs/tekla-installation/setup.sh\" \"{1}\"", repo, root)).WaitForExit();
+            Process setup = Process.Start("bash", string.Format("\"{0}/stubs/tekla-installation/setup.sh\" \"{1}\"", repo, root));
+            setup.WaitForExit();
+            Assert.Equal(0, setup.ExitCode);
             return root;
         }
 
@@ -31,7 +33,7 @@ namespace Apps.Tests
             var start = new ProcessStartInfo("mono", "ZendaTix.exe " + args) { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(root, "registry");
             start.EnvironmentVariables["WINDIR"] = Path.Combine(root, "windows");
-            Assert.True(Process.Start(start).WaitForExit(120000));
+            Assert.True(Process.Start(start).WaitForExit(60000));
         }
 
         static string Plugin(string root) => Path.Combine(root, "TeklaStructures", "2020", "nt", "bin", "plugins", "pelnovel.dll");
