@@ -8,13 +8,6 @@ namespace Tekla.Structures.Model
 {
     public class BooleanPart : ModelObject
     {
-        public ModelObject Father { get; set; }
-
-        internal override bool IsChildOf(int id)
-        {
-            return Is(Father, id) || base.IsChildOf(id);
-        }
-
         public enum BooleanTypeEnum
         {
             BOOLEAN_CUT,
@@ -22,8 +15,15 @@ namespace Tekla.Structures.Model
             BOOLEAN_WELDPREP,
         }
 
-        public Part OperativePart { get; set; }
         public BooleanTypeEnum Type { get; set; }
+        public ModelObject Father { get; set; }
+
+        internal override bool IsChildOf(int id)
+        {
+            return Is(Father, id) || base.IsChildOf(id);
+        }
+
+        public Part OperativePart { get; set; }
 
         internal override ModelObjectEnum TypeEnum
         {

@@ -43,10 +43,6 @@ namespace Tekla.Structures.Model
 
     public class DeformingData
     {
-        public double Angle { get; set; }
-        public double Angle2 { get; set; }
-        public double Cambering { get; set; }
-        public bool Shortening { get; set; }
     }
 
     public class NumberingSeries
@@ -64,12 +60,10 @@ namespace Tekla.Structures.Model
     public class Phase
     {
         public int PhaseNumber { get; set; }
-        public string PhaseName { get; set; }
 
         public Phase()
         {
             PhaseNumber = 1;
-            PhaseName = string.Empty;
         }
     }
 
@@ -123,8 +117,6 @@ namespace Tekla.Structures.Model
 
     public class Chamfer
     {
-        public double X { get; set; }
-        public double Y { get; set; }
     }
 
     public class Contour
@@ -134,11 +126,6 @@ namespace Tekla.Structures.Model
         public Contour()
         {
             ContourPoints = new ArrayList();
-        }
-
-        public void AddContourPoint(ContourPoint point)
-        {
-            ContourPoints.Add(point);
         }
     }
 
@@ -175,7 +162,6 @@ namespace Tekla.Structures.Model
         public Material Material { get; set; }
         public Position Position { get; set; }
         public DeformingData DeformingData { get; set; }
-        public NumberingSeries PartNumber { get; set; }
         public NumberingSeries AssemblyNumber { get; set; }
         internal Phase Phase = new Phase();
 
@@ -188,7 +174,6 @@ namespace Tekla.Structures.Model
             Material = new Material();
             Position = new Position();
             DeformingData = new DeformingData();
-            PartNumber = new NumberingSeries();
             AssemblyNumber = new NumberingSeries();
         }
 
@@ -255,13 +240,7 @@ namespace Tekla.Structures.Model
 
         public bool GetPhase(out Phase phase)
         {
-            phase = new Phase { PhaseNumber = Phase.PhaseNumber, PhaseName = Phase.PhaseName };
-            return true;
-        }
-
-        public bool SetPhase(Phase phase)
-        {
-            Phase = new Phase { PhaseNumber = phase.PhaseNumber, PhaseName = phase.PhaseName };
+            phase = new Phase { PhaseNumber = Phase.PhaseNumber };
             return true;
         }
 
@@ -287,10 +266,6 @@ namespace Tekla.Structures.Model
                     return Finish;
                 case "PHASE":
                     return Phase.PhaseNumber;
-                case "PART_PREFIX":
-                    return PartNumber.Prefix;
-                case "ASSEMBLY_PREFIX":
-                    return AssemblyNumber.Prefix;
                 case "LENGTH":
                     return GetLength();
                 case "HEIGHT":
@@ -378,15 +353,6 @@ namespace Tekla.Structures.Model
 
     public class Beam : Part
     {
-        public enum BeamTypeEnum
-        {
-            BEAM,
-            PANEL,
-            STRIP_FOOTING,
-            COLUMN,
-            PAD_FOOTING,
-        }
-
         public Point StartPoint { get; set; }
         public Point EndPoint { get; set; }
 
@@ -400,11 +366,6 @@ namespace Tekla.Structures.Model
         {
             StartPoint = startPoint;
             EndPoint = endPoint;
-        }
-
-        public Beam(BeamTypeEnum type)
-            : this()
-        {
         }
 
         internal override ModelObjectEnum TypeEnum
@@ -493,7 +454,7 @@ namespace Tekla.Structures.Model
 
         public bool AddContourPoint(ContourPoint point)
         {
-            Contour.AddContourPoint(point);
+            Contour.ContourPoints.Add(point);
             return true;
         }
 
