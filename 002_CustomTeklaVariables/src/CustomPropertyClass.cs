@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
 using System.Globalization;
-using pelnovel.Constants;
+using static pelnovel.Constants;
 
 /// <summary>
 /// Custom property which gives most used diameter of all rebars in the assembly.
@@ -52,13 +52,13 @@ internal class MostUsedDiameterPlugin : Tekla.Structures.CustomPropertyPlugin.IC
     {
         // A new instance is created on every call, so nothing read for one object is reused for
         // the next.
-        var reinforcements = new CustomPropertyGeometry();
+        var reinforcements = new PartDiameterReport();
 
         var result = 0d;
 
         // When the assembly reinforcements are not read, every getter returns 0 and the string
         // getter returns a zero value.
-        if (reinforcements.GetAssemblyReinforcements(objectId))
+        if (reinforcements.AnalysePart(objectId))
         {
             result = reinforcements.GetMostUsedAllDiameter();
         }
@@ -113,13 +113,13 @@ internal class MostUsedLongitudinalDiameterPlugin : Tekla.Structures.CustomPrope
     private double GetMostUsedProperty(int objectId)
     {
         // Per-call instance; no state is shared between queried objects.
-        var reinforcements = new CustomPropertyGeometry();
+        var reinforcements = new PartDiameterReport();
 
         var result = 0d;
 
         // Falls back to 0 when the reinforcements cannot be read, the same as the other two
         // properties.
-        if (reinforcements.GetAssemblyReinforcements(objectId))
+        if (reinforcements.AnalysePart(objectId))
         {
             result = reinforcements.GetMostUsedLongitudialDiameter();
         }
@@ -171,11 +171,11 @@ internal class MostUsedCrossDiameterPlugin : Tekla.Structures.CustomPropertyPlug
     /// <returns>Most used cross diameter, 0 if reinforcements were not read</returns>
     private double GetMostUsedProperty(int objectId)
     {
-        var reinforcements = new CustomPropertyGeometry();
+        var reinforcements = new PartDiameterReport();
 
         var result = 0d;
 
-        if (reinforcements.GetAssemblyReinforcements(objectId))
+        if (reinforcements.AnalysePart(objectId))
         {
             // Only the diameter query differs from the other two plugins; reading and fallback are
             // identical.

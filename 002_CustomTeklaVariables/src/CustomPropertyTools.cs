@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using pelnovel.Constants;
+using static pelnovel.Constants;
 using pelnovel.Extensions;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
@@ -77,7 +77,7 @@ internal class PlaneGroupComparer : IEqualityComparer<PlaneGroup>
         if (CustomPropertiesDiameters.Tools.AreVectorsParallel(x.Plane.Normal, y.Plane.Normal))
         {
             //Check if parallel rebars direction are the same.
-            bool areRebarsDirectionsParallel = CustomPropertiesDiameters.Tools.AreVectorsParallel(x.Items.First().LongestSideVectorDerection, y.Items.First().LongestSideVectorDerection);
+            bool areRebarsDirectionsParallel = CustomPropertiesDiameters.Tools.AreVectorsParallel(x.Items.First().Direction, y.Items.First().Direction);
 
             double firstToSecondPointDistance = CalculateDistanceBetweenTwoParallelPlanes(x.Plane, y.Plane);
 

@@ -84,20 +84,20 @@ internal class MeshAnalyzer : RebarInfoCollector, IMeshComputable, IMeshReportab
 
         private void AssignDiameters()
         {
-            this.bars.ForEach(x => x.bgo = Tools.GetRebarDiameter(Tools.GetRebarSize(x.bgp), x.bgp.Grade));
+            this.bars.ForEach(x => x.Diameter = Tools.GetRebarDiameter(Tools.GetRebarSize(x.Reinforcement), x.Reinforcement.Grade));
         }
 
         private void CollectPlaneGroups()
         {
             this.planeGroups.Clear();
-            // Bars are grouped by RebarBarComparer and larger groups are handled first;
+            // Bars are grouped by BarPieceComparer and larger groups are handled first;
             // ToDictionary throws if two groups share an equal key.
-            this.bars.GroupBy<BarPiece, BarPiece>(x => x, new RebarBarComparer()).OrderByDescending<IGrouping<BarPiece, BarPiece>, int>(x => x.Count<BarPiece>()).ToDictionary<IGrouping<BarPiece, BarPiece>, BarPiece, IGrouping<BarPiece, BarPiece>>(x => x.Key, x => x).ForEach<KeyValuePair<BarPiece, IGrouping<BarPiece, BarPiece>>>(this.CollectPlaneGroupsOfBar);
+            this.bars.GroupBy<BarPiece, BarPiece>(x => x, new BarPieceComparer()).OrderByDescending<IGrouping<BarPiece, BarPiece>, int>(x => x.Count<BarPiece>()).ToDictionary<IGrouping<BarPiece, BarPiece>, BarPiece, IGrouping<BarPiece, BarPiece>>(x => x.Key, x => x).ForEach<KeyValuePair<BarPiece, IGrouping<BarPiece, BarPiece>>>(this.CollectPlaneGroupsOfBar);
         }
 
         private void CollectPlaneGroupsOfBar(KeyValuePair<BarPiece, IGrouping<BarPiece, BarPiece>> x)
         {
-            IEnumerable<Tekla.Structures.Geometry3d.LineSegment> enumerable = x.Value.Select<BarPiece, Tekla.Structures.Geometry3d.LineSegment>(d => d.bgn);
+            IEnumerable<Tekla.Structures.Geometry3d.LineSegment> enumerable = x.Value.Select<BarPiece, Tekla.Structures.Geometry3d.LineSegment>(d => d.Segment);
             // A group with fewer than two bars yields no plane and so adds no plane group.
             List<Tekla.Structures.Geometry3d.GeometricPlane> planes = this.FindPlanes(enumerable.ToList<Tekla.Structures.Geometry3d.LineSegment>());
             planes.Sort(new PlaneNormalComparer());
@@ -117,15 +117,15 @@ internal class MeshAnalyzer : RebarInfoCollector, IMeshComputable, IMeshReportab
 
         private void BuildReport(IGrouping<PlaneGroup, PlaneGroup> group)
         {
-            // The reference layer is the group holding the bar with the largest bgm; layers whose
-            // first bar has the same bgk as the reference's first bar are taken as longitudinal,
+            // The reference layer is the group holding the bar with the largest Length; layers whose
+            // first bar has the same Direction as the reference's first bar are taken as longitudinal,
             // every other layer as cross bars.
             PlaneGroup referenceGroup = Enumerable.First((from c in @group
-                                                          orderby c.Items.Max(z => z.bgm) descending
+                                                          orderby c.Items.Max(z => z.Length) descending
                                                           select c));
             RebarDiameterReport2 item = new RebarDiameterReport2();
             item.LongitudinalBars.AddRange(from a in @group
-                where a.Items.First<BarPiece>().bgk.Equals(referenceGroup.Items.First<BarPiece>().bgk)
+                where a.Items.First<BarPiece>().Direction.Equals(referenceGroup.Items.First<BarPiece>().Direction)
                 select a);
             // Cross bars are exactly the layers of this group not already taken as longitudinal,
             // so each layer lands in one list only.
@@ -193,7 +193,7 @@ internal class MeshAnalyzer : RebarInfoCollector, IMeshComputable, IMeshReportab
                     if (!exclusive || !list2.Contains(i))
                     {
                         BarPiece item = barPieces[i];
-                        if (CustomPropertiesDiameters.Tools.IsInPlane(plane, item.bgn))
+                        if (CustomPropertiesDiameters.Tools.IsInPlane(plane, item.Segment))
                         {
                             collection.Add(item);
                             list2.Add(i);

@@ -61,7 +61,7 @@ class PartDiameterReport : IMeshReportable, IMostUsedDiametersReportable
     {
         model = new Model();
 
-        var selectedObjects = new ModelObjectSelector().GetSelectedObjects();
+        var selectedObjects = new Tekla.Structures.Model.UI.ModelObjectSelector().GetSelectedObjects();
 
         while (selectedObjects.MoveNext())
         {
@@ -230,7 +230,7 @@ class PartDiameterReport : IMeshReportable, IMostUsedDiametersReportable
         // parts.
         meshComputables.Clear();
 
-        var rebarAnalysis = new RebarGroupAnalysis();
+        var rebarAnalysis = new MeshAnalyzer();
         // The shared rebar analyser is added only if at least one group or single rebar was found,
         // so a part with meshes only gets no empty analyser.
         var noRebars = true;

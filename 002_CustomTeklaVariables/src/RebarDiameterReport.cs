@@ -21,25 +21,25 @@ internal class RebarDiameterReport : IMeshReportable
 	public void SplitRebarGroups()
 	{
 		var x = from r in pieces
-			orderby r.bgm descending
+			orderby r.Length descending
 			select r;
 
-		// Throws InvalidOperationException when pieces is empty; the piece with the largest bgm
-		// sets which bgk counts as the main direction.
+		// Throws InvalidOperationException when pieces is empty; the piece with the largest Length
+		// sets which Direction counts as the main direction.
 		var reference = x.First();
 
 		// Pieces are grouped by the direction of their longest geometry side, so parallel bars
 		// land in one group.
-		var groups = this.pieces.GroupBy(r => Tools.GetLongestRebarGeometrySide(r.bgl), new LineSegmentDirectionComparer());
+		var groups = this.pieces.GroupBy(r => Tools.GetLongestRebarGeometrySide(r.Geometry), new LineSegmentDirectionComparer());
 
-		// Only the first group whose first piece matches the reference bgk is kept; a missing
+		// Only the first group whose first piece matches the reference Direction is kept; a missing
 		// group gives an empty sequence.
 		this.longitudinalPieces = (from p in groups
-			where p.First().bgk.Equals(reference.bgk)
+			where p.First().Direction.Equals(reference.Direction)
 			select p).FirstOrDefault() ?? Enumerable.Empty<BarPiece>();
 
 		this.crossPieces = (from p in groups
-			where !p.First().bgk.Equals(reference.bgk)
+			where !p.First().Direction.Equals(reference.Direction)
 			select p).FirstOrDefault() ?? Enumerable.Empty<BarPiece>();
 	}
 
@@ -58,7 +58,7 @@ internal class RebarDiameterReport : IMeshReportable
 	{
 		// The count ordering does not fix the enumeration order of the resulting Dictionary.
 		return (from item in this.crossPieces
-			group item by item.bgj into item
+			group item by item.Diameter into item
 			orderby item.Count() descending
 			select item).ToDictionary((IGrouping<double, BarPiece> item) => item.Key, (IGrouping<double, BarPiece> item) => item.Count());
 	}
@@ -66,7 +66,7 @@ internal class RebarDiameterReport : IMeshReportable
 	public Dictionary<double, int> GetUsedLongitudialDiameter()
 	{
 		return (from item in this.longitudinalPieces
-			group item by item.bgj into item
+			group item by item.Diameter into item
 			orderby item.Count() descending
 			select item).ToDictionary((IGrouping<double, BarPiece> item) => item.Key, (IGrouping<double, BarPiece> item) => item.Count());
 	}

@@ -36,20 +36,20 @@ class RebarInfoCollector
                 var info = new BarPiece(reinforcement)
                 {
                     Identifier = reinforcement.Identifier,
-                    RebarGeometry = rebarList[i] as RebarGeometry,
-                    RebarDiameter = (rebarList[i] as RebarGeometry).Diameter,
-                    AllPoints = (rebarList[i] as RebarGeometry).Shape.Points.Cast<Point>().ToList(),
-                    RebarLength = pelnovel.Model.GetRebarLength(rebarList[i] as RebarGeometry, true),
-                    LongestSideOfRebar = CustomPropertiesDiameters.Tools.GetLongestRebarGeometrySide(rebarList[i] as RebarGeometry)
+                    Geometry = rebarList[i] as RebarGeometry,
+                    Diameter = (rebarList[i] as RebarGeometry).Diameter,
+                    Points = (rebarList[i] as RebarGeometry).Shape.Points.Cast<Point>().ToList(),
+                    Length = pelnovel.ModelTools.GetRebarLength(rebarList[i] as RebarGeometry, true),
+                    Segment = CustomPropertiesDiameters.Tools.GetLongestRebarGeometrySide(rebarList[i] as RebarGeometry)
                 };
 
                 // Unit direction of the longest side; PlaneGroupComparer compares these directions
                 // to decide whether bars in two groups run the same way.
-                info.LongestSideVectorDerection = new Vector(info.LongestSideOfRebar.Point2 - info.LongestSideOfRebar.Point1).GetNormal();
+                info.Direction = new Vector(info.Segment.Point2 - info.Segment.Point1).GetNormal();
 
                 // The default comparer has zero distance tolerance, so a match needs a segment
                 // parallel to this one and lying on the same line within hundredths.
-                var isAnyParallel = generalList.Select(obj => obj.LongestSideOfRebar).Contains(info.LongestSideOfRebar, new LineSegmentOverlapComparer());
+                var isAnyParallel = generalList.Select(obj => obj.Segment).Contains(info.Segment, new LineSegmentOverlapComparer());
                 var isAnyParallelToVectorDirection = generalList.Where((obj) => obj.Equals(info));
 
                 // A piece is skipped only when both a collinear longest side and an Equals match

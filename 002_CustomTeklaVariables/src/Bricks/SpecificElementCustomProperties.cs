@@ -156,7 +156,7 @@ namespace Bricks
 				TeklaStructuresSettings.GetAdvancedOption("XSDATADIR", ref env);
 				// The table is looked up under the XSDATADIR advanced option. If the option is
 				// empty, the path becomes relative to the working directory.
-				string corrDir = Path.Combine(env, @"CMPRP\SCRATCH");
+				string corrDir = Path.Combine(env, "CMPRP", "SCRATCH");
 				string popEnv = Path.Combine(corrDir, "get_brick_type_POP.txt");
 
 				List<TypeRule> implementedBrickTypes = new List<TypeRule>();

@@ -3,7 +3,7 @@ using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using Tekla.Structures.Model.UI;
 using pelnovel.Extensions;
-using pelnovel.Constants;
+using static pelnovel.Constants;
 using Tekla.Structures;
 using System;
 using System.Collections;

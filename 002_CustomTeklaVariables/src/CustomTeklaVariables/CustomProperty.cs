@@ -10,7 +10,7 @@ using Tekla.Structures.CustomPropertyPlugin;
 using System.ComponentModel.Composition;
 using System.Globalization;
 using pelnovel;
-using pelnovel.CustomProperties;
+using static pelnovel.CustomProperties;
 using System.IO;
 using Tekla.Structures.Dialog.UIControls;
 
@@ -75,7 +75,7 @@ using Tekla.Structures.Dialog.UIControls;
 						// so its position in the search order follows the order of this list.
 						List<string> directories = EnvironmentFiles.GetStandardPropertyFileDirectories();
 	
-						directories.Add(new Model().GetInfo().ModelPath + @"\attributes\");
+						directories.Add(Path.Combine(new Model().GetInfo().ModelPath, "attributes"));
 						// GetAttributeFile is expected to find the filter file. If no file is
 						// found, ToString on the result throws before any filtering happens.
 						string nativeFile = EnvironmentFiles.GetAttributeFile (directories, "PlateOrientation.NativeFilter.cs").ToString();

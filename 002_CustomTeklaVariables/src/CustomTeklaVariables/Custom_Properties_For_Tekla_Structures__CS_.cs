@@ -1,4 +1,4 @@
-using pelnovel.CustomProperties;
+using static pelnovel.CustomProperties;
 using System;
 using Tekla.Structures.Model;
 using System.ComponentModel.Composition;

@@ -1,4 +1,4 @@
-using pelnovel.CustomProperties;
+using static pelnovel.CustomProperties;
 using System.ComponentModel.Composition;
 using Tekla.Structures;
 using Tekla.Structures.CustomPropertyPlugin;

@@ -6,7 +6,6 @@ using Tekla.Structures;
 using Tekla.Structures.CustomPropertyPlugin;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
-using Plane = Tekla.Structures.Geometry3d.Plane;
 
 namespace CustomTeklaVariables
 {

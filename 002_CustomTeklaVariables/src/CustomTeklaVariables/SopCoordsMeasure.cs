@@ -10,7 +10,7 @@ using Tekla.Structures.Dialog;
 using Tekla.Structures.Geometry3d;
 using TSD=Tekla.Structures.Drawing;
 using System.Windows.Forms;
-using pelnovel.CustomProperties;
+using static pelnovel.CustomProperties;
 
 namespace CustomTeklaVariables
 {

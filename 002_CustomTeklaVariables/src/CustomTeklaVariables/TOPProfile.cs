@@ -11,7 +11,7 @@ using Tekla.Structures;
 using Tekla.Structures.Dialog;
 using TSD = Tekla.Structures.Drawing;
 using System.Windows.Forms;
-using pelnovel.CustomProperties;
+using static pelnovel.CustomProperties;
 
 namespace CustomTeklaVariables
 {

@@ -1,0 +1,7 @@
+/// <summary>
+/// An analysis of reinforcements that counts their diameters when AnalyseMeshes runs.
+/// </summary>
+interface IMeshComputable : IMeshReportable
+{
+    void AnalyseMeshes();
+}

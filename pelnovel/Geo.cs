@@ -1,0 +1,100 @@
+using System.Collections;
+using System.Collections.Generic;
+using Tekla.Structures.Geometry3d;
+using Polygon = Tekla.Structures.Model.Polygon;
+
+namespace pelnovel
+{
+    /// <summary>
+    /// Plane and distance helpers over the Geometry3d types.
+    /// </summary>
+    public static class Geo
+    {
+        public static double GetDistanceBeetveenTwoPoints3D(Point first, Point second)
+        {
+            return Distance.PointToPoint(first, second);
+        }
+
+        public static double GetDistancePointFromLine(Point point, Line line)
+        {
+            return Distance.PointToLine(point, line);
+        }
+
+        /// <summary>
+        /// Tests the point against the polygon in the XY plane of the current system (Z is
+        /// ignored). A point on an edge gives onEdgeCounts.
+        /// </summary>
+        public static bool IsPointInsidePolygon2D(Polygon polygon, Point point, bool onEdgeCounts)
+        {
+            bool inside = false;
+            int count = polygon.Points.Count;
+            for (int index = 0, previous = count - 1; index < count; previous = index++)
+            {
+                Point first = polygon.Points[index] as Point;
+                Point second = polygon.Points[previous] as Point;
+                if (IsOnSegment2D(point, first, second))
+                {
+                    return onEdgeCounts;
+                }
+                if ((first.Y > point.Y) != (second.Y > point.Y)
+                    && point.X < (second.X - first.X) * (point.Y - first.Y) / (second.Y - first.Y) + first.X)
+                {
+                    inside = !inside;
+                }
+            }
+            return inside;
+        }
+
+        public static CoordinateSystem GetCoordinateSystemFromPolygon(Polygon polygon)
+        {
+            List<Point> points = new List<Point>();
+            foreach (Point point in polygon.Points)
+            {
+                points.Add(point);
+            }
+            return GetCoordinateSystemFromPolygon(points);
+        }
+
+        /// <summary>
+        /// Origin at the first point, X toward the second, Y in the polygon's plane square to X
+        /// (taken from the first point that is not on the X line).
+        /// </summary>
+        public static CoordinateSystem GetCoordinateSystemFromPolygon(List<Point> points)
+        {
+            Point origin = new Point(points[0]);
+            Vector axisX = new Vector(points[1] - points[0]);
+            Vector axisY = new Vector();
+            for (int index = 2; index < points.Count; index++)
+            {
+                axisY = GetNormalVectorInPlane(axisX, new Vector(points[index] - points[0]));
+                if (Compare.NZ(axisY.Dot(axisY)))
+                {
+                    break;
+                }
+            }
+            return new CoordinateSystem(origin, axisX.GetNormal(), axisY);
+        }
+
+        /// <summary>
+        /// The unit vector in the plane of both vectors that is square to the first, on the side
+        /// of the second.
+        /// </summary>
+        public static Vector GetNormalVectorInPlane(Vector first, Vector second)
+        {
+            Vector axis = first.GetNormal();
+            Vector normal = new Vector(second - axis * second.Dot(axis));
+            if (Compare.ZR(System.Math.Sqrt(normal.Dot(normal))))
+            {
+                return new Vector();
+            }
+            return normal.GetNormal();
+        }
+
+        private static bool IsOnSegment2D(Point point, Point first, Point second)
+        {
+            Point flatPoint = new Point(point.X, point.Y, 0);
+            LineSegment segment = new LineSegment(new Point(first.X, first.Y, 0), new Point(second.X, second.Y, 0));
+            return Compare.ZR(Distance.PointToLineSegment(flatPoint, segment));
+        }
+    }
+}
