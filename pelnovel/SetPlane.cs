@@ -145,5 +145,13 @@ namespace pelnovel
                 return RuntimeHelpers.GetHashCode(point);
             }
         }
+
+        /// <summary>
+        /// Forgets the points given to Add, so later plane changes no longer move them.
+        /// </summary>
+        public void RemoveAllPoints()
+        {
+            points.Clear();
+        }
     }
 }

@@ -32,10 +32,36 @@ class ExcelSheetWriter
         TopBorder,
         BottomBorder,
         LeftBorder,
-        RightBorder
+        RightBorder,
+        // Further formats the report writers pass; WriteCell applies none of them.
+        AlignLeft,
+        AlignRight,
+        Border,
+        Center,
+        Centered,
+        Italic,
+        JustifyLeft,
+        N9,
+        N9B,
+        New,
+        Normal,
+        Number,
+        Numeric,
+        Right,
+        Subscript
     }
 
     #endregion
+
+    /// <summary>
+    /// Opens a new workbook in Excel; its first sheet is the one written.
+    /// </summary>
+    public ExcelSheetWriter()
+    {
+        excelApp = new Excel.Application();
+        Workbook = excelApp.Workbooks.Add(missing);
+        Worksheet = (Excel.Worksheet)Workbook.ActiveSheet;
+    }
 
     #region Next column
     /// <summary>

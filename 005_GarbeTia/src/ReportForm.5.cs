@@ -13,6 +13,7 @@ using Microsoft.Win32;
 using System.Globalization;
 using System.Resources;
 using System.Data.SQLite;
+using ModelObjectSelector = Tekla.Structures.Model.UI.ModelObjectSelector;
 
 internal partial class ReportForm : Form
 {

@@ -8,7 +8,6 @@ using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using System.Data.SQLite;
 using GarbeTia;
-using GarbeTia.Properties;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using pelnovel;

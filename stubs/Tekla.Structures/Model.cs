@@ -459,5 +459,31 @@ namespace Tekla.Structures.Model.Operations
         {
             return true;
         }
+
+        // A selection filter of the stand-in is a file <name>.SObjGrp in the model's attributes
+        // folder with one PROPERTY=VALUE line per condition; an object matches when its report
+        // properties give every value.
+        public static bool ObjectMatchesToFilter(ModelObject modelObject, string filterName)
+        {
+            string file = Path.Combine(new Model().GetInfo().ModelPath, "attributes", filterName + ".SObjGrp");
+            if (!File.Exists(file))
+            {
+                return false;
+            }
+            foreach (string line in File.ReadAllLines(file))
+            {
+                int equals = line.IndexOf('=');
+                if (equals < 0)
+                {
+                    continue;
+                }
+                string value = string.Empty;
+                if (!modelObject.GetReportProperty(line.Substring(0, equals).Trim(), ref value) || value != line.Substring(equals + 1).Trim())
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
     }
 }

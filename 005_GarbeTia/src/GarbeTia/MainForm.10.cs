@@ -238,15 +238,15 @@ namespace GarbeTia
     /// <param name="span"></param>
     /// <param name="partDiffs"></param>
     /// <returns></returns>
-    private int AppendHeaderRows(ReportWriter aeh, List<string> span , AssemblyHeader partDiffs , bool includeBoltPlateCutting, string headingText )
+    private int AppendHeaderRows(ExcelSheetWriter aeh, List<string> span , AssemblyHeader partDiffs , bool includeBoltPlateCutting, string headingText )
     {
       // Counts the dynamic UDA and template header cells written; fixed columns never add to it.
       int newCount = 0;
 
-      aeh.WriteCell( headingText, new ReportWriter.TextStyle[]
+      aeh.WriteCell( headingText, new ExcelSheetWriter.CellStyle[]
       {
-        ReportWriter.TextStyle.Normal, 
-        ReportWriter.TextStyle.Bold
+        ExcelSheetWriter.CellStyle.Normal, 
+        ExcelSheetWriter.CellStyle.Bold
       });
           
       // Headers are written in the order of span, so the column order of the report follows the
@@ -258,10 +258,10 @@ namespace GarbeTia
         {
           if (  partDiffs.id )
           {
-            aeh.WriteHighlightedCell( csLocalization.GetText( "id" ), true, new ReportWriter.TextStyle[]
+            aeh.WriteHighlightedCell( csLocalization.GetText( "id" ), true, new ExcelSheetWriter.CellStyle[]
             {
-              ReportWriter.TextStyle.Normal, 
-              ReportWriter.TextStyle.Bold
+              ExcelSheetWriter.CellStyle.Normal, 
+              ExcelSheetWriter.CellStyle.Bold
             } );
           }
         }
@@ -279,10 +279,10 @@ namespace GarbeTia
         {
           if (  partDiffs.name )
           {
-            aeh.WriteHighlightedCell( csLocalization.GetText( "name" ), true, new ReportWriter.TextStyle[]
+            aeh.WriteHighlightedCell( csLocalization.GetText( "name" ), true, new ExcelSheetWriter.CellStyle[]
             {
-              ReportWriter.TextStyle.Normal, 
-              ReportWriter.TextStyle.Bold
+              ExcelSheetWriter.CellStyle.Normal, 
+              ExcelSheetWriter.CellStyle.Bold
             } );
           }
         }
@@ -290,10 +290,10 @@ namespace GarbeTia
         {
           if ( partDiffs.prefix)
           {
-             aeh.WriteHighlightedCell( csLocalization.GetText( "prefix" ) , true, new ReportWriter.TextStyle[]
+             aeh.WriteHighlightedCell( csLocalization.GetText( "prefix" ) , true, new ExcelSheetWriter.CellStyle[]
              {
-               ReportWriter.TextStyle.Normal, 
-               ReportWriter.TextStyle.Bold
+               ExcelSheetWriter.CellStyle.Normal, 
+               ExcelSheetWriter.CellStyle.Bold
              });
           }
         }
@@ -301,10 +301,10 @@ namespace GarbeTia
         {
           if ( partDiffs.startNumber )
           {
-            aeh.WriteHighlightedCell( csLocalization.GetText( "start_number" ), true, new ReportWriter.TextStyle[]
+            aeh.WriteHighlightedCell( csLocalization.GetText( "start_number" ), true, new ExcelSheetWriter.CellStyle[]
             {
-             ReportWriter.TextStyle.Normal, 
-             ReportWriter.TextStyle.Bold
+             ExcelSheetWriter.CellStyle.Normal, 
+             ExcelSheetWriter.CellStyle.Bold
              } );
           }
         }
@@ -314,10 +314,10 @@ namespace GarbeTia
           // and the difference flag is set.
           if ( partDiffs.moved && includeBoltPlateCutting )
           {
-            aeh.WriteHighlightedCell( csLocalization.GetText( "moved" ), true, new ReportWriter.TextStyle[]
+            aeh.WriteHighlightedCell( csLocalization.GetText( "moved" ), true, new ExcelSheetWriter.CellStyle[]
             {
-              ReportWriter.TextStyle.Normal, 
-              ReportWriter.TextStyle.Bold
+              ExcelSheetWriter.CellStyle.Normal, 
+              ExcelSheetWriter.CellStyle.Bold
             } );
           }
         }
@@ -325,10 +325,10 @@ namespace GarbeTia
         {
           if ( partDiffs.changed && includeBoltPlateCutting )
           {
-            aeh.WriteHighlightedCell( csLocalization.GetText( "changed" ), true, new ReportWriter.TextStyle[]
+            aeh.WriteHighlightedCell( csLocalization.GetText( "changed" ), true, new ExcelSheetWriter.CellStyle[]
             {
-              ReportWriter.TextStyle.Normal, 
-              ReportWriter.TextStyle.Bold
+              ExcelSheetWriter.CellStyle.Normal, 
+              ExcelSheetWriter.CellStyle.Bold
             } );
           }
         }
@@ -336,10 +336,10 @@ namespace GarbeTia
         {
           if ( partDiffs.weldChanged && includeBoltPlateCutting )
           {
-            aeh.WriteHighlightedCell( csLocalization.GetText( "weldChanged" ), true, new ReportWriter.TextStyle[]
+            aeh.WriteHighlightedCell( csLocalization.GetText( "weldChanged" ), true, new ExcelSheetWriter.CellStyle[]
             {
-              ReportWriter.TextStyle.Normal, 
-              ReportWriter.TextStyle.Bold
+              ExcelSheetWriter.CellStyle.Normal, 
+              ExcelSheetWriter.CellStyle.Bold
             } );
           }
         }
@@ -347,10 +347,10 @@ namespace GarbeTia
         {
           if ( partDiffs.boltChanged && includeBoltPlateCutting )
           {
-            aeh.WriteHighlightedCell( csLocalization.GetText( "boltChanged" ), true, new ReportWriter.TextStyle[]
+            aeh.WriteHighlightedCell( csLocalization.GetText( "boltChanged" ), true, new ExcelSheetWriter.CellStyle[]
             {
-             ReportWriter.TextStyle.Normal, 
-             ReportWriter.TextStyle.Bold
+             ExcelSheetWriter.CellStyle.Normal, 
+             ExcelSheetWriter.CellStyle.Bold
              } );
           }
         }
@@ -358,34 +358,34 @@ namespace GarbeTia
         {
           // Added, removed and the two columns after them are written unconditionally whenever
           // they appear in span.
-          aeh.WriteHighlightedCell( csLocalization.GetText( "addedToModel" ), true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell( csLocalization.GetText( "addedToModel" ), true, new ExcelSheetWriter.CellStyle[]
           {
-           ReportWriter.TextStyle.Normal, 
-           ReportWriter.TextStyle.Bold
+           ExcelSheetWriter.CellStyle.Normal, 
+           ExcelSheetWriter.CellStyle.Bold
            } );
         }
         else if ( header == StringTable.Decode( 18838 ) )
         {
-          aeh.WriteHighlightedCell( csLocalization.GetText( "removedFromModel" ), true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell( csLocalization.GetText( "removedFromModel" ), true, new ExcelSheetWriter.CellStyle[]
           {
-            ReportWriter.TextStyle.Normal, 
-            ReportWriter.TextStyle.Bold
+            ExcelSheetWriter.CellStyle.Normal, 
+            ExcelSheetWriter.CellStyle.Bold
             } );
         }
         else if ( header == StringTable.Decode( 18854 ) )
         {
-          aeh.WriteHighlightedCell( csLocalization.GetText( StringTable.Decode( 5782 ) ), true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell( csLocalization.GetText( StringTable.Decode( 5782 ) ), true, new ExcelSheetWriter.CellStyle[]
           {
-            ReportWriter.TextStyle.Normal, 
-            ReportWriter.TextStyle.Bold
+            ExcelSheetWriter.CellStyle.Normal, 
+            ExcelSheetWriter.CellStyle.Bold
             } );
         }
         else if ( header == StringTable.Decode( 18861 ) )
         {
-          aeh.WriteHighlightedCell( csLocalization.GetText( StringTable.Decode( 5786 ) ), true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell( csLocalization.GetText( StringTable.Decode( 5786 ) ), true, new ExcelSheetWriter.CellStyle[]
           {
-            ReportWriter.TextStyle.Normal, 
-            ReportWriter.TextStyle.Bold
+            ExcelSheetWriter.CellStyle.Normal, 
+            ExcelSheetWriter.CellStyle.Bold
             } );
         }
         else if ( partDiffs.uda && span[count].ToUpper().StartsWith( StringTable.Decode( 19091 ) ) )
@@ -394,10 +394,10 @@ namespace GarbeTia
           // StartsWith must be four characters long, or the UDA name shown will be cut wrong; this
           // branch is reached only when no fixed header above matched first.
           string udaName = span[count].Substring(4, span[count].Length - 4);
-          aeh.WriteHighlightedCell(csLocalization.GetText( StringTable.Decode( 19103 ) ) + StringTable.Decode( 7748 ) + udaName, true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell(csLocalization.GetText( StringTable.Decode( 19103 ) ) + StringTable.Decode( 7748 ) + udaName, true, new ExcelSheetWriter.CellStyle[]
           {
-            ReportWriter.TextStyle.Normal,
-            ReportWriter.TextStyle.Bold
+            ExcelSheetWriter.CellStyle.Normal,
+            ExcelSheetWriter.CellStyle.Bold
           });
           // Only UDA and template columns are counted, so the returned value tells the caller how
           // many dynamic columns were added, not the total number of header cells written.
@@ -409,10 +409,10 @@ namespace GarbeTia
           // checked above must be nine characters long; unlike the UDA test, this match is
           // case-sensitive.
           string templateName = span[count].Substring(9, span[count].Length - 9);
-          aeh.WriteHighlightedCell(csLocalization.GetText( StringTable.Decode( 19113 ) ) + StringTable.Decode( 7748 ) + templateName, true, new ReportWriter.TextStyle[]
+          aeh.WriteHighlightedCell(csLocalization.GetText( StringTable.Decode( 19113 ) ) + StringTable.Decode( 7748 ) + templateName, true, new ExcelSheetWriter.CellStyle[]
           {
-            ReportWriter.TextStyle.Normal,
-            ReportWriter.TextStyle.Bold
+            ExcelSheetWriter.CellStyle.Normal,
+            ExcelSheetWriter.CellStyle.Bold
           });
           newCount++;
         }

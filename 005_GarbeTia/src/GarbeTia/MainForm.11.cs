@@ -3,14 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Tekla.Structures.Dialog;
-using COMM_Lib_Cross_LCS_CS_Main_SMLZ;
 using Tekla.Structures.Model;
 using Tekla.Structures;
-using HeaderPart = COMM_Lib_Cross_LCS_CS_Main_SMLZ.PartHeader;
-using HeaderAssembly = COMM_Lib_Cross_LCS_CS_Main_SMLZ.AssemblyHeader;
 using Tekla.Structures.Datatype;
-using Tekla.Application.Library;
-using Picture = COMM_Lib_Cross_LCS_CS_Main_SMLZ.Picture;
 using System.Data.SQLite;
 using System.Data.SQLite;
 
@@ -26,7 +21,7 @@ namespace GarbeTia
         /// <param name="hp">Selected header fields</param>
         /// <param name="includeGeometryMode">Whether the geometry and bolt fields are written</param>
         /// <param name="header">Caption of the first cell in the second header row</param>
-        private int WriteHeaderFields(ExcelSheetWriter writer, List<string> list, HeaderPart hp, bool includeGeometryMode, string header)
+        private int WriteHeaderFields(ExcelSheetWriter writer, List<string> list, PartHeader hp, bool includeGeometryMode, string header)
         {
             // Counts the user-defined and template columns written into the group row, plus one
             // when geometry mode is on. The count covers only those columns, not every written

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Diagnostics;
 using Tekla.Structures;
 using Tekla.Structures.Model;
+using CellStyle = ExcelSheetWriter.CellStyle;
 
 namespace GarbeTia
 {	

@@ -8,7 +8,6 @@ using T3D = Tekla.Structures.Geometry3d;
 using TSM = Tekla.Structures.Model;
 using pelnovel;
 using Tekla.Structures.Model;
-using pelnovel.model;
 using System.Data.SQLite;
 
 namespace GarbeTia
@@ -58,7 +57,7 @@ namespace GarbeTia
                 }
             }
             var cs = item.GetCoordinateSystem();
-            planeSetter.AddArrayList(vertexList);
+            planeSetter.Add(vertexList);
             planeSetter.Begin(cs);
 
             double x = 0;
@@ -226,7 +225,7 @@ namespace GarbeTia
 
             #endregion OnPlaneOffsets
 
-            ReportOptions loc = new ReportOptions(this);
+            RevisionReportParser loc = new RevisionReportParser(this);
 
             var ListProperties = string.Empty;
             var ListFormulaProperties = string.Empty;
@@ -377,7 +376,7 @@ namespace GarbeTia
 
             var _keyBar = refBar ? csLocalization.GetText("cbs_checkbox_rebar1") : csLocalization.GetText("cbs_checkbox_rebargroup");
 
-            ReportOptions loc = new ReportOptions(this);
+            RevisionReportParser loc = new RevisionReportParser(this);
 
             var ListProperties = string.Empty;
             var ListFormulaProperties = string.Empty;
@@ -547,7 +546,7 @@ namespace GarbeTia
 
             try
             {
-                ReportOptions loc = new ReportOptions(this);
+                RevisionReportParser loc = new RevisionReportParser(this);
                 var ListProperties = string.Empty;
                 var ListFormulaProperties = string.Empty;
 
@@ -659,7 +658,7 @@ namespace GarbeTia
 
             try
             {
-                ReportOptions loc = new ReportOptions(this);
+                RevisionReportParser loc = new RevisionReportParser(this);
                 var ListProperties = string.Empty;
                 var ListFormulaProperties = string.Empty;
 

@@ -84,7 +84,7 @@ namespace GarbeTia
             try
             {
                 #region pre
-                ComparisonPreparer SetTPO = new ComparisonPreparer(this);
+                RevisionReportParser SetTPO = new RevisionReportParser(this);
 
                 string UDA_Property = string.Empty;
                 string isUDA = string.Empty;
@@ -387,7 +387,7 @@ namespace GarbeTia
                 pWeld1.GetReportProperty("CODITEM", ref weight);
 
                 #region UDA
-                ComparisonPreparer SetTPO = new ComparisonPreparer(this); 
+                RevisionReportParser SetTPO = new RevisionReportParser(this); 
 
                 string UDA_Property = string.Empty;
                 string isUDA = string.Empty;
@@ -586,7 +586,7 @@ namespace GarbeTia
 
 
                 #region UDA
-                ComparisonPreparer SetTPO = new ComparisonPreparer(this); 
+                RevisionReportParser SetTPO = new RevisionReportParser(this); 
 
                 string UDA_Property = string.Empty;
                 string isUDA = string.Empty;

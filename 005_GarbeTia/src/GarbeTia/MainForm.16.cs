@@ -203,7 +203,7 @@ namespace GarbeTia
             List<int> date = new List<int>();
             GetDateListFromDatabase(ref date);
             String output = string.Empty;
-            BuildColumnSelection(ref output, headerColumns, partHeader);
+            SetPartHeader(ref output, headerColumns, partHeader);
             writer.WriteLine();
             String csvStr = GetSummaryText(reportData);
             int header = WriteColumnHeaders(ref writer, headerColumns, partHeader, csvStr);

@@ -37,7 +37,7 @@ namespace GarbeTia
                     QueryPartValues(ref list, tableName, value, ids, idColumn, rightIndex);
                     List<string> list2 = new List<string>();
                     QueryPartValues(ref list2, tableName, value, ids, name, leftIndex);
-                    WritePartRow(ref writer, list, columns, header, groupIds, ref writtenIds, list2, value, parser);
+                    CreatePartLogHeader(ref writer, list, columns, header, groupIds, ref writtenIds, list2, value, parser);
                 }
 
                 for (int m = 0; m < singleIds.Count; m++)
@@ -49,7 +49,7 @@ namespace GarbeTia
                     QueryPartValues(ref list4, tableName, num, ids, idColumn, rightIndex);
                     List<string> list5 = new List<string>();
                     QueryPartValues(ref list5, tableName, num, ids, name, leftIndex);
-                    WritePartRow(ref writer, list4, columns, header, list3, ref writtenIds, list5, num, parser);
+                    CreatePartLogHeader(ref writer, list4, columns, header, list3, ref writtenIds, list5, num, parser);
                 }
             }
         }

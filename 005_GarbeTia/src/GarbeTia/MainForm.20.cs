@@ -313,7 +313,7 @@ namespace GarbeTia
           // offset for WriteReportRow.
           int uda_template_count = AppendHeaderLines(ref excelDocument, propertyListNames, propertyHeader, exportMode);
           string temp = string.Empty;
-          getPropertyRequest(ref temp, propertyListNames, propertyHeader);
+          SetPartHeader(ref temp, propertyListNames, propertyHeader);
           SetStatus(statusLabel2, StringTable.Decode(39382));
           for (int i = 0; i < exportData.RowNames.Count; i++)
           {

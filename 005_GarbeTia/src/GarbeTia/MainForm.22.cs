@@ -8,6 +8,7 @@ using Tekla.Structures.Model;
 using Tekla.Structures;
 using Tekla.Structures.Datatype;
 using Tekla.Structures.Dialog.UIControls;
+using CellStyle = ExcelSheetWriter.CellStyle;
 
 namespace GarbeTia
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data.SQLite;
 using Tekla.Structures.Dialog;
+using CellStyle = ExcelSheetWriter.CellStyle;
 
 namespace GarbeTia
 {
@@ -475,7 +476,7 @@ namespace GarbeTia
 			}
 			this.dbConnection.Close();
 			this.PartGroups = list2;
-			this.act = list3;
+			this.groupNames = list3;
 			this.PositionIds = list4;
 			this.PartCounts = list5;
 			this.LineCounts = list6;

@@ -462,12 +462,9 @@ namespace GarbeTia
         private void GenerateReport(string filepath, String directoryName, Boolean en, List<string> Things_TO_TRACK_ALL)
         {
             String path = this.model.GetInfo().ModelPath;
-            // The backup folder is named after the model name up to its first dot. For example,
-            // "Hall.db1" gives "Hall", and the database is then read from
-            // ModelPath\Hall\backups\database.sqlite.
             String btnDir = this.model.GetInfo().ModelName.Split('.')[0];
 
-            dbConnection = new SQLiteConnection("Data Source=" + path + "\\" + btnDir + "\\" + "backups" + "\\" + "database.sqlite;");
+            CreateConnection();
             dbConnection.Open();
 
             changedItems = new List<ReportItem>();

@@ -12,18 +12,6 @@ using Tekla.Structures.Model.UI;
 using Tekla.Structures;
 using Tekla.Structures.Filtering;
 using Tekla.Structures.Filtering.Categories;
-using Point_2D = pelnovel.csPoint_2D;
-using Utl = pelnovel.csUtility;
-using Ofl = pelnovel.csOpenFileLog;
-using Wln = pelnovel.csWriteLogFile;
-using Exp = pelnovel.csExportCSV;
-using Shw = pelnovel.csShowInformation;
-using Hcp = pelnovel.csHighlightPart;
-using Fzy = pelnovel.csFuzzy;
-using Vcg = pelnovel.csVectorCoordinateConvert;
-using Adc = pelnovel.cs_ArrayDuplicateCheck;
-using Rsl = pelnovel.csRegisteryLib;
-using Shp = pelnovel.csSetMovePropertyOfModelView;
 
 namespace GarbeTia
 {
@@ -59,39 +47,39 @@ namespace GarbeTia
                 // and start number appear only when their flag is set.
                 switch (item)
                 {
-                    case SOLNERIO_LIB.AssemblyHeader.checkPointNameAttHeader:
-                        if (_header.name) _new_line += SOLNERIO_LIB.AssemblyHeader.checkPointNameAttHeader + ",";
+                    case AssemblyHeader.checkPointNameAttHeader:
+                        if (_header.name) _new_line += AssemblyHeader.checkPointNameAttHeader + ",";
                         break;
 
-                    case SOLNERIO_LIB.AssemblyHeader.checkPointPosTypeHeader:
-                        if (_header.posNumber) _new_line += SOLNERIO_LIB.AssemblyHeader.checkPointPosTypeHeader + ",";
+                    case AssemblyHeader.checkPointPosTypeHeader:
+                        if (_header.posNumber) _new_line += AssemblyHeader.checkPointPosTypeHeader + ",";
                         break;
 
-                    case SOLNERIO_LIB.AssemblyHeader.checkPointPrefixHeader:
-                        if (_header.prefix) _new_line += SOLNERIO_LIB.AssemblyHeader.checkPointPrefixHeader + ",";
+                    case AssemblyHeader.checkPointPrefixHeader:
+                        if (_header.prefix) _new_line += AssemblyHeader.checkPointPrefixHeader + ",";
                         break;
 
-                    case SOLNERIO_LIB.AssemblyHeader.checkPointStartNoHeader:
-                        if (_header.startNumber) _new_line += SOLNERIO_LIB.AssemblyHeader.checkPointStartNoHeader + ",";
+                    case AssemblyHeader.checkPointStartNoHeader:
+                        if (_header.startNumber) _new_line += AssemblyHeader.checkPointStartNoHeader + ",";
                         break;
 
-                    case SOLNERIO_LIB.AssemblyHeader.checkPointLengthHeader:
+                    case AssemblyHeader.checkPointLengthHeader:
                         // Length, weight, volume and profile are always written, whatever the
                         // flags. QueryAndWriteRow also always fills these four columns, so the
                         // header and the data rows stay the same width.
-                        _new_line += SOLNERIO_LIB.AssemblyHeader.checkPointLengthHeader + ",";
+                        _new_line += AssemblyHeader.checkPointLengthHeader + ",";
                         break;
 
-                    case SOLNERIO_LIB.AssemblyHeader.checkPointWeightHeader:
-                        _new_line += SOLNERIO_LIB.AssemblyHeader.checkPointWeightHeader + ",";
+                    case AssemblyHeader.checkPointWeightHeader:
+                        _new_line += AssemblyHeader.checkPointWeightHeader + ",";
                         break;
 
-                    case SOLNERIO_LIB.AssemblyHeader.checkPointVolumeHeader:
-                        _new_line += SOLNERIO_LIB.AssemblyHeader.checkPointVolumeHeader + ",";
+                    case AssemblyHeader.checkPointVolumeHeader:
+                        _new_line += AssemblyHeader.checkPointVolumeHeader + ",";
                         break;
 
-                    case SOLNERIO_LIB.AssemblyHeader.checkPointProfileHeader:
-                        _new_line += SOLNERIO_LIB.AssemblyHeader.checkPointProfileHeader + ",";
+                    case AssemblyHeader.checkPointProfileHeader:
+                        _new_line += AssemblyHeader.checkPointProfileHeader + ",";
                         break;
                 }
             }
@@ -105,7 +93,7 @@ namespace GarbeTia
             }
 
             // Revision 제목 확인
-            _new_line += SOLNERIO_LIB.AssemblyHeader.checkLastRevisionHeader + ",";
+            _new_line += AssemblyHeader.checkLastRevisionHeader + ",";
         }
 
         // 상태 정리
@@ -238,7 +226,7 @@ namespace GarbeTia
 
                     switch (_filter)
                     {
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointIdHeader:
+                        case AssemblyHeader.checkPointIdHeader:
                             if (_header.id)
                             {
                                 string _id = string.Empty;
@@ -258,65 +246,65 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointOriginHeader:
+                        case AssemblyHeader.checkPointOriginHeader:
                             if (_header.newOrigin) _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointNameAttHeader:
+                        case AssemblyHeader.checkPointNameAttHeader:
                             if (_header.name) _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointPosTypeHeader:
+                        case AssemblyHeader.checkPointPosTypeHeader:
                             // In a group line, the position type cell holds a localized label
                             // instead of a value.
                             if (_header.posNumber) _new_line = _new_line + csLocalization.GetText("TABLE_Ew_AS_PanelWeight") + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointPrefixHeader:
+                        case AssemblyHeader.checkPointPrefixHeader:
                             if (_header.prefix) _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointStartNoHeader:
+                        case AssemblyHeader.checkPointStartNoHeader:
                             if (_header.startNumber) _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointMovedHeader:
+                        case AssemblyHeader.checkPointMovedHeader:
                             if (_header.moved) _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointChangedHeader:
+                        case AssemblyHeader.checkPointChangedHeader:
                             if (_header.changed) _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointWeldHeader:
+                        case AssemblyHeader.checkPointWeldHeader:
                             if (_header.weldChanged) _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointBoltHeader:
+                        case AssemblyHeader.checkPointBoltHeader:
                             if (_header.boltChanged) _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointCountHeader:
+                        case AssemblyHeader.checkPointCountHeader:
                             // The count cell holds the number of ids in the group. Unlike
                             // QueryAndWriteRow, this does not add to the running assembly total.
                             if (_header.assemblyCount) _new_line = _new_line + _data.RowIds.Count + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointLengthHeader:
+                        case AssemblyHeader.checkPointLengthHeader:
                             // These four columns always get an empty cell, to match the header,
                             // which always includes them.
                             _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointWeightHeader:
+                        case AssemblyHeader.checkPointWeightHeader:
                             _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointVolumeHeader:
+                        case AssemblyHeader.checkPointVolumeHeader:
                             _new_line = _new_line + ",";
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointProfileHeader:
+                        case AssemblyHeader.checkPointProfileHeader:
                             _new_line = _new_line + ",";
                             break;
 
@@ -515,7 +503,7 @@ namespace GarbeTia
 
                     switch (header)
                     {
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointIdHeader: 
+                        case AssemblyHeader.checkPointIdHeader: 
                             if (_header.id)
                             {
                                 string _no_item = string.Empty;
@@ -534,12 +522,12 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointOriginHeader:
+                        case AssemblyHeader.checkPointOriginHeader:
                             if (_header.newOrigin)
                                 txt_data = txt_data + txt_f_del;
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointNameAttHeader:
+                        case AssemblyHeader.checkPointNameAttHeader:
                             if (_header.name)
                             {
                                 // Name, prefix and start number read a column only when their flag
@@ -559,7 +547,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointPrefixHeader:
+                        case AssemblyHeader.checkPointPrefixHeader:
                             if (_header.prefix)
                             {
                                 if (old_data[count_date] != new_data[count_date])
@@ -576,7 +564,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointStartNoHeader:
+                        case AssemblyHeader.checkPointStartNoHeader:
                             if (_header.startNumber)
                             {
                                 if (old_data[count_date] != new_data[count_date])
@@ -593,7 +581,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointMovedHeader:
+                        case AssemblyHeader.checkPointMovedHeader:
                             if (_header.moved)
                             {
                                 // The moved, changed, weld and bolt cells read no column and do
@@ -612,7 +600,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointChangedHeader:
+                        case AssemblyHeader.checkPointChangedHeader:
                             if (_header.changed)
                             {
                                 if (_changed == true)
@@ -628,7 +616,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointWeldHeader:
+                        case AssemblyHeader.checkPointWeldHeader:
                             if (_header.weldChanged)
                             {
                                 if (_weldChanged == true)
@@ -644,7 +632,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointBoltHeader:
+                        case AssemblyHeader.checkPointBoltHeader:
                             if (_header.boltChanged)
                             {
                                 if (_boltChanged == true)
@@ -660,7 +648,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointCountHeader:
+                        case AssemblyHeader.checkPointCountHeader:
                             if (_header.assemblyCount)
                             {
                                 // The bucket size is written and also added to the running total
@@ -670,7 +658,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointLengthHeader:
+                        case AssemblyHeader.checkPointLengthHeader:
                             {
                                 // Length always reads a column, even with no flag set. In advanced
                                 // mode the cell shows the rounded value in the header's unit and
@@ -712,7 +700,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointWeightHeader:
+                        case AssemblyHeader.checkPointWeightHeader:
                             {
                                 // Weight follows the same rules as length, using the weight unit
                                 // and decimal settings.
@@ -750,7 +738,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointVolumeHeader:
+                        case AssemblyHeader.checkPointVolumeHeader:
                             {
                                 // Volume follows the same rules, using the volume unit and decimal
                                 // settings.
@@ -788,7 +776,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case SOLNERIO_LIB.AssemblyHeader.checkPointProfileHeader:
+                        case AssemblyHeader.checkPointProfileHeader:
                             {
                                 // Profile is text, so advanced mode prints it as it is, without
                                 // rounding.

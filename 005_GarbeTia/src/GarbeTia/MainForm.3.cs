@@ -12,13 +12,9 @@ using Tekla.Structures.Model;
 using Tekla.Structures.Model.UI;
 using TSMUI = Tekla.Structures.Model.UI;
 using Tekla.Structures.Geometry3d;
-using Tekla.Structures.Plugins;
 using Tekla.Structures.Filtering;
 using Tekla.Structures.Filtering.Categories;
 using Tekla.Structures.Dialog;
-using Tekla.Structures.TeklaStructuresInternal;
-using Tekla.Structures.TeklaStructuresInternal.View;
-using Tekla.Structures.Model.History;
 using Tekla.Structures.Datatype;
 using Tekla.Structures;
 
@@ -82,7 +78,7 @@ namespace GarbeTia
                     }
                 }
 
-                ReportOptions reportOptions = new ReportOptions(this);
+                RevisionReportParser reportOptions = new RevisionReportParser(this);
                 string nameList = string.Empty;
                 // Runs one logged statement per selected name and builds a name list for the
                 // related-ids query. With no names selected, nameList stays empty.

@@ -284,7 +284,7 @@ namespace GarbeTia
         /// </summary>
         private void OnReportWorkerCompleted2(object sender, RunWorkerCompletedEventArgs e)
         {
-            int success = 3;
+            int success = 4;
             bool fails = true;
 
             SetTabPagesEnabled(success, fails);

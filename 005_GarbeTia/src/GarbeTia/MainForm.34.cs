@@ -7,6 +7,7 @@ using Tekla.Structures.Dialog;
 using System.Data.SQLite;
 using System.Windows.Forms;
 using Excel = Microsoft.Office.Interop.Excel;
+using TextStyle = ExcelSheetWriter.CellStyle;
 using System.Diagnostics;
 using pelnovel;
 namespace GarbeTia
@@ -23,12 +24,12 @@ namespace GarbeTia
         /// </summary>
         private void ExportReport(string fileName, string documentStatus, List<string> reportOrder, BoltHeader boltHeader)
         {
-            ReportOptions options = new ReportOptions(this);
+            RevisionReportParser options = new RevisionReportParser(this);
             reportSections = new ArrayList();
             List<string> markingInfo = new List<string>();
             List<string> emptyInfo = new List<string>();
             string cellString = string.Empty;
-            ReportWriter xlWorkSheet = new ReportWriter();
+            ExcelSheetWriter xlWorkSheet = new ExcelSheetWriter();
             Excel.Workbook workBook = xlWorkSheet.Workbook;
             string text = StringTable.Decode(20100);
             workBook.Author = text;

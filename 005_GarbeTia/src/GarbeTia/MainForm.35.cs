@@ -32,7 +32,7 @@ namespace GarbeTia
                 return;
             }
 
-            SetTabPagesEnabled(3, false);
+            SetTabPagesEnabled(4, false);
             SetControlEnabled(optionsGroupBox2, false);
 
             SetControlEnabled(includeBoltsCheckBox2, false);
@@ -219,7 +219,7 @@ namespace GarbeTia
 
         private void OnReportWorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SetTabPagesEnabled(4, true);
+            SetTabPagesEnabled(5, true);
             SetControlEnabled(optionsGroup, true);
             SetControlEnabled(includeChangesCheckBox, true);
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 using Tekla.Structures.Dialog;
+using CellStyle = ExcelSheetWriter.CellStyle;
 
 namespace GarbeTia
 {

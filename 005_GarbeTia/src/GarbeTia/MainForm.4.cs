@@ -45,7 +45,7 @@ namespace GarbeTia
             }
             catch { }
 
-            new ReportOptions(this);
+            new RevisionReportParser(this);
             string queryUDA = string.Empty;
             foreach (string UDA in selectedNames)
             {
@@ -470,11 +470,9 @@ namespace GarbeTia
             // name. A name with no '.' is used whole.
             string modelName = model.GetInfo().ModelName.Split('.')[0];
              
-            string connectionString = "URI=file:" + path + StringTable.Decode(7784) + modelName + StringTable.Decode(9042);
-
             // The connection is only created here. The early close on cancellation comes before
             // Open, so nothing needs to be released yet.
-            dbConnection = new SQLiteConnection(connectionString);
+            CreateConnection();
 
             bool report;
             report = CheckCancellation(e);
@@ -514,7 +512,7 @@ namespace GarbeTia
                 return false;
             }
 
-            new ReportOptions(this);
+            new RevisionReportParser(this);
 
             string queryUDA = string.Empty;
             foreach (string UDA in selectedNames)

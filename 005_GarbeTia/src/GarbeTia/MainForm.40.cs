@@ -19,7 +19,7 @@ namespace GarbeTia
         /// <summary>
         /// This method writes the header cell for each active column.
         /// </summary>
-        private void ReportAttributeErrors(ReportWriter writer)
+        private void ReportAttributeErrors(ExcelSheetWriter writer)
         {
             // Writes one header cell per active column, in activeColumns order, so the header
             // lines up with the data rows written in the same order.
@@ -29,11 +29,11 @@ namespace GarbeTia
 
                 if (column == StringTable.Decode(45918))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2217)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2217)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41724))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(5691)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(5691)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(18925))
                 {
@@ -43,181 +43,181 @@ namespace GarbeTia
                 }
                 else if (column == StringTable.Decode(41615))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2381)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2381)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41617))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2396)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2396)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41637))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2413)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2413)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41641))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2430)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2430)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41661))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2319)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2319)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41800))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2343)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2343)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41822))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2354)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2354)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41836))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2509)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2509)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41851))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2529)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2529)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41746))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2437)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2437)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41771))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2458)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2458)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41921))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2492)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2492)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41948))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2644)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2644)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41953))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2662)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2662)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41974))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2672)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2672)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41979))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2562)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2562)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41864))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2588)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2588)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41887))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2600)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2600)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41899))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2753)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2753)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41914))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2781)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2781)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42062))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2798)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2798)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42066))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2815)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2815)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42080))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2698)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2698)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42098))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2721)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2721)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(41996))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2744)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2744)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42000))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2890)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2890)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42023))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2918)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2918)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42039))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2931)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2931)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42183))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2824)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2824)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42194))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2848)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2848)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42221))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2872)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2872)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42231))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3023)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3023)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42234))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3039)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3039)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(45657))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(5950)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(5950)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42125))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3055)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3055)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42128))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3071)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3071)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42139))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2959)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2959)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42159))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2968)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2968)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42170))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2992)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(2992)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(42326))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3145)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3145)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (column == StringTable.Decode(45941))
                 {
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3169)), new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(3169)), new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (weldHeader.uda && activeColumns[c].ToUpper().StartsWith(StringTable.Decode(19091)))
                 {
                     // Keeps everything after the first four characters, so the cell shows the
                     // localized label followed by the bare attribute name.
                     string newHeaderElement = (activeColumns[c]).Substring(4, activeColumns[c].Length - 4);
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(19103)) + StringTable.Decode(7748) + newHeaderElement, new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(19103)) + StringTable.Decode(7748) + newHeaderElement, new ExcelSheetWriter.CellStyle[0]);
                 }
                 else if (weldHeader.template && activeColumns[c].StartsWith(StringTable.Decode(19104)))
                 {
                     // Keeps everything after the first nine characters, the length of the prefix
                     // this branch assumes.
                     string newHeaderElement = (activeColumns[c]).Substring(9, activeColumns[c].Length - 9);
-                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(19113)) + StringTable.Decode(7748) + newHeaderElement, new ReportWriter.TextStyle[0]);
+                    writer.WriteCell(csLocalization.GetText(StringTable.Decode(19113)) + StringTable.Decode(7748) + newHeaderElement, new ExcelSheetWriter.CellStyle[0]);
                 }
             }
         }
@@ -238,7 +238,7 @@ namespace GarbeTia
             }
 
             // setting the displayed text of the buttons during the process on NOT ACTIVE
-            SetTabPagesEnabled(4, false);
+            SetTabPagesEnabled(5, false);
 
             // The inputs are locked while the worker runs, so the selections read later cannot
             // change mid-run.
@@ -430,7 +430,7 @@ namespace GarbeTia
 
             attributeNames = new List<string>();
             reinforcementHeader = new ReinforcementHeader(ref attributeNames);
-            ReportOptions program = new ReportOptions(this);
+            RevisionReportParser program = new RevisionReportParser(this);
             program.ParseReinforcementHeader(ref reinforcementHeader, ref attributeNames, reinforcementStrings);
 
             if (CheckCancellation(e))

@@ -122,7 +122,7 @@ namespace GarbeTia
         }
         private void OnWorkerCompleted(object a, RunWorkerCompletedEventArgs c)
         {
-            SetTabPagesEnabled(5, true);
+            SetTabPagesEnabled(6, true);
             SetControlEnabled(aboutShowCheckBox, true);
             SetControlEnabled(aboutAutoCheckBox, true);
             SetControlEnabled(aboutLogCheckBox, true);

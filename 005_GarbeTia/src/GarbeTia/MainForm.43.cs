@@ -22,8 +22,8 @@ namespace GarbeTia
   {
     private void btnExport_Click(string excelFilePath)
     {
-      ComparisonPreparer preparer = new ComparisonPreparer(this);
-			adg = new ArrayList();
+      RevisionReportParser preparer = new RevisionReportParser(this);
+			reportSections = new ArrayList();
 			List<string> fittingsList = new List<string>();
 			List<string> newElementsList = new List<string>();
 			string description = string.Empty;
@@ -56,7 +56,7 @@ namespace GarbeTia
       xls.WriteCell(csLocalization.GetText("TITLE_MODEL") + "\n");
       // Keeps only the text before the first dot of the model name. For example, "Bridge.db1"
       // becomes "Bridge".
-      xls.WriteCell(adj.GetInfo().ModelName.Split('.')[0]);
+      xls.WriteCell(model.GetInfo().ModelName.Split('.')[0]);
 
       xls.NextColumn();
       xls.NextColumn();
@@ -73,8 +73,8 @@ namespace GarbeTia
 
       // Each selected entry is split on spaces, and elements 0 and 1 are written below. An entry
       // with no space throws at that point.
-      string[] cuName = GetListBoxSelectedItem(this.aiq).ToString().Split(' ');
-      string[] curanklijst = GetListBoxSelectedItem(this.aip).ToString().Split(' ');
+      string[] cuName = GetListBoxSelectedItem(this.rightListBox).ToString().Split(' ');
+      string[] curanklijst = GetListBoxSelectedItem(this.leftListBox).ToString().Split(' ');
 
       xls.WriteCell(csLocalization.GetText("REPORT_CU") + "\n");
       xls.NextRow();
@@ -95,7 +95,7 @@ namespace GarbeTia
       xls.NextRow();
       xls.NextRow();
 
-      if (this.aio.Checked && changedReinforcements.Count > 0)
+      if (this.changedCheckBox.Checked && changedReinforcements.Count > 0)
       {
         xls.WriteCell(csLocalization.GetText("REPORT_CHANGED"));
         xls.NextRow();
@@ -114,7 +114,7 @@ namespace GarbeTia
 
           // Element 0 of each row holds the fitting value. When the fitting column is not
           // selected, m starts at 1 so that column j still reads element j + 1.
-          if (!adq.Contains("fitting_1477"))
+          if (!attributeNames.Contains("fitting_1477"))
           {
             m = 1;
           }
@@ -124,11 +124,11 @@ namespace GarbeTia
           oldReinforcements.RemoveAt(oldReinforcements.Count - 1);
           newReinforcementRow.RemoveAt(newReinforcementRow.Count - 1);
 
-          for (int j = 0; j < adq.Count; j++)
+          for (int j = 0; j < attributeNames.Count; j++)
           {
             // The old line passes the old row as both row arguments. The new line below passes the
             // old and new rows together.
-            WriteCellValue(j, m, xls, oldReinforcements, oldReinforcements, false, preparer, acy);
+            WriteCellValue(j, m, xls, oldReinforcements, oldReinforcements, false, preparer, reinforcementHeader);
 
             m++;
           }
@@ -136,18 +136,18 @@ namespace GarbeTia
 
           m = 0;
 
-          if (!adq.Contains("fitting_1477"))
+          if (!attributeNames.Contains("fitting_1477"))
           {
             m = 1;
           }
 
-          for (int j = 0; j < adq.Count; j++)
+          for (int j = 0; j < attributeNames.Count; j++)
           {
-            WriteCellValue(j, m, xls, oldReinforcements, newReinforcementRow, false, preparer, acy);
+            WriteCellValue(j, m, xls, oldReinforcements, newReinforcementRow, false, preparer, reinforcementHeader);
 
             // The summary restarts at the fitting column. Each later value is then added on its
             // own line, for example "fitting\n12\nB500\n".
-            if (adq[j] == "fitting_1477")
+            if (attributeNames[j] == "fitting_1477")
             {
               description = csLocalization.GetText("VALUE_FITTING") + "\n";
             }
@@ -163,11 +163,11 @@ namespace GarbeTia
         }
       }
 
-      if (this.ain.Checked && newReinforcements.Count > 0)
+      if (this.newCheckBox.Checked && newReinforcements.Count > 0)
       {
         // A blank row separates this section from the changed section, but only when that
         // section's option is checked.
-        if (this.aio.Checked) { xls.NextRow(); }
+        if (this.changedCheckBox.Checked) { xls.NextRow(); }
 
         xls.WriteCell(csLocalization.GetText("REPORT_NEW"));
         xls.NextRow();
@@ -187,16 +187,16 @@ namespace GarbeTia
 
           int m = 0;
 
-          if (!adq.Contains("fitting_1477"))
+          if (!attributeNames.Contains("fitting_1477"))
           {
             m = 1;
           }
 
-          for (int j = 0; j < adq.Count; j++)
+          for (int j = 0; j < attributeNames.Count; j++)
           {
-            WriteCellValue(j, m, xls, reinf, reinf, true, preparer, acy);
+            WriteCellValue(j, m, xls, reinf, reinf, true, preparer, reinforcementHeader);
 
-            if (adq[j] == "fitting_1477")
+            if (attributeNames[j] == "fitting_1477")
             {
               description = csLocalization.GetText("VALUE_FITTING") + "\n";
             }
@@ -212,10 +212,10 @@ namespace GarbeTia
         }
       }
 
-      if (this.aim.Checked && deletedReinforcements.Count > 0)
+      if (this.deletedCheckBox.Checked && deletedReinforcements.Count > 0)
       {
         // Only add new lines if any reinforcments were listed earlier on
-        if (this.aio.Checked || this.ain.Checked) { xls.NextRow(); }
+        if (this.changedCheckBox.Checked || this.newCheckBox.Checked) { xls.NextRow(); }
 
         xls.WriteCell(csLocalization.GetText("REPORT_DELETED"));
         xls.NextRow();
@@ -231,14 +231,14 @@ namespace GarbeTia
 
           int m = 0;
 
-          if (!adq.Contains("fitting_1477"))
+          if (!attributeNames.Contains("fitting_1477"))
           {
             m = 1;
           }
 
-          for (int j = 0; j < adq.Count; j++)
+          for (int j = 0; j < attributeNames.Count; j++)
           {
-            WriteCellValue(j, m, xls, reinf, reinf, true, preparer, acy);
+            WriteCellValue(j, m, xls, reinf, reinf, true, preparer, reinforcementHeader);
 
             m++;
           }
@@ -258,26 +258,26 @@ namespace GarbeTia
       }
 
       //open the report
-      if (this.afg.Checked)
+      if (this.aboutLogCheckBox.Checked)
       {
         System.Diagnostics.Process.Start(excelFilePath);
       }
 
-      // Consumers read adg by position: fittings first, then new elements, then the message key.
+      // Consumers read reportSections by position: fittings first, then new elements, then the message key.
       // Keep this order.
-      adg.Add(fittingsList);
-      adg.Add(newElementsList);
-      adg.Add("MESSAGE_NO_RESULTS");
+      reportSections.Add(fittingsList);
+      reportSections.Add(newElementsList);
+      reportSections.Add("MESSAGE_NO_RESULTS");
     }
 
     /// <summary>
-    /// Headers are written in adq order. This matches the order in which WriteCellValue walks adq,
+    /// Headers are written in attributeNames order. This matches the order in which WriteCellValue walks attributeNames,
     /// so each header sits over its values. A header that matches no case, and is not an accepted
     /// UDA or template name, writes no cell.
     /// </summary>
     private void addMainHeaderTitles(ExcelSheetWriter xls)
     {
-      foreach (string header in adq)
+      foreach (string header in attributeNames)
       {
         switch (header)
         {
@@ -417,14 +417,14 @@ namespace GarbeTia
           default:
             // The UDA check is case-insensitive, so "uda_" also matches. The template check below
             // is case-sensitive.
-            if (acy.uda && header.ToUpper().StartsWith("UDA_"))
+            if (reinforcementHeader.uda && header.ToUpper().StartsWith("UDA_"))
             {
               // Removes the 4-character "UDA_" prefix. For example, "UDA_COMMENT" becomes
               // "COMMENT".
               string udaName = header.Substring(4, header.Length - 4);
               xls.WriteCell(csLocalization.GetText("VALUE_UDA") + "\n" + udaName);
             }
-            else if (acy.template && header.StartsWith("TEMPLATE_"))
+            else if (reinforcementHeader.template && header.StartsWith("TEMPLATE_"))
             {
               // Removes the 9-character "TEMPLATE_" prefix. For example, "TEMPLATE_WEIGHT" becomes
               // "WEIGHT".

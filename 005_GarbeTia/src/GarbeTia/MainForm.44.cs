@@ -15,9 +15,10 @@ namespace GarbeTia
 {
     public partial class MainForm : ApplicationFormBase
     {
-        public pelnovel.CSLocalization csLocalization;
-        private ReinforcementHeader reinforcementHeader;
-        private List<string> attributeNames;
+        // Separators of the reinforcement text header: labels stand in tab-separated columns
+        // like the values under them; UDA and template labels read "caption=name".
+        private const string reinforcementHeaderNewLine = "\t";
+        private const string reinforcementEqualsSign = "=";
 
         /// <summary>
         /// Writes one report cell for the property at attributeNames[column], taking the value at

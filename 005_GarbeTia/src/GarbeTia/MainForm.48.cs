@@ -10,6 +10,7 @@ using Tekla.Structures.Model;
 using Tekla.Structures.Model.UI;
 using Tekla.Structures.Dialog;
 using TSMUI = Tekla.Structures.Model.UI;
+using Color = System.Drawing.Color;
 
 namespace GarbeTia
 {

@@ -26,10 +26,9 @@ namespace GarbeTia
             string fileExtName = ".db";
             string fullFileName = startPath + @"\" + fileName + fileExtName;
 
-            // The database file sits in the model folder and is named after the model name up to
-            // its first dot, so a model named "Tower.v2" opens "Tower.db" there. The connection is
-            // stored in a field, and CollectBoltIds and BuildRevisionReport later reopen it.
-            dbConnection = new SQLiteConnection("Data Source=" + fullFileName + ";Version=3");
+            // The connection to the model's revision database is stored in a field, and
+            // CollectBoltIds and BuildRevisionReport later reopen it.
+            CreateConnection();
             dbConnection.Open();
             #endregion
 

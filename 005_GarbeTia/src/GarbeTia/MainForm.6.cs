@@ -76,7 +76,7 @@ namespace GarbeTia
 
             string sColumns = string.Empty;
             string sColumnNames = string.Empty;
-            new ComparisonPreparer(this);
+            new RevisionReportParser(this);
             foreach (string item in selectedNames)
             {
                 ExecuteQueryLogged("ProcessAttributes", item);
@@ -295,7 +295,7 @@ namespace GarbeTia
             string name = model.GetInfo().ModelName.Split('.')[0];
             #endregion
 
-            dbConnection = new SQLiteConnection("Data Source=" + location + @"\" + name + @"revision.db");
+            dbConnection = new SQLiteConnection("Data Source=" + System.IO.Path.Combine(location, name + @"revision.db"));
         }
         /// <summary>
         /// Builds two tab-separated header lines, a group row and a title row, for the report

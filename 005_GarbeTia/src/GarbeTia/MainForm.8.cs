@@ -6,7 +6,6 @@ using Tekla.Structures.Dialog;
 using Tekla.Structures.Dialog.UIControls;
 using System.Data.SQLite;
 using System.Collections.Generic;
-using pelnovel.DatabaseLib.DAO;
 using Tekla.Structures.Datatype;
 
 namespace GarbeTia

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 //Local references
 using Tekla.Structures.Dialog;
-using TextStyle = GarbeTia.ReportWriter.TextStyle;
+using TextStyle = ExcelSheetWriter.CellStyle;
 namespace GarbeTia
 {
 public partial class MainForm : ApplicationFormBase
@@ -37,7 +37,7 @@ public partial class MainForm : ApplicationFormBase
       // unusedReportUdas starts empty and is filled through the ref parameters. After
       // ParseAssemblyHeader it gives the column order that every row loop below walks.
       AssemblyHeader assemblyHeader = new AssemblyHeader(ref unusedReportUdas);
-      ReportOptions exportToExcelClass = new ReportOptions(this);
+      RevisionReportParser exportToExcelClass = new RevisionReportParser(this);
       // The boolean switches in assemblyHeader (id, name, prefix and so on) decide whether a
       // matching column is written at all. Units and decimal counts for length, weight and volume
       // also come from here.
@@ -51,9 +51,9 @@ public partial class MainForm : ApplicationFormBase
       // Gets one text entry per new assembly. Deleted assemblies add nothing to either list.
       List<string> exportDataToExcelSecond = new List<string>();
       string callBackText;
-      ReportWriter eLogObject = new ReportWriter();
-      eLogObject.Workbook.Author = AppSettingsHelper.GetCurrentLanguageValue("FromTS");
-      eLogObject.Workbook.Title = AppSettingsHelper.GetCurrentLanguageValue("FromTS");
+      ExcelSheetWriter eLogObject = new ExcelSheetWriter();
+      eLogObject.Workbook.Author = csLocalization.GetText("FromTS");
+      eLogObject.Workbook.Title = csLocalization.GetText("FromTS");
       //Creation des colonnes de fiches xlsx
       eLogObject.Worksheet.Name = csLocalization.GetText("AssemblyReport001");
       // The header block is laid out by cursor moves only. Adding or removing a NextRow or
@@ -69,7 +69,7 @@ public partial class MainForm : ApplicationFormBase
       eLogObject.NextColumn();
       eLogObject.NextColumn();
       eLogObject.WriteCell(csLocalization.GetText("AssemblyReport004"), new TextStyle[0]);
-      eLogObject.WriteCell(DateTime.Now.Date.ToString(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport005")), new TextStyle[0]);
+      eLogObject.WriteCell(DateTime.Now.Date.ToString(csLocalization.GetText("AssemblyReport005")), new TextStyle[0]);
       eLogObject.NextRow();
       eLogObject.WriteCell(csLocalization.GetText("AssemblyReport006") + ":", new TextStyle[0]);
       // Only the text before the first dot of the model name is shown. A name without a dot is
@@ -81,7 +81,7 @@ public partial class MainForm : ApplicationFormBase
       eLogObject.NextColumn();
       eLogObject.NextColumn();
       eLogObject.WriteCell(csLocalization.GetText("AssemblyReport007"), new TextStyle[0]);
-      eLogObject.WriteCell(DateTime.Now.ToString(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport008")), new TextStyle[0]);
+      eLogObject.WriteCell(DateTime.Now.ToString(csLocalization.GetText("AssemblyReport008")), new TextStyle[0]);
       eLogObject.NextRow();
       //Time stamps of the compared revisions
       string[] saveTime = GetListBoxSelectedItem(rightListBox).ToString().Split(' ');
@@ -163,7 +163,7 @@ public partial class MainForm : ApplicationFormBase
             eLogObject.WriteCell(previousValues[6].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
          }
          // AssemblyReport014 is appended after every value as the entry separator of callBackText.
-         callBackText = callBackText + innerList[6].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+         callBackText = callBackText + innerList[6].ToString() + csLocalization.GetText("AssemblyReport014");
 
          // Walks the columns in the order from ParseAssemblyHeader, so cells line up with the
          // header written by AppendHeaderRows.
@@ -180,8 +180,8 @@ public partial class MainForm : ApplicationFormBase
                   eLogObject.WriteCell(previousValues[0].ToString(), new TextStyle[] { TextStyle.Numeric });
                   // Assigns callBackText rather than appending to it. Text gathered before the ID
                   // column is replaced, and the entry starts with the ID label and value.
-                  callBackText = csLocalization.GetText("AssemblyReport019") + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport018");
-                  callBackText = callBackText + innerList[0].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = csLocalization.GetText("AssemblyReport019") + csLocalization.GetText("AssemblyReport018");
+                  callBackText = callBackText + innerList[0].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case NewOriginColumnHash:
                   if (!assemblyHeader.newOrigin) continue;
@@ -199,7 +199,7 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.WriteCell(previousValues[2].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                   }
-                  callBackText = callBackText + innerList[2].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[2].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case PrefixColumnHash:
                   if (!assemblyHeader.prefix) continue;
@@ -211,7 +211,7 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.WriteCell(previousValues[3].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                   }
-                  callBackText = callBackText + innerList[3].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[3].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case StartNumberColumnHash:
                   if (!assemblyHeader.startNumber) continue;
@@ -223,7 +223,7 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.WriteCell(previousValues[4].ToString(), new TextStyle[] { TextStyle.Numeric, TextStyle.Bold });
                   }
-                  callBackText = callBackText + innerList[4].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[4].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case MovedColumnHash:
                   if (!assemblyHeader.moved) continue;
@@ -265,7 +265,7 @@ public partial class MainForm : ApplicationFormBase
                   }
                   // callBackText always gets the later revision's raw, unrounded value, whatever
                   // the cell shows.
-                  callBackText = callBackText + innerList[7].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[7].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case ProfileColumnHash:
                   if (advancedCheckBox.Checked)
@@ -283,7 +283,7 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.NextColumn();
                   }
-                  callBackText = callBackText + innerList[8].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[8].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case WeightColumnHash:
                   if (advancedCheckBox.Checked)
@@ -301,7 +301,7 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.NextColumn();
                   }
-                  callBackText = callBackText + innerList[9].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[9].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case VolumeColumnHash:
                   if (advancedCheckBox.Checked)
@@ -319,14 +319,14 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.NextColumn();
                   }
-                  callBackText = callBackText + innerList[10].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[10].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                // Columns without a fixed hash are UDA or template columns, recognised by a
                // language-dependent prefix. The UDA test upper-cases the name first and the
                // template test does not.
                default:
                   // UDA or Template
-                  if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm030"))))
+                  if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030"))))
                   {
                      // Reads UDA and template values from the end of the list, one step nearer the
                      // end per column. For example, with Count 20 and dex 3 the indexes are 17, 18
@@ -342,7 +342,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.WriteCell(previousValues[tempX].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
-                     callBackText = callBackText + innerList[tempX].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + innerList[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
                      saveDex--;
                   }
                   break;
@@ -364,7 +364,7 @@ public partial class MainForm : ApplicationFormBase
          else {
             // When the index 6 value differs, the cell holds both values joined by the
             // AssemblyReport016 text, later value first.
-            string tempAfterMethod = AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014") + csLocalization.GetText("AssemblyReport016") + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+            string tempAfterMethod = csLocalization.GetText("AssemblyReport014") + csLocalization.GetText("AssemblyReport016") + csLocalization.GetText("AssemblyReport014");
             eLogObject.WriteCell(innerList[6].ToString() + tempAfterMethod + previousValues[6].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
          }
 
@@ -422,7 +422,7 @@ public partial class MainForm : ApplicationFormBase
                   // which happens either at the insert or when a match is found in allAssembly.
                   // The cell is bold only when the stored text equals the ModifiedAssemblies002
                   // language value.
-                  if (innerList[11].ToString() == AppSettingsHelper.GetCurrentLanguageValue("ModifiedAssemblies002"))
+                  if (innerList[11].ToString() == csLocalization.GetText("ModifiedAssemblies002"))
                   {
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                   }
@@ -430,13 +430,13 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnUnchanged"), new TextStyle[] { TextStyle.Text });
                   }
-                  callBackText = callBackText + innerList[11].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[11].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case ChangedColumnHash:
                   if (!assemblyHeader.changed) continue;
                   // The changed, weld and bolt flags use the same comparison on indexes 12, 13 and
                   // 14. All of them show the ReportColumnMoved text as their positive marker.
-                  if (innerList[12].ToString() == AppSettingsHelper.GetCurrentLanguageValue("ModifiedAssemblies002"))
+                  if (innerList[12].ToString() == csLocalization.GetText("ModifiedAssemblies002"))
                   {
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                   }
@@ -444,11 +444,11 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnUnchanged"), new TextStyle[] { TextStyle.Text });
                   }
-                  callBackText = callBackText + innerList[12].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[12].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case WeldChangedColumnHash:
                   if (!assemblyHeader.weldChanged) continue;
-                  if (innerList[13].ToString() == AppSettingsHelper.GetCurrentLanguageValue("ModifiedAssemblies002"))
+                  if (innerList[13].ToString() == csLocalization.GetText("ModifiedAssemblies002"))
                   {
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                   }
@@ -456,11 +456,11 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnUnchanged"), new TextStyle[] { TextStyle.Text });
                   }
-                  callBackText = callBackText + innerList[13].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[13].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case BoltChangedColumnHash:
                   if (!assemblyHeader.boltChanged) continue;
-                  if (innerList[14].ToString() == AppSettingsHelper.GetCurrentLanguageValue("ModifiedAssemblies002"))
+                  if (innerList[14].ToString() == csLocalization.GetText("ModifiedAssemblies002"))
                   {
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                   }
@@ -468,7 +468,7 @@ public partial class MainForm : ApplicationFormBase
                   {
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnUnchanged"), new TextStyle[] { TextStyle.Text });
                   }
-                  callBackText = callBackText + innerList[14].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[14].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case LengthColumnHash:
                   if (advancedCheckBox.Checked)
@@ -495,7 +495,7 @@ public partial class MainForm : ApplicationFormBase
                         eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
                   }
-                  callBackText = callBackText + innerList[7].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[7].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case ProfileColumnHash:
                   if (advancedCheckBox.Checked)
@@ -520,7 +520,7 @@ public partial class MainForm : ApplicationFormBase
                         eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
                   }
-                  callBackText = callBackText + innerList[8].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[8].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case WeightColumnHash:
                   if (advancedCheckBox.Checked)
@@ -545,7 +545,7 @@ public partial class MainForm : ApplicationFormBase
                         eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
                   }
-                  callBackText = callBackText + innerList[9].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[9].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case VolumeColumnHash:
                   if (advancedCheckBox.Checked)
@@ -570,11 +570,11 @@ public partial class MainForm : ApplicationFormBase
                         eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
                   }
-                  callBackText = callBackText + innerList[10].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + innerList[10].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                default:
                   // UDA
-                  if (assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm029")))
+                  if (assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029")))
                   {
                      int tempX = innerList.Count - saveDex;
                      if (previousValues[tempX].ToString() == innerList[tempX].ToString())
@@ -586,11 +586,11 @@ public partial class MainForm : ApplicationFormBase
                         eLogObject.WriteCell(innerList[tempX].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
 
-                     callBackText = callBackText + innerList[tempX].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + innerList[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
                      saveDex--;
                   }
                   // Template
-                  else if (assemblyHeader.template && unusedReportUdas[t].StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm030")))
+                  else if (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030")))
                   {
                      // Uses the same tail index as the matching first-row column, because saveDex
                      // was reset and both loops decrement in the same order.
@@ -618,7 +618,7 @@ public partial class MainForm : ApplicationFormBase
                         }
                      }
 
-                     callBackText = callBackText + innerList[tempX].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + innerList[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
                      saveDex--;
                   }
                   break;
@@ -652,7 +652,7 @@ public partial class MainForm : ApplicationFormBase
             else {
                eLogObject.WriteCell(BeforeTickTemp[6].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
             }
-            callBackText = callBackText + AfterTickTemp[6].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+            callBackText = callBackText + AfterTickTemp[6].ToString() + csLocalization.GetText("AssemblyReport014");
 
             for (int t = 0; t < unusedReportUdas.Count; t++)
             {
@@ -662,8 +662,8 @@ public partial class MainForm : ApplicationFormBase
                   case IdColumnHash:
                      if (!assemblyHeader.id) continue;
                      eLogObject.WriteCell(BeforeTickTemp[0].ToString(), new TextStyle[] { TextStyle.Numeric });
-                     callBackText = csLocalization.GetText("AssemblyReport019") + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport018");
-                     callBackText = callBackText + AfterTickTemp[0].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = csLocalization.GetText("AssemblyReport019") + csLocalization.GetText("AssemblyReport018");
+                     callBackText = callBackText + AfterTickTemp[0].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case NewOriginColumnHash:
                      if (!assemblyHeader.newOrigin) continue;
@@ -679,7 +679,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.WriteCell(BeforeTickTemp[2].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
-                     callBackText = callBackText + AfterTickTemp[2].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[2].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case PrefixColumnHash:
                      if (!assemblyHeader.prefix) continue;
@@ -691,7 +691,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.WriteCell(BeforeTickTemp[3].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
-                     callBackText = callBackText + AfterTickTemp[3].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[3].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case StartNumberColumnHash:
                      if (!assemblyHeader.startNumber) continue;
@@ -703,7 +703,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.WriteCell(BeforeTickTemp[4].ToString(), new TextStyle[] { TextStyle.Numeric, TextStyle.Bold });
                      }
-                     callBackText = callBackText + AfterTickTemp[4].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[4].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case MovedColumnHash:
                      if (!assemblyHeader.moved) continue;
@@ -737,7 +737,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.NextColumn();
                      }
-                     callBackText = callBackText + AfterTickTemp[7].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[7].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case ProfileColumnHash:
                      if (advancedCheckBox.Checked)
@@ -755,7 +755,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.NextColumn();
                      }
-                     callBackText = callBackText + AfterTickTemp[8].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[8].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case WeightColumnHash:
                      if (advancedCheckBox.Checked)
@@ -773,7 +773,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.NextColumn();
                      }
-                     callBackText = callBackText + AfterTickTemp[9].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[9].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case VolumeColumnHash:
                      if (advancedCheckBox.Checked)
@@ -791,11 +791,11 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.NextColumn();
                      }
-                     callBackText = callBackText + AfterTickTemp[10].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[10].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   default:
                      // UDA or Template
-                     if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm030"))))
+                     if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030"))))
                      {
                         // The tail index is taken from the later list's Count and also used on the
                         // earlier list.
@@ -808,7 +808,7 @@ public partial class MainForm : ApplicationFormBase
                         {
                            eLogObject.WriteCell(BeforeTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                         }
-                        callBackText = callBackText + AfterTickTemp[tempX].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                        callBackText = callBackText + AfterTickTemp[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
                         saveDexTemp--;
                      }
                      break;
@@ -828,7 +828,7 @@ public partial class MainForm : ApplicationFormBase
             {
                eLogObject.WriteCell(BeforeTickTemp[6].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
             }
-            callBackText = callBackText + AfterTickTemp[6].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+            callBackText = callBackText + AfterTickTemp[6].ToString() + csLocalization.GetText("AssemblyReport014");
 
             for (int t = 0; t < unusedReportUdas.Count; t++)
             {
@@ -853,7 +853,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.WriteCell(AfterTickTemp[2].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
-                     callBackText = callBackText + AfterTickTemp[2].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[2].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case PrefixColumnHash:
                      if (!assemblyHeader.prefix) continue;
@@ -865,7 +865,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.WriteCell(AfterTickTemp[3].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
-                     callBackText = callBackText + AfterTickTemp[3].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[3].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case StartNumberColumnHash:
                      if (!assemblyHeader.startNumber) continue;
@@ -877,29 +877,29 @@ public partial class MainForm : ApplicationFormBase
                      {
                         eLogObject.WriteCell(AfterTickTemp[4].ToString(), new TextStyle[] { TextStyle.Numeric, TextStyle.Bold });
                      }
-                     callBackText = callBackText + AfterTickTemp[4].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[4].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   // With no stored status values, these flags are fixed. Moved, weld and bolt
                   // always read unchanged, and changed always reads as changed.
                   case MovedColumnHash:
                      if (!assemblyHeader.moved) continue;
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnUnchanged"), new TextStyle[] { TextStyle.Text });
-                     callBackText = callBackText + csLocalization.GetText("ReportColumnUnchanged") + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + csLocalization.GetText("ReportColumnUnchanged") + csLocalization.GetText("AssemblyReport014");
                      break;
                   case ChangedColumnHash:
                      if (!assemblyHeader.changed) continue;
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
-                     callBackText = callBackText + csLocalization.GetText("ReportColumnMoved") + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + csLocalization.GetText("ReportColumnMoved") + csLocalization.GetText("AssemblyReport014");
                      break;
                   case WeldChangedColumnHash:
                      if (!assemblyHeader.weldChanged) continue;
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnUnchanged"), new TextStyle[] { TextStyle.Text });
-                     callBackText = callBackText + csLocalization.GetText("ReportColumnUnchanged") + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + csLocalization.GetText("ReportColumnUnchanged") + csLocalization.GetText("AssemblyReport014");
                      break;
                   case BoltChangedColumnHash:
                      if (!assemblyHeader.boltChanged) continue;
                      eLogObject.WriteCell(csLocalization.GetText("ReportColumnUnchanged"), new TextStyle[] { TextStyle.Text });
-                     callBackText = callBackText + csLocalization.GetText("ReportColumnUnchanged") + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + csLocalization.GetText("ReportColumnUnchanged") + csLocalization.GetText("AssemblyReport014");
                      break;
                   case LengthColumnHash:
                      if (advancedCheckBox.Checked)
@@ -924,7 +924,7 @@ public partial class MainForm : ApplicationFormBase
                            eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                         }
                      }
-                     callBackText = callBackText + AfterTickTemp[7].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[7].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case ProfileColumnHash:
                      if (advancedCheckBox.Checked)
@@ -949,7 +949,7 @@ public partial class MainForm : ApplicationFormBase
                            eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                         }
                      }
-                     callBackText = callBackText + AfterTickTemp[8].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[8].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case WeightColumnHash:
                      if (advancedCheckBox.Checked)
@@ -974,7 +974,7 @@ public partial class MainForm : ApplicationFormBase
                            eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                         }
                      }
-                     callBackText = callBackText + AfterTickTemp[9].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[9].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   case VolumeColumnHash:
                      if (advancedCheckBox.Checked)
@@ -999,11 +999,11 @@ public partial class MainForm : ApplicationFormBase
                            eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                         }
                      }
-                     callBackText = callBackText + AfterTickTemp[10].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + AfterTickTemp[10].ToString() + csLocalization.GetText("AssemblyReport014");
                      break;
                   default:
                      // UDA
-                     if (assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm029")))
+                     if (assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029")))
                      {
                         int tempX = AfterTickTemp.Count - saveDexTemp;
                         if (BeforeTickTemp[tempX].ToString() == AfterTickTemp[tempX].ToString())
@@ -1014,11 +1014,11 @@ public partial class MainForm : ApplicationFormBase
                         {
                            eLogObject.WriteCell(AfterTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                         }
-                        callBackText = callBackText + AfterTickTemp[tempX].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                        callBackText = callBackText + AfterTickTemp[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
                         saveDexTemp--;
                      }
                      // Template
-                     else if (assemblyHeader.template && unusedReportUdas[t].StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm030")))
+                     else if (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030")))
                      {
                         int tempX = AfterTickTemp.Count - saveDexTemp;
                         if (advancedCheckBox.Checked)
@@ -1043,7 +1043,7 @@ public partial class MainForm : ApplicationFormBase
                               eLogObject.WriteCell(csLocalization.GetText("ReportColumnMoved"), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                            }
                         }
-                        callBackText = callBackText + AfterTickTemp[tempX].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                        callBackText = callBackText + AfterTickTemp[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
                         saveDexTemp--;
                      }
                      break;
@@ -1080,7 +1080,7 @@ public partial class MainForm : ApplicationFormBase
          // first cell, name is 1, prefix 2, start number 3, and length, profile, weight and volume
          // are 6 to 9.
          eLogObject.WriteCell(BeforeTickTemp[5].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
-         callBackText = callBackText + BeforeTickTemp[5].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+         callBackText = callBackText + BeforeTickTemp[5].ToString() + csLocalization.GetText("AssemblyReport014");
 
          for (int t = 0; t < unusedReportUdas.Count; t++)
          {
@@ -1090,8 +1090,8 @@ public partial class MainForm : ApplicationFormBase
                case IdColumnHash:
                   if (!assemblyHeader.id) continue;
                   eLogObject.WriteCell(BeforeTickTemp[0].ToString(), new TextStyle[] { TextStyle.Numeric });
-                  callBackText = csLocalization.GetText("AssemblyReport019") + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport018");
-                  callBackText = callBackText + BeforeTickTemp[0].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = csLocalization.GetText("AssemblyReport019") + csLocalization.GetText("AssemblyReport018");
+                  callBackText = callBackText + BeforeTickTemp[0].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case NewOriginColumnHash:
                   if (!assemblyHeader.newOrigin) continue;
@@ -1100,43 +1100,43 @@ public partial class MainForm : ApplicationFormBase
                case NameColumnHash:
                   if (!assemblyHeader.name) continue;
                   eLogObject.WriteCell(BeforeTickTemp[1].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
-                  callBackText = callBackText + BeforeTickTemp[1].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + BeforeTickTemp[1].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case PrefixColumnHash:
                   if (!assemblyHeader.prefix) continue;
                   eLogObject.WriteCell(BeforeTickTemp[2].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
-                  callBackText = callBackText + BeforeTickTemp[2].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + BeforeTickTemp[2].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case StartNumberColumnHash:
                   if (!assemblyHeader.startNumber) continue;
                   eLogObject.WriteCell(BeforeTickTemp[3].ToString(), new TextStyle[] { TextStyle.Numeric, TextStyle.Bold });
-                  callBackText = callBackText + BeforeTickTemp[3].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + BeforeTickTemp[3].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                // Length, profile, weight and volume have no assemblyHeader check here and are
                // written whenever their hash appears among the columns.
                case LengthColumnHash:
                   eLogObject.WriteCell(exportToExcelClass.FormatRoundedValue(assemblyHeader.lengthUnit, BeforeTickTemp[6].ToString(), assemblyHeader.lengthDec), new TextStyle[] { TextStyle.Numeric, TextStyle.Bold });
-                  callBackText = callBackText + BeforeTickTemp[6].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + BeforeTickTemp[6].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case ProfileColumnHash:
                   eLogObject.WriteCell(BeforeTickTemp[7].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
-                  callBackText = callBackText + BeforeTickTemp[7].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + BeforeTickTemp[7].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case WeightColumnHash:
                   eLogObject.WriteCell(exportToExcelClass.FormatRoundedValue(assemblyHeader.weightUnit, BeforeTickTemp[8].ToString(), assemblyHeader.weightDec), new TextStyle[] { TextStyle.Numeric, TextStyle.Bold });
-                  callBackText = callBackText + BeforeTickTemp[8].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + BeforeTickTemp[8].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                case VolumeColumnHash:
                   eLogObject.WriteCell(exportToExcelClass.FormatRoundedValue(assemblyHeader.volumeUnit, BeforeTickTemp[9].ToString(), assemblyHeader.volumeDec), new TextStyle[] { TextStyle.Numeric, TextStyle.Bold });
-                  callBackText = callBackText + BeforeTickTemp[9].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                  callBackText = callBackText + BeforeTickTemp[9].ToString() + csLocalization.GetText("AssemblyReport014");
                   break;
                default:
                   // UDA or Template
-                  if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm030"))))
+                  if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030"))))
                   {
                      int tempX = BeforeTickTemp.Count - saveDexTemp;
                      eLogObject.WriteCell(BeforeTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
-                     callBackText = callBackText + BeforeTickTemp[tempX].ToString() + AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport014");
+                     callBackText = callBackText + BeforeTickTemp[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
                      saveDexTemp--;
                   }
                   break;
@@ -1207,7 +1207,7 @@ public partial class MainForm : ApplicationFormBase
                   break;
                default:
                   // UDA or Template
-                  if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(AppSettingsHelper.GetCurrentLanguageValue("AssemblyReportMainForm030"))))
+                  if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030"))))
                   {
                      int tempX = BeforeTickTemp.Count - saveDexTemp;
                      eLogObject.WriteCell(BeforeTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text });
@@ -1229,7 +1229,7 @@ public partial class MainForm : ApplicationFormBase
       }
       catch (Exception)
       {
-         MessageBox.Show(this, csLocalization.GetText("AssemblyReport017"), AppSettingsHelper.GetCurrentLanguageValue("AssemblyReport015"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+         MessageBox.Show(this, csLocalization.GetText("AssemblyReport017"), csLocalization.GetText("AssemblyReport015"), MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
       if (OpenReportCheckBox.Checked)
       {
@@ -1241,7 +1241,7 @@ public partial class MainForm : ApplicationFormBase
       // end marker.
       reportSections.Add(exportDataToExcelFirst);
       reportSections.Add(exportDataToExcelSecond);
-      reportSections.Add(AppSettingsHelper.GetCurrentLanguageValue("ReportSectionsEnd"));
+      reportSections.Add(csLocalization.GetText("ReportSectionsEnd"));
    }
 }
 }

@@ -440,7 +440,7 @@ namespace GarbeTia
         }
         private void OnReportWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SetTabPagesEnabled(2, true);
+            SetTabPagesEnabled(3, true);
             SetControlEnabled(boltsOptionsGroupBox, true);
             SetControlEnabled(boltsCheckBox, true);
 
@@ -620,7 +620,7 @@ namespace GarbeTia
                         // thread must not touch Windows Forms controls.
                         bool assemblyFilter = includePartsCheckBox.Checked;
 
-                        compareThread = new Thread(delegate () { CompareSessions(oldSessionName, newSessionName, assemblyFilter, selectedParts); });
+                        compareThread = new Thread(new CompareClosure { owner = this, startTime = oldSessionName, endTime = newSessionName, isValid = assemblyFilter, selectedParts = selectedParts }.RunReport);
                         compareThread.Name = StringTable.Decode(142);
                         compareThread.Start();
                     }

@@ -17,7 +17,7 @@ namespace GarbeTia
          {
             return;
          }
-         SetTabPagesEnabled(5, false);
+         SetTabPagesEnabled(6, false);
          SetControlEnabled(aboutShowCheckBox, false);
          SetControlEnabled(aboutAutoCheckBox, false);
          SetControlEnabled(aboutLogCheckBox, false);
@@ -108,7 +108,7 @@ namespace GarbeTia
                string extension = nameParts[1];
                if (extension == StringTable.Decode(41667))
                {
-                  GenerateReport(folder);
+                  btnExport_Click(folder);
                }
                else if (extension == StringTable.Decode(41679))
                {
@@ -117,12 +117,12 @@ namespace GarbeTia
                else
                {
                   folder += StringTable.Decode(41675);
-                  GenerateReport(folder);
+                  btnExport_Click(folder);
                }
             }
             else if (nameParts.Length == 1 & accessible)
             {
-               GenerateReport(folder);
+               btnExport_Click(folder);
             }
          }
          catch
@@ -142,7 +142,7 @@ namespace GarbeTia
          {
             return;
          }
-         SetTabPagesEnabled(2, false);
+         SetTabPagesEnabled(3, false);
          SetControlEnabled(boltsOptionsGroupBox, false);
          SetControlEnabled(boltsCheckBox, false);
          SetControlEnabled(oldRevisionCheck, false);
@@ -278,7 +278,7 @@ namespace GarbeTia
                string extension = nameParts[1];
                if (extension == StringTable.Decode(41667))
                {
-                  ExportRevisionText(folder, fileName, reportLines);
+                  ExportToExcel(folder, fileName, reportLines);
                }
                else if (extension == StringTable.Decode(41679))
                {
@@ -287,7 +287,7 @@ namespace GarbeTia
                else
                {
                   folder += StringTable.Decode(41675);
-                  ExportRevisionText(folder, fileName, reportLines);
+                  ExportToExcel(folder, fileName, reportLines);
                }
             }
             else if (nameParts.Length == 1)
@@ -297,7 +297,7 @@ namespace GarbeTia
                   return;
                }
                fileName += StringTable.Decode(41675);
-               ExportRevisionText(folder, fileName, reportLines);
+               ExportToExcel(folder, fileName, reportLines);
             }
          }
          if (CheckCancellation(e))

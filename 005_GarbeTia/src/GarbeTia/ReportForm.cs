@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using pelnovel;
 
-namespace GarbeTia
-{
+using GarbeTia;
+
     internal partial class ReportForm : Form
     {
         /// <summary>
@@ -431,4 +431,3 @@ namespace GarbeTia
             SelectGridObjects(num);
         }
     }
-}

@@ -114,6 +114,24 @@ namespace GarbeTia
             assemblyOrderList.Add("PART/REV: Changed Bolt(s) in Assembly Between Checks");
             assemblyOrderList.Add("PART/REV: Assembly Count of Part and Bolts Between Checks");
         }
+
+        // Column keys of the assembly text report (MainForm.27.cs), as in assemblyOrderList.
+        public const string checkPointIdHeader = "Assembly identifier";
+        public const string checkPointOriginHeader = "New origin in Global system";
+        public const string checkPointNameAttHeader = "Assembly name";
+        public const string checkPointPosTypeHeader = "Assembly position number";
+        public const string checkPointPrefixHeader = "Prefix";
+        public const string checkPointStartNoHeader = "Start number";
+        public const string checkPointMovedHeader = "REV: Moved Between Checks";
+        public const string checkPointChangedHeader = "REV: Changed Part(s) in Assembly Between Checks";
+        public const string checkPointWeldHeader = "REV: Changed Weld(s) in Assembly Between Checks";
+        public const string checkPointBoltHeader = "REV: Changed Bolt(s) in Assembly Between Checks";
+        public const string checkPointCountHeader = "REV: Assembly Count of Part and Bolts Between Checks";
+        public const string checkPointLengthHeader = "Length";
+        public const string checkPointWeightHeader = "Weight";
+        public const string checkPointVolumeHeader = "Volume";
+        public const string checkPointProfileHeader = "Profile";
+        public const string checkLastRevisionHeader = "Last revision";
     }
 
     /// <summary>
