@@ -622,12 +622,12 @@ internal class PartRecord : IComparable<PartRecord>
         {
             #region ReferenceModelObject
             AttributeMap attributes = new AttributeMap();
-            this.Position = attributes[AttributeTypes.AssemblyPosition].GetString(ModelObject);
+            this.Position = attributes[AttributeTypes.AssemblyPosition].GetStringValue(ModelObject);
             this.ObjectType = ResourceLookup.LookupString(9424);
-            this.Name = attributes[AttributeTypes.Name].GetString(ModelObject);
-            this.Profile = attributes[AttributeTypes.Profile].GetString(ModelObject);
+            this.Name = attributes[AttributeTypes.Name].GetStringValue(ModelObject);
+            this.Profile = attributes[AttributeTypes.Profile].GetStringValue(ModelObject);
 
-            cHolder = attributes[AttributeTypes.Class].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.Class].GetStringValue(ModelObject);
             bool parsed = false;
             if (cHolder.Length > 0)
             {
@@ -638,15 +638,15 @@ internal class PartRecord : IComparable<PartRecord>
             {
                 // Reached when the class text is empty or not an integer; GetInt returning 0 is
                 // treated as "no value", and the double read is tried next.
-                this.ClassNumber = attributes[AttributeTypes.Class].GetInt(ModelObject);
+                this.ClassNumber = attributes[AttributeTypes.Class].GetIntValue(ModelObject);
                 if (this.ClassNumber == 0)
                 {
-                    try { this.ClassNumber = Convert.ToInt32(attributes[AttributeTypes.Class].GetDouble(ModelObject)); }
+                    try { this.ClassNumber = Convert.ToInt32(attributes[AttributeTypes.Class].GetDoubleValue(ModelObject)); }
                     catch { }
                 }
             }
 
-            cHolder = attributes[AttributeTypes.TopLevel].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.TopLevel].GetStringValue(ModelObject);
             if (cHolder.Length > 0)
             {
                 // Levels from the reference attributes are multiplied by 1000, m to mm, to match
@@ -655,14 +655,14 @@ internal class PartRecord : IComparable<PartRecord>
                 catch { }
             }
 
-            cHolder = attributes[AttributeTypes.BottomLevel].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.BottomLevel].GetStringValue(ModelObject);
             if (cHolder.Length > 0)
             {
                 try { this.BottomLevel = MainDialog.ParseDouble(cHolder, Globalization.CultureInfo.InvariantCulture) * 1000; }
                 catch { }
             }
 
-            cHolder = attributes[AttributeTypes.COGX].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.COGX].GetStringValue(ModelObject);
             parsed = false;
             if (cHolder.Length > 0)
             {
@@ -671,15 +671,15 @@ internal class PartRecord : IComparable<PartRecord>
             }
             if (!parsed)
             {
-                this.CogX = Convert.ToDouble(attributes[AttributeTypes.COGX].GetInt(ModelObject));
+                this.CogX = Convert.ToDouble(attributes[AttributeTypes.COGX].GetIntValue(ModelObject));
                 if (Compare.NE(this.CogX.GetValueOrDefault(), 0d))
                 {
-                    try { this.CogX = attributes[AttributeTypes.COGX].GetDouble(ModelObject); }
+                    try { this.CogX = attributes[AttributeTypes.COGX].GetDoubleValue(ModelObject); }
                     catch { }
                 }
             }
 
-            cHolder = attributes[AttributeTypes.COGY].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.COGY].GetStringValue(ModelObject);
             parsed = false;
             if (cHolder.Length > 0)
             {
@@ -688,15 +688,15 @@ internal class PartRecord : IComparable<PartRecord>
             }
             if (!parsed)
             {
-                this.CogY = Convert.ToDouble(attributes[AttributeTypes.COGY].GetInt(ModelObject));
+                this.CogY = Convert.ToDouble(attributes[AttributeTypes.COGY].GetIntValue(ModelObject));
                 if (Compare.NE(this.CogY.GetValueOrDefault(), 0d))
                 {
-                    try { this.CogY = attributes[AttributeTypes.COGY].GetDouble(ModelObject); }
+                    try { this.CogY = attributes[AttributeTypes.COGY].GetDoubleValue(ModelObject); }
                     catch { }
                 }
             }
 
-            cHolder = attributes[AttributeTypes.COGZ].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.COGZ].GetStringValue(ModelObject);
             parsed = false;
             if (cHolder.Length > 0)
             {
@@ -705,19 +705,19 @@ internal class PartRecord : IComparable<PartRecord>
             }
             if (!parsed)
             {
-                this.CogZ = Convert.ToDouble(attributes[AttributeTypes.COGZ].GetInt(ModelObject));
+                this.CogZ = Convert.ToDouble(attributes[AttributeTypes.COGZ].GetIntValue(ModelObject));
                 if (Compare.NE(this.CogZ.GetValueOrDefault(), 0d))
                 {
-                    try { this.CogZ = attributes[AttributeTypes.COGZ].GetDouble(ModelObject); }
+                    try { this.CogZ = attributes[AttributeTypes.COGZ].GetDoubleValue(ModelObject); }
                     catch { }
                 }
             }
 
-            this.Material = attributes[AttributeTypes.Matrial].GetString(ModelObject);
+            this.Material = attributes[AttributeTypes.Matrial].GetStringValue(ModelObject);
 
             // CogY is read a second time with the same steps, so its final value comes from this
             // block.
-            cHolder = attributes[AttributeTypes.COGY].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.COGY].GetStringValue(ModelObject);
             parsed = false;
             if (cHolder.Length > 0)
             {
@@ -726,15 +726,15 @@ internal class PartRecord : IComparable<PartRecord>
             }
             if (!parsed)
             {
-                this.CogY = Convert.ToDouble(attributes[AttributeTypes.COGY].GetInt(ModelObject));
+                this.CogY = Convert.ToDouble(attributes[AttributeTypes.COGY].GetIntValue(ModelObject));
                 if (Compare.NE(this.CogY.GetValueOrDefault(), 0d))
                 {
-                    try { this.CogY = attributes[AttributeTypes.COGY].GetDouble(ModelObject); }
+                    try { this.CogY = attributes[AttributeTypes.COGY].GetDoubleValue(ModelObject); }
                     catch { }
                 }
             }
 
-            cHolder = attributes[AttributeTypes.Weight].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.Weight].GetStringValue(ModelObject);
             parsed = false;
             if (cHolder.Length > 0)
             {
@@ -743,15 +743,15 @@ internal class PartRecord : IComparable<PartRecord>
             }
             if (!parsed)
             {
-                this.Weight = Convert.ToDouble(attributes[AttributeTypes.Weight].GetInt(ModelObject));
+                this.Weight = Convert.ToDouble(attributes[AttributeTypes.Weight].GetIntValue(ModelObject));
                 if (Compare.NE(this.Weight.GetValueOrDefault(), 0d))
                 {
-                    try { this.Weight = attributes[AttributeTypes.Weight].GetDouble(ModelObject); }
+                    try { this.Weight = attributes[AttributeTypes.Weight].GetDoubleValue(ModelObject); }
                     catch { }
                 }
             }
 
-            cHolder = attributes[AttributeTypes.Volume].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.Volume].GetStringValue(ModelObject);
             parsed = false;
             if (cHolder.Length > 0)
             {
@@ -762,15 +762,15 @@ internal class PartRecord : IComparable<PartRecord>
             }
             if (!parsed)
             {
-                this.Volume = Convert.ToDouble(attributes[AttributeTypes.Volume].GetInt(ModelObject)) / 1000000000;
+                this.Volume = Convert.ToDouble(attributes[AttributeTypes.Volume].GetIntValue(ModelObject)) / 1000000000;
                 if (Compare.NE(this.Volume.GetValueOrDefault(), 0d))
                 {
-                    try { this.Volume = attributes[AttributeTypes.Volume].GetDouble(ModelObject) / 1000000000; }
+                    try { this.Volume = attributes[AttributeTypes.Volume].GetDoubleValue(ModelObject) / 1000000000; }
                     catch { }
                 }
             }
 
-            cHolder = attributes[AttributeTypes.Length].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.Length].GetStringValue(ModelObject);
             parsed = false;
             if (cHolder.Length > 0)
             {
@@ -779,15 +779,15 @@ internal class PartRecord : IComparable<PartRecord>
             }
             if (!parsed)
             {
-                this.Length = Convert.ToDouble(attributes[AttributeTypes.Length].GetInt(ModelObject));
+                this.Length = Convert.ToDouble(attributes[AttributeTypes.Length].GetIntValue(ModelObject));
                 if (Compare.NE(this.Length.GetValueOrDefault(), 0d))
                 {
-                    try { this.Length = attributes[AttributeTypes.Length].GetDouble(ModelObject); }
+                    try { this.Length = attributes[AttributeTypes.Length].GetDoubleValue(ModelObject); }
                     catch { }
                 }
             }
 
-            cHolder = attributes[AttributeTypes.Height].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.Height].GetStringValue(ModelObject);
             parsed = false;
             if (cHolder.Length > 0)
             {
@@ -796,15 +796,15 @@ internal class PartRecord : IComparable<PartRecord>
             }
             if (!parsed)
             {
-                this.Height = Convert.ToDouble(attributes[AttributeTypes.Height].GetInt(ModelObject));
+                this.Height = Convert.ToDouble(attributes[AttributeTypes.Height].GetIntValue(ModelObject));
                 if (Compare.NE(this.Height.GetValueOrDefault(), 0d))
                 {
-                    try { this.Height = attributes[AttributeTypes.Height].GetDouble(ModelObject); }
+                    try { this.Height = attributes[AttributeTypes.Height].GetDoubleValue(ModelObject); }
                     catch { }
                 }
             }
 
-            cHolder = attributes[AttributeTypes.Width].GetString(ModelObject);
+            cHolder = attributes[AttributeTypes.Width].GetStringValue(ModelObject);
             parsed = false;
             if (cHolder.Length > 0)
             {
@@ -813,10 +813,10 @@ internal class PartRecord : IComparable<PartRecord>
             }
             if (!parsed)
             {
-                this.Width = Convert.ToDouble(attributes[AttributeTypes.Width].GetInt(ModelObject));
+                this.Width = Convert.ToDouble(attributes[AttributeTypes.Width].GetIntValue(ModelObject));
                 if (Compare.NE(this.Width.GetValueOrDefault(), 0d))
                 {
-                    try { this.Width = attributes[AttributeTypes.Width].GetDouble(ModelObject); }
+                    try { this.Width = attributes[AttributeTypes.Width].GetDoubleValue(ModelObject); }
                     catch { }
                 }
             }
@@ -990,6 +990,9 @@ internal class PartRecord : IComparable<PartRecord>
     {
         X = 0,
         Y = 1,
-        Z = 2
+        Z = 2,
+        None,
+        Current,
+        Previous
     }
 }

@@ -625,7 +625,7 @@ internal class SequenceRecord : System.IComparable<SequenceRecord>
             sequence.TargetWeight = System.Math.Ceiling(part.Weight.GetValueOrDefault() / 1000) * 1000;
         }
         if (!sequence.IsAmountValid) {
-            if (BelriRen.MainDialog.VolumeType == BelriRen.MainDialog.TypeOfVolume.MortarVolume) {
+            if (BelriRen.MainDialog.VolumeType == BelriRen.MainDialog.TypeOfVolume.TSVolume) {
                 if (part.Volume.HasValue) {
                     // Rounds up to the next ten, e.g. 37 becomes 40. With Percent at 100 the
                     // target amount then covers the part.
@@ -794,7 +794,7 @@ internal class SequenceRecord : System.IComparable<SequenceRecord>
         _parts.Add(part);
         // Only the volume that matches the current volume type is summed. A part without that
         // value still raises Count but adds no amount.
-        if (BelriRen.MainDialog.VolumeType == BelriRen.MainDialog.TypeOfVolume.MortarVolume) {
+        if (BelriRen.MainDialog.VolumeType == BelriRen.MainDialog.TypeOfVolume.TSVolume) {
             if (part.Volume.HasValue) {
                 TotalAmount += part.Volume.Value;
             }
@@ -841,7 +841,7 @@ internal class SequenceRecord : System.IComparable<SequenceRecord>
             return;
         }
         _parts.Remove(part);
-        if (BelriRen.MainDialog.VolumeType == BelriRen.MainDialog.TypeOfVolume.MortarVolume) {
+        if (BelriRen.MainDialog.VolumeType == BelriRen.MainDialog.TypeOfVolume.TSVolume) {
             if (part.Volume.HasValue) {
                 TotalAmount -= part.Volume.Value;
             }

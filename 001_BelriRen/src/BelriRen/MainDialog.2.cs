@@ -123,7 +123,7 @@ namespace BelriRen
         {
             if (isOpen)
             {
-                if (isLoading || ManualEdited)
+                if (isLoading || sequencesModified)
                 {
                     DialogResult mAnswer = MessageBox.Show(localization.GetText("updatesaveattribbody"), Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 
@@ -143,7 +143,7 @@ namespace BelriRen
                             SaveComponentsFile();
                         }
 
-                        if (ManualEdited)
+                        if (sequencesModified)
                         {
 
                             SaveSequencesFile();
@@ -188,14 +188,14 @@ namespace BelriRen
             {
                 // When isOpen is false, the prompt offers only Yes or No, so the user cannot
                 // cancel the close.
-                if ((isLoading || ManualEdited) && MessageBox.Show(localization.GetText("updatesaveattribbody"), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                if ((isLoading || sequencesModified) && MessageBox.Show(localization.GetText("updatesaveattribbody"), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
                     if (isLoading)
                     {
                         SaveComponentsFile();
                     }
 
-                    if (ManualEdited)
+                    if (sequencesModified)
                     {
 
                         SaveSequencesFile();
@@ -230,7 +230,7 @@ namespace BelriRen
             }
             SaveWindowLayout();
 
-            dialogState.SaveTo(settingsFilePath);
+            dialogState.SaveToFile(settingsFilePath);
         }
 
         public void UnSetFilter()
@@ -341,9 +341,9 @@ namespace BelriRen
                 Beam beam1 = new Beam();
                 beam1.StartPoint = new Point(points[j]);
                 beam1.EndPoint = new Point(points[k]);
-                beam1.DeformingData = pelnovel.Model.CopyDeformingData(Original_PolyBeam.DeformingData);
+                beam1.DeformingData = pelnovel.ModelTools.CopyDeformingData(Original_PolyBeam.DeformingData);
                 beam1.Material = Original_PolyBeam.Material;
-                beam1.Position = pelnovel.Model.CopyPosition(Original_PolyBeam.Position);
+                beam1.Position = pelnovel.ModelTools.CopyPosition(Original_PolyBeam.Position);
                 beam1.Profile = Original_PolyBeam.Profile;
                 // The class is set to the two segment indices joined together, so segment 0-1 gets
                 // "01" and segment 10-11 gets "1011".
@@ -371,7 +371,7 @@ namespace BelriRen
                             case "Tekla.Structures.Model.BooleanPart":
                                 {
                                     BooleanPart mBooleanPart = tmObject as BooleanPart;
-                                    pelnovel.Model.PartCutByExistingPart(beam1, mBooleanPart.OperativePart);
+                                    pelnovel.ModelTools.PartCutByExistingPart(beam1, mBooleanPart.OperativePart);
                                 }
                                 break;
                         }
@@ -421,11 +421,11 @@ namespace BelriRen
         private void SubscribeFilterChangeHandlers()
         {
             InitializeFilterControls();
-            CheckBox_AutoFilter.CheckedChanged += new EventHandler(FilterControl_Changed);
-            ComboBoxSortDrawingSheetMethod.SelectedIndexChanged += new EventHandler(FilterControl_Changed);
-            ComboBoxSortDrawingGroupMethod.SelectedIndexChanged += new EventHandler(FilterControl_Changed);
-            ComboBoxSortDrawingSingleMethod.ImageListComboBoxSelectedIndexChanged += new EventHandler(FilterControl_Changed);
-            ComboBoxPartSortingMethod.ImageListComboBoxSelectedIndexChanged += new EventHandler(FilterControl_Changed);
+            checkBox2.CheckedChanged += new EventHandler(FilterControl_Changed);
+            comboBox1.SelectedIndexChanged += new EventHandler(FilterControl_Changed);
+            comboBox10.SelectedIndexChanged += new EventHandler(FilterControl_Changed);
+            imageListComboBox1.ImageListComboBoxSelectedIndexChanged += new EventHandler(FilterControl_Changed);
+            imageListComboBox2.ImageListComboBoxSelectedIndexChanged += new EventHandler(FilterControl_Changed);
         }
 
         private string GetNormalizedDatePattern()
@@ -492,7 +492,7 @@ namespace BelriRen
         {
             this.Width = modelSettings.Setting51;
             this.Height = modelSettings.Setting50;
-            CheckBox_All.Checked = modelSettings.Setting53;
+            checkBox7.Checked = modelSettings.Setting53;
 
             // A stored size of zero or less, such as on a first run, falls back to 1170 by 500.
             if (this.Width <= 0)
@@ -512,81 +512,81 @@ namespace BelriRen
                 this.Location = new System.Drawing.Point(0, 0);
             }
 
-            CheckBox_Drawings.Checked = modelSettings.Setting56;
-            CheckBox_Parts.Checked = modelSettings.Setting57;
-            CheckBox_Assemblies.Checked = modelSettings.Setting58;
-            CheckBox_Connections.Checked = modelSettings.Setting59;
-            TabControl_Sorting.SelectedTab = TabPage_Sorting;
+            checkBox3.Checked = modelSettings.Setting56;
+            checkBox4.Checked = modelSettings.Setting57;
+            checkBox5.Checked = modelSettings.Setting58;
+            checkBox6.Checked = modelSettings.Setting59;
+            tabControl1.SelectedTab = tabPage1;
 
             // Auto-sizing is turned off while the stored widths are applied, because in Fill mode
             // the grid would redistribute the widths. It is turned back on after the widths are
             // set.
             resultGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
-            DataGridView_ResultDrawings.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
-            No_Column.Width = modelSettings.Setting19;
-            Assembly_Position_Column.Width = modelSettings.Setting15;
-            Single_Position_Column.Width = modelSettings.Setting16;
-            Cast_Unit_Column.Width = modelSettings.Setting04;
-            Profile_Column.Width = modelSettings.Setting20;
-            Length_Column.Width = modelSettings.Setting18;
-            Length_String_Column.Width = modelSettings.Setting21;
-            Angle_Column.Width = modelSettings.Setting09;
-            Material_Column.Width = modelSettings.Setting08;
-            Weight_Column.Width = modelSettings.Setting22;
-            Weight_String_Column.Width = modelSettings.Setting10;
-            Bolt_Column.Width = modelSettings.Setting11;
-            Work_Point_Column.Width = modelSettings.Setting12;
-            Work_Points_Column.Width = modelSettings.Setting17;
-            Polibeam_Column.Width = modelSettings.Setting14;
-            Welding_Column.Width = modelSettings.Setting49;
-            Position_X_Column.Width = modelSettings.Setting03;
-            Position_Y_Column.Width = modelSettings.Setting02;
-            Position_Z_Column.Width = modelSettings.Setting07;
-            Position_Zs_Column.Width = modelSettings.Setting06;
-            Part_Extra1_Column.Width = modelSettings.Setting01;
-            Part_Extra2_Column.Width = modelSettings.Setting05;
-            Part_Extra3_Column.Width = modelSettings.Setting48;
-            Part_Extra4_Column.Width = modelSettings.Setting13;
-            Part_Extra5_Column.Width = modelSettings.Setting60;
+            dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
+            column26.Width = modelSettings.Setting19;
+            column27.Width = modelSettings.Setting15;
+            column28.Width = modelSettings.Setting16;
+            column29.Width = modelSettings.Setting04;
+            column30.Width = modelSettings.Setting20;
+            column31.Width = modelSettings.Setting18;
+            column32.Width = modelSettings.Setting21;
+            column33.Width = modelSettings.Setting09;
+            column34.Width = modelSettings.Setting08;
+            column35.Width = modelSettings.Setting22;
+            column36.Width = modelSettings.Setting10;
+            column37.Width = modelSettings.Setting11;
+            column38.Width = modelSettings.Setting12;
+            column39.Width = modelSettings.Setting17;
+            column40.Width = modelSettings.Setting14;
+            column41.Width = modelSettings.Setting49;
+            column42.Width = modelSettings.Setting03;
+            column43.Width = modelSettings.Setting02;
+            column44.Width = modelSettings.Setting07;
+            column45.Width = modelSettings.Setting06;
+            column46.Width = modelSettings.Setting01;
+            column47.Width = modelSettings.Setting05;
+            column48.Width = modelSettings.Setting48;
+            column49.Width = modelSettings.Setting13;
+            column50.Width = modelSettings.Setting60;
 
             // The Option tab is selected before its widths are applied. This is presumably so that
             // its controls have been laid out, and then the Sorting tab is reselected.
-            TabControl_Sorting.SelectedTab = TabPage_Option;
+            tabControl1.SelectedTab = tabPage5;
 
-            CheckBox_BoltChecker.Width = modelSettings.Setting39;
-            CheckBox_RebarChecker.Width = modelSettings.Setting38;
-            DA_Column.Width = modelSettings.Setting27;
-            DRDB_Column.Width = modelSettings.Setting23;
-            TM_Column.Width = modelSettings.Setting41;
-            TC_Column.Width = modelSettings.Setting37;
-            Sheet_Position_Nos_Column.Width = modelSettings.Setting46;
-            Sheet_Status_Column.Width = modelSettings.Setting47;
-            Part_Position_Column.Width = modelSettings.Setting32;
-            Part_Position_Nos_Column.Width = modelSettings.Setting33;
-            Drawing_No_Column.Width = modelSettings.Setting36;
-            Title_2_Column.Width = modelSettings.Setting34;
-            Title_3_Column.Width = modelSettings.Setting40;
-            Connection_Code_Column.Width = modelSettings.Setting44;
-            Installed_Column.Width = modelSettings.Setting45;
-            Reviced_Column.Width = modelSettings.Setting30;
-            Revise_Count_Column.Width = modelSettings.Setting31;
-            DateRelease_Column.Width = modelSettings.Setting35;
-            Mark_Column.Width = modelSettings.Setting42;
-            Drawing_Extra1_Column.Width = modelSettings.Setting43;
-            Drawing_Extra2_Column.Width = modelSettings.Setting28;
-            Drawing_Extra3_Column.Width = modelSettings.Setting29;
+            column1.Width = modelSettings.Setting39;
+            column2.Width = modelSettings.Setting38;
+            column3.Width = modelSettings.Setting27;
+            column4.Width = modelSettings.Setting23;
+            column5.Width = modelSettings.Setting41;
+            column6.Width = modelSettings.Setting37;
+            column7.Width = modelSettings.Setting46;
+            column8.Width = modelSettings.Setting47;
+            column9.Width = modelSettings.Setting32;
+            column10.Width = modelSettings.Setting33;
+            column11.Width = modelSettings.Setting36;
+            column12.Width = modelSettings.Setting34;
+            column13.Width = modelSettings.Setting40;
+            column14.Width = modelSettings.Setting44;
+            column15.Width = modelSettings.Setting45;
+            column16.Width = modelSettings.Setting30;
+            column17.Width = modelSettings.Setting31;
+            column18.Width = modelSettings.Setting35;
+            column19.Width = modelSettings.Setting42;
+            column20.Width = modelSettings.Setting43;
+            column21.Width = modelSettings.Setting28;
+            column22.Width = modelSettings.Setting29;
             // Position_X, Position_Y and Position_Z are assigned a second time here, from other
             // settings. These later values overwrite the earlier ones, and SaveWindowLayout writes
             // each width to both settings.
-            Position_Y_Column.Width = modelSettings.Setting24;
-            Position_X_Column.Width = modelSettings.Setting25;
-            Position_Z_Column.Width = modelSettings.Setting26;
+            column43.Width = modelSettings.Setting24;
+            column42.Width = modelSettings.Setting25;
+            column44.Width = modelSettings.Setting26;
 
-            TabControl_Sorting.SelectedTab = TabPage_Sorting;
+            tabControl1.SelectedTab = tabPage1;
 
             resultGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            DataGridView_ResultDrawings.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            ComboBox_Display.SelectedIndex = modelSettings.Setting55;
+            dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            comboBox8.SelectedIndex = modelSettings.Setting55;
         }
 
         private void InitializeControlAttributes(object sender, EventArgs e)
@@ -594,46 +594,46 @@ namespace BelriRen
             InitializeComboItems();
             SetAttributeValue(startTextBox, 1);
             SetAttributeValue(stepTextBox, 1);
-            SetAttributeValue(prefixTextBox, ResourceLookup.LookupString(11792));
-            SetAttributeValue(suffixTextBox, ResourceLookup.LookupString(11796));
-            SetAttributeValue(separatorTextBox, ResourceLookup.LookupString(12282));
+            SetAttributeValue(textBox7, ResourceLookup.LookupString(11792));
+            SetAttributeValue(textBox5, ResourceLookup.LookupString(11796));
+            SetAttributeValue(textBox4, ResourceLookup.LookupString(12282));
             SetAttributeValue(scopeCombo, 0);
-            SetAttributeValue(sortCombo, 0);
+            SetAttributeValue(sizeCombo, 0);
             SetAttributeValue(modeCombo, 0);
-            SetAttributeValue(attributeNameTextBox, ResourceLookup.LookupString(12286));
-            SetAttributeValue(phaseTextBox, ResourceLookup.LookupString(12277));
-            SetAttributeValue(lotTextBox, ResourceLookup.LookupString(12251));
-            SetAttributeValue(zoneTextBox, ResourceLookup.LookupString(12247));
-            SetAttributeValue(levelTextBox, ResourceLookup.LookupString(12230));
-            SetAttributeValue(orderCombo, 0);
-            SetAttributeValue(groupTextBox, SequenceRecord.DefaultGroup);
-            SetAttributeValue(nameTextBox, SequenceRecord.DefaultName);
-            SetAttributeValue(ceilingTextBox, SequenceRecord.DefaultCeiling);
-            SetAttributeValue(widthTextBox, SequenceRecord.DefaultWidth);
-            SetAttributeValue(capacityTextBox, SequenceRecord.DefaultCapacity);
-            SetAttributeValue(limitTextBox, SequenceRecord.DefaultLimit);
-            SetAttributeValue(marginTextBox, SequenceRecord.DefaultMargin);
-            SetAttributeValue(spacingTextBox, SequenceRecord.DefaultSpacing);
-            SetAttributeValue(sequenceStepTextBox, SequenceRecord.DefaultStep);
-            SetAttributeValue(dateFormatTextBox, ResourceLookup.LookupString(12213));
-            SetAttributeValue(startNumberBox, 1);
+            SetAttributeValue(textBox1, ResourceLookup.LookupString(12286));
+            SetAttributeValue(textBox6, ResourceLookup.LookupString(12277));
+            SetAttributeValue(textBox2, ResourceLookup.LookupString(12251));
+            SetAttributeValue(textBox3, ResourceLookup.LookupString(12247));
+            SetAttributeValue(textBox8, ResourceLookup.LookupString(12230));
+            SetAttributeValue(rangeCombo, 0);
+            SetAttributeValue(textBox14, SequenceRecord.DefaultGroup);
+            SetAttributeValue(textBox13, SequenceRecord.DefaultName);
+            SetAttributeValue(numericTextBox1, SequenceRecord.DefaultCeiling);
+            SetAttributeValue(numericTextBox2, SequenceRecord.DefaultWidth);
+            SetAttributeValue(numericTextBox3, SequenceRecord.DefaultCapacity);
+            SetAttributeValue(numericTextBox4, SequenceRecord.DefaultLimit);
+            SetAttributeValue(numericTextBox5, SequenceRecord.DefaultMargin);
+            SetAttributeValue(numericTextBox6, SequenceRecord.DefaultSpacing);
+            SetAttributeValue(numericTextBox7, SequenceRecord.DefaultStep);
+            SetAttributeValue(textBox10, ResourceLookup.LookupString(12213));
+            SetAttributeValue(startTextBox, 1);
             SetAttributeValue(actionCombo, 0);
-            SetAttributeValue(ComboBoxStartNoSeparatorsOnSingle, string.Empty);
-            SetAttributeValue(dateModeCombo, 0);
-            SetAttributeValue(dateTextBox, SequenceRecord.DefaultDateText);
-            SetAttributeValue(statusCombo, 0);
-            SetAttributeValue(CheckBoxAttribFillterParts, false);
-            SetAttributeValue(ComboBoxSortDrawingSheetMethod, 0);
-            SetAttributeValue(ComboBoxSortDrawingGroupMethod, 0);
-            SetAttributeValue(ComboBoxSortDrawingSingleMethod, 0);
-            SetAttributeValue(ComboBoxPartSortingMethod, 15);
-            SetAttributeValue(sortDirectionCombo, 0);
-            SetAttributeValue(CheckBoxUseAttrib, true);
+            SetAttributeValue(comboBox6, string.Empty);
+            SetAttributeValue(comboBox2, 0);
+            SetAttributeValue(comboBox4, SequenceRecord.DefaultDateText);
+            SetAttributeValue(comboBox5, 0);
+            SetAttributeValue(checkBox10, false);
+            SetAttributeValue(comboBox1, 0);
+            SetAttributeValue(comboBox10, 0);
+            SetAttributeValue(imageListComboBox1, 0);
+            SetAttributeValue(imageListComboBox2, 15);
+            SetAttributeValue(comboBox9, 0);
+            SetAttributeValue(checkBox1, true);
             // Stepping backwards through every tab except the last one forces each tab page to be
             // created, before the layout is restored.
-            for (int i = TabControl_Sorting.TabCount - 2; i > -1; i--)
+            for (int i = tabControl1.TabCount - 2; i > -1; i--)
             {
-                TabControl_Sorting.SelectedIndex = i;
+                tabControl1.SelectedIndex = i;
             }
 
             RestoreWindowLayout();
@@ -652,7 +652,7 @@ namespace BelriRen
             {
                 ComboBox mResult = (ComboBox)sender;
 
-                if (mResult.Name == this.ComboBoxStartNoSeparatorsOnSingle.Name)
+                if (mResult.Name == this.comboBox6.Name)
                 {
                     // The current text must be an integer. A parse failure is swallowed, and the
                     // list is left unchanged.
@@ -683,65 +683,65 @@ namespace BelriRen
         {
             modelSettings.Setting50 = this.Height;
             modelSettings.Setting51 = this.Width;
-            modelSettings.Setting56 = CheckBox_Drawings.Checked;
-            modelSettings.Setting58 = CheckBox_Assemblies.Checked;
-            modelSettings.Setting59 = CheckBox_Connections.Checked;
-            modelSettings.Setting57 = CheckBox_Parts.Checked;
+            modelSettings.Setting56 = checkBox3.Checked;
+            modelSettings.Setting58 = checkBox5.Checked;
+            modelSettings.Setting59 = checkBox6.Checked;
+            modelSettings.Setting57 = checkBox4.Checked;
 
-            modelSettings.Setting53 = CheckBox_All.Checked;
+            modelSettings.Setting53 = checkBox7.Checked;
 
-            modelSettings.Setting19 = No_Column.Width;
-            modelSettings.Setting15 = Assembly_Position_Column.Width;
-            modelSettings.Setting16 = Single_Position_Column.Width;
-            modelSettings.Setting04 = Cast_Unit_Column.Width;
-            modelSettings.Setting20 = Profile_Column.Width;
-            modelSettings.Setting18 = Length_Column.Width;
-            modelSettings.Setting21 = Length_String_Column.Width;
-            modelSettings.Setting09 = Angle_Column.Width;
-            modelSettings.Setting08 = Material_Column.Width;
-            modelSettings.Setting22 = Weight_Column.Width;
-            modelSettings.Setting10 = Weight_String_Column.Width;
-            modelSettings.Setting11 = Bolt_Column.Width;
-            modelSettings.Setting12 = Work_Point_Column.Width;
-            modelSettings.Setting17 = Work_Points_Column.Width;
-            modelSettings.Setting14 = Polibeam_Column.Width;
-            modelSettings.Setting49 = Welding_Column.Width;
-            modelSettings.Setting03 = Position_X_Column.Width;
-            modelSettings.Setting02 = Position_Y_Column.Width;
-            modelSettings.Setting07 = Position_Z_Column.Width;
-            modelSettings.Setting06 = Position_Zs_Column.Width;
-            modelSettings.Setting01 = Part_Extra1_Column.Width;
-            modelSettings.Setting05 = Part_Extra2_Column.Width;
-            modelSettings.Setting48 = Part_Extra3_Column.Width;
-            modelSettings.Setting13 = Part_Extra4_Column.Width;
-            modelSettings.Setting60 = Part_Extra5_Column.Width;
+            modelSettings.Setting19 = column26.Width;
+            modelSettings.Setting15 = column27.Width;
+            modelSettings.Setting16 = column28.Width;
+            modelSettings.Setting04 = column29.Width;
+            modelSettings.Setting20 = column30.Width;
+            modelSettings.Setting18 = column31.Width;
+            modelSettings.Setting21 = column32.Width;
+            modelSettings.Setting09 = column33.Width;
+            modelSettings.Setting08 = column34.Width;
+            modelSettings.Setting22 = column35.Width;
+            modelSettings.Setting10 = column36.Width;
+            modelSettings.Setting11 = column37.Width;
+            modelSettings.Setting12 = column38.Width;
+            modelSettings.Setting17 = column39.Width;
+            modelSettings.Setting14 = column40.Width;
+            modelSettings.Setting49 = column41.Width;
+            modelSettings.Setting03 = column42.Width;
+            modelSettings.Setting02 = column43.Width;
+            modelSettings.Setting07 = column44.Width;
+            modelSettings.Setting06 = column45.Width;
+            modelSettings.Setting01 = column46.Width;
+            modelSettings.Setting05 = column47.Width;
+            modelSettings.Setting48 = column48.Width;
+            modelSettings.Setting13 = column49.Width;
+            modelSettings.Setting60 = column50.Width;
 
-            modelSettings.Setting39 = CheckBox_BoltChecker.Width;
-            modelSettings.Setting38 = CheckBox_RebarChecker.Width;
-            modelSettings.Setting27 = DA_Column.Width;
-            modelSettings.Setting23 = DRDB_Column.Width;
-            modelSettings.Setting41 = TM_Column.Width;
-            modelSettings.Setting37 = TC_Column.Width;
-            modelSettings.Setting46 = Sheet_Position_Nos_Column.Width;
-            modelSettings.Setting47 = Sheet_Status_Column.Width;
-            modelSettings.Setting32 = Part_Position_Column.Width;
-            modelSettings.Setting30 = Reviced_Column.Width;
-            modelSettings.Setting44 = Connection_Code_Column.Width;
-            modelSettings.Setting40 = Title_3_Column.Width;
-            modelSettings.Setting34 = Title_2_Column.Width;
-            modelSettings.Setting36 = Drawing_No_Column.Width;
-            modelSettings.Setting33 = Part_Position_Nos_Column.Width;
-            modelSettings.Setting45 = Installed_Column.Width;
-            modelSettings.Setting31 = Revise_Count_Column.Width;
-            modelSettings.Setting42 = Mark_Column.Width;
-            modelSettings.Setting35 = DateRelease_Column.Width;
-            modelSettings.Setting43 = Drawing_Extra1_Column.Width;
-            modelSettings.Setting28 = Drawing_Extra2_Column.Width;
-            modelSettings.Setting29 = Drawing_Extra3_Column.Width;
-            modelSettings.Setting24 = Position_Y_Column.Width;
-            modelSettings.Setting25 = Position_X_Column.Width;
-            modelSettings.Setting26 = Position_Z_Column.Width;
-            modelSettings.Setting55 = ComboBox_Display.SelectedIndex;
+            modelSettings.Setting39 = column1.Width;
+            modelSettings.Setting38 = column2.Width;
+            modelSettings.Setting27 = column3.Width;
+            modelSettings.Setting23 = column4.Width;
+            modelSettings.Setting41 = column5.Width;
+            modelSettings.Setting37 = column6.Width;
+            modelSettings.Setting46 = column7.Width;
+            modelSettings.Setting47 = column8.Width;
+            modelSettings.Setting32 = column9.Width;
+            modelSettings.Setting30 = column16.Width;
+            modelSettings.Setting44 = column14.Width;
+            modelSettings.Setting40 = column13.Width;
+            modelSettings.Setting34 = column12.Width;
+            modelSettings.Setting36 = column11.Width;
+            modelSettings.Setting33 = column10.Width;
+            modelSettings.Setting45 = column15.Width;
+            modelSettings.Setting31 = column17.Width;
+            modelSettings.Setting42 = column19.Width;
+            modelSettings.Setting35 = column18.Width;
+            modelSettings.Setting43 = column20.Width;
+            modelSettings.Setting28 = column21.Width;
+            modelSettings.Setting29 = column22.Width;
+            modelSettings.Setting24 = column43.Width;
+            modelSettings.Setting25 = column42.Width;
+            modelSettings.Setting26 = column44.Width;
+            modelSettings.Setting55 = comboBox8.SelectedIndex;
             modelSettings.SaveSettings();
         }
 
@@ -751,7 +751,7 @@ namespace BelriRen
             // with part of the string replaced.
             settingsFilePath = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal).FilePath;
             settingsFilePath = settingsFilePath.Replace(ResourceLookup.LookupString(8600), ResourceLookup.LookupString(12165));
-            dialogState.LoadFrom(settingsFilePath);
+            dialogState.LoadFromFile(settingsFilePath);
         }
 
         /// <summary>
@@ -763,11 +763,11 @@ namespace BelriRen
             // The paint handlers are removed before they are added again, so repeated calls never
             // leave a handler attached twice.
             modelSettings.ResetToDefaults();
-            legendPanel.Paint -= new PaintEventHandler(LegendPanel_Paint);
-            DataGridView_ResultDrawings.Paint -= new PaintEventHandler(DataGridView_ResultDrawings_Paint);
+            panel4.Paint -= new PaintEventHandler(LegendPanel_Paint);
+            dataGridView1.Paint -= new PaintEventHandler(DataGridView_ResultDrawings_Paint);
             RestoreWindowLayout();
-            DataGridView_ResultDrawings.Paint += new PaintEventHandler(DataGridView_ResultDrawings_Paint);
-            legendPanel.Paint += new PaintEventHandler(LegendPanel_Paint);
+            dataGridView1.Paint += new PaintEventHandler(DataGridView_ResultDrawings_Paint);
+            panel4.Paint += new PaintEventHandler(LegendPanel_Paint);
         }
     }
 }

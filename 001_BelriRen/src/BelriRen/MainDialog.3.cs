@@ -30,185 +30,185 @@ public partial class MainDialog : ApplicationFormBase
     {
         // Layout is switched only for the machine tool and the truck-load tool. Any other tool
         // type leaves the controls as they are.
-        TypeOfTool typeOfTool = this.ToolType;
+        TypeOfTool typeOfTool = ToolType;
         if (typeOfTool != TypeOfTool.TruckLoadTool)
         {
-            if (typeOfTool == TypeOfTool.MachineTool)
+            if (typeOfTool == TypeOfTool.SequencerTool)
             {
-                this.btnReduceCost.Visible = false;
-                this.cln_num_transport_company.Visible = false;
-                this.clm_load_status.Visible = false;
-                this.cmlIssuanceNumber.Visible = false;
+                this.button14.Visible = false;
+                this.column48.Visible = false;
+                this.column49.Visible = false;
+                this.column47.Visible = false;
                 // In machine mode, every control in the function set is hidden except the
                 // whitelisted ones, which keep the sizing, range, mode and nesting-cost controls.
-                foreach (Control cong in this.tlpSetOfFunctions.Controls)
+                foreach (Control cong in this.groupBox3.Controls)
                 {
                     string name = cong.Name;
-                    if (name != this.tlpTryNumber.Name && name != this.tlpTrucks.Name && name != this.sizeCombo.Name && name != this.tlpNumeringRadioButton.Name && name != this.tlpNumeringNumberAndUnit.Name && name != this.rangeCombo.Name && name != this.tlpNestingCostTable.Name && name != this.modeCombo.Name && name != this.tlpSetOfFunctionsSelectSet.Name && name != this.tlpNumeringSingleOnly.Name)
+                    if (name != this.textBox1.Name && name != this.comboBox5.Name && name != this.sizeCombo.Name && name != this.textBox6.Name && name != this.textBox9.Name && name != this.rangeCombo.Name && name != this.label11.Name && name != this.modeCombo.Name && name != this.label16.Name && name != this.label17.Name)
                     {
                         cong.Visible = false;
                     }
                 }
-                this.tlpNestingCostTable.Location = this.tlpReduceAssemblyCost.Location;
-                this.modeCombo.Location = new System.Drawing.Point(this.modeCombo.Location.X, this.tlpNumeringAlignment.Location.Y);
-                this.tlpSetOfFunctionsSelectSet.Location = new System.Drawing.Point(this.tlpSetOfFunctionsSelectSet.Location.X, this.tlpNumeringAlignment.Location.Y);
-                this.tlpNumeringSingleOnly.Location = this.tlpNumeringMinAndMaxValue.Location;
-                this.tlpSetOfFunctions.Size = new Size(this.tlpSetOfFunctions.Size.Width, this.tlpFunctionsShort.Size.Height);
-                this.tlpSetOfFunctions.Location = this.tlpNumeringReplacingReset.Location;
+                this.label11.Location = this.label11.Location;
+                this.modeCombo.Location = new System.Drawing.Point(this.modeCombo.Location.X, this.label11.Location.Y);
+                this.label16.Location = new System.Drawing.Point(this.label16.Location.X, this.label11.Location.Y);
+                this.label17.Location = this.label17.Location;
+                this.groupBox3.Size = new Size(this.groupBox3.Size.Width, this.groupBox3.Size.Height);
+                this.groupBox3.Location = this.groupBox4.Location;
                 // The function set is moved into the sequencing-cost page before its tab pages are
                 // removed, so it stays visible in machine mode.
-                this.tlpNumeringFunctions.Controls.Remove(this.tlpSetOfFunctions);
-                this.tlpNumeringSequencingCost.Controls.Add(this.tlpSetOfFunctions);
-                this.tlpMainFunctions.Visible = false;
-                this.grpbParametersToExportFile.Visible = false;
-                this.grpbParametersExportImport.Visible = false;
-                foreach (Control control3 in this.tlpMainFunctions.Controls)
+                this.tabPage3.Controls.Remove(this.groupBox3);
+                this.tabPage4.Controls.Add(this.groupBox3);
+                this.groupBox6.Visible = false;
+                this.groupBox5.Visible = false;
+                this.tableLayoutPanel12.Visible = false;
+                foreach (Control control3 in this.groupBox6.Controls)
                 {
                     control3.Visible = false;
                 }
-                this.tlpNumeringReplacingReset.Visible = false;
-                this.cbBoundaryRestriction.Visible = false;
-                this.tabPages.TabPages.Remove(this.tlpTabPageNumeringAndSequencingCost);
-                this.tabPages.TabPages.Remove(this.tlpNumeringFunctions);
-                this.tlpSetOfFunctions.TabIndex = 3;
-                this.tlpTruckOptions.Visible = true;
+                this.groupBox4.Visible = false;
+                this.comboBox8.Visible = false;
+                this.tabControl1.TabPages.Remove(this.tabPage2);
+                this.tabControl1.TabPages.Remove(this.tabPage3);
+                this.groupBox3.TabIndex = 3;
+                this.label48.Visible = true;
             }
         }
         else
         {
-            this.btnReduceCost.Visible = true;
-            this.cln_num_transport_company.Visible = true;
-            this.clm_load_status.Visible = true;
-            this.cmlIssuanceNumber.Visible = true;
-            foreach (Control cong in this.tlpSetOfFunctions.Controls)
+            this.button14.Visible = true;
+            this.column48.Visible = true;
+            this.column49.Visible = true;
+            this.column47.Visible = true;
+            foreach (Control cong in this.groupBox3.Controls)
             {
                 cong.Visible = true;
             }
-            this.tlpNestingCostTable.Location = new System.Drawing.Point(this.tlpNestingCostTable.Location.X, this.tlpTruckSelect.Location.Y);
-            this.modeCombo.Location = new System.Drawing.Point(this.modeCombo.Location.X, this.tlpTruckSelect.Location.Y);
-            this.tlpSetOfFunctionsSelectSet.Location = new System.Drawing.Point(this.tlpSetOfFunctionsSelectSet.Location.X, this.tlpTruckSelect.Location.Y);
-            this.tlpNumeringSingleOnly.Location = new System.Drawing.Point(this.tlpNumeringSingleOnly.Location.X, this.tlpTruckSelect.Location.Y);
-            this.tlpSetOfFunctions.Size = new Size(this.tlpSetOfFunctions.Size.Width, this.tlpFunctionsFull.Size.Height);
-            this.tlpSetOfFunctions.Location = this.tlpFunctionsShort.Location;
-            this.tlpMainFunctions.Visible = true;
+            this.label11.Location = new System.Drawing.Point(this.label11.Location.X, this.label11.Location.Y);
+            this.modeCombo.Location = new System.Drawing.Point(this.modeCombo.Location.X, this.label11.Location.Y);
+            this.label16.Location = new System.Drawing.Point(this.label16.Location.X, this.label11.Location.Y);
+            this.label17.Location = new System.Drawing.Point(this.label17.Location.X, this.label11.Location.Y);
+            this.groupBox3.Size = new Size(this.groupBox3.Size.Width, this.groupBox3.Size.Height);
+            this.groupBox3.Location = this.groupBox3.Location;
+            this.groupBox6.Visible = true;
             // Truck-load mode moves the panel back and rebuilds every tab in a fixed order.
             // Clearing the tabs first avoids duplicates when the mode is switched more than once.
-            this.tlpNumeringSequencingCost.Controls.Remove(this.tlpSetOfFunctions);
-            this.tlpNumeringFunctions.Controls.Add(this.tlpSetOfFunctions);
-            foreach (Control cong in this.tlpMainFunctions.Controls)
+            this.tabPage4.Controls.Remove(this.groupBox3);
+            this.tabPage3.Controls.Add(this.groupBox3);
+            foreach (Control cong in this.groupBox6.Controls)
             {
                 cong.Visible = true;
             }
-            this.tlpNumeringReplacingReset.Visible = true;
-            this.cbBoundaryRestriction.Visible = true;
-            this.grpbParametersToExportFile.Visible = true;
-            this.grpbParametersExportImport.Visible = true;
-            this.tabPages.TabPages.Clear();
-            this.tabPages.TabPages.Add(this.tlpTabPageNestingAndNumbering);
-            this.tabPages.TabPages.Add(this.tlpTabPageNumeringAndSequencingCost);
-            this.tabPages.TabPages.Add(this.tlpNumeringFunctions);
-            this.tabPages.TabPages.Add(this.tlpNumeringSequencingCost);
-            this.tabPages.TabPages.Add(this.tlpTabPageLog);
-            this.tlpSetOfFunctions.TabIndex = 1;
+            this.groupBox4.Visible = true;
+            this.comboBox8.Visible = true;
+            this.groupBox5.Visible = true;
+            this.tableLayoutPanel12.Visible = true;
+            this.tabControl1.TabPages.Clear();
+            this.tabControl1.TabPages.Add(this.tabPage1);
+            this.tabControl1.TabPages.Add(this.tabPage2);
+            this.tabControl1.TabPages.Add(this.tabPage3);
+            this.tabControl1.TabPages.Add(this.tabPage4);
+            this.tabControl1.TabPages.Add(this.tabPage5);
+            this.groupBox3.TabIndex = 1;
             // The reduce-cost parameters are loaded again each time truck-load mode is shown.
-            LoadReduceAssemblyCostParameters(this, new EventArgs());
-            this.tlpTruckOptions.Visible = false;
+            LoadStepAttributes();
+            this.label48.Visible = false;
         }
     }
     private void ArrangeColumnDisplayOrder()
     {
-        TypeOfUI typeOfUI = this.CurrentUI;
+        TypeOfUI typeOfUI = CurrentUI;
         // Only the truck-load and sequencer layouts set a column order. CustomUI keeps whatever
         // order the user has.
         if (typeOfUI != TypeOfUI.TruckLoadUI)
         {
             if (typeOfUI == TypeOfUI.SequencerUI)
             {
-                this.cln_num_main_part.DisplayIndex = 0;
-                this.cln_unloading_type.DisplayIndex = 1;
-                this.cln_loading_type.DisplayIndex = 2;
-                this.clm_Type.DisplayIndex = 3;
-                this.cln_num_profil.DisplayIndex = 4;
-                this.cln_num_material.DisplayIndex = 5;
-                this.cln_num_weight.DisplayIndex = 6;
-                this.cln_num_length.DisplayIndex = 7;
-                this.cln_phase_nom.DisplayIndex = 8;
-                this.clm_unload_status.DisplayIndex = 9;
-                this.cln_NumberPart.DisplayIndex = 10;
-                this.cln_load_unit.DisplayIndex = 11;
-                this.clmTruckName.DisplayIndex = 12;
-                this.cln_num_trans_type.DisplayIndex = 13;
-                this.cln_num_ship.DisplayIndex = 14;
-                this.clmBlockNumber.DisplayIndex = 15;
+                this.column26.DisplayIndex = 0;
+                this.column27.DisplayIndex = 1;
+                this.column28.DisplayIndex = 2;
+                this.column29.DisplayIndex = 3;
+                this.column30.DisplayIndex = 4;
+                this.column31.DisplayIndex = 5;
+                this.column32.DisplayIndex = 6;
+                this.column33.DisplayIndex = 7;
+                this.column34.DisplayIndex = 8;
+                this.column35.DisplayIndex = 9;
+                this.column36.DisplayIndex = 10;
+                this.column37.DisplayIndex = 11;
+                this.column38.DisplayIndex = 12;
+                this.column39.DisplayIndex = 13;
+                this.column40.DisplayIndex = 14;
+                this.column41.DisplayIndex = 15;
                 // The block-number column shares its header with another use. Each layout sets the
                 // header text from its own resource.
-                this.clmBlockNumber.HeaderText = localization.GetText(ResourceLookup.LookupString(12144));
-                this.cln_num_issue_nom.DisplayIndex = 16;
-                this.cln_num_weight_block.DisplayIndex = 17;
-                this.cln_num_analist.DisplayIndex = 18;
-                this.cln_num_master.DisplayIndex = 19;
-                this.cln_num_Counter.DisplayIndex = 20;
-                this.cln_driver.DisplayIndex = 21;
-                this.cln_num_transport_company.DisplayIndex = 22;
-                this.clm_load_status.DisplayIndex = 23;
+                this.column41.HeaderText = localization.GetText(ResourceLookup.LookupString(12144));
+                this.column42.DisplayIndex = 16;
+                this.column43.DisplayIndex = 17;
+                this.column44.DisplayIndex = 18;
+                this.column45.DisplayIndex = 19;
+                this.column46.DisplayIndex = 20;
+                this.column47.DisplayIndex = 21;
+                this.column48.DisplayIndex = 22;
+                this.column49.DisplayIndex = 23;
             }
         }
         else
         {
-            this.cln_num_main_part.DisplayIndex = 0;
-            this.clmBlockNumber.DisplayIndex = 1;
-            this.clmBlockNumber.HeaderText = localization.GetText(ResourceLookup.LookupString(12134));
-            this.clm_Type.DisplayIndex = 2;
-            this.cln_num_profil.DisplayIndex = 3;
-            this.cln_num_material.DisplayIndex = 4;
-            this.cln_num_weight.DisplayIndex = 5;
-            this.cln_num_length.DisplayIndex = 6;
-            this.cln_phase_nom.DisplayIndex = 7;
-            this.cln_num_ship.DisplayIndex = 8;
-            this.cln_num_issue_nom.DisplayIndex = 9;
-            this.cln_num_weight_block.DisplayIndex = 10;
-            this.cln_num_analist.DisplayIndex = 11;
-            this.cln_num_master.DisplayIndex = 12;
-            this.cln_num_Counter.DisplayIndex = 13;
-            this.cln_driver.DisplayIndex = 14;
-            this.cln_num_transport_company.DisplayIndex = 15;
-            this.clm_load_status.DisplayIndex = 16;
-            this.cln_unloading_type.DisplayIndex = 17;
-            this.cln_loading_type.DisplayIndex = 18;
-            this.clm_unload_status.DisplayIndex = 19;
-            this.cln_NumberPart.DisplayIndex = 20;
-            this.cln_load_unit.DisplayIndex = 21;
-            this.clmTruckName.DisplayIndex = 22;
-            this.cln_num_trans_type.DisplayIndex = 23;
+            this.column26.DisplayIndex = 0;
+            this.column41.DisplayIndex = 1;
+            this.column41.HeaderText = localization.GetText(ResourceLookup.LookupString(12134));
+            this.column29.DisplayIndex = 2;
+            this.column30.DisplayIndex = 3;
+            this.column31.DisplayIndex = 4;
+            this.column32.DisplayIndex = 5;
+            this.column33.DisplayIndex = 6;
+            this.column34.DisplayIndex = 7;
+            this.column40.DisplayIndex = 8;
+            this.column42.DisplayIndex = 9;
+            this.column43.DisplayIndex = 10;
+            this.column44.DisplayIndex = 11;
+            this.column45.DisplayIndex = 12;
+            this.column46.DisplayIndex = 13;
+            this.column47.DisplayIndex = 14;
+            this.column48.DisplayIndex = 15;
+            this.column49.DisplayIndex = 16;
+            this.column27.DisplayIndex = 17;
+            this.column28.DisplayIndex = 18;
+            this.column35.DisplayIndex = 19;
+            this.column36.DisplayIndex = 20;
+            this.column37.DisplayIndex = 21;
+            this.column38.DisplayIndex = 22;
+            this.column39.DisplayIndex = 23;
         }
     }
     private void OnOptionCheckChanged(object sender, EventArgs e)
     {
-        this.tlpLcs.Visible = this.cbLcs.Checked;
-        this.label52.Visible = this.cbLcs.Checked;
+        this.partsPanel.Visible = this.checkBox10.Checked;
+        this.label45.Visible = this.checkBox10.Checked;
     }
     private void OnUITypeChanged(object sender, EventArgs e)
     {
         // Index 0 selects the sequencer UI, 1 the truck-load UI and 2 the custom UI. Any other
         // index keeps the current UI but still reapplies the column order.
-        int index = this.cbBoundaryRestriction.SelectedIndex;
+        int index = this.comboBox8.SelectedIndex;
         if (index != 0)
         {
             if (index != 1)
             {
-                if (cbBoundaryRestriction.SelectedIndex == 2)
+                if (comboBox8.SelectedIndex == 2)
                 {
-                    this.CurrentUI = TypeOfUI.CustomUI;
+                    CurrentUI = TypeOfUI.CustomUI;
                 }
             }
             else
             {
-                this.CurrentUI = TypeOfUI.TruckLoadUI;
+                CurrentUI = TypeOfUI.TruckLoadUI;
             }
         }
         else
         {
-            this.CurrentUI = TypeOfUI.SequencerUI;
+            CurrentUI = TypeOfUI.SequencerUI;
         }
         ArrangeColumnDisplayOrder();
     }
@@ -227,8 +227,8 @@ public partial class MainDialog : ApplicationFormBase
         foreach (DataGridViewCell item in dgv.Rows[rowIndex].Cells)
         {
             // The transport-company and load-status combo cells keep their own text colour.
-            if (item.ColumnIndex == cln_num_transport_company.Index) continue;
-            if (item.ColumnIndex == clm_load_status.Index) continue;
+            if (item.ColumnIndex == column48.Index) continue;
+            if (item.ColumnIndex == column49.Index) continue;
             item.Style.ForeColor = color;
         }
     }
@@ -259,7 +259,7 @@ public partial class MainDialog : ApplicationFormBase
         bool layer = false;
         // The count box counts as tracking "all rows" only when it equals the row count before the
         // rebuild. Only in that case is it moved to the new total after the rebuild.
-        if (numericUpDownDDGridCount.Value == resultGrid.RowCount)
+        if (numericUpDown4.Value == resultGrid.RowCount)
         {
             layer = true;
         }
@@ -268,25 +268,25 @@ public partial class MainDialog : ApplicationFormBase
         this.resultGrid.Rows.Clear();
         for (int i = 0; i < this.modelTools.Parts.Count; i++)
         {
-            this.resultGrid.Rows.Add(this.modelTools.Parts[i].ToString2());
-            // A missing segment_number is looked up as -1. A palette match colours only the
+            this.resultGrid.Rows.Add(this.modelTools.Parts[i].GetValues());
+            // A missing Group is looked up as -1. A palette match colours only the
             // block-number cell.
-            PaletteEntry color = this.dialogState.FindColorModelByMarkNum(this.modelTools.Parts[i].segment_number.GetValueOrDefault(-1));
+            PaletteEntry color = this.dialogState.FindEntry(this.modelTools.Parts[i].Group.GetValueOrDefault(-1));
             if (color != null)
             {
-                this.resultGrid.Rows[i].Cells[clmBlockNumber.Index].Style.BackColor = color.Color.Value;
+                this.resultGrid.Rows[i].Cells[column41.Index].Style.BackColor = color.Color.Value;
             }
         }
         // Both numeric boxes have a minimum of 1. When the grid is empty, the maximum drops below
         // that.
-        this.numericUpDownIndexDDGrid.Minimum = decimal.One;
-        this.numericUpDownIndexDDGrid.Maximum = this.resultGrid.Rows.Count;
-        this.numericUpDownDDGridCount.Minimum = decimal.One;
-        this.numericUpDownDDGridCount.Maximum = this.resultGrid.Rows.Count;
+        this.numericUpDown2.Minimum = decimal.One;
+        this.numericUpDown2.Maximum = this.resultGrid.Rows.Count;
+        this.numericUpDown4.Minimum = decimal.One;
+        this.numericUpDown4.Maximum = this.resultGrid.Rows.Count;
         if (layer)
         {
-            this.numericUpDownDDGridCount.Value = this.resultGrid.RowCount;
-            this.tstxtDDGridCount.Text = this.resultGrid.RowCount.ToString();
+            this.numericUpDown4.Value = this.resultGrid.RowCount;
+            this.toolStripTextBox1.Text = this.resultGrid.RowCount.ToString();
         }
         ConflictFinder seqnce = new ConflictFinder(this.modelTools);
         seqnce.SearchAssemblyDuplicates();
@@ -304,10 +304,10 @@ public partial class MainDialog : ApplicationFormBase
                 }
             }
         }
-        trackBarDDGrid.Maximum = this.resultGrid.RowCount;
+        numericUpDown3.Maximum = this.resultGrid.RowCount;
         // The track bar minimum is 1 when there are rows and 0 when the grid is empty, so the
         // minimum never exceeds the maximum.
-        trackBarDDGrid.Minimum = trackBarDDGrid.Maximum > 0 ? 1 : 0;
+        numericUpDown3.Minimum = numericUpDown3.Maximum > 0 ? 1 : 0;
         // RefreshGrid runs only in the truck-load tool and only when the caller asks for a layout
         // refresh.
         if (layoutFlag && ToolType == TypeOfTool.TruckLoadTool)
@@ -321,49 +321,49 @@ public partial class MainDialog : ApplicationFormBase
         // The GUID list is rebuilt from scratch on every call, so it holds only the rows passed in
         // this time.
         RepetivePartsGUID.Clear();
-        if (numericUpDownDDGridCount.Value == resultGrid.RowCount)
+        if (numericUpDown4.Value == resultGrid.RowCount)
         {
             layer = true;
         }
         this.resultGrid.Rows.Clear();
         for (int i = 0; i < this.modelTools.Parts.Count; i++)
         {
-            this.resultGrid.Rows.Add(this.modelTools.Parts[i].ToString2());
-            PaletteEntry color = this.dialogState.FindColorModelByMarkNum(this.modelTools.Parts[i].segment_number.GetValueOrDefault(-1));
+            this.resultGrid.Rows.Add(this.modelTools.Parts[i].GetValues());
+            PaletteEntry color = this.dialogState.FindEntry(this.modelTools.Parts[i].Group.GetValueOrDefault(-1));
             if (color != null)
             {
-                this.resultGrid.Rows[i].Cells[clmBlockNumber.Index].Style.BackColor = color.Color.Value;
+                this.resultGrid.Rows[i].Cells[column41.Index].Style.BackColor = color.Color.Value;
             }
             // Red is applied after the palette colour, so an unknown segment number overrides it.
             // The yellow duplicate pass then leaves the cell red, because its back colour is
             // already set.
-            if (!this.modelTools.HasSegmentNumber(this.modelTools.Parts[i].segment_number))
+            if (!this.modelTools.HasSegmentNumber(this.modelTools.Parts[i].Group))
             {
-                this.resultGrid.Rows[i].Cells[clmBlockNumber.Index].Style.BackColor = System.Drawing.Color.Red;
+                this.resultGrid.Rows[i].Cells[column41.Index].Style.BackColor = System.Drawing.Color.Red;
             }
             if (parametrForResetBG.Contains(i))
             {
                 SetRowForeColor(this.resultGrid, i, System.Drawing.Color.DarkRed);
                 // A part is identified by its model GUID. If the GUID is empty, its model id is
                 // used, and a missing id becomes "0".
-                if (this.modelTools.Parts[i].model_guid != string.Empty)
+                if (this.modelTools.Parts[i].Guid != string.Empty)
                 {
-                    RepetivePartsGUID.Add(this.modelTools.Parts[i].model_guid);
+                    RepetivePartsGUID.Add(this.modelTools.Parts[i].Guid);
                 }
                 else
                 {
-                    RepetivePartsGUID.Add(this.modelTools.Parts[i].model_id.GetValueOrDefault().ToString());
+                    RepetivePartsGUID.Add(this.modelTools.Parts[i].ModelId.GetValueOrDefault().ToString());
                 }
             }
         }
-        this.numericUpDownIndexDDGrid.Minimum = decimal.One;
-        this.numericUpDownIndexDDGrid.Maximum = this.resultGrid.RowCount;
-        this.numericUpDownDDGridCount.Minimum = decimal.One;
-        this.numericUpDownDDGridCount.Maximum = this.resultGrid.RowCount;
+        this.numericUpDown2.Minimum = decimal.One;
+        this.numericUpDown2.Maximum = this.resultGrid.RowCount;
+        this.numericUpDown4.Minimum = decimal.One;
+        this.numericUpDown4.Maximum = this.resultGrid.RowCount;
         if (layer)
         {
-            this.numericUpDownDDGridCount.Value = this.resultGrid.RowCount;
-            this.tstxtDDGridCount.Text = this.resultGrid.RowCount.ToString();
+            this.numericUpDown4.Value = this.resultGrid.RowCount;
+            this.toolStripTextBox1.Text = this.resultGrid.RowCount.ToString();
         }
         ConflictFinder seqnce = new ConflictFinder(this.modelTools);
         seqnce.SearchAssemblyDuplicates();
@@ -377,8 +377,8 @@ public partial class MainDialog : ApplicationFormBase
                 }
             }
         }
-        trackBarDDGrid.Maximum = this.resultGrid.RowCount;
-        trackBarDDGrid.Minimum = trackBarDDGrid.Maximum > 0 ? 1 : 0;
+        numericUpDown3.Maximum = this.resultGrid.RowCount;
+        numericUpDown3.Minimum = numericUpDown3.Maximum > 0 ? 1 : 0;
         // The repetition dialog opens only when at least one row was flagged.
         if (parametrForResetBG.Count > 0)
         {
@@ -402,7 +402,7 @@ public partial class MainDialog : ApplicationFormBase
             {
                 selectedRows.Add(rowIndex);
             }
-            else if (this.dataGridViewMainPartMenager == dgv && this.modelTools.Segments.Count > rowIndex)
+            else if (this.dataGridView1 == dgv && this.modelTools.Segments.Count > rowIndex)
             {
                 selectedRows.Add(rowIndex);
             }
@@ -416,105 +416,105 @@ public partial class MainDialog : ApplicationFormBase
             // The count and summed weight are shown only for the parts grid. The weight text ends
             // with the unit string from resource 12118.
             selectedRows = selectedRows.Distinct().ToList();
-            tstxtSelectionListCount.Text = selectedRows.Count.ToString();
-            tstxtSelectionMassCount.Text = this.modelTools.SumWeight(selectedRows).ToString() + ResourceLookup.LookupString(12118);
+            toolStripStatusLabel5.Text = selectedRows.Count.ToString();
+            toolStripStatusLabel7.Text = this.modelTools.SumWeight(selectedRows).ToString() + ResourceLookup.LookupString(12118);
         }
     }
     private PartManager.PartSortColumn GetColumnId(int columnIndex)
     {
-        // Columns with no mapping, such as material, return the enum default value.
+        // Columns with no mapping, such as remarks, return the enum default value.
         PartManager.PartSortColumn sortFlag = default(PartManager.PartSortColumn);
-        if (columnIndex == cln_num_main_part.Index)
+        if (columnIndex == column26.Index)
         {
-            sortFlag = PartManager.PartSortColumn.MainPart;
+            sortFlag = PartManager.PartSortColumn.Number;
         }
-        else if (columnIndex == cln_unloading_type.Index)
+        else if (columnIndex == column27.Index)
         {
-            sortFlag = PartManager.PartSortColumn.UnloadingType;
+            sortFlag = PartManager.PartSortColumn.Guid;
         }
-        else if (columnIndex == cln_loading_type.Index)
+        else if (columnIndex == column28.Index)
         {
-            sortFlag = PartManager.PartSortColumn.LoadingType;
+            sortFlag = PartManager.PartSortColumn.ModelId;
         }
-        else if (columnIndex == clm_Type.Index)
+        else if (columnIndex == column29.Index)
         {
-            sortFlag = PartManager.PartSortColumn.Type;
+            sortFlag = PartManager.PartSortColumn.Position;
         }
-        else if (columnIndex == cln_num_profil.Index)
+        else if (columnIndex == column30.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.ObjectType;
+        }
+        else if (columnIndex == column32.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.Name;
+        }
+        else if (columnIndex == column33.Index)
         {
             sortFlag = PartManager.PartSortColumn.Profile;
         }
-        else if (columnIndex == cln_num_weight.Index)
+        else if (columnIndex == column34.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.ClassNumber;
+        }
+        else if (columnIndex == column35.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.BottomLevel;
+        }
+        else if (columnIndex == column36.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.TopLevel;
+        }
+        else if (columnIndex == column37.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.CogX;
+        }
+        else if (columnIndex == column38.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.CogY;
+        }
+        else if (columnIndex == column39.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.CogZ;
+        }
+        else if (columnIndex == column40.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.Material;
+        }
+        else if (columnIndex == column41.Index)
+        {
+            sortFlag = PartManager.PartSortColumn.Group;
+        }
+        else if (columnIndex == column42.Index)
         {
             sortFlag = PartManager.PartSortColumn.Weight;
         }
-        else if (columnIndex == cln_num_length.Index)
+        else if (columnIndex == column43.Index)
         {
             sortFlag = PartManager.PartSortColumn.Length;
         }
-        else if (columnIndex == cln_phase_nom.Index)
+        else if (columnIndex == column44.Index)
         {
-            sortFlag = PartManager.PartSortColumn.Phase;
+            sortFlag = PartManager.PartSortColumn.Height;
         }
-        else if (columnIndex == clm_unload_status.Index)
+        else if (columnIndex == column45.Index)
         {
-            sortFlag = PartManager.PartSortColumn.UnloadStatus;
+            sortFlag = PartManager.PartSortColumn.Width;
         }
-        else if (columnIndex == cln_NumberPart.Index)
+        else if (columnIndex == column46.Index)
         {
-            sortFlag = PartManager.PartSortColumn.NumberPart;
+            sortFlag = PartManager.PartSortColumn.Volume;
         }
-        else if (columnIndex == cln_load_unit.Index)
+        else if (columnIndex == column47.Index)
         {
-            sortFlag = PartManager.PartSortColumn.LoadUnit;
+            sortFlag = PartManager.PartSortColumn.ComputedVolume;
         }
-        else if (columnIndex == clmTruckName.Index)
+        else if (columnIndex == column48.Index)
         {
-            sortFlag = PartManager.PartSortColumn.TruckName;
+            sortFlag = PartManager.PartSortColumn.Sequence;
         }
-        else if (columnIndex == cln_num_trans_type.Index)
+        else if (columnIndex == column49.Index)
         {
-            sortFlag = PartManager.PartSortColumn.TransType;
-        }
-        else if (columnIndex == cln_num_ship.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.Ship;
-        }
-        else if (columnIndex == clmBlockNumber.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.BlockNumber;
-        }
-        else if (columnIndex == cln_num_issue_nom.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.IssueNumber;
-        }
-        else if (columnIndex == cln_num_weight_block.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.WeightBlock;
-        }
-        else if (columnIndex == cln_num_analist.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.Analyst;
-        }
-        else if (columnIndex == cln_num_master.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.Master;
-        }
-        else if (columnIndex == cln_num_Counter.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.Counter;
-        }
-        else if (columnIndex == cln_driver.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.Driver;
-        }
-        else if (columnIndex == cln_num_transport_company.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.TransportCompany;
-        }
-        else if (columnIndex == clm_load_status.Index)
-        {
-            sortFlag = PartManager.PartSortColumn.LoadStatus;
+            sortFlag = PartManager.PartSortColumn.ItemCount;
         }
         return sortFlag;
     }
@@ -533,7 +533,7 @@ public partial class MainDialog : ApplicationFormBase
     {
         if (e.RowIndex >= 0)
         {
-            if (e.ColumnIndex == this.cln_num_main_part.Index)
+            if (e.ColumnIndex == this.column26.Index)
             {
                 // The position text box is cleared after the edit, so the header-click commit does
                 // not apply the same edit twice.
@@ -545,7 +545,7 @@ public partial class MainDialog : ApplicationFormBase
                     this.positionStatusLabel.Text = this.modelTools.GetMaxNumber().ToString();
                 }
             }
-            else if (e.ColumnIndex == clmBlockNumber.Index)
+            else if (e.ColumnIndex == column41.Index)
             {
                 var outpValue = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewTextBoxCell;
                 currentAssemblyMenagerCell = -1;
@@ -556,7 +556,7 @@ public partial class MainDialog : ApplicationFormBase
                 ApplyNumericEdit(outpValue.EditedFormattedValue.ToString(), e.RowIndex);
                 return;
             }
-            else if (e.ColumnIndex == cln_num_transport_company.Index)
+            else if (e.ColumnIndex == column48.Index)
             {
                 var outpValue = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewComboBoxCell;
                 currentAssemblyMenagerCell = -1;
@@ -569,7 +569,7 @@ public partial class MainDialog : ApplicationFormBase
                 ApplyComboEdit(outpValue.EditedFormattedValue.ToString(), e.RowIndex);
                 return;
             }
-            else if (e.ColumnIndex == clm_load_status.Index)
+            else if (e.ColumnIndex == column49.Index)
             {
                 var outpValue = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewComboBoxCell;
                 currentAssemblyMenagerCell = -1;
@@ -579,7 +579,7 @@ public partial class MainDialog : ApplicationFormBase
                 }
                 // The load status is passed as the item's position in the combo, so it depends on
                 // the order of the items. When the text is not in the list, -1 is passed.
-                editAssemblyMenagerCbTruck(
+                ApplyNumber(
                     outpValue.Items.IndexOf(outpValue.EditedFormattedValue.ToString()), e.RowIndex);
             }
         }
@@ -587,7 +587,7 @@ public partial class MainDialog : ApplicationFormBase
     private void OnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
     {
         {
-            this.PrepareGridEdit();
+            this.EndGridEdits();
             // Any edit still pending is committed before sorting, using the column and row stored
             // by OnEditingControlShowing. When no edit is open the row is -1, and OnCellEndEdit
             // ignores negative rows.
@@ -625,38 +625,38 @@ public partial class MainDialog : ApplicationFormBase
         this.initCellValueNeeded = false;
         try
         {
-            if (e.ColumnIndex == this.cln_num_transport_company.Index)
+            if (e.ColumnIndex == this.column48.Index)
             {
                 var cell = (DataGridViewComboBoxCell)this.resultGrid[e.ColumnIndex, e.RowIndex];
                 // The grid reports a data error when the cell value is not among the combo items.
                 // Appending the part's own transport company to the shared list makes the value
                 // valid before it is assigned.
-                List<string> list = new List<string>(this.ComboItemsA)
+                List<string> list = new List<string>(ComboItemsA)
                 {
-                    this.modelTools.Parts[e.RowIndex].transport_company
+                    this.modelTools.Parts[e.RowIndex].Sequence
                 };
                 cell.Items.Clear();
                 cell.Items.AddRange(list.ToArray());
-                cell.Value = this.modelTools.Parts[e.RowIndex].transport_company as object;
+                cell.Value = this.modelTools.Parts[e.RowIndex].Sequence as object;
             }
-            else if (e.ColumnIndex == this.clm_load_status.Index)
+            else if (e.ColumnIndex == this.column49.Index)
             {
                 DataGridViewComboBoxCell cell = (DataGridViewComboBoxCell)this.resultGrid[e.ColumnIndex, e.RowIndex];
-                // IssueStatus 0 to 3 map to fixed texts. Any other value leaves the cell as it
+                // ItemCount 0 to 3 map to fixed texts. Any other value leaves the cell as it
                 // was.
-                if (modelTools.Parts[e.RowIndex].IssueStatus == 0)
+                if (modelTools.Parts[e.RowIndex].ItemCount == 0)
                 {
                     cell.Value = ResourceLookup.LookupString(12106);
                 }
-                else if (modelTools.Parts[e.RowIndex].IssueStatus == 1)
+                else if (modelTools.Parts[e.RowIndex].ItemCount == 1)
                 {
                     cell.Value = localization.GetText(ResourceLookup.LookupString(9307));
                 }
-                else if (modelTools.Parts[e.RowIndex].IssueStatus == 2)
+                else if (modelTools.Parts[e.RowIndex].ItemCount == 2)
                 {
                     cell.Value = localization.GetText(ResourceLookup.LookupString(9292));
                 }
-                else if (modelTools.Parts[e.RowIndex].IssueStatus == 3)
+                else if (modelTools.Parts[e.RowIndex].ItemCount == 3)
                 {
                     cell.Value = localization.GetText(ResourceLookup.LookupString(9272));
                 }
@@ -669,11 +669,11 @@ public partial class MainDialog : ApplicationFormBase
     }
     private void OnEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
     {
-        this.PrepareGridEdit();
+        this.EndGridEdits();
         int columnIndex = this.resultGrid.CurrentCell.ColumnIndex;
-        if (columnIndex == this.cln_num_main_part.Index)
+        if (columnIndex == this.column26.Index)
         {
-            this.currentEventColumnIndex = this.cln_num_main_part.Index;
+            this.currentEventColumnIndex = this.column26.Index;
             this.currentAssemblyMenagerCell = this.resultGrid.CurrentCell.RowIndex;
             // flagAssemblyMenagerCell records that OnCellKeyPress is already attached. The grid
             // reuses its editing controls, so without the flag every edit would add another
@@ -684,9 +684,9 @@ public partial class MainDialog : ApplicationFormBase
                 this.flagAssemblyMenagerCell = true;
             }
         }
-        else if (columnIndex == this.clmBlockNumber.Index)
+        else if (columnIndex == this.column41.Index)
         {
-            this.currentEventColumnIndex = this.clmBlockNumber.Index;
+            this.currentEventColumnIndex = this.column41.Index;
             this.currentAssemblyMenagerCell = this.resultGrid.CurrentCell.RowIndex;
             if (this.flagAssemblyMenagerCell == default(bool))
             {
@@ -694,7 +694,7 @@ public partial class MainDialog : ApplicationFormBase
                 this.flagAssemblyMenagerCell = true;
             }
         }
-        else if (columnIndex == this.cln_num_transport_company.Index)
+        else if (columnIndex == this.column48.Index)
         {
             // The combo column attaches the key handler on every edit without checking the flag.
             e.Control.KeyPress += new KeyPressEventHandler(OnCellKeyPress);
@@ -705,14 +705,14 @@ public partial class MainDialog : ApplicationFormBase
                 // shown. The loop below keeps the first occurrence and removes the second, so a
                 // company already in the list appears only once. For example, [A, B] plus B gives
                 // [A, B, B], which becomes [A, B].
-                List<string> list = new List<string>(this.ComboItemsA)
+                List<string> list = new List<string>(ComboItemsA)
                 {
-                    this.modelTools.Parts[this.resultGrid.CurrentCell.RowIndex].transport_company
+                    this.modelTools.Parts[this.resultGrid.CurrentCell.RowIndex].Sequence
                 };
                 var addFlag = false;
                 for (int i = 0; i < list.Count; i++)
                 {
-                    if (list[i] == this.modelTools.Parts[this.resultGrid.CurrentCell.RowIndex].transport_company)
+                    if (list[i] == this.modelTools.Parts[this.resultGrid.CurrentCell.RowIndex].Sequence)
                     {
                         if (addFlag)
                         {
@@ -727,7 +727,7 @@ public partial class MainDialog : ApplicationFormBase
                 }
                 dropDown.Items.Clear();
                 dropDown.Items.AddRange(list.ToArray());
-                dropDown.SelectedItem = this.modelTools.Parts[this.resultGrid.CurrentCell.RowIndex].transport_company as object;
+                dropDown.SelectedItem = this.modelTools.Parts[this.resultGrid.CurrentCell.RowIndex].Sequence as object;
                 // DropDown style lets the user type a company that is not in the list.
                 dropDown.DropDownStyle = ComboBoxStyle.DropDown;
             }
@@ -768,7 +768,7 @@ public partial class MainDialog : ApplicationFormBase
     }
     private void ApplyNumericEdit(string str, int rowNumber = -1)
     {
-        this.PrepareGridEdit();
+        this.EndGridEdits();
         if (!this.initCellValueNeeded)
         {
             return;
@@ -797,13 +797,13 @@ public partial class MainDialog : ApplicationFormBase
             // every selected row.
             if (rowNumber != -1)
             {
-                this.modelTools.Parts[rowNumber].segment_number = issueNumber;
+                this.modelTools.Parts[rowNumber].Group = issueNumber;
             }
             else
             {
                 foreach (int i in this.selectedRows)
                 {
-                    this.modelTools.Parts[i].segment_number = issueNumber;
+                    this.modelTools.Parts[i].Group = issueNumber;
                 }
             }
             // The scroll position and selection are captured before RefreshRows clears the grid,
@@ -831,7 +831,7 @@ public partial class MainDialog : ApplicationFormBase
     }
     private void ApplyIntegerEdit(string str, int rowNumber = -1)
     {
-        this.PrepareGridEdit();
+        this.EndGridEdits();
         if (!this.initCellValueNeeded)
         {
             return;
@@ -841,7 +841,7 @@ public partial class MainDialog : ApplicationFormBase
             this.initCellValueNeeded = false;
             this.UpdateSelectedRows(this.resultGrid);
             // Unparsable text becomes 0, just as in ApplyNumericEdit. This value is written to
-            // sequence_number.
+            // Number.
             int weightBlock = 0;
             try
             {
@@ -858,13 +858,13 @@ public partial class MainDialog : ApplicationFormBase
             }
             if (rowNumber != -1)
             {
-                this.modelTools.Parts[rowNumber].sequence_number = weightBlock;
+                this.modelTools.Parts[rowNumber].Number = weightBlock;
             }
             else
             {
                 foreach (int i in this.selectedRows)
                 {
-                    this.modelTools.Parts[i].sequence_number = weightBlock;
+                    this.modelTools.Parts[i].Number = weightBlock;
                 }
             }
             int assemblyScrollIndex = this.resultGrid.FirstDisplayedScrollingRowIndex;
@@ -889,7 +889,7 @@ public partial class MainDialog : ApplicationFormBase
     }
     private void ApplyComboEdit(string str, int rowNumber = -1)
     {
-        this.PrepareGridEdit();
+        this.EndGridEdits();
         if (!this.initCellValueNeeded)
         {
             return;
@@ -906,13 +906,13 @@ public partial class MainDialog : ApplicationFormBase
             if (rowNumber != -1)
             {
                 // The company text is stored exactly as entered. An empty string is allowed.
-                this.modelTools.Parts[rowNumber].transport_company = str;
+                this.modelTools.Parts[rowNumber].Sequence = str;
             }
             else
             {
                 foreach (int i in this.selectedRows)
                 {
-                    this.modelTools.Parts[i].transport_company = str;
+                    this.modelTools.Parts[i].Sequence = str;
                 }
             }
             int assemblyScrollIndex = this.resultGrid.FirstDisplayedScrollingRowIndex;

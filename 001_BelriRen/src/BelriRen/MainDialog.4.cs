@@ -15,15 +15,15 @@ namespace BelriRen
     {
         private void ApplyNumber(int val, int index = -1)
         {
-            aub();
-            // isLoaded is false while the grid is being rewritten. A call made during that time
+            EndGridEdits();
+            // initCellValueNeeded is false while the grid is being rewritten. A call made during that time
             // returns here, and the finally block does not run for it.
-            if (!isLoaded) return;
+            if (!initCellValueNeeded) return;
             try
             {
                 // Cleared so that a call arriving while the rows are refreshed returns at the
                 // check above.
-                isLoaded = false;
+                initCellValueNeeded = false;
                 UpdateSelectedRows(resultGrid);
                 // The selection is read before RefreshRows so it can be put back afterwards.
                 int firstSelected = -1;
@@ -79,7 +79,7 @@ namespace BelriRen
             {
                 // Restored on both success and failure, so a failed refresh does not leave later
                 // calls blocked.
-                isLoaded = true;
+                initCellValueNeeded = true;
             }
         }
         private void HandlePartsDrop(object sender, System.Windows.Forms.DragEventArgs e)
@@ -89,7 +89,7 @@ namespace BelriRen
 
             // HitTest returns -1 when the drop misses every row. Then before stays empty and the
             // moves below are skipped.
-            dropTargetRow = resultGrid.HitTest(
+            dragEndRow = resultGrid.HitTest(
                 clientPoint.X, clientPoint.Y).RowIndex;
 
             if (e.Effect == DragDropEffects.Move)
@@ -103,19 +103,19 @@ namespace BelriRen
 
                 // Sorting ascending lets this loop stop at the first row past the drop row. After
                 // the Reverse below, the second loop stops at the first row at or above it.
-                draggedRows.Sort();
-                foreach (int row in draggedRows)
+                rowsToUpdate.Sort();
+                foreach (int row in rowsToUpdate)
                 {
-                    if (row > dropTargetRow)
+                    if (row > dragEndRow)
                         break;
                     before.Add(row);
                 }
 
-                draggedRows.Reverse();
+                rowsToUpdate.Reverse();
 
-                foreach (int row in draggedRows)
+                foreach (int row in rowsToUpdate)
                 {
-                    if (row <= dropTargetRow)
+                    if (row <= dragEndRow)
                         break;
                     after.Add(row);
                 }
@@ -125,31 +125,31 @@ namespace BelriRen
                 before.Reverse();
                 after.Reverse();
 
-                draggedRows = before;
+                rowsToUpdate = before;
 
                 // Index is -1 for a row that has no position in the grid.
-                if (draggedRow.Index >= 0 && dropTargetRow >= 0)
+                if (draggedRow.Index >= 0 && dragEndRow >= 0)
                 {
-                    for (int i = 0; i < draggedRows.Count; i++)
+                    for (int i = 0; i < rowsToUpdate.Count; i++)
                     {
                         // Rows at or above the drop row are moved highest first, to the drop row
                         // and then one row higher each time. For example, dragging rows 2, 5 and 9
                         // onto row 6 gives before = [5, 2], which go to rows 6 and 5.
-                        modelTools.MovePart(draggedRows[i], dropTargetRow + i * -1);
+                        modelTools.MovePart(rowsToUpdate[i], dragEndRow + i * -1);
                     }
                     // The rows below the drop row start after that block. With two or more rows
                     // above, they start at drop + count - 1; with exactly one, at drop + 1; with
                     // none, at the drop row itself, because the -1 and +1 cancel. In the 2, 5, 9
                     // onto 6 example, row 9 goes to row 7.
-                    dropTargetRow += before.Count - 1;
+                    dragEndRow += before.Count - 1;
                     if (before.Count - 1 <= 0)
-                        dropTargetRow += 1;
-                    if (dropTargetRow < 0)
-                        dropTargetRow = 0;
-                    draggedRows = after;
-                    for (int i = 0; i < draggedRows.Count; i++)
+                        dragEndRow += 1;
+                    if (dragEndRow < 0)
+                        dragEndRow = 0;
+                    rowsToUpdate = after;
+                    for (int i = 0; i < rowsToUpdate.Count; i++)
                     {
-                        modelTools.MovePart(draggedRows[i], dropTargetRow + i);
+                        modelTools.MovePart(rowsToUpdate[i], dragEndRow + i);
                     }
                     isLoading = true;
                     RefreshRows(true);
@@ -169,20 +169,20 @@ namespace BelriRen
             // Only the right button starts a reorder.
             if (e.Button == System.Windows.Forms.MouseButtons.Right)
             {
-                mouseDownRow = resultGrid.HitTest(
+                dragStartRow = resultGrid.HitTest(
                     e.X, e.Y).RowIndex;
-                if (mouseDownRow != -1)
+                if (dragStartRow != -1)
                 {
-                    resultGrid.Rows[mouseDownRow].Selected = true;
+                    resultGrid.Rows[dragStartRow].Selected = true;
                 }
                 RefreshPartsGridGuarded();
-                draggedRows = new List<int>();
+                rowsToUpdate = new List<int>();
                 UpdateSelectedRows(resultGrid);
-                // The drop handler sorts draggedRows again, so the order given here does not
+                // The drop handler sorts rowsToUpdate again, so the order given here does not
                 // decide the moves.
                 selectedRows.Reverse();
-                draggedRows.AddRange(selectedRows);
-                if (mouseDownRow != -1)
+                rowsToUpdate.AddRange(selectedRows);
+                if (dragStartRow != -1)
                 {
                     Size dragSize = SystemInformation.DragSize;
 
@@ -207,7 +207,7 @@ namespace BelriRen
                     if (!dragBox.Contains(
                         e.X, e.Y))
                         resultGrid.DoDragDrop(
-                            resultGrid.Rows[mouseDownRow],
+                            resultGrid.Rows[dragStartRow],
                             DragDropEffects.Move);
         }
 
@@ -217,14 +217,14 @@ namespace BelriRen
             int slot = -1;
             // Value 6 is set in all three combos together. Any change away from it resets them to
             // 0, 2 and 4, one from each pair, and the new choice in this combo is overwritten.
-            if (comboSelections[0] == 6)
+            if (filterSelections[0] == 6)
             {
                 firstFilterCombo.SelectedIndex = 0;
-                comboSelections[0] = 0;
+                filterSelections[0] = 0;
                 secondFilterCombo.SelectedIndex = 2;
-                comboSelections[1] = 2;
+                filterSelections[1] = 2;
                 thirdFilterCombo.SelectedIndex = 4;
-                comboSelections[2] = 4;
+                filterSelections[2] = 4;
                 return;
             }
             // Indices come in pairs 0/1, 2/3 and 4/5, and the three combos must each hold a
@@ -235,9 +235,9 @@ namespace BelriRen
                     return;
                 case 0:
                 case 1:
-                    if (comboSelections[0] == 0 || comboSelections[0] == 1)
+                    if (filterSelections[0] == 0 || filterSelections[0] == 1)
                     {
-                        comboSelections[0] = combo.SelectedIndex;
+                        filterSelections[0] = combo.SelectedIndex;
                         return;
                     }
                     // An odd index is rounded down to its pair's even value before looking for the
@@ -249,17 +249,17 @@ namespace BelriRen
                         slot = FindAvailableSlot(
                             0, combo.SelectedIndex);
                     // MoveSlot gives the combo it found this combo's old value, so the two swap
-                    // pairs. comboSelections[0] is updated only afterwards, because MoveSlot reads
+                    // pairs. filterSelections[0] is updated only afterwards, because MoveSlot reads
                     // it. For example, with 0, 2, 4, setting the first combo to 3 finds the second
                     // combo, which gets 0, giving 3, 0, 4.
                     MoveSlot(0, slot);
-                    comboSelections[0] = combo.SelectedIndex;
+                    filterSelections[0] = combo.SelectedIndex;
                     return;
                 case 2:
                 case 3:
-                    if (comboSelections[0] == 2 || comboSelections[0] == 3)
+                    if (filterSelections[0] == 2 || filterSelections[0] == 3)
                     {
-                        comboSelections[0] = combo.SelectedIndex;
+                        filterSelections[0] = combo.SelectedIndex;
                         return;
                     }
                     if (!IsEvenSlot(combo.SelectedIndex))
@@ -269,13 +269,13 @@ namespace BelriRen
                         slot = FindAvailableSlot(
                             0, combo.SelectedIndex);
                     MoveSlot(0, slot);
-                    comboSelections[0] = combo.SelectedIndex;
+                    filterSelections[0] = combo.SelectedIndex;
                     return;
                 case 4:
                 case 5:
-                    if (comboSelections[0] == 4 || comboSelections[0] == 5)
+                    if (filterSelections[0] == 4 || filterSelections[0] == 5)
                     {
-                        comboSelections[0] = combo.SelectedIndex;
+                        filterSelections[0] = combo.SelectedIndex;
                         return;
                     }
                     if (!IsEvenSlot(combo.SelectedIndex))
@@ -285,14 +285,14 @@ namespace BelriRen
                         slot = FindAvailableSlot(
                             0, combo.SelectedIndex);
                     MoveSlot(0, slot);
-                    comboSelections[0] = combo.SelectedIndex;
+                    filterSelections[0] = combo.SelectedIndex;
                     return;
                 case 6:
                     // Setting SelectedIndex raises the other combos' handlers while
-                    // comboSelections[0] still holds the old value.
+                    // filterSelections[0] still holds the old value.
                     secondFilterCombo.SelectedIndex = 6;
                     thirdFilterCombo.SelectedIndex = 6;
-                    comboSelections[0] = combo.SelectedIndex;
+                    filterSelections[0] = combo.SelectedIndex;
                     return;
             }
         }
@@ -301,14 +301,14 @@ namespace BelriRen
         {
             // This tests the first combo's value for 6, because choosing 6 in any combo also sets
             // the other two to 6.
-            if (comboSelections[0] == 6)
+            if (filterSelections[0] == 6)
             {
                 firstFilterCombo.SelectedIndex = 0;
-                comboSelections[0] = 0;
+                filterSelections[0] = 0;
                 secondFilterCombo.SelectedIndex = 2;
-                comboSelections[1] = 2;
+                filterSelections[1] = 2;
                 thirdFilterCombo.SelectedIndex = 4;
-                comboSelections[2] = 4;
+                filterSelections[2] = 4;
                 return;
             }
             #region переменные
@@ -322,9 +322,9 @@ namespace BelriRen
                 case 0:
                 case 1:
                     #region Сначала
-                    if (comboSelections[1] == 0 || comboSelections[1] == 1)
+                    if (filterSelections[1] == 0 || filterSelections[1] == 1)
                     {
-                        comboSelections[1] = combo.SelectedIndex;
+                        filterSelections[1] = combo.SelectedIndex;
                         return;
                     }
                     else
@@ -336,16 +336,16 @@ namespace BelriRen
                             slot = FindAvailableSlot(
                                 1, combo.SelectedIndex);
                         MoveSlot(1, slot);
-                        comboSelections[1] = combo.SelectedIndex;
+                        filterSelections[1] = combo.SelectedIndex;
                         return;
                     }
                 #endregion
                 case 2:
                 case 3:
                     #region Потом
-                    if (comboSelections[1] == 2 || comboSelections[1] == 3)
+                    if (filterSelections[1] == 2 || filterSelections[1] == 3)
                     {
-                        comboSelections[1] = combo.SelectedIndex;
+                        filterSelections[1] = combo.SelectedIndex;
                         return;
                     }
                     else
@@ -357,16 +357,16 @@ namespace BelriRen
                             slot = FindAvailableSlot(
                                 1, combo.SelectedIndex);
                         MoveSlot(1, slot);
-                        comboSelections[1] = combo.SelectedIndex;
+                        filterSelections[1] = combo.SelectedIndex;
                         return;
                     }
                 #endregion
                 case 4:
                 case 5:
                     #region Затем
-                    if (comboSelections[1] == 4 || comboSelections[1] == 5)
+                    if (filterSelections[1] == 4 || filterSelections[1] == 5)
                     {
-                        comboSelections[1] = combo.SelectedIndex;
+                        filterSelections[1] = combo.SelectedIndex;
                         return;
                     }
                     else
@@ -378,7 +378,7 @@ namespace BelriRen
                             slot = FindAvailableSlot(
                                 1, combo.SelectedIndex);
                         MoveSlot(1, slot);
-                        comboSelections[1] = combo.SelectedIndex;
+                        filterSelections[1] = combo.SelectedIndex;
                         return;
                     }
                 #endregion
@@ -386,7 +386,7 @@ namespace BelriRen
                     #region Последний
                     firstFilterCombo.SelectedIndex = 6;
                     thirdFilterCombo.SelectedIndex = 6;
-                    comboSelections[1] = combo.SelectedIndex;
+                    filterSelections[1] = combo.SelectedIndex;
                     return;
                     #endregion
             }
@@ -397,14 +397,14 @@ namespace BelriRen
             ComboBox combo = (ComboBox)sender;
             int slot = -1;
             #endregion
-            if (comboSelections[0] == 6)
+            if (filterSelections[0] == 6)
             {
                 firstFilterCombo.SelectedIndex = 0;
-                comboSelections[0] = 0;
+                filterSelections[0] = 0;
                 secondFilterCombo.SelectedIndex = 2;
-                comboSelections[1] = 2;
+                filterSelections[1] = 2;
                 thirdFilterCombo.SelectedIndex = 4;
-                comboSelections[2] = 4;
+                filterSelections[2] = 4;
                 return;
             }
             switch (combo.SelectedIndex)
@@ -412,8 +412,8 @@ namespace BelriRen
                 case 0:
                 case 1:
                     #region Сначала
-                    if (comboSelections[2] == 0 || comboSelections[2] == 1)
-                        comboSelections[2] = combo.SelectedIndex;
+                    if (filterSelections[2] == 0 || filterSelections[2] == 1)
+                        filterSelections[2] = combo.SelectedIndex;
                     else if (!IsEvenSlot(combo.SelectedIndex))
                         slot = FindAvailableSlot(
                             2, combo.SelectedIndex - 1);
@@ -425,8 +425,8 @@ namespace BelriRen
                 case 2:
                 case 3:
                     #region Потом
-                    if (comboSelections[2] == 2 || comboSelections[2] == 3)
-                        comboSelections[2] = combo.SelectedIndex;
+                    if (filterSelections[2] == 2 || filterSelections[2] == 3)
+                        filterSelections[2] = combo.SelectedIndex;
                     else if (!IsEvenSlot(combo.SelectedIndex))
                         slot = FindAvailableSlot(
                             2, combo.SelectedIndex - 1);
@@ -438,8 +438,8 @@ namespace BelriRen
                 case 4:
                 case 5:
                     #region Затем
-                    if (comboSelections[2] == 4 || comboSelections[2] == 5)
-                        comboSelections[2] = combo.SelectedIndex;
+                    if (filterSelections[2] == 4 || filterSelections[2] == 5)
+                        filterSelections[2] = combo.SelectedIndex;
                     else if (!IsEvenSlot(combo.SelectedIndex))
                         slot = FindAvailableSlot(
                             2, combo.SelectedIndex - 1);
@@ -452,15 +452,15 @@ namespace BelriRen
                     #region Последний
                     firstFilterCombo.SelectedIndex = 6;
                     secondFilterCombo.SelectedIndex = 6;
-                    comboSelections[2] = combo.SelectedIndex;
+                    filterSelections[2] = combo.SelectedIndex;
                     break;
                 #endregion
                 // Index 7 is only handled in the third combo. Its previous value is kept in
                 // lastSelectedIndex so it can still take part in swaps and, later, in sorting.
                 case 7:
                     #region По пользовательски
-                    lastSelectedIndex = comboSelections[2];
-                    comboSelections[2] = combo.SelectedIndex;
+                    lastSelectedIndex = filterSelections[2];
+                    filterSelections[2] = combo.SelectedIndex;
                     break;
                     #endregion
             }
@@ -470,7 +470,7 @@ namespace BelriRen
                 lastSelectedIndex = -1;
             // Here the swap runs after the switch. MoveSlot with -1 does nothing.
             MoveSlot(2, slot);
-            comboSelections[2] = combo.SelectedIndex;
+            filterSelections[2] = combo.SelectedIndex;
         }
         /// <summary>
         /// Returns the other combo whose pair matches value (an even index), or -1 if there is
@@ -482,7 +482,7 @@ namespace BelriRen
         {
             if (combobox != 0)
             {
-                int first = comboSelections[0];
+                int first = filterSelections[0];
                 if (!IsEvenSlot(first))
                     first -= 1;
                 if (value == first)
@@ -490,7 +490,7 @@ namespace BelriRen
             }
             if (combobox != 1)
             {
-                int second = comboSelections[1];
+                int second = filterSelections[1];
                 if (!IsEvenSlot(second))
                     second -= 1;
                 if (value == second)
@@ -498,7 +498,7 @@ namespace BelriRen
             }
             if (combobox != 2)
             {
-                int third = comboSelections[2];
+                int third = filterSelections[2];
                 if (!IsEvenSlot(third))
                     third -= 1;
                 if (value == third)
@@ -510,7 +510,7 @@ namespace BelriRen
                 if (!IsEvenSlot(last))
                     last -= 1;
                 if (value == last)
-                    lastSelectedIndex = comboSelections[combobox];
+                    lastSelectedIndex = filterSelections[combobox];
             }
             return -1;
         }
@@ -525,24 +525,24 @@ namespace BelriRen
             // That way the value handed to the other combo is the remembered one, not 7.
             if (combobox == 2 && lastSelectedIndex != -1 && val != -1)
             {
-                comboSelections[combobox] = lastSelectedIndex;
+                filterSelections[combobox] = lastSelectedIndex;
                 lastSelectedIndex = -1;
             }
 
             if (val == 0)
             {
-                comboSelections[0] = comboSelections[combobox];
-                firstFilterCombo.SelectedIndex = comboSelections[combobox];
+                filterSelections[0] = filterSelections[combobox];
+                firstFilterCombo.SelectedIndex = filterSelections[combobox];
             }
             else if (val == 1)
             {
-                comboSelections[1] = comboSelections[combobox];
-                secondFilterCombo.SelectedIndex = comboSelections[combobox];
+                filterSelections[1] = filterSelections[combobox];
+                secondFilterCombo.SelectedIndex = filterSelections[combobox];
             }
             else if (val == 2)
             {
-                comboSelections[2] = comboSelections[combobox];
-                thirdFilterCombo.SelectedIndex = comboSelections[combobox];
+                filterSelections[2] = filterSelections[combobox];
+                thirdFilterCombo.SelectedIndex = filterSelections[combobox];
             }
         }
 
@@ -600,7 +600,7 @@ namespace BelriRen
             // Эта переменная нам потребуется чтобы измерить сколько все таки деталей отсортировали
             int progress = 1;
             ModelObjectEnumerator enumerator =
-                new ModelObjectSelector().GetSelectedObjects();
+                new Tekla.Structures.Model.UI.ModelObjectSelector().GetSelectedObjects();
 
             enumerator.SelectInstances = false;
 
@@ -664,7 +664,7 @@ namespace BelriRen
             // Эта переменная нам потребуется чтобы измерить сколько все таки деталей отсортировали
             int progress = 1;
             ModelObjectEnumerator enumerator =
-                new ModelObjectSelector().GetSelectedObjects();
+                new Tekla.Structures.Model.UI.ModelObjectSelector().GetSelectedObjects();
 
             enumerator.SelectInstances = false;
 
@@ -685,8 +685,8 @@ namespace BelriRen
                         MessageBoxIcon.Warning) == DialogResult.Cancel)
                     return;
 
-                includeParts = selectedOnlyRadio.Checked;
-                includeAssemblies = wholeModelRadio.Checked;
+                includeParts = radioButton1.Checked;
+                includeAssemblies = radioButton2.Checked;
 
                 enumerator = model.GetModelObjectSelector().GetAllObjects();
 
@@ -823,7 +823,7 @@ namespace BelriRen
             bool includeAssemblies = true)
         {
             #region Parts loop
-            string prefix = prefixBox.Text;
+            string prefix = textBox7.Text;
             List<List<ModelObject>> componentChildren = new List<List<ModelObject>>();
             while (objects.MoveNext())
             {

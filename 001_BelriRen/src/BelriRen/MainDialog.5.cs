@@ -512,7 +512,7 @@ namespace BelriRen
         /// </summary>
         void CollectPartPositions(ref List<PartPosition> paarts, ref int num, ref int perem, BackgroundWorker worker)
         {
-            if (typeFilter == TypeFilters.All)
+            if (typeFilter == TypeFilters.None)
             {
                 return;
             }
@@ -632,7 +632,7 @@ namespace BelriRen
         private void OnRunClicked(object sender, EventArgs e)
         {
             this.isLoading = true;
-            StoreControlValues();
+            EndGridEdits();
             this.controlBinder.ReadValues();
 
             filterIndices.Clear();
@@ -688,7 +688,7 @@ namespace BelriRen
         private void OnApplySelected(object sender, EventArgs e)
         {
             this.isLoading = true;
-            StoreControlValues();
+            EndGridEdits();
             UpdateSelectedRows(resultGrid);
             this.controlBinder.ReadValues();
 
@@ -707,7 +707,7 @@ namespace BelriRen
         private void OnRemoveSelected(object sender, EventArgs e)
         {
             this.isLoading = true;
-            StoreControlValues();
+            EndGridEdits();
 
             int i = 0;
             UpdateSelectedRows(resultGrid);

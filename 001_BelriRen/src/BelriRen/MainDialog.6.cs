@@ -14,7 +14,7 @@ namespace BelriRen
             // isLoading is set and updates are suspended before the grid is changed, so the events
             // raised by reselecting rows do not start another refresh.
             isLoading = true;
-            SuspendUpdates();
+            EndGridEdits();
 
             if (resultGrid.SelectedRows.Count > 0)
             {
@@ -29,11 +29,11 @@ namespace BelriRen
                 
                 for (int j = 0; j < selectedRows.Count; j++)
                 {
-                    // Only the first selected row can move up to NumIdVezes steps. Every later row
+                    // Only the first selected row can move up to numericUpDown1 steps. Every later row
                     // is capped at counter, the steps the first row really moved, so all rows
                     // shift by the same amount. For example, if the first row moves 2 of 5 steps
                     // before MoveDown returns false, each later row moves at most 2.
-                    for (int i = 0; i < NumIdVezes.Value && (i < counter|| j == 0); i++)
+                    for (int i = 0; i < numericUpDown1.Value && (i < counter|| j == 0); i++)
                     {
                         currents.Add(modelTools.MoveDown(selectedRows[j]));
                         if (j == 0){
@@ -120,7 +120,7 @@ namespace BelriRen
         private void SelectPreviousHit(object sender, EventArgs e)
         {
             isLoading = true;
-            SuspendUpdates();
+            EndGridEdits();
 
             if (resultGrid.SelectedRows.Count > 0)
             {
@@ -141,9 +141,9 @@ namespace BelriRen
                     for (int j = 0; j < selectedRows.Count; j++)
                     {
                         // This uses the same rule as SelectNextHit: only the first row may take
-                        // the full NumIdVezes steps. Every other row is capped at the steps that
+                        // the full numericUpDown1 steps. Every other row is capped at the steps that
                         // row actually managed.
-                        for (int i = 0; i < NumIdVezes.Value && (i < counter || j == 0); i++)
+                        for (int i = 0; i < numericUpDown1.Value && (i < counter || j == 0); i++)
                         {
                             currents.Add(modelTools.MoveUp(selectedRows[j]));
                             if (j == 0)
@@ -219,9 +219,9 @@ namespace BelriRen
         private void StartSearch(object sender, EventArgs e)
         {
             isLoading = true;
-            SuspendUpdates();
+            EndGridEdits();
 
-            controlBinder.UpdateValues();
+            controlBinder.ReadValues();
 
             filterIndices.Clear();
             filterIndices.Add(firstFilterCombo.SelectedIndex);
@@ -249,9 +249,9 @@ namespace BelriRen
             // means Vertical, and any other index leaves None.
             snakeMode = Mode.None;
 
-            if (snakeModeCombo.SelectedIndex == 1)
+            if (comboBox7.SelectedIndex == 1)
                 snakeMode = Mode.Horizontal;
-            else if (snakeModeCombo.SelectedIndex == 2)
+            else if (comboBox7.SelectedIndex == 2)
                 snakeMode = Mode.Vertical;
 
             partWorker.RunWorkerAsync(this);
@@ -259,8 +259,8 @@ namespace BelriRen
 
         private void StartPartsPickerThread(object sender, EventArgs e)
         {
-            SuspendUpdates();
-            controlBinder.UpdateValues();
+            EndGridEdits();
+            controlBinder.ReadValues();
 
             // Each picker dialog runs on its own new thread, which is kept in PartsPickerThreads
             // so it stays referenced after it starts.
@@ -271,7 +271,7 @@ namespace BelriRen
         private void ReloadAndSelect(object sender, EventArgs e)
         {
             isLoading = true;
-            SuspendUpdates();
+            EndGridEdits();
 
             int start = GetAttributeValue<int>(startTextBox);
             int step = GetAttributeValue<int>(stepTextBox);
@@ -307,14 +307,14 @@ namespace BelriRen
         private void ShowAddingParts(object sender, EventArgs e)
         {
             isLoading = true;
-            SuspendUpdates();
+            EndGridEdits();
 
             // The progress dialog shows one text while exporting. It is switched to a different
             // text after it is hidden, so the next time it is shown it has the other message.
             addingParts.SetText(localization.GetText(ResourceLookup.LookupString(11509)));
 
             addingParts.Show();
-            controlBinder.UpdateValues();
+            controlBinder.ReadValues();
             modelTools.ExportAttributes(controlBinder, addingParts, localization.GetText(ResourceLookup.LookupString(11482)));
             addingParts.Hide();
 
@@ -332,13 +332,13 @@ namespace BelriRen
 
                     CanContinuousRemodel = false;
 
-                    segmentGrid.Rows.Clear();
+                    dataGridView1.Rows.Clear();
 
                     modelTools.CalculateSegments();
 
                     for (int i = 0; i < modelTools.Segments.Count; i++)
                     {
-                        segmentGrid.Rows.Add(modelTools.Segments[i].ToRow());
+                        dataGridView1.Rows.Add(modelTools.Segments[i].ToRow());
                         // Rows are colored as they are added, because ColorRowCells reads the row
                         // by the same index i.
                         ColorRowCells(modelTools.Segments[i], i);
@@ -357,7 +357,7 @@ namespace BelriRen
                         {
                             for (int j = 0; j < Analysis.Seens_List[i].IndicesSeens.Count; j++)
                             {
-                                SetRowBackColor(segmentGrid, Analysis.Seens_List[i].IndicesSeens[j], Color.Yellow);
+                                SetRowBackColor(dataGridView1, Analysis.Seens_List[i].IndicesSeens[j], Color.Yellow);
                             }
                         }
                     }
@@ -385,16 +385,16 @@ namespace BelriRen
                 // The last grid row has its date, time, target weight, percent, volume and total
                 // count cells locked. The row above it gets those same cells unlocked, because it
                 // may have been the locked last row before a row was added.
-                int LlastLine = segmentGrid.RowCount - 1;
+                int LlastLine = dataGridView1.RowCount - 1;
 
-                foreach (DataGridViewCell vcell in segmentGrid.Rows[LlastLine].Cells)
+                foreach (DataGridViewCell vcell in dataGridView1.Rows[LlastLine].Cells)
                 {
-                    if ((vcell.ColumnIndex == dateColumn.Index) ||
-                            (vcell.ColumnIndex == timeColumn.Index) ||
-                            (vcell.ColumnIndex == targetWeightColumn.Index) ||
-                            (vcell.ColumnIndex == percentColumn.Index) ||
-                            (vcell.ColumnIndex == volumeColumn.Index) ||
-                            (vcell.ColumnIndex == totalCountColumn.Index)
+                    if ((vcell.ColumnIndex == column3.Index) ||
+                            (vcell.ColumnIndex == column4.Index) ||
+                            (vcell.ColumnIndex == column6.Index) ||
+                            (vcell.ColumnIndex == column12.Index) ||
+                            (vcell.ColumnIndex == column11.Index) ||
+                            (vcell.ColumnIndex == column18.Index)
                     )
                     {
                         vcell.ReadOnly = true;
@@ -404,14 +404,14 @@ namespace BelriRen
                 // row there is no row above to unlock.
                 if (LlastLine - 1 >= 0)
                 {
-                    foreach (DataGridViewCell cell in segmentGrid.Rows[LlastLine - 1].Cells)
+                    foreach (DataGridViewCell cell in dataGridView1.Rows[LlastLine - 1].Cells)
                     {
-                        if ((cell.ColumnIndex == dateColumn.Index) ||
-                                (cell.ColumnIndex == timeColumn.Index) ||
-                                (cell.ColumnIndex == targetWeightColumn.Index) ||
-                                (cell.ColumnIndex == percentColumn.Index) ||
-                                (cell.ColumnIndex == volumeColumn.Index) ||
-                                (cell.ColumnIndex == totalCountColumn.Index)
+                        if ((cell.ColumnIndex == column3.Index) ||
+                                (cell.ColumnIndex == column4.Index) ||
+                                (cell.ColumnIndex == column6.Index) ||
+                                (cell.ColumnIndex == column12.Index) ||
+                                (cell.ColumnIndex == column11.Index) ||
+                                (cell.ColumnIndex == column18.Index)
                         )
                         {
                             cell.ReadOnly = false;
@@ -436,16 +436,16 @@ namespace BelriRen
                 answer = MessageBox.Show(question + ResourceLookup.LookupString(9409) + warning, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             }
 
-            int modeIndex = segmentModeCombo.SelectedIndex;
-            PartManager.SegmentMode mode = PartManager.SegmentMode.None;
+            int modeIndex = comboBox3.SelectedIndex;
+            PartManager.SegmentMode mode = PartManager.SegmentMode.Sequential;
             // Segment mode index 1 means ByCount and index 2 means ByWeight. Index 0 and any index
             // from 3 up leave the mode as None.
             if (modeIndex > 0 && modeIndex < 3)
             {
                 if (modeIndex == 1)
-                    mode = PartManager.SegmentMode.ByCount;
+                    mode = PartManager.SegmentMode.Checked;
                 else
-                    mode = PartManager.SegmentMode.ByWeight;
+                    mode = PartManager.SegmentMode.Split;
             }
 
             if (answer != DialogResult.Yes)
@@ -461,43 +461,43 @@ namespace BelriRen
         {
             // Only the number and title cells take the palette color for the segment number. A
             // number with no palette entry keeps the default colors.
-            PaletteEntry entry = dialogState.FindColor(record.Number);
-            DataGridViewRow row = segmentGrid.Rows[rowIndex];
+            PaletteEntry entry = dialogState.FindEntry(record.Number);
+            DataGridViewRow row = dataGridView1.Rows[rowIndex];
 
             if (entry != null)
             {
-                row.Cells[numberColumn.Index].Style.BackColor = entry.Color.Value;
-                row.Cells[titleColumn.Index].Style.BackColor = entry.Color.Value;
+                row.Cells[column1.Index].Style.BackColor = entry.Color.Value;
+                row.Cells[column2.Index].Style.BackColor = entry.Color.Value;
             }
 
             // Each DarkRed cell marks a check that failed on the record. These colors stay unless
             // a conflict later paints the whole row yellow.
             if (!record.HasRemainingCount)
             {
-                row.Cells[remainingCountColumn.Index].Style.BackColor = Color.DarkRed;
-                row.Cells[remainingShareColumn.Index].Style.BackColor = Color.DarkRed;
+                row.Cells[column19.Index].Style.BackColor = Color.DarkRed;
+                row.Cells[column20.Index].Style.BackColor = Color.DarkRed;
             }
             if (!record.IsAmountValid)
             {
-                row.Cells[amountDifferenceColumn.Index].Style.BackColor = Color.DarkRed;
-                row.Cells[amountShareColumn.Index].Style.BackColor = Color.DarkRed;
+                row.Cells[column14.Index].Style.BackColor = Color.DarkRed;
+                row.Cells[column15.Index].Style.BackColor = Color.DarkRed;
             }
             if (!record.IsWeightValid)
             {
-                row.Cells[weightColumn.Index].Style.BackColor = Color.DarkRed;
-                row.Cells[weightDifferenceColumn.Index].Style.BackColor = Color.DarkRed;
+                row.Cells[column7.Index].Style.BackColor = Color.DarkRed;
+                row.Cells[column8.Index].Style.BackColor = Color.DarkRed;
             }
             if (!record.IsWeightWithinLimit)
-                row.Cells[secondaryLimitColumn.Index].Style.BackColor = Color.DarkRed;
+                row.Cells[column25.Index].Style.BackColor = Color.DarkRed;
             if (!record.IsPrimaryWithinLimit)
-                row.Cells[primaryLimitColumn.Index].Style.BackColor = Color.DarkRed;
+                row.Cells[column23.Index].Style.BackColor = Color.DarkRed;
             if (!record.IsLoadValid)
-                row.Cells[loadLimitColumn.Index].Style.BackColor = Color.DarkRed;
+                row.Cells[column24.Index].Style.BackColor = Color.DarkRed;
         }
 
         private void DeleteSelectedRows(object sender, EventArgs e)
         {
-            isModified = true;
+            sequencesModified = true;
             // GetSelectedRowIndices returns the indices from highest to lowest. Removing the
             // higher ones first keeps the lower indices pointing at the same segments.
             foreach (int index in GetSelectedRowIndices())
@@ -512,11 +512,11 @@ namespace BelriRen
             List<int> numbers = new List<int>();
             bool found = false;
 
-            // This collects the distinct IdTag values of the selected parts. A part with no IdTag
+            // This collects the distinct Group values of the selected parts. A part with no Group
             // counts as 0.
             foreach (int index in selectedRows)
             {
-                int number = modelTools.Parts[index].IdTag.GetValueOrDefault();
+                int number = modelTools.Parts[index].Group.GetValueOrDefault();
                 found = false;
                 foreach (int known in numbers)
                 {
@@ -533,12 +533,12 @@ namespace BelriRen
 
             bool first = true;
 
-            foreach (DataGridViewRow row in segmentGrid.Rows)
+            foreach (DataGridViewRow row in dataGridView1.Rows)
             {
                 // Rows with an empty number cell, such as a new blank row, are always deselected.
-                if (row.Cells[numberColumn.Index].Value != null)
+                if (row.Cells[column1.Index].Value != null)
                 {
-                    int value = (int)row.Cells[numberColumn.Index].Value;
+                    int value = (int)row.Cells[column1.Index].Value;
                     found = false;
                     foreach (int number in numbers)
                     {
@@ -550,7 +550,7 @@ namespace BelriRen
                             if (!first)
                                 break;
                             first = false;
-                            segmentGrid.FirstDisplayedScrollingRowIndex = row.Index;
+                            dataGridView1.FirstDisplayedScrollingRowIndex = row.Index;
                             break;
                         }
                     }
@@ -566,9 +566,9 @@ namespace BelriRen
         private List<int> GetSelectedRowIndices()
         {
             List<int> indices = new List<int>();
-            for (int i = 0; i < segmentGrid.SelectedRows.Count; i++)
+            for (int i = 0; i < dataGridView1.SelectedRows.Count; i++)
             {
-                indices.Add(segmentGrid.SelectedRows[i].Index);
+                indices.Add(dataGridView1.SelectedRows[i].Index);
             }
             // The list is sorted in descending order, so callers can remove rows by index without
             // the remaining indices moving.
@@ -579,13 +579,13 @@ namespace BelriRen
 
         private void CaptureSelectedIndices()
         {
-            selectedSegmentIndices.Clear();
-            for (int i = 0; i < segmentGrid.SelectedRows.Count; i++)
+            selectedSnakeRows.Clear();
+            for (int i = 0; i < dataGridView1.SelectedRows.Count; i++)
             {
-                selectedSegmentIndices.Add(segmentGrid.SelectedRows[i].Index);
+                selectedSnakeRows.Add(dataGridView1.SelectedRows[i].Index);
             }
-            selectedSegmentIndices.Sort();
-            selectedSegmentIndices.Reverse();
+            selectedSnakeRows.Sort();
+            selectedSnakeRows.Reverse();
         }
 
         private PartManager.SegmentSortColumn GetColumnKind(int columnIndex)
@@ -593,55 +593,55 @@ namespace BelriRen
             // A column with no match falls back to sorting by Number.
             PartManager.SegmentSortColumn column = PartManager.SegmentSortColumn.Number;
 
-            if (columnIndex == numberColumn.Index)
+            if (columnIndex == column1.Index)
                 column = PartManager.SegmentSortColumn.Number;
-            else if (columnIndex == titleColumn.Index)
+            else if (columnIndex == column2.Index)
                 column = PartManager.SegmentSortColumn.Title;
-            else if (columnIndex == dateColumn.Index)
+            else if (columnIndex == column3.Index)
                 column = PartManager.SegmentSortColumn.Date;
-            else if (columnIndex == timeColumn.Index)
-                column = PartManager.SegmentSortColumn.Time;
-            else if (columnIndex == categoryColumn.Index)
+            else if (columnIndex == column4.Index)
+                column = PartManager.SegmentSortColumn.TimeLabel;
+            else if (columnIndex == column5.Index)
                 column = PartManager.SegmentSortColumn.Category;
-            else if (columnIndex == targetWeightColumn.Index)
+            else if (columnIndex == column6.Index)
                 column = PartManager.SegmentSortColumn.TargetWeight;
-            else if (columnIndex == weightColumn.Index)
-                column = PartManager.SegmentSortColumn.Weight;
-            else if (columnIndex == weightDifferenceColumn.Index)
-                column = PartManager.SegmentSortColumn.WeightDifference;
-            else if (columnIndex == weightShareColumn.Index)
-                column = PartManager.SegmentSortColumn.WeightShare;
-            else if (columnIndex == cumulativeWeightColumn.Index)
-                column = PartManager.SegmentSortColumn.CumulativeWeight;
-            else if (columnIndex == volumeColumn.Index)
+            else if (columnIndex == column7.Index)
+                column = PartManager.SegmentSortColumn.TotalWeight;
+            else if (columnIndex == column8.Index)
+                column = PartManager.SegmentSortColumn.WeightPercent;
+            else if (columnIndex == column9.Index)
+                column = PartManager.SegmentSortColumn.RemainingWeight;
+            else if (columnIndex == column10.Index)
+                column = PartManager.SegmentSortColumn.RemainingWeightPercent;
+            else if (columnIndex == column11.Index)
                 column = PartManager.SegmentSortColumn.Volume;
-            else if (columnIndex == percentColumn.Index)
+            else if (columnIndex == column12.Index)
                 column = PartManager.SegmentSortColumn.Percent;
-            else if (columnIndex == amountColumn.Index)
-                column = PartManager.SegmentSortColumn.Amount;
-            else if (columnIndex == amountDifferenceColumn.Index)
-                column = PartManager.SegmentSortColumn.AmountDifference;
-            else if (columnIndex == amountShareColumn.Index)
-                column = PartManager.SegmentSortColumn.AmountShare;
-            else if (columnIndex == loadColumn.Index)
-                column = PartManager.SegmentSortColumn.Load;
-            else if (columnIndex == loadDifferenceColumn.Index)
-                column = PartManager.SegmentSortColumn.LoadDifference;
-            else if (columnIndex == totalCountColumn.Index)
+            else if (columnIndex == column13.Index)
+                column = PartManager.SegmentSortColumn.TargetAmount;
+            else if (columnIndex == column14.Index)
+                column = PartManager.SegmentSortColumn.TotalAmount;
+            else if (columnIndex == column15.Index)
+                column = PartManager.SegmentSortColumn.AmountPercent;
+            else if (columnIndex == column16.Index)
+                column = PartManager.SegmentSortColumn.RemainingAmount;
+            else if (columnIndex == column17.Index)
+                column = PartManager.SegmentSortColumn.RemainingAmountPercent;
+            else if (columnIndex == column18.Index)
                 column = PartManager.SegmentSortColumn.TotalCount;
-            else if (columnIndex == remainingCountColumn.Index)
-                column = PartManager.SegmentSortColumn.RemainingCount;
-            else if (columnIndex == remainingShareColumn.Index)
-                column = PartManager.SegmentSortColumn.RemainingShare;
-            else if (columnIndex == cumulativeCountColumn.Index)
-                column = PartManager.SegmentSortColumn.CumulativeCount;
-            else if (columnIndex == cumulativeVolumeColumn.Index)
-                column = PartManager.SegmentSortColumn.CumulativeVolume;
-            else if (columnIndex == primaryLimitColumn.Index)
+            else if (columnIndex == column19.Index)
+                column = PartManager.SegmentSortColumn.Count;
+            else if (columnIndex == column20.Index)
+                column = PartManager.SegmentSortColumn.PercentDone;
+            else if (columnIndex == column21.Index)
+                column = PartManager.SegmentSortColumn.Remaining;
+            else if (columnIndex == column22.Index)
+                column = PartManager.SegmentSortColumn.PercentRemaining;
+            else if (columnIndex == column23.Index)
                 column = PartManager.SegmentSortColumn.PrimaryLimit;
-            else if (columnIndex == loadLimitColumn.Index)
+            else if (columnIndex == column24.Index)
                 column = PartManager.SegmentSortColumn.LoadLimit;
-            else if (columnIndex == secondaryLimitColumn.Index)
+            else if (columnIndex == column25.Index)
                 column = PartManager.SegmentSortColumn.SecondaryLimit;
 
             return column;
@@ -664,13 +664,13 @@ namespace BelriRen
         {
             selectedRows.Clear();
 
-            foreach (int segmentIndex in selectedSegmentIndices)
+            foreach (int segmentIndex in selectedSnakeRows)
             {
                 for (int i = 0; i < modelTools.Parts.Count; i++)
                 {
-                    // This selects every part whose IdTag equals the number of a captured segment.
+                    // This selects every part whose Group equals the number of a captured segment.
                     // The segment indices must still be valid for modelTools.Segments.
-                    if (modelTools.Parts[i].IdTag == modelTools.Segments[segmentIndex].Number)
+                    if (modelTools.Parts[i].Group == modelTools.Segments[segmentIndex].Number)
                         selectedRows.Add(i);
                 }
             }
@@ -700,7 +700,7 @@ namespace BelriRen
                 return;
             // Edits to the last grid row are ignored. A negative row index from header events is
             // ignored too.
-            if (e.RowIndex + 1 >= segmentGrid.RowCount)
+            if (e.RowIndex + 1 >= dataGridView1.RowCount)
                 return;
             if (e.RowIndex < 0)
                 return;
@@ -711,27 +711,27 @@ namespace BelriRen
             // back at the same index with InsertSegment.
             SequenceRecord record = new SequenceRecord();
 
-            foreach (DataGridViewCell cell in segmentGrid.Rows[e.RowIndex].Cells)
+            foreach (DataGridViewCell cell in dataGridView1.Rows[e.RowIndex].Cells)
             {
                 if (cell.Value == null)
                     continue;
 
-                if (cell.ColumnIndex == numberColumn.Index)
+                if (cell.ColumnIndex == column1.Index)
                 {
                     // An empty number cell leaves record.Number at its default rather than being
                     // parsed.
                     if (cell.EditedFormattedValue.ToString() != string.Empty)
                         record.Number = int.Parse(cell.EditedFormattedValue.ToString());
                 }
-                else if (cell.ColumnIndex == titleColumn.Index)
+                else if (cell.ColumnIndex == column2.Index)
                 {
                     record.Title = cell.EditedFormattedValue.ToString();
                 }
-                else if (cell.ColumnIndex == dateColumn.Index)
+                else if (cell.ColumnIndex == column3.Index)
                 {
                     record.Date = (DateTime)cell.Value;
                 }
-                else if (cell.ColumnIndex == timeColumn.Index)
+                else if (cell.ColumnIndex == column4.Index)
                 {
                     // DateTime.Parse is only used to check the text. A time that cannot be parsed
                     // leaves TimeLabel unset instead of storing bad text.
@@ -742,12 +742,12 @@ namespace BelriRen
                     }
                     catch { }
                 }
-                else if (cell.ColumnIndex == categoryColumn.Index)
+                else if (cell.ColumnIndex == column5.Index)
                 {
                     // This reads the cell that was edited, e.ColumnIndex, not the category cell in
                     // the loop. So it is only a combo box when the category column itself was
                     // edited.
-                    DataGridViewComboBoxCell combo = segmentGrid[e.ColumnIndex, e.RowIndex] as DataGridViewComboBoxCell;
+                    DataGridViewComboBoxCell combo = dataGridView1[e.ColumnIndex, e.RowIndex] as DataGridViewComboBoxCell;
                     lastComboIndex = -1;
                     if (combo != null)
                     {
@@ -761,31 +761,31 @@ namespace BelriRen
                         catch { }
                     }
                 }
-                else if (cell.ColumnIndex == targetWeightColumn.Index)
+                else if (cell.ColumnIndex == column6.Index)
                 {
                     record.TargetWeight = NumericTextBox.ParseDouble(cell.FormattedValue.ToString());
                 }
-                else if (cell.ColumnIndex == volumeColumn.Index)
+                else if (cell.ColumnIndex == column11.Index)
                 {
                     record.Volume = NumericTextBox.ParseDouble(cell.FormattedValue.ToString());
                 }
-                else if (cell.ColumnIndex == percentColumn.Index)
+                else if (cell.ColumnIndex == column12.Index)
                 {
                     record.Percent = NumericTextBox.ParseDouble(cell.FormattedValue.ToString());
                 }
-                else if (cell.ColumnIndex == totalCountColumn.Index)
+                else if (cell.ColumnIndex == column18.Index)
                 {
                     record.TotalCount = NumericTextBox.ParseInteger(cell.Value.ToString());
                 }
-                else if (cell.ColumnIndex == primaryLimitColumn.Index)
+                else if (cell.ColumnIndex == column23.Index)
                 {
                     record.PrimaryLimit = NumericTextBox.ParseDouble(cell.Value.ToString());
                 }
-                else if (cell.ColumnIndex == loadLimitColumn.Index)
+                else if (cell.ColumnIndex == column24.Index)
                 {
                     record.LoadLimit = NumericTextBox.ParseDouble(cell.Value.ToString());
                 }
-                else if (cell.ColumnIndex == secondaryLimitColumn.Index)
+                else if (cell.ColumnIndex == column25.Index)
                 {
                     record.SecondaryLimit = NumericTextBox.ParseDouble(cell.Value.ToString());
                 }
@@ -794,31 +794,31 @@ namespace BelriRen
             modelTools.InsertSegment(record, e.RowIndex);
 
             int firstSelected = -1;
-            UpdateSelectedRows(segmentGrid);
+            UpdateSelectedRows(dataGridView1);
             if (selectedRows.Count > 0)
                 firstSelected = selectedRows[0];
 
             // The scroll position and the selected indices are captured before RefreshGrid
             // rebuilds every row. They are restored afterwards.
-            int firstDisplayed = segmentGrid.FirstDisplayedScrollingRowIndex;
+            int firstDisplayed = dataGridView1.FirstDisplayedScrollingRowIndex;
 
             RefreshGrid(true);
 
             if (firstSelected != -1)
             {
-                ClearRowSelection(segmentGrid);
-                segmentGrid.FirstDisplayedScrollingRowIndex = firstDisplayed;
+                ClearRowSelection(dataGridView1);
+                dataGridView1.FirstDisplayedScrollingRowIndex = firstDisplayed;
                 foreach (int index in selectedRows)
                 {
-                    segmentGrid.Rows[index].Selected = true;
+                    dataGridView1.Rows[index].Selected = true;
                 }
             }
         }
 
         private void OnHeaderClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            isModified = true;
-            SortOrder order = GetNextSortOrder(segmentGrid, e.ColumnIndex);
+            sequencesModified = true;
+            SortOrder order = GetNextSortOrder(dataGridView1, e.ColumnIndex);
             PartManager.SegmentSortColumn column = GetColumnKind(e.ColumnIndex);
             modelTools.SortSegments(column, order);
             RefreshGrid(true);
@@ -828,9 +828,9 @@ namespace BelriRen
         {
             try
             {
-                if (e.ColumnIndex == timeColumn.Index)
+                if (e.ColumnIndex == column4.Index)
                 {
-                    DataGridViewComboBoxCell combo = (DataGridViewComboBoxCell)segmentGrid[e.ColumnIndex, e.RowIndex];
+                    DataGridViewComboBoxCell combo = (DataGridViewComboBoxCell)dataGridView1[e.ColumnIndex, e.RowIndex];
                     // A value that is not in the list raises a data error. Adding the segment's
                     // own time label to the standard times lets the stored value show, with the
                     // list sorted by CompareTime.
@@ -840,9 +840,9 @@ namespace BelriRen
                     combo.Items.AddRange(times.ToArray());
                     combo.Value = modelTools.Segments[e.RowIndex].TimeLabel;
                 }
-                else if (e.ColumnIndex == categoryColumn.Index)
+                else if (e.ColumnIndex == column5.Index)
                 {
-                    DataGridViewComboBoxCell combo = (DataGridViewComboBoxCell)segmentGrid[e.ColumnIndex, e.RowIndex];
+                    DataGridViewComboBoxCell combo = (DataGridViewComboBoxCell)dataGridView1[e.ColumnIndex, e.RowIndex];
                     combo.Items.Clear();
                     combo.Items.Add(string.Empty);
                     combo.Items.Add(localization.GetText(ResourceLookup.LookupString(9307)));
@@ -867,16 +867,16 @@ namespace BelriRen
 
         private void OnEditingControlShowing2(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
-            int columnIndex = segmentGrid.CurrentCell.ColumnIndex;
+            int columnIndex = dataGridView1.CurrentCell.ColumnIndex;
 
-            if (columnIndex == numberColumn.Index ||
-                columnIndex == targetWeightColumn.Index ||
-                columnIndex == volumeColumn.Index ||
-                columnIndex == percentColumn.Index ||
-                columnIndex == totalCountColumn.Index ||
-                columnIndex == secondaryLimitColumn.Index ||
-                columnIndex == primaryLimitColumn.Index ||
-                columnIndex == loadLimitColumn.Index)
+            if (columnIndex == column1.Index ||
+                columnIndex == column6.Index ||
+                columnIndex == column11.Index ||
+                columnIndex == column12.Index ||
+                columnIndex == column18.Index ||
+                columnIndex == column25.Index ||
+                columnIndex == column23.Index ||
+                columnIndex == column24.Index)
             {
                 // keyPressAttached keeps numeric columns from getting a second KeyPress handler.
                 // The editing control is reused between cells, so each attach would otherwise add
@@ -889,9 +889,9 @@ namespace BelriRen
                 return;
             }
 
-            if (columnIndex == timeColumn.Index)
+            if (columnIndex == column4.Index)
             {
-                int rowIndex = segmentGrid.CurrentCell.RowIndex;
+                int rowIndex = dataGridView1.CurrentCell.RowIndex;
                 if (rowIndex >= modelTools.Segments.Count)
                     return;
 

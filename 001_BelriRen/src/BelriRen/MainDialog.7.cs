@@ -20,36 +20,36 @@ namespace BelriRen
         private void RefreshImageLists()            
 		{
 			//Updates the combobox images. Have to remove/unregister the selection events first.
-			int recordAInt = sequencerComboBox.SelectedIndex;
+			int recordAInt = imageListComboBox1.SelectedIndex;
 
-			int recordBInt = textBoxComboBox.SelectedIndex;
+			int recordBInt = imageListComboBox2.SelectedIndex;
 
 			// Handlers are detached first because reassigning ImageList and SelectedIndex below
 			// would otherwise raise OnImageComboSelectedIndexChanged as if the user had picked an
 			// item.
-			sequencerComboBox.ImageListComboBoxSelectedIndexChanged -= new System.EventHandler(OnImageComboSelectedIndexChanged);
-			textBoxComboBox.ImageListComboBoxSelectedIndexChanged -= new System.EventHandler(OnImageComboSelectedIndexChanged);
+			imageListComboBox1.ImageListComboBoxSelectedIndexChanged -= new System.EventHandler(OnImageComboSelectedIndexChanged);
+			imageListComboBox2.ImageListComboBoxSelectedIndexChanged -= new System.EventHandler(OnImageComboSelectedIndexChanged);
 
 			// Drops the last four images and appends a single one, so the list is three images
 			// shorter after each call. Each call assumes at least four images are present; with
 			// fewer, RemoveAt throws on a negative index.
-			imageList.Images.RemoveAt(imageList.Images.Count - 1);
-			imageList.Images.RemoveAt(imageList.Images.Count - 1);
-			imageList.Images.RemoveAt(imageList.Images.Count - 1);
-			imageList.Images.RemoveAt(imageList.Images.Count - 1);
-			imageList.Images.Add((Image)GetResourceImage(ResourceLookup.LookupString(11648)));
+			imageList1.Images.RemoveAt(imageList1.Images.Count - 1);
+			imageList1.Images.RemoveAt(imageList1.Images.Count - 1);
+			imageList1.Images.RemoveAt(imageList1.Images.Count - 1);
+			imageList1.Images.RemoveAt(imageList1.Images.Count - 1);
+			imageList1.Images.Add((Image)GetResourceImage(ResourceLookup.LookupString(11648)));
 
-			sequencerComboBox.ImageList = imageList;
-			textBoxComboBox.ImageList = imageList;
+			imageListComboBox1.ImageList = imageList1;
+			imageListComboBox2.ImageList = imageList1;
 
 			// Selections are restored from the indexes read before the image list changed, so the
 			// indexes must still be valid for the combo items.
-			sequencerComboBox.SelectedIndex = recordAInt;
+			imageListComboBox1.SelectedIndex = recordAInt;
 
-			textBoxComboBox.SelectedIndex = recordBInt;
+			imageListComboBox2.SelectedIndex = recordBInt;
 
-			sequencerComboBox.ImageListComboBoxSelectedIndexChanged += new System.EventHandler(OnImageComboSelectedIndexChanged);
-			textBoxComboBox.ImageListComboBoxSelectedIndexChanged += new System.EventHandler(OnImageComboSelectedIndexChanged);
+			imageListComboBox1.ImageListComboBoxSelectedIndexChanged += new System.EventHandler(OnImageComboSelectedIndexChanged);
+			imageListComboBox2.ImageListComboBoxSelectedIndexChanged += new System.EventHandler(OnImageComboSelectedIndexChanged);
 		}
  
 		private void OnOpenComponentsClick(object sender, EventArgs e)
@@ -58,7 +58,7 @@ namespace BelriRen
 
 			LoadComponentsFile();
 
-			if (primaryLinkCheckBox.Checked)
+			if (checkBox8.Checked)
 				LoadSequencesFile();
 		}
 
@@ -67,7 +67,7 @@ namespace BelriRen
 			//Loads parts from xml file
 
 			//Make check
-			string fileNameAndPath = comboBoxItemAutoLoadFile.Text;
+			string fileNameAndPath = textBox11.Text;
 
 			FileInfo currentFile = new FileInfo(fileNameAndPath);
 			
@@ -76,7 +76,7 @@ namespace BelriRen
 			// The dialog is skipped only when auto load is on and the remembered file exists; in
 			// every other case the user must confirm a file. Cancelling leaves the current part
 			// list untouched.
-			if (!currentFile.Exists || !autoLoadCheckBox.Checked)
+			if (!currentFile.Exists || !checkBox7.Checked)
 			{
 				//Show file dialog
 				OpenFileDialog loadPropFileDialog = new OpenFileDialog();
@@ -95,7 +95,7 @@ namespace BelriRen
 					//Get selected file
 					fileNameAndPath = loadPropFileDialog.FileName;
 
-					comboBoxItemAutoLoadFile.Text = fileNameAndPath;
+					textBox11.Text = fileNameAndPath;
 				}
 			}
 			else
@@ -169,7 +169,7 @@ namespace BelriRen
 
 			LoadSequencesFile();
 
-			if (primaryLinkCheckBox.Checked)
+			if (checkBox8.Checked)
 				LoadComponentsFile();
 		}		
 
@@ -180,19 +180,19 @@ namespace BelriRen
 			LoadStepAttributes();
 
 			// Sequence files are loaded only in EqualPartsPrefabTool mode.
-			if (ToolType != MainDialog.TypeOfTool.EqualPartsPrefabTool)
+			if (ToolType != MainDialog.TypeOfTool.TruckLoadTool)
 				return;
 			
 			//Loads sequences from xml file
 			
 			//Make check
-			string fileNameAndPath = comboBoxItemFiltersFile.Text;
+			string fileNameAndPath = textBox12.Text;
 			
 			FileInfo currentFile = new FileInfo(fileNameAndPath);
 			
 			bool shouldLoadFilters = false;
 			
-			if (!currentFile.Exists || !autoLoadCheckBox.Checked)
+			if (!currentFile.Exists || !checkBox7.Checked)
 			{										
 				//Show file dialog
 				OpenFileDialog loadSeqFileDialog = new OpenFileDialog();
@@ -211,7 +211,7 @@ namespace BelriRen
 					//Get selected file
 					fileNameAndPath = loadSeqFileDialog.FileName;
 					
-					comboBoxItemFiltersFile.Text = fileNameAndPath;
+					textBox12.Text = fileNameAndPath;
 				}
 			}
 			else
@@ -286,12 +286,12 @@ namespace BelriRen
 			saveModelPropFileDialog.FilterIndex = 1;
 			saveModelPropFileDialog.Title = localization.GetText(ResourceLookup.LookupString(11593));
 			saveModelPropFileDialog.InitialDirectory = model.GetInfo().ModelPath;						
-			saveModelPropFileDialog.FileName = comboBoxItemAutoLoadFile.Text;
+			saveModelPropFileDialog.FileName = textBox11.Text;
 
 			if (saveModelPropFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				//Set new values to combo
-				comboBoxItemAutoLoadFile.Text = saveModelPropFileDialog.FileName;
+				textBox11.Text = saveModelPropFileDialog.FileName;
 			}
 		}
 
@@ -301,14 +301,14 @@ namespace BelriRen
 
 			SaveComponentsFile();
 
-			if (primaryLinkCheckBox.Checked)
+			if (checkBox8.Checked)
 				SaveSequencesFile();
 		}
 
 		private void SaveComponentsFile()
 		{
 			//Saves parts to xml file
-			string fileNameAndPath = comboBoxItemAutoLoadFile.Text;
+			string fileNameAndPath = textBox11.Text;
 
 			FileInfo currentFile = new FileInfo(fileNameAndPath);
 
@@ -318,9 +318,9 @@ namespace BelriRen
 			// not exist yet. With auto load on and an existing file, the user confirms the
 			// overwrite; cancelling that prompt offers a save dialog instead. With auto load off,
 			// a save dialog is always shown.
-			if (currentFile.Exists || !autoLoadCheckBox.Checked)
+			if (currentFile.Exists || !checkBox7.Checked)
 			{
-				if (autoLoadCheckBox.Checked)
+				if (checkBox7.Checked)
 				{
 					//Ask to overwrite the existing file
 					string message = currentFile.Name + ResourceLookup.LookupString(12106) + localization.GetText(ResourceLookup.LookupString(10853)) + ResourceLookup.LookupString(9409) + localization.GetText(ResourceLookup.LookupString(10825));
@@ -342,7 +342,7 @@ namespace BelriRen
 						{
 							shouldSave = true;
 							fileNameAndPath = saveFileDialog.FileName;
-							comboBoxItemAutoLoadFile.Text = fileNameAndPath;
+							textBox11.Text = fileNameAndPath;
 						}
 					}
 				}
@@ -359,7 +359,7 @@ namespace BelriRen
 					{
 						shouldSave = true;
 						fileNameAndPath = saveFileDialog.FileName;
-						comboBoxItemAutoLoadFile.Text = fileNameAndPath;
+						textBox11.Text = fileNameAndPath;
 					}
 				}
 			}
@@ -376,16 +376,16 @@ namespace BelriRen
 
 			// Settings hold one pair per model as {model path, file path}; the entry for this
 			// model is updated in place, or a new one is appended when none matches.
-			for (; modelIndex < modelSettings.ComponentFiles.Count; modelIndex++)
+			for (; modelIndex < modelSettings.PrimaryPairs.Count; modelIndex++)
 			{
-				if (modelSettings.ComponentFiles[modelIndex][0] == modelInfo.ModelPath)
+				if (modelSettings.PrimaryPairs[modelIndex][0] == modelInfo.ModelPath)
 					break;
 			}
 
-			if (modelIndex >= modelSettings.ComponentFiles.Count)
-				modelSettings.ComponentFiles.Add(new string[] { modelInfo.ModelPath, comboBoxItemAutoLoadFile.Text });
+			if (modelIndex >= modelSettings.PrimaryPairs.Count)
+				modelSettings.PrimaryPairs.Add(new string[] { modelInfo.ModelPath, textBox11.Text });
 			else
-				modelSettings.ComponentFiles[modelIndex][1] = comboBoxItemAutoLoadFile.Text;
+				modelSettings.PrimaryPairs[modelIndex][1] = textBox11.Text;
 
 			isLoading = false;
 
@@ -425,7 +425,7 @@ namespace BelriRen
 
 			SaveSequencesFile();
 
-			if (primaryLinkCheckBox.Checked)
+			if (checkBox8.Checked)
 				SaveComponentsFile();
 		}
 		
@@ -435,15 +435,15 @@ namespace BelriRen
 			if (modelTools.Segments.Count <= 0)
 				return;
 
-			string fileNameAndPath = comboBoxItemFiltersFile.Text;
+			string fileNameAndPath = textBox12.Text;
 
 			FileInfo currentFile = new FileInfo(fileNameAndPath);
 
 			bool shouldSave = false;
 
-			if (currentFile.Exists || !autoLoadCheckBox.Checked)
+			if (currentFile.Exists || !checkBox7.Checked)
 			{
-				if (autoLoadCheckBox.Checked)
+				if (checkBox7.Checked)
 				{
 					//Ask to overwrite the existing file
 					string message = currentFile.Name + ResourceLookup.LookupString(12106) + localization.GetText(ResourceLookup.LookupString(10853)) + ResourceLookup.LookupString(9409) + localization.GetText(ResourceLookup.LookupString(10825));
@@ -465,7 +465,7 @@ namespace BelriRen
 						{
 							shouldSave = true;
 							fileNameAndPath = saveSeqFileDialog.FileName;
-							comboBoxItemFiltersFile.Text = fileNameAndPath;
+							textBox12.Text = fileNameAndPath;
 						}
 					}
 				}
@@ -482,7 +482,7 @@ namespace BelriRen
 					{
 						shouldSave = true;
 						fileNameAndPath = saveSeqFileDialog.FileName;
-						comboBoxItemFiltersFile.Text = fileNameAndPath;
+						textBox12.Text = fileNameAndPath;
 					}
 				}
 			}
@@ -497,16 +497,16 @@ namespace BelriRen
 			//Remember the file for this model
 			int modelIndex = 0;
 
-			for (; modelIndex < modelSettings.SequenceFiles.Count; modelIndex++)
+			for (; modelIndex < modelSettings.SecondaryPairs.Count; modelIndex++)
 			{
-				if (modelSettings.SequenceFiles[modelIndex][0] == modelInfo.ModelPath)
+				if (modelSettings.SecondaryPairs[modelIndex][0] == modelInfo.ModelPath)
 					break;
 			}
 
-			if (modelIndex >= modelSettings.SequenceFiles.Count)
-				modelSettings.SequenceFiles.Add(new string[] { modelInfo.ModelPath, comboBoxItemFiltersFile.Text });
+			if (modelIndex >= modelSettings.SecondaryPairs.Count)
+				modelSettings.SecondaryPairs.Add(new string[] { modelInfo.ModelPath, textBox12.Text });
 			else
-				modelSettings.SequenceFiles[modelIndex][1] = comboBoxItemFiltersFile.Text;
+				modelSettings.SecondaryPairs[modelIndex][1] = textBox12.Text;
 
 			// The modified flag is cleared before the write, so it stays cleared even if writing
 			// the file fails.
@@ -549,11 +549,11 @@ namespace BelriRen
 			saveSeqFileDialog.FilterIndex = 1;
 			saveSeqFileDialog.Title = localization.GetText(ResourceLookup.LookupString(11238));
 			saveSeqFileDialog.InitialDirectory = model.GetInfo().ModelPath;			
-			saveSeqFileDialog.FileName = comboBoxItemFiltersFile.Text;
+			saveSeqFileDialog.FileName = textBox12.Text;
 				
 			if (saveSeqFileDialog.ShowDialog() == DialogResult.OK)
 			{                    
-				comboBoxItemFiltersFile.Text = saveSeqFileDialog.FileName;
+				textBox12.Text = saveSeqFileDialog.FileName;
 			}
 		}
 
@@ -577,21 +577,21 @@ namespace BelriRen
 				return;
 			}
 
-			ToolType = MainDialog.TypeOfTool.EqualPartsPrefabTool;
+			ToolType = MainDialog.TypeOfTool.TruckLoadTool;
 
 			UpdateToolLayout();
-			modelSettings.Save();
+			modelSettings.SaveSettings();
 
 			// Paint handlers are detached while the controls are rebuilt, so the grids are not
 			// painted from half-initialised state.
-			overviewGrid.Paint -= new PaintEventHandler(OnOverviewGridPaint);
-			sequenceGrid.Paint -= new PaintEventHandler(OnSequenceGridPaint);
+			resultGrid.Paint -= new PaintEventHandler(OnOverviewGridPaint);
+			dataGridView1.Paint -= new PaintEventHandler(OnSequenceGridPaint);
 
 			InitializeControlAttributes(this, e);
 			LoadPickStrings(this, e);
 
-			sequenceGrid.Paint += new PaintEventHandler(OnSequenceGridPaint);
-			overviewGrid.Paint += new PaintEventHandler(OnOverviewGridPaint);
+			dataGridView1.Paint += new PaintEventHandler(OnSequenceGridPaint);
+			resultGrid.Paint += new PaintEventHandler(OnOverviewGridPaint);
 		}
         #endregion
 
@@ -599,33 +599,33 @@ namespace BelriRen
 
 		private void OnFirstColumnVisibilityChanged(object sender, EventArgs e)
 		{
-			firstSetColumn1.Visible = showFirstColumnsCheckBox.Checked;
-			firstSetColumn2.Visible = showFirstColumnsCheckBox.Checked;
-			firstSetColumn3.Visible = showFirstColumnsCheckBox.Checked;
+			column6.Visible = checkBox3.Checked;
+			column7.Visible = checkBox3.Checked;
+			column8.Visible = checkBox3.Checked;
 		}
 
 		private void OnGroupAVisibilityChanged(object sender, EventArgs e)
 		{
-			groupAColumn1.Visible = showGroupACheckBox.Checked;
-			groupAColumn2.Visible = showGroupACheckBox.Checked;
+			column9.Visible = checkBox4.Checked;
+			column10.Visible = checkBox4.Checked;
 		}
 
 		private void OnSecondColumnVisibilityChanged(object sender, EventArgs e)
 		{
-			secondSetColumn1.Visible = showSecondColumnsCheckBox.Checked;
-			secondSetColumn2.Visible = showSecondColumnsCheckBox.Checked;
-			secondSetColumn3.Visible = showSecondColumnsCheckBox.Checked;
+			column13.Visible = checkBox5.Checked;
+			column14.Visible = checkBox5.Checked;
+			column15.Visible = checkBox5.Checked;
 		}
 
 		private void OnGroupBVisibilityChanged(object sender, EventArgs e)
 		{
-			groupBColumn1.Visible = showGroupBCheckBox.Checked;
-			groupBColumn2.Visible = showGroupBCheckBox.Checked;
+			column16.Visible = checkBox6.Checked;
+			column17.Visible = checkBox6.Checked;
 		}
 
 		private void OnMenuOpening(object sender, CancelEventArgs e)
 		{
-			TranslateMenuItems(sequenceGridMenu.Items);
+			TranslateMenuItems(contextMenuStrip2.Items);
 		}
 
 		private void OnSearchClick(object sender, EventArgs e)
@@ -642,7 +642,7 @@ namespace BelriRen
 
 			Color selectedColor = colorDialog.Color;
 
-			foreach (DataGridViewRow row in sequenceGrid.SelectedRows)
+			foreach (DataGridViewRow row in dataGridView1.SelectedRows)
 			{
 				// Rows outside the segment range, such as a new-row placeholder, are skipped.
 				if (row.Index >= modelTools.Segments.Count || row.Index < 0)
@@ -650,32 +650,32 @@ namespace BelriRen
 
 				// The colour is keyed by the value in the sequence index cell, not by the row
 				// position.
-				dialogState.SetColor((int)row.Cells[sequenceIndexColumn.DisplayIndex].Value, selectedColor);
+				dialogState.SetColor((int)row.Cells[column1.DisplayIndex].Value, selectedColor);
 			}
 
-			UpdateSelectedRows(sequenceGrid);
+			UpdateSelectedRows(dataGridView1);
 
 			// Refreshing rebuilds the rows, so the scroll position and selection are saved first
 			// and restored afterwards.
-			int firstDisplayedRow = sequenceGrid.FirstDisplayedScrollingRowIndex;
+			int firstDisplayedRow = dataGridView1.FirstDisplayedScrollingRowIndex;
 
 			RefreshGrid(true);
 
-			sequenceGrid.FirstDisplayedScrollingRowIndex = firstDisplayedRow;
+			dataGridView1.FirstDisplayedScrollingRowIndex = firstDisplayedRow;
 
 			foreach (int rowIndex in selectedRows)
-				sequenceGrid.Rows[rowIndex].Selected = true;
+				dataGridView1.Rows[rowIndex].Selected = true;
 		}
 
 		private void OnComponentGridMouseUp(object sender, MouseEventArgs e)
 		{
 			if (e.Button == MouseButtons.Right && resultGrid.HitTest(e.X, e.Y).Type == DataGridViewHitTestType.Cell)
-				componentGridMenu.Show(resultGrid, new Point(e.X, e.Y));
+				contextMenuStrip1.Show(resultGrid, new Point(e.X, e.Y));
 		}
 
 		private void OnGridMenuOpening(object sender, CancelEventArgs e)
 		{
-			TranslateMenuItems(componentGridMenu.Items);
+			TranslateMenuItems(contextMenuStrip1.Items);
 		}
         #endregion
 
@@ -699,7 +699,7 @@ namespace BelriRen
 					addingParts.SetText(localization.GetText(ResourceLookup.LookupString(11181)));					
 					addingParts.Show();
 
-					controlBinder.Prepare();
+					controlBinder.ReadValues();
 
 					foreach (PartRecord currentPart in modelTools.Parts)
 					{
@@ -736,7 +736,7 @@ namespace BelriRen
 
 					isLoading = true;
 
-					controlBinder.Prepare();
+					controlBinder.ReadValues();
 
 					foreach (int rowIndex in selectedRows)
 					{
@@ -761,7 +761,7 @@ namespace BelriRen
 		{
 			EndGridEdits();
 
-			dialogState.ResetColors();
+			dialogState.Clear();
 
 			RefreshGrid(true);
 		}
@@ -770,16 +770,16 @@ namespace BelriRen
 		{
 			// Each link checkbox mirrors the other. The opposite handler is detached during the
 			// assignment so the two handlers do not keep triggering each other.
-			secondaryLinkCheckBox.CheckedChanged -= new System.EventHandler(OnSecondaryCheckedChanged);
-			secondaryLinkCheckBox.Checked = primaryLinkCheckBox.Checked;
-			secondaryLinkCheckBox.CheckedChanged += new System.EventHandler(OnSecondaryCheckedChanged);
+			checkBox9.CheckedChanged -= new System.EventHandler(OnSecondaryCheckedChanged);
+			checkBox9.Checked = checkBox8.Checked;
+			checkBox9.CheckedChanged += new System.EventHandler(OnSecondaryCheckedChanged);
 		}
 
 		private void OnSecondaryCheckedChanged(object sender, EventArgs e)
 		{
-			primaryLinkCheckBox.CheckedChanged -= new System.EventHandler(OnPrimaryCheckedChanged);
-			primaryLinkCheckBox.Checked = secondaryLinkCheckBox.Checked;
-			primaryLinkCheckBox.CheckedChanged += new System.EventHandler(OnPrimaryCheckedChanged);
+			checkBox8.CheckedChanged -= new System.EventHandler(OnPrimaryCheckedChanged);
+			checkBox8.Checked = checkBox9.Checked;
+			checkBox8.CheckedChanged += new System.EventHandler(OnPrimaryCheckedChanged);
 		}
 
 		private void OnAssignColorClick(object sender, EventArgs e)
@@ -869,8 +869,8 @@ namespace BelriRen
 
 		private void OnSequenceGridMouseUp(object sender, MouseEventArgs e)
 		{
-			if (e.Button == MouseButtons.Right && sequenceGrid.HitTest(e.X, e.Y).Type == DataGridViewHitTestType.Cell)
-				sequenceGridMenu.Show(sequenceGrid, new Point(e.X, e.Y));
+			if (e.Button == MouseButtons.Right && dataGridView1.HitTest(e.X, e.Y).Type == DataGridViewHitTestType.Cell)
+				contextMenuStrip2.Show(dataGridView1, new Point(e.X, e.Y));
 		}
 
 		private void ApplyFieldEdit(PartManager.SegmentSortColumn field)
@@ -878,31 +878,31 @@ namespace BelriRen
 			if (!canEditFields)
 				return;
 
-			UpdateSelectedRows(sequenceGrid);
+			UpdateSelectedRows(dataGridView1);
 
-			int firstDisplayedRow = sequenceGrid.FirstDisplayedScrollingRowIndex;
+			int firstDisplayedRow = dataGridView1.FirstDisplayedScrollingRowIndex;
 
 			foreach (int rowIndex in selectedRows)
 			{
 				// Only Title and Date are handled; any other field value changes nothing except
 				// refreshing the grid.
 				if (field == PartManager.SegmentSortColumn.Title)
-					modelTools.Segments[rowIndex].Title = titleTextBox.Text;
+					modelTools.Segments[rowIndex].Title = textBox13.Text;
 				else if (field == PartManager.SegmentSortColumn.Date)
-					modelTools.Segments[rowIndex].Date = datePicker.Value;
+					modelTools.Segments[rowIndex].Date = dateTimePicker1.Value;
 			}
 
 			RefreshGrid(false);
 
-			sequenceGrid.FirstDisplayedScrollingRowIndex = firstDisplayedRow;
+			dataGridView1.FirstDisplayedScrollingRowIndex = firstDisplayedRow;
 
 			// With more than one row, row 0 is deselected because the refresh may leave it
 			// selected by default; the saved selection is then applied.
-			if (sequenceGrid.RowCount > 1)
-				sequenceGrid.Rows[0].Selected = false;
+			if (dataGridView1.RowCount > 1)
+				dataGridView1.Rows[0].Selected = false;
 
 			foreach (int rowIndex in selectedRows)
-				sequenceGrid.Rows[rowIndex].Selected = true;
+				dataGridView1.Rows[rowIndex].Selected = true;
 		}
 
 		private void OnApplyNameClick(object sender, EventArgs e)
@@ -913,23 +913,23 @@ namespace BelriRen
 		private void LoadStepAttributes()
 		{
 			//Default values for new sequences
-			SequenceRecord.DefaultGroup = GetAttributeValue<int>(defaultGroupInput);
-			SequenceRecord.DefaultName = GetAttributeValue<string>(defaultNameInput);
-			SequenceRecord.DefaultCeiling = GetAttributeValue<double>(defaultCeilingInput);
-			SequenceRecord.DefaultWidth = GetAttributeValue<double>(defaultWidthInput);
-			SequenceRecord.DefaultCapacity = GetAttributeValue<double>(defaultCapacityInput);
-			SequenceRecord.DefaultLimit = GetAttributeValue<int>(defaultLimitInput);
-			SequenceRecord.DefaultMargin = GetAttributeValue<double>(defaultMarginInput);
-			SequenceRecord.DefaultSpacing = GetAttributeValue<double>(defaultSpacingInput);
-			SequenceRecord.DefaultStep = GetAttributeValue<double>(defaultStepInput);
+			SequenceRecord.DefaultGroup = GetAttributeValue<int>(textBox14);
+			SequenceRecord.DefaultName = GetAttributeValue<string>(textBox13);
+			SequenceRecord.DefaultCeiling = GetAttributeValue<double>(numericTextBox1);
+			SequenceRecord.DefaultWidth = GetAttributeValue<double>(numericTextBox2);
+			SequenceRecord.DefaultCapacity = GetAttributeValue<double>(numericTextBox3);
+			SequenceRecord.DefaultLimit = GetAttributeValue<int>(numericTextBox4);
+			SequenceRecord.DefaultMargin = GetAttributeValue<double>(numericTextBox5);
+			SequenceRecord.DefaultSpacing = GetAttributeValue<double>(numericTextBox6);
+			SequenceRecord.DefaultStep = GetAttributeValue<double>(numericTextBox7);
 		}
 
 		private void OnCellKeyPress(object sender, KeyPressEventArgs e)
 		{
 			List<int> numericColumns = new List<int>();
-			numericColumns.Add(firstNumericColumn.Index);
-			numericColumns.Add(secondNumericColumn.Index);
-			numericColumns.Add(thirdNumericColumn.Index);
+			numericColumns.Add(column26.Index);
+			numericColumns.Add(column41.Index);
+			numericColumns.Add(column6.Index);
 
 			DataGridViewTextBoxEditingControl editingControl = sender as DataGridViewTextBoxEditingControl;
 
@@ -974,7 +974,7 @@ namespace BelriRen
 		private void OnTypeSelectionChanged(object sender, EventArgs e)
 		{
 			// The type options are shown only for the first two type entries.
-			typeOptionsControl.Visible = typeComboBox.SelectedIndex == 0 || typeComboBox.SelectedIndex == 1;
+			panel3.Visible = comboBox10.SelectedIndex == 0 || comboBox10.SelectedIndex == 1;
 		}
 
 		protected override void Dispose(bool disposing)

@@ -100,9 +100,9 @@ namespace BelriRen
         /// </summary>
         internal enum Mode
         {
-            First,
-            Second,
-            Third
+            None,
+            Horizontal,
+            Vertical
         }
 
         /// <summary>
@@ -119,7 +119,8 @@ namespace BelriRen
         public enum TypeOfTool
         {
             SequencerTool,
-            TruckLoadTool
+            TruckLoadTool,
+            CraneBasketTool
         }
 
         public enum TypeOfUI
