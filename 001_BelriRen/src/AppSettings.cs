@@ -333,6 +333,9 @@ internal class AppSettings
 
 		Application.CurrentCulture = culture;
 
+		// Under Mono the per-user config folder exists only once something has been saved there.
+		Directory.CreateDirectory(Path.GetDirectoryName(ParamFilePath));
+
 		// set XmlWriter
 		using (XmlWriter writer = XmlWriter.Create(ParamFilePath))
 		{

@@ -76,7 +76,7 @@ internal class PartRecord : IComparable<PartRecord>
         this.ComputedVolume = null;
         this.Remarks = string.Empty;
         this.ExtraAttributes = new ExtraData();
-        this.SortAxis = Axis.X;
+        this.SortAxis = Axis.None;
     }
 
     /// <summary>
@@ -423,9 +423,8 @@ internal class PartRecord : IComparable<PartRecord>
                 returnValue = CompareDoubles(this.ComputedVolume, pOther.ComputedVolume);
                 break;
             case PartManager.PartSortColumn.Sequence:
-                // Sequence is stored as text; int.Parse throws on an empty or non-numeric value,
-                // which happens for a record built by the parameterless constructor.
-                returnValue = int.Parse(Sequence) - int.Parse(pOther.Sequence);
+                // Sequence is stored as the angle text; text that does not parse counts as 0.
+                returnValue = MainDialog.ParseDouble(Sequence).CompareTo(MainDialog.ParseDouble(pOther.Sequence));
                 break;
             case PartManager.PartSortColumn.ItemCount:
                 returnValue = ItemCount - pOther.ItemCount;

@@ -111,7 +111,7 @@ public partial class MainDialog : ApplicationFormBase
             this.tabControl1.TabPages.Add(this.tabPage5);
             this.groupBox3.TabIndex = 1;
             // The reduce-cost parameters are loaded again each time truck-load mode is shown.
-            LoadStepAttributes();
+            LoadReduceAssemblyCostParameters(this, new EventArgs());
             this.label48.Visible = false;
         }
     }

@@ -560,11 +560,15 @@ namespace BelriRen
             // New rows go after the last selected row, or after the last row if none is selected.
             // With 10 rows and no selection, rowIndex starts at 9 and the first part lands at 10.
             int rowIndex = 0;
-            UpdateSelectedRows(resultGrid);
-            if (resultGrid.SelectedRows.Count > 0)
-                rowIndex = selectedRows[selectedRows.Count - 1];
-            else if (resultGrid.SelectedRows.Count == 0)
-                rowIndex = resultGrid.RowCount - 1;
+            // This runs on the worker; the grid is read on the form's thread.
+            Invoke(new MethodInvoker(delegate
+            {
+                UpdateSelectedRows(resultGrid);
+                if (resultGrid.SelectedRows.Count > 0)
+                    rowIndex = selectedRows[selectedRows.Count - 1];
+                else if (resultGrid.SelectedRows.Count == 0)
+                    rowIndex = resultGrid.RowCount - 1;
+            }));
 
             List<PartRecord> added = new List<PartRecord>();
             foreach (List<PartPosition> group in groups)
@@ -589,8 +593,11 @@ namespace BelriRen
                     worker.ReportProgress(progress++);
                 }
             }
-            countStatusLabel.Text = modelTools.SumWeightOf(added).ToString() +
-                ResourceLookup.LookupString(12118);
+            Invoke(new MethodInvoker(delegate
+            {
+                countStatusLabel.Text = modelTools.SumWeightOf(added).ToString() +
+                    ResourceLookup.LookupString(12118);
+            }));
         }
 
         private void RunSelectedSequence(object sender, DoWorkEventArgs e)

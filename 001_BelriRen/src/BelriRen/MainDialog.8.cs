@@ -35,13 +35,25 @@ namespace BelriRen
             this.CloseDialogDelegate();
         }
 
+        // The host raises its events on its own thread; the handlers touch the form, so they run
+        // on the form's thread.
         private void RaiseSelectedNewPart()
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(this.SelectedNewPartDelegate);
+                return;
+            }
             this.SelectedNewPartDelegate();
         }
 
         private void RaiseNewModelLoad()
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(this.NewModelLoadDelegate);
+                return;
+            }
             this.NewModelLoadDelegate();
         }
 

@@ -115,7 +115,7 @@ namespace BelriRen
             firstLoad = true;
             numericUpDown2.Minimum = decimal.One;
             numericUpDown2.Maximum = resultGrid.Rows.Count;
-            numericUpDown4.Maximum = decimal.One;
+            numericUpDown4.Minimum = decimal.One;
             numericUpDown4.Maximum = resultGrid.Rows.Count;
             toolStripStatusLabel2.Text = ResourceLookup.LookupString(12010);
             positionStatusLabel.Text = ResourceLookup.LookupString(12010);
