@@ -25,17 +25,6 @@ namespace Tekla.Structures.Model
             SINGLEREBAR = 10,
             REBARGROUP = 11,
             REBARMESH = 12,
-            BOOLEANPART = 13,
-            FITTING = 14,
-            CUTPLANE = 15,
-            CONNECTION = 16,
-            COMPONENT = 17,
-            BREP = 18,
-            CUSTOM_PART = 19,
-            REFERENCE_MODEL = 20,
-            POUR = 21,
-            REBAR_SET = 22,
-            SEAM = 23,
         }
 
         public Identifier Identifier { get; set; }
@@ -81,7 +70,7 @@ namespace Tekla.Structures.Model
 
         internal static bool Is(ModelObject o, int id)
         {
-            return o != null && o.Identifier != null && o.Identifier.ID == id;
+            return id != 0 && o != null && o.Identifier != null && o.Identifier.ID == id;
         }
 
         internal virtual void OnDeleted()
@@ -97,11 +86,6 @@ namespace Tekla.Structures.Model
         {
             int id = Identifier.ID;
             return new ModelObjectEnumerator(id == 0 ? new List<ModelObject>() : ModelStore.SelectAll(o => o.IsChildOf(id)));
-        }
-
-        public ModelObject GetFatherComponent()
-        {
-            return FatherComponentId == 0 ? null : ModelStore.SelectCopy(FatherComponentId);
         }
 
         // The current (stored) state of this object, or the object itself when not inserted.

@@ -43,10 +43,6 @@ namespace Tekla.Structures.Model
 
     public class DeformingData
     {
-        public double Angle { get; set; }
-        public double Angle2 { get; set; }
-        public double Cambering { get; set; }
-        public bool Shortening { get; set; }
     }
 
     public class NumberingSeries
@@ -64,12 +60,10 @@ namespace Tekla.Structures.Model
     public class Phase
     {
         public int PhaseNumber { get; set; }
-        public string PhaseName { get; set; }
 
         public Phase()
         {
             PhaseNumber = 1;
-            PhaseName = string.Empty;
         }
     }
 
@@ -123,8 +117,6 @@ namespace Tekla.Structures.Model
 
     public class Chamfer
     {
-        public double X { get; set; }
-        public double Y { get; set; }
     }
 
     public class Contour
@@ -134,11 +126,6 @@ namespace Tekla.Structures.Model
         public Contour()
         {
             ContourPoints = new ArrayList();
-        }
-
-        public void AddContourPoint(ContourPoint point)
-        {
-            ContourPoints.Add(point);
         }
     }
 
@@ -175,7 +162,6 @@ namespace Tekla.Structures.Model
         public Material Material { get; set; }
         public Position Position { get; set; }
         public DeformingData DeformingData { get; set; }
-        public NumberingSeries PartNumber { get; set; }
         public NumberingSeries AssemblyNumber { get; set; }
         internal Phase Phase = new Phase();
 
@@ -188,7 +174,6 @@ namespace Tekla.Structures.Model
             Material = new Material();
             Position = new Position();
             DeformingData = new DeformingData();
-            PartNumber = new NumberingSeries();
             AssemblyNumber = new NumberingSeries();
         }
 
@@ -212,7 +197,14 @@ namespace Tekla.Structures.Model
 
         public Solid GetSolid()
         {
-            return new Solid(GetPrisms());
+            return new Solid(InCurrentPlane().GetPrisms());
+        }
+
+        // Solid and coordinate system are read from the stored part in the work plane current at
+        // the call, not in the one of the last Select (this part when it is not inserted).
+        internal Part InCurrentPlane()
+        {
+            return (Identifier.ID == 0 ? null : ModelStore.SelectCopy(Identifier) as Part) ?? this;
         }
 
         public Solid GetSolid(Solid.SolidCreationTypeEnum type)
@@ -255,13 +247,7 @@ namespace Tekla.Structures.Model
 
         public bool GetPhase(out Phase phase)
         {
-            phase = new Phase { PhaseNumber = Phase.PhaseNumber, PhaseName = Phase.PhaseName };
-            return true;
-        }
-
-        public bool SetPhase(Phase phase)
-        {
-            Phase = new Phase { PhaseNumber = phase.PhaseNumber, PhaseName = phase.PhaseName };
+            phase = new Phase { PhaseNumber = Phase.PhaseNumber };
             return true;
         }
 
@@ -287,10 +273,6 @@ namespace Tekla.Structures.Model
                     return Finish;
                 case "PHASE":
                     return Phase.PhaseNumber;
-                case "PART_PREFIX":
-                    return PartNumber.Prefix;
-                case "ASSEMBLY_PREFIX":
-                    return AssemblyNumber.Prefix;
                 case "LENGTH":
                     return GetLength();
                 case "HEIGHT":
@@ -302,15 +284,15 @@ namespace Tekla.Structures.Model
                 case "THICKNESS":
                     return Math.Min(section[0], section[1]);
                 case "VOLUME":
-                    return GetSolid().Volume();
+                    return new Solid(GetPrisms()).Volume();
                 case "MASS":
                 case "WEIGHT":
                     // Steel, 7850 kg/m3.
-                    return GetSolid().Volume() * 7.85e-6;
+                    return new Solid(GetPrisms()).Volume() * 7.85e-6;
             }
             if (name.StartsWith("GLOBAL_CENTER_", StringComparison.Ordinal))
             {
-                Solid solid = GetSolid();
+                Solid solid = new Solid(GetPrisms());
                 Point c = new AABB(solid.MinimumPoint, solid.MaximumPoint).GetCenterPoint();
                 switch (name.Substring(14))
                 {
@@ -325,10 +307,22 @@ namespace Tekla.Structures.Model
             return base.Report(name);
         }
 
+        // The longer in-plane extent of the body in the part's own coordinates.
+        // The part's own frame, from its fields as they are.
+        internal virtual CoordinateSystem LengthFrame()
+        {
+            return new CoordinateSystem();
+        }
+
         internal virtual double GetLength()
         {
-            Solid solid = GetSolid();
-            return Distance.PointToPoint(solid.MinimumPoint, solid.MaximumPoint);
+            Matrix toLocal = MatrixFactory.ToCoordinateSystem(LengthFrame());
+            List<Point> points = GetPrisms().SelectMany(p => p.Section.Concat(p.Section.Select(q => q + p.Sweep))).Select(toLocal.Transform).ToList();
+            if (points.Count == 0)
+            {
+                return 0.0;
+            }
+            return Math.Max(points.Max(p => p.X) - points.Min(p => p.X), points.Max(p => p.Y) - points.Min(p => p.Y));
         }
 
         internal static Solid.Prism Box(Point start, Point end, Profile profile, Position position)
@@ -378,15 +372,6 @@ namespace Tekla.Structures.Model
 
     public class Beam : Part
     {
-        public enum BeamTypeEnum
-        {
-            BEAM,
-            PANEL,
-            STRIP_FOOTING,
-            COLUMN,
-            PAD_FOOTING,
-        }
-
         public Point StartPoint { get; set; }
         public Point EndPoint { get; set; }
 
@@ -400,11 +385,6 @@ namespace Tekla.Structures.Model
         {
             StartPoint = startPoint;
             EndPoint = endPoint;
-        }
-
-        public Beam(BeamTypeEnum type)
-            : this()
-        {
         }
 
         internal override ModelObjectEnum TypeEnum
@@ -424,7 +404,8 @@ namespace Tekla.Structures.Model
 
         public override CoordinateSystem GetCoordinateSystem()
         {
-            return BeamCoordinateSystem(StartPoint, EndPoint, Position);
+            Beam beam = (Beam)InCurrentPlane();
+            return BeamCoordinateSystem(beam.StartPoint, beam.EndPoint, beam.Position);
         }
 
         public ArrayList GetCenterLine(bool withCutsFittings)
@@ -469,11 +450,12 @@ namespace Tekla.Structures.Model
 
         public override CoordinateSystem GetCoordinateSystem()
         {
-            if (Contour.ContourPoints.Count < 2)
+            PolyBeam beam = (PolyBeam)InCurrentPlane();
+            if (beam.Contour.ContourPoints.Count < 2)
             {
                 return new CoordinateSystem();
             }
-            return BeamCoordinateSystem((Point)Contour.ContourPoints[0], (Point)Contour.ContourPoints[1], Position);
+            return BeamCoordinateSystem((Point)beam.Contour.ContourPoints[0], (Point)beam.Contour.ContourPoints[1], beam.Position);
         }
     }
 
@@ -493,7 +475,7 @@ namespace Tekla.Structures.Model
 
         public bool AddContourPoint(ContourPoint point)
         {
-            Contour.AddContourPoint(point);
+            Contour.ContourPoints.Add(point);
             return true;
         }
 
@@ -523,15 +505,26 @@ namespace Tekla.Structures.Model
             return new List<Solid.Prism> { new Solid.Prism(section, n * thickness) };
         }
 
-        public override CoordinateSystem GetCoordinateSystem()
+        internal override CoordinateSystem LengthFrame()
         {
             if (Contour.ContourPoints.Count < 2)
             {
                 return new CoordinateSystem();
             }
-            Point origin = (Point)Contour.ContourPoints[0];
-            Vector x = new Vector((Point)Contour.ContourPoints[1] - origin).GetNormal();
-            return new CoordinateSystem(new Point(origin), x, Normal().Cross(x));
+            Vector x = new Vector((Point)Contour.ContourPoints[1] - (Point)Contour.ContourPoints[0]);
+            return new CoordinateSystem((Point)Contour.ContourPoints[0], x, Normal().Cross(x));
+        }
+
+        public override CoordinateSystem GetCoordinateSystem()
+        {
+            ContourPlate plate = (ContourPlate)InCurrentPlane();
+            if (plate.Contour.ContourPoints.Count < 2)
+            {
+                return new CoordinateSystem();
+            }
+            Point origin = (Point)plate.Contour.ContourPoints[0];
+            Vector x = new Vector((Point)plate.Contour.ContourPoints[1] - origin).GetNormal();
+            return new CoordinateSystem(new Point(origin), x, plate.Normal().Cross(x));
         }
     }
 
@@ -546,19 +539,19 @@ namespace Tekla.Structures.Model
             EndPoint = new Point();
         }
 
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.BREP; }
-        }
-
         internal override List<Solid.Prism> GetPrisms()
         {
             return new List<Solid.Prism> { Box(StartPoint, EndPoint, Profile, Position) };
         }
 
-        public override CoordinateSystem GetCoordinateSystem()
+        internal override CoordinateSystem LengthFrame()
         {
             return BeamCoordinateSystem(StartPoint, EndPoint, Position);
+        }
+
+        public override CoordinateSystem GetCoordinateSystem()
+        {
+            return ((Brep)InCurrentPlane()).LengthFrame();
         }
     }
 
