@@ -41,16 +41,41 @@ namespace Apps.Tests
             return Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.IsHandleCreated && f.Visible && match(f));
         }
 
+        // Mono fixes its registry folders at the first registry read of a domain; the licence check
+        // reads the registry, so it runs in a domain of its own and leaves the test domain's as it is.
+        private static void InOwnDomain(CrossAppDomainDelegate test)
+        {
+            AppDomain domain = AppDomain.CreateDomain("licence", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(test);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
         [Fact]
         public void LicenceIsRefusedWithoutWindowWhenNoneIsAsked()
+        {
+            InOwnDomain(RefusedWithoutWindow);
+        }
+
+        [Fact]
+        public void LicenceIsRefusedAndATypedSerialIsRefusedToo()
+        {
+            InOwnDomain(RefusedWithWindow);
+        }
+
+        private static void RefusedWithoutWindow()
         {
             Assert.False(LicenceFor005().ObtainPermission(false));
             Thread.Sleep(300);
             Assert.Null(OpenForm(f => f is SerialNumberDialog));
         }
 
-        [Fact]
-        public void LicenceIsRefusedAndATypedSerialIsRefusedToo()
+        private static void RefusedWithWindow()
         {
             Security security = LicenceFor005();
             Assert.False(security.ObtainPermission(true));
