@@ -12,11 +12,11 @@ namespace pelnovel
     {
         public class LineSolidIntersect
         {
-            private readonly Model model;
-
+            /// <summary>
+            /// Works on the model's parts in the current work plane.
+            /// </summary>
             public LineSolidIntersect(Model model)
             {
-                this.model = model;
             }
 
             public List<Point> LineIntersect(Part part, Point start, Point end, Solid.SolidCreationTypeEnum type)
@@ -35,11 +35,11 @@ namespace pelnovel
 
         public class PlaneSolidIntersect
         {
-            private readonly Model model;
-
+            /// <summary>
+            /// Works on the model's parts in the current work plane.
+            /// </summary>
             public PlaneSolidIntersect(Model model)
             {
-                this.model = model;
             }
 
             /// <summary>
