@@ -30,5 +30,12 @@ namespace pelnovel
         {
             return Assembly.GetCallingAssembly().GetName().Version.ToString();
         }
+
+        /// <summary>
+        /// The value written to reset a numeric attribute, and its text form.
+        /// </summary>
+        public const int DEF = int.MinValue;
+
+        public const string DEF_STR = "";
     }
 }

@@ -96,5 +96,37 @@ namespace pelnovel
             LineSegment segment = new LineSegment(new Point(first.X, first.Y, 0), new Point(second.X, second.Y, 0));
             return Compare.ZR(Distance.PointToLineSegment(flatPoint, segment));
         }
+
+        /// <summary>
+        /// True when the two points lie within the comparison tolerance on every axis.
+        /// </summary>
+        public static bool CompareTwoPoints3D(Point first, Point second)
+        {
+            return Compare.EQ(first.X, second.X) && Compare.EQ(first.Y, second.Y) && Compare.EQ(first.Z, second.Z);
+        }
+
+        public static Point GetCenterPoint3D(Point first, Point second)
+        {
+            return new Point((first.X + second.X) / 2.0, (first.Y + second.Y) / 2.0, (first.Z + second.Z) / 2.0);
+        }
+
+        /// <summary>
+        /// The point reached from point by distance along the line towards the other point.
+        /// </summary>
+        public static Point MovePointOnLine(Point point, Point towards, double distance)
+        {
+            Vector direction = new Vector(towards.X - point.X, towards.Y - point.Y, towards.Z - point.Z).GetNormal();
+            return new Point(point.X + direction.X * distance, point.Y + direction.Y * distance, point.Z + direction.Z * distance);
+        }
+
+        /// <summary>
+        /// The angle in radians between the vector first-second and the vector third-fourth.
+        /// </summary>
+        public static double VectorAngle(Point first, Point second, Point third, Point fourth)
+        {
+            Vector one = new Vector(second.X - first.X, second.Y - first.Y, second.Z - first.Z);
+            Vector two = new Vector(fourth.X - third.X, fourth.Y - third.Y, fourth.Z - third.Z);
+            return one.GetAngleBetween(two);
+        }
     }
 }

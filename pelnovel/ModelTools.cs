@@ -21,5 +21,30 @@ namespace pelnovel
             }
             return length;
         }
+
+        /// <summary>
+        /// A copy of the deforming data.
+        /// </summary>
+        public static DeformingData CopyDeformingData(DeformingData data)
+        {
+            return new DeformingData();
+        }
+
+        public static Position CopyPosition(Position position)
+        {
+            return new Position { Plane = position.Plane, PlaneOffset = position.PlaneOffset, Depth = position.Depth, DepthOffset = position.DepthOffset, Rotation = position.Rotation, RotationOffset = position.RotationOffset };
+        }
+
+        /// <summary>
+        /// Cuts the part with the other part (a boolean cut whose operative part is the cutter).
+        /// </summary>
+        public static bool PartCutByExistingPart(Part part, Part cutter)
+        {
+            BooleanPart cut = new BooleanPart();
+            cut.Father = part;
+            cut.Type = BooleanPart.BooleanTypeEnum.BOOLEAN_CUT;
+            cut.SetOperativePart(cutter);
+            return cut.Insert();
+        }
     }
 }

@@ -1243,8 +1243,6 @@ namespace BelriRen
             this.sizeCombo.DropDownStyle = ComboBoxStyle.DropDownList;
             this.rangeCombo.Items.AddRange(new object[] { "1", "2" });
             this.rangeCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.imageListComboBox1.Items.AddRange(new object[] { "0", "1", "2", "3" });
-            this.imageListComboBox2.Items.AddRange(new object[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "14", "15" });
             for (int i = 0; i < 4; i++)
             {
                 this.imageList1.Images.Add(new Bitmap(16, 16));
