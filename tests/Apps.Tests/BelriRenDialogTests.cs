@@ -127,6 +127,35 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void OrderAlongAGuideBeamSortsThePartsByTheirDistanceOnIt()
+        {
+            using (MainDialog dialog = Open())
+            {
+                Beam guide = BelriRenTests.InsertBeam("G1", -40000);
+                guide.EndPoint = new Tekla.Structures.Geometry3d.Point(-30000, 0, 0);
+                Assert.True(guide.Modify());
+                List<ContourPlate> plates = new List<ContourPlate>();
+                foreach (double x in new[] { 6000.0, 2000.0, 4000.0 })
+                {
+                    ContourPlate plate = new ContourPlate { Name = "S" + (plates.Count + 1) };
+                    plate.Profile.ProfileString = "PL600";
+                    foreach (double[] corner in new[] { new[] { 0.0, -500.0 }, new[] { 200.0, -500.0 }, new[] { 200.0, 500.0 }, new[] { 0.0, 500.0 } })
+                    {
+                        plate.AddContourPoint(new ContourPoint(new Tekla.Structures.Geometry3d.Point(-40000 + x + corner[0], corner[1], 0), null));
+                    }
+                    Assert.True(plate.Insert());
+                    plates.Add(plate);
+                }
+                ArrayList selection = new ArrayList(plates);
+                selection.Add(guide);
+                new Tekla.Structures.Model.UI.ModelObjectSelector().Select(selection);
+                Click(dialog, "button3");
+                Pump(() => Parts(dialog).Rows.Count == 3 && !Get<System.ComponentModel.BackgroundWorker>(dialog, "partWorker").IsBusy);
+                Assert.Equal(new[] { "S2", "S3", "S1" }, Column(dialog, "column32"));
+            }
+        }
+
+        [Fact]
         public void RenumberMoveAndCellEditChangeTheList()
         {
             List<Beam> beams;
@@ -196,7 +225,7 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void ClickingARowSelectsItsPartInTheModel()
+        public void RowAndModelSelectionFollowEachOther()
         {
             List<Beam> beams;
             using (MainDialog dialog = Picked(out beams))
@@ -208,6 +237,9 @@ namespace Apps.Tests
                 ModelObjectEnumerator selected = new Tekla.Structures.Model.UI.ModelObjectSelector().GetSelectedObjects();
                 Assert.True(selected.MoveNext());
                 Assert.Equal(beams[1].Identifier.ID, selected.Current.Identifier.ID);
+
+                Select(new[] { beams[2] });
+                Assert.Equal(new[] { 2 }, grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index));
             }
         }
 
