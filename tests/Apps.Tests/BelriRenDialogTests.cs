@@ -244,6 +244,35 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void OpenLoadsThePartAndSegmentListsFromTheirFiles()
+        {
+            List<Beam> beams = Beams("F1", "F2");
+            PartManager manager = new PartManager(new Model());
+            AttributeWriter writer = BelriRenTests.Writer(new Dictionary<string, TextBox>());
+            int index = 0;
+            manager.AddPart(beams[1], 1, 1, ref index, false, writer);
+            SequenceRecord segment = new SequenceRecord(6) { Title = "Load 6", TimeLabel = "9:00" };
+            string parts = System.IO.Path.GetTempFileName();
+            string segments = System.IO.Path.GetTempFileName();
+            // The separator after each record is hidden text that the writer refuses (see
+            // BelriRenTests), so the files are written here record by record.
+            System.IO.File.WriteAllText(parts, "<" + ResourceLookup.LookupString(9253) + ">" + BelriRenTests.Written(w => Assert.Throws<ArgumentException>(() => manager.Parts[0].WriteXml(w))).ReadOuterXmlOfFirst() + "</" + ResourceLookup.LookupString(9253) + ">");
+            System.IO.File.WriteAllText(segments, "<" + ResourceLookup.LookupString(10938) + ">" + BelriRenTests.Written(w => Assert.Throws<ArgumentException>(() => segment.WriteXml(w))).ReadOuterXmlOfFirst() + "</" + ResourceLookup.LookupString(10938) + ">");
+
+            using (MainDialog dialog = Open())
+            {
+                Get<TextBox>(dialog, "textBox11").Text = parts;
+                Get<TextBox>(dialog, "textBox12").Text = segments;
+                Get<CheckBox>(dialog, "checkBox7").Checked = true;
+                Get<CheckBox>(dialog, "checkBox8").Checked = true;
+                Click(dialog, "button18");
+                Assert.Equal(new[] { "F2" }, Column(dialog, "column32"));
+                DataGridView grid = Get<DataGridView>(dialog, "dataGridView1");
+                Assert.Equal(new object[] { 6, "Load 6" }, new[] { grid.Rows[0].Cells[0].Value, grid.Rows[0].Cells[1].Value });
+            }
+        }
+
+        [Fact]
         public void WindowLayoutIsSavedAtCloseAndRestored()
         {
             MainDialog first = Open();

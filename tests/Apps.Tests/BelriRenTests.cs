@@ -233,6 +233,15 @@ namespace Apps.Tests
         }
     }
 
+    internal static class XmlReaderExtensions
+    {
+        public static string ReadOuterXmlOfFirst(this XmlReader reader)
+        {
+            reader.MoveToContent();
+            return reader.ReadOuterXml();
+        }
+    }
+
     /// <summary>
     /// Answers the dialogs the code under test shows (their accept button, else closing them), so a
     /// test does not wait for a click.
