@@ -161,11 +161,11 @@ namespace Tekla.Structures.Model
             return new ModelObjectEnumerator(ModelStore.SelectAll(o => o.TypeEnum == type));
         }
 
-        // The filter stands for a selection filter: it keeps the objects whose name is the filter's name (all when empty).
+        // An empty filter name keeps all objects of the type.
         public ModelObjectEnumerator GetFilteredObjectsWithType(ModelObject.ModelObjectEnum type, string filterName)
         {
             return new ModelObjectEnumerator(ModelStore.SelectAll(o => o.TypeEnum == type
-                && (string.IsNullOrEmpty(filterName) || string.Equals(ModelStore.ReportString(o, "NAME"), filterName))));
+                && (string.IsNullOrEmpty(filterName) || Operations.Operation.ObjectMatchesToFilter(o, filterName))));
         }
     }
 
@@ -343,12 +343,6 @@ namespace Tekla.Structures.Model
             }
         }
 
-        internal static string ReportString(ModelObject o, string name)
-        {
-            string value = string.Empty;
-            return o.GetReportProperty(name, ref value) ? value : null;
-        }
-
         // A deep copy; points pass through the matrix (vectors turn only).
         internal static object Copy(object o, Matrix m)
         {
@@ -457,6 +451,31 @@ namespace Tekla.Structures.Model.Operations
         // The stand-in numbers nothing, so numbering is always up to date.
         public static bool IsNumberingUpToDate(ModelObject modelObject)
         {
+            return true;
+        }
+
+        // A selection filter is the file <name>.SObjGrp in the model's attributes folder, one
+        // PROPERTY=VALUE line per condition; an object matches when its report properties give every value.
+        public static bool ObjectMatchesToFilter(ModelObject modelObject, string filterName)
+        {
+            string file = Path.Combine(new Model().GetInfo().ModelPath, "attributes", filterName + ".SObjGrp");
+            if (!File.Exists(file))
+            {
+                return false;
+            }
+            foreach (string line in File.ReadAllLines(file))
+            {
+                int equals = line.IndexOf('=');
+                if (equals < 0)
+                {
+                    continue;
+                }
+                string value = string.Empty;
+                if (!modelObject.GetReportProperty(line.Substring(0, equals).Trim(), ref value) || value != line.Substring(equals + 1).Trim())
+                {
+                    return false;
+                }
+            }
             return true;
         }
     }
