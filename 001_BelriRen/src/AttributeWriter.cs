@@ -3,8 +3,9 @@ using Tekla.Structures.Model;
 
 /// <summary>
 /// Reads and writes the sequencing user attributes of model objects. The attribute names are the
-/// texts of the text boxes bound by the dialog; ReadValues takes them over, so the readers and
-/// writers can run off the UI thread.
+/// texts of the text boxes bound by the dialog (the lists bound beside them hold the values the user
+/// picks from and name nothing); ReadValues takes them over, so the readers and writers can run off
+/// the UI thread.
 /// </summary>
 internal class AttributeWriter
 {

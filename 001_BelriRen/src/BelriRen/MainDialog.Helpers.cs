@@ -306,6 +306,9 @@ namespace BelriRen
             panel4.Invalidate();
         }
 
+        /// <summary>
+        /// Nothing is drawn over the parts grid.
+        /// </summary>
         private void OnOverviewGridPaint(object sender, PaintEventArgs e)
         {
         }
