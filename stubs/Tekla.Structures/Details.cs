@@ -8,6 +8,14 @@ namespace Tekla.Structures.Model
 {
     public class BooleanPart : ModelObject
     {
+        public enum BooleanTypeEnum
+        {
+            BOOLEAN_CUT,
+            BOOLEAN_ADD,
+            BOOLEAN_WELDPREP,
+        }
+
+        public BooleanTypeEnum Type { get; set; }
         public ModelObject Father { get; set; }
 
         internal override bool IsChildOf(int id)
@@ -16,11 +24,6 @@ namespace Tekla.Structures.Model
         }
 
         public Part OperativePart { get; set; }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.BOOLEANPART; }
-        }
 
         public bool SetOperativePart(Part part)
         {
@@ -44,11 +47,6 @@ namespace Tekla.Structures.Model
         {
             Plane = new Plane();
         }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.FITTING; }
-        }
     }
 
     public class CutPlane : ModelObject
@@ -66,11 +64,6 @@ namespace Tekla.Structures.Model
         {
             Plane = new Plane();
         }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.CUTPLANE; }
-        }
     }
 
     public class CustomPart : ModelObject
@@ -79,11 +72,6 @@ namespace Tekla.Structures.Model
         private Point endPoint = new Point();
 
         public string Name { get; set; }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.CUSTOM_PART; }
-        }
 
         public bool SetInputPositions(Point start, Point end)
         {
@@ -107,11 +95,6 @@ namespace Tekla.Structures.Model
 
         public string Name { get; set; }
 
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.SEAM; }
-        }
-
         public bool SetInputPositions(Point start, Point end)
         {
             startPoint = start;
@@ -130,11 +113,6 @@ namespace Tekla.Structures.Model
     public class ReferenceModel : ModelObject
     {
         public string Filename { get; set; }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.REFERENCE_MODEL; }
-        }
     }
 
     public class ReferenceModelObject : ModelObject
@@ -144,10 +122,5 @@ namespace Tekla.Structures.Model
     public class PourObject : ModelObject
     {
         public int Class { get; set; }
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.POUR; }
-        }
     }
 }
