@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Tekla.Structures.Model;
 using Tolerance = pelnovel.Constants.Tolerance;
 
 namespace pelnovel.Extensions
@@ -53,6 +54,20 @@ namespace pelnovel.Extensions
         private static double ToValue(Tolerance tolerance)
         {
             return Math.Pow(10, -(int)tolerance);
+        }
+
+        /// <summary>
+        /// The enumerator's objects that are of type T.
+        /// </summary>
+        public static IEnumerable<T> ToList<T>(this ModelObjectEnumerator enumerator)
+        {
+            while (enumerator.MoveNext())
+            {
+                if (enumerator.Current is T)
+                {
+                    yield return (T)(object)enumerator.Current;
+                }
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using Tekla.Structures.Geometry3d;
@@ -95,6 +96,61 @@ namespace pelnovel
             Point flatPoint = new Point(point.X, point.Y, 0);
             LineSegment segment = new LineSegment(new Point(first.X, first.Y, 0), new Point(second.X, second.Y, 0));
             return Compare.ZR(Distance.PointToLineSegment(flatPoint, segment));
+        }
+
+        public static Point GetCenterPoint3D(Point first, Point second)
+        {
+            return new Point((first.X + second.X) / 2, (first.Y + second.Y) / 2, (first.Z + second.Z) / 2);
+        }
+
+        /// <summary>
+        /// The distance in plan (X and Y only).
+        /// </summary>
+        public static double GetDistanceBeetveenTwoPoints2D(Point first, Point second)
+        {
+            return Math.Sqrt((first.X - second.X) * (first.X - second.X) + (first.Y - second.Y) * (first.Y - second.Y));
+        }
+
+        /// <summary>
+        /// The angle at origin between the directions to first and second, in radians.
+        /// </summary>
+        public static double GetAngle3D(Point origin, Point first, Point second)
+        {
+            return new Vector(first - origin).GetAngleBetween(new Vector(second - origin));
+        }
+
+        /// <summary>
+        /// The angle at origin between the directions to first and second seen in plan (Z
+        /// dropped), in radians.
+        /// </summary>
+        public static double GetAngle2D(Point origin, Point first, Point second)
+        {
+            return GetAngle3D(new Point(origin.X, origin.Y), new Point(first.X, first.Y), new Point(second.X, second.Y));
+        }
+
+        /// <summary>
+        /// The point of each segment nearest to the other: index 0 on first, 1 on second. With
+        /// infinite set, the segments are taken as whole lines.
+        /// </summary>
+        public static Point[] GetClosestPointsBetweenTwoLineSegments3D(LineSegment first, LineSegment second, bool infinite)
+        {
+            Vector u = new Vector(first.Point2 - first.Point1);
+            Vector v = new Vector(second.Point2 - second.Point1);
+            Vector w = new Vector(first.Point1 - second.Point1);
+            double a = u.Dot(u), b = u.Dot(v), c = v.Dot(v), d = u.Dot(w), e = v.Dot(w);
+            double denominator = a * c - b * b;
+            double s = denominator > 1e-12 ? (b * e - c * d) / denominator : 0;
+            if (!infinite)
+            {
+                s = Math.Max(0, Math.Min(1, s));
+            }
+            double t = c > 1e-12 ? (b * s + e) / c : 0;
+            if (!infinite && (t < 0 || t > 1))
+            {
+                t = Math.Max(0, Math.Min(1, t));
+                s = a > 1e-12 ? Math.Max(0, Math.Min(1, (b * t - d) / a)) : 0;
+            }
+            return new[] { new Point(first.Point1 + u * s), new Point(second.Point1 + v * t) };
         }
     }
 }

@@ -145,5 +145,49 @@ namespace pelnovel
                 return RuntimeHelpers.GetHashCode(point);
             }
         }
+
+        /// <summary>
+        /// Adds points, line segments (both their points), point lists and parts in one call.
+        /// </summary>
+        public void Add(params object[] added)
+        {
+            foreach (object item in added)
+            {
+                if (item is LineSegment)
+                {
+                    Add(((LineSegment)item).Point1, ((LineSegment)item).Point2);
+                }
+                else if (item is List<Point>)
+                {
+                    Add((List<Point>)item);
+                }
+                else if (item is ModelObject)
+                {
+                    Add((ModelObject)item);
+                }
+                else
+                {
+                    AddPoint(item as Point);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sets the plane through origin with the given axes, all read in the current plane.
+        /// </summary>
+        public void Begin(Point origin, Vector axisX, Vector axisY)
+        {
+            Begin(new CoordinateSystem(origin, axisX, axisY));
+        }
+
+        public void RemoveAllPoints()
+        {
+            points.Clear();
+        }
+
+        public void RemoveAllModelObjects()
+        {
+            objects.Clear();
+        }
     }
 }

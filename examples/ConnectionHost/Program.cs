@@ -22,7 +22,7 @@ internal static class Program
         // The connection's attributes as the dialog applied them; unset ones get the host's defaults.
         Dictionary<string, object> attributes = new Dictionary<string, object>
         {
-            { "ConnectionType", 0 }, { "Gap", 10.0 }, { "FittingWhichEdge", 1 },
+            { "ConnectionType", 0 }, { "Gap", 10.0 }, { "CBFittingWhichEdge", 1 },
         };
         StructuresData data = new StructuresData();
         foreach (FieldInfo field in typeof(StructuresData).GetFields())
