@@ -161,11 +161,11 @@ namespace Tekla.Structures.Model
             return new ModelObjectEnumerator(ModelStore.SelectAll(o => o.TypeEnum == type));
         }
 
-        // The filter stands for a selection filter: it keeps the objects whose name is the filter's name (all when empty).
+        // An empty filter name keeps all objects of the type.
         public ModelObjectEnumerator GetFilteredObjectsWithType(ModelObject.ModelObjectEnum type, string filterName)
         {
             return new ModelObjectEnumerator(ModelStore.SelectAll(o => o.TypeEnum == type
-                && (string.IsNullOrEmpty(filterName) || string.Equals(ModelStore.ReportString(o, "NAME"), filterName))));
+                && (string.IsNullOrEmpty(filterName) || Operations.Operation.ObjectMatchesToFilter(o, filterName))));
         }
     }
 
@@ -343,12 +343,6 @@ namespace Tekla.Structures.Model
             }
         }
 
-        internal static string ReportString(ModelObject o, string name)
-        {
-            string value = string.Empty;
-            return o.GetReportProperty(name, ref value) ? value : null;
-        }
-
         // A deep copy; points pass through the matrix (vectors turn only).
         internal static object Copy(object o, Matrix m)
         {
@@ -460,9 +454,8 @@ namespace Tekla.Structures.Model.Operations
             return true;
         }
 
-        // A selection filter of the stand-in is a file <name>.SObjGrp in the model's attributes
-        // folder with one PROPERTY=VALUE line per condition; an object matches when its report
-        // properties give every value.
+        // A selection filter is the file <name>.SObjGrp in the model's attributes folder, one
+        // PROPERTY=VALUE line per condition; an object matches when its report properties give every value.
         public static bool ObjectMatchesToFilter(ModelObject modelObject, string filterName)
         {
             string file = Path.Combine(new Model().GetInfo().ModelPath, "attributes", filterName + ".SObjGrp");
