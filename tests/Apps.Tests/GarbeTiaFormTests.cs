@@ -1,0 +1,371 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using GarbeTia;
+using Tekla.Structures.Geometry3d;
+using Tekla.Structures.Model;
+using Xunit;
+
+namespace Apps.Tests
+{
+    /// <summary>
+    /// 005_GarbeTia's window, behind the licence check (Launcher.Main refuses there), on a stand-in
+    /// model holding parts, bolts, a weld, a rebar and their assemblies. Message boxes are read
+    /// and closed as the user would.
+    /// </summary>
+    public sealed class GarbeTiaWindow : IDisposable
+    {
+        // MainForm names the thread it is built on (as the program's main thread), so it is built once.
+        private static MainForm shared;
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "garbetia-" + Guid.NewGuid().ToString("N"), "Tower");
+        public readonly List<string> Messages = new List<string>();
+        public MainForm Form;
+        private System.Windows.Forms.Timer closer;
+
+        public GarbeTiaWindow()
+        {
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("TS_MODEL_PATH", Folder);
+            Beam column = new Beam(new Point(0, 0, 0), new Point(0, 0, 3000)) { Name = "COLUMN" };
+            column.Profile.ProfileString = "300*300";
+            column.Insert();
+            Beam beam = new Beam(new Point(0, 0, 3000), new Point(6000, 0, 3000)) { Name = "BEAM" };
+            beam.Profile.ProfileString = "200*400";
+            beam.Insert();
+            BoltArray bolts = new BoltArray { PartToBeBolted = column, PartToBoltTo = beam, FirstPosition = new Point(0, 0, 3000), SecondPosition = new Point(100, 0, 3000) };
+            bolts.AddBoltDistX(0);
+            bolts.AddBoltDistY(0);
+            bolts.Insert();
+            new Weld { MainObject = column, SecondaryObject = beam }.Insert();
+            SingleRebar rebar = new SingleRebar { Father = beam, Size = "12" };
+            rebar.Polygon.Points.Add(new Point(100, 0, 3100));
+            rebar.Polygon.Points.Add(new Point(5900, 0, 3100));
+            rebar.Insert();
+
+            Run(() =>
+            {
+                closer = new System.Windows.Forms.Timer { Interval = 50 };
+                closer.Tick += CloseMessageBoxes;
+                closer.Start();
+                if (shared == null)
+                {
+                    shared = new MainForm();
+                }
+                Form = shared;
+                Form.Show();
+                GarbeTiaFormTests.Wait(() => false, 1);
+            });
+        }
+
+        public void Run(Action job)
+        {
+            Environment.SetEnvironmentVariable("TS_MODEL_PATH", Folder);
+            Messages.Clear();
+            job();
+        }
+
+        public void Dispose()
+        {
+            Run(() =>
+            {
+                closer.Stop();
+                Form.Hide();
+            });
+        }
+
+        private void CloseMessageBoxes(object sender, EventArgs e)
+        {
+            foreach (Form open in GarbeTiaFormTests.OpenForms().ToList())
+            {
+                if (open.GetType().Name == "MessageBoxForm")
+                {
+                    FieldInfo text = open.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Messages.Add(text == null ? open.Text : (string)text.GetValue(open));
+                    open.BeginInvoke(new MethodInvoker(open.Close));
+                }
+            }
+        }
+    }
+
+    [Collection("Tekla model")]
+    public class GarbeTiaFormTests : IClassFixture<GarbeTiaWindow>
+    {
+        private readonly GarbeTiaWindow window;
+        private readonly MainForm form;
+        private readonly List<string> messages;
+        private readonly string folder;
+
+        public GarbeTiaFormTests(GarbeTiaWindow window)
+        {
+            this.window = window;
+            form = window.Form;
+            messages = window.Messages;
+            folder = window.Folder;
+        }
+
+        private void Run(Action job)
+        {
+            window.Run(job);
+        }
+
+        [Fact]
+        public void SaveSessionCollectsTheModelThenStopsAtTheHiddenSchema()
+        {
+            // J1: after collecting every object the session insert (hidden SQL) fails inside the
+            // session's transaction; the saving thread has no handler, so nothing is committed.
+            Run(() =>
+            {
+                Click("runButton");
+                Wait(() => Field<Thread>("dataThread") != null && !Field<Thread>("dataThread").IsAlive, 60);
+                Assert.Equal("s73684", Field<Control>("statusLabel2").Text);
+                Assert.True(File.Exists(Path.Combine(folder, "Towerrevision.db-journal")));
+            });
+        }
+
+        [Fact]
+        public void DeleteSessionEndsInTheHiddenSessionQuery()
+        {
+            // J2: the deletes and the session list are hidden SQL; the list reload shows SQLite's error.
+            Run(() =>
+            {
+                AddSessions();
+                Click("deleteDateButton");
+                Wait(() => messages.Count > 0, 20);
+                Assert.Contains(messages, message => message.Contains("SQLiteException") && message.Contains("s59507"));
+            });
+        }
+
+        [Fact]
+        public void PartsReportWritesTheWorkbookAndOpensTheGrid()
+        {
+            Run(() =>
+            {
+                AddSessions();
+                Field<TextBox>("outputPathTextBox").Text = "parts.xls";
+                Click("stopButton");
+                Wait(() => !Field<Thread>("compareThread").IsAlive, 60);
+                Assert.Contains("Tower", ReportText("parts"));
+                Assert.Contains(OpenForms(), open => open is ReportForm && open.Visible);
+            });
+        }
+
+        [Fact]
+        public void AssemblyReportRunsToItsCompletion()
+        {
+            Run(() =>
+            {
+                AddSessions();
+                Field<TextBox>("boltsOutputTextBox").Text = "assemblies.xls";
+                Click("boltsExportButton");
+                WaitForWorker();
+                Assert.Equal("s236", Field<Control>("statusLabel2").Text);
+                Assert.True(Field<Control>("boltsExportButton").Enabled);
+            });
+        }
+
+        [Fact]
+        public void BoltReportWritesTheUserNamedFile()
+        {
+            Run(() =>
+            {
+                AddSessions();
+                Field<TextBox>("filePathTextBox").Text = "bolts.txt";
+                Click("browseButton2");
+                WaitForWorker();
+                Assert.Contains("Tower", ReportText("bolts (2024-01-01 10:00:00 - 2024-01-02 11:00:00).txt"));
+            });
+        }
+
+        [Fact]
+        public void WeldReportWritesTheWorkbook()
+        {
+            Run(() =>
+            {
+                AddSessions();
+                Field<TextBox>("modelPathTextBox").Text = "welds.xls";
+                Click("actionButton2");
+                WaitForWorker();
+                Assert.Contains("Tower", ReportText("welds"));
+            });
+        }
+
+        [Fact]
+        public void RebarReportWritesTheWorkbook()
+        {
+            Run(() =>
+            {
+                AddSessions();
+                Field<TextBox>("aboutFileTextBox").Text = "rebars.xls";
+                Click("aboutExportButton");
+                WaitForWorker();
+                Assert.Contains("Revision Report", ReportText("rebars"));
+            });
+        }
+
+        [Fact]
+        public void StampingChangedPartsRunsToItsEnd()
+        {
+            // J8: with no saved snapshot nothing has changed, so no part gets the stamp.
+            Run(() =>
+            {
+                AddSessions();
+                Field<TextBox>("reportTextBox").Text = "REVISION";
+                Click("firstModeButton");
+                Wait(() => Field<Control>("deleteDateButton").Enabled, 60);
+                string stamp = string.Empty;
+                Assert.False(ModelParts()[0].GetUserProperty("REVISION", ref stamp));
+            });
+        }
+
+        [Fact]
+        public void UdaReportEndsInTheCodesMessagesForTheMissingSessions()
+        {
+            // J9: the session dates come from tables the hidden schema never makes (or, after another
+            // job, from a connection that job left open); each failure ends in the code's message.
+            Run(() =>
+            {
+                AddSessions();
+                Click("udaRunButton");
+                Wait(() => messages.Count > 0, 60);
+                Wait(() => Field<Control>("deleteDateButton").Enabled, 60);
+                Assert.Contains(messages, message => message.StartsWith("System."));
+            });
+        }
+
+        [Fact]
+        public void RemoveMarkersDeletesTheMarkerBeams()
+        {
+            Run(() =>
+            {
+                Part marker = form.CreateDeletedPart(new Point(0, 0, 0), new Point(1000, 0, 0));
+                Field<List<ModelObject>>("modelObjects").Add(marker);
+                Click("exportOpenButton");
+                Assert.Null(new Model().SelectModelObject(marker.Identifier));
+            });
+        }
+
+        [Fact]
+        public void ColumnListKeepsTheOrderTheUserGives()
+        {
+            // J11: loaded settings fill the part columns; moving one down is saved back.
+            Run(() =>
+            {
+                Field<TextBox>("sessionNameTextBox").Text = "0,1";
+                object saveLoad = Field<object>("saveLoad");
+                ((EventHandler)saveLoad.GetType().GetField("AttributesLoaded", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(saveLoad))(saveLoad, EventArgs.Empty);
+                ListBox chosen = Field<ListBox>("reportItemsList");
+                Assert.Equal(2, chosen.Items.Count);
+                object first = chosen.Items[0];
+                chosen.SelectedIndex = 0;
+                Click("sessionHistoryButton");
+                Assert.Equal(first, chosen.Items[1]);
+                Assert.Equal("1,0,", Field<TextBox>("sessionNameTextBox").Text);
+            });
+        }
+
+        [Fact]
+        public void ReportGridListsNewAndDeletedReinforcement()
+        {
+            Run(() =>
+            {
+                ReportForm grid = Field<ReportForm>("reportForm");
+                ArrayList added = new ArrayList { new ArrayList { "7" } };
+                ArrayList deleted = new ArrayList { new ArrayList { "8" } };
+                grid.BuildReport(new ArrayList(), added, deleted, new Model(), new List<string>());
+                Assert.Equal(2, grid.reportGrid.Rows.Count);
+                Assert.Equal("albl_New_reinforcement", grid.reportGrid.Rows[0].HeaderCell.Value);
+                Assert.Equal("albl_Deleted_reinforcement", grid.reportGrid.Rows[1].HeaderCell.Value);
+            });
+        }
+
+        private List<Part> ModelParts()
+        {
+            List<Part> parts = new List<Part>();
+            foreach (ModelObject item in new Model().GetModelObjectSelector().GetAllObjectsWithType(ModelObject.ModelObjectEnum.BEAM))
+            {
+                parts.Add((Part)item);
+            }
+            return parts;
+        }
+
+        // The report the job wrote: its name holds the name the user gave (the rest of the name
+        // is made of hidden pieces).
+        private string ReportText(string userName)
+        {
+            string text = string.Empty;
+            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(folder), "*", SearchOption.AllDirectories))
+            {
+                if (Path.GetFileName(file).Contains(userName))
+                {
+                    text += File.ReadAllText(file);
+                }
+            }
+            return text;
+        }
+
+        private void WaitForWorker()
+        {
+            FieldInfo worker = typeof(MainForm).GetField("backgroundWorker", BindingFlags.Static | BindingFlags.NonPublic);
+            Wait(() => !((System.ComponentModel.BackgroundWorker)worker.GetValue(null)).IsBusy, 60);
+            Wait(() => false, 1);
+        }
+
+        // Two saved sessions as LoadRevisionDates lists them (their query is hidden, so none are
+        // listed here): the old one picked on the right, the new one on the left.
+        private void AddSessions()
+        {
+            List<string> names = Field<List<string>>("listNames");
+            names.Clear();
+            Field<ListBox>("rightListBox").Items.Clear();
+            Field<ListBox>("leftListBox").Items.Clear();
+            Field<ComboBox>("oldUDADatecomboBox").Items.Clear();
+            Field<ComboBox>("newUDADatecomboBox").Items.Clear();
+            foreach (string session in new[] { "2024-01-01 10:00:00", "2024-01-02 11:00:00" })
+            {
+                names.Add(session);
+                Field<ListBox>("rightListBox").Items.Add(session);
+                Field<ListBox>("leftListBox").Items.Add(session);
+                Field<ComboBox>("oldUDADatecomboBox").Items.Add(session);
+                Field<ComboBox>("newUDADatecomboBox").Items.Add(session);
+            }
+            Field<ListBox>("rightListBox").SelectedIndex = 0;
+            Field<ListBox>("leftListBox").SelectedIndex = 1;
+            Field<ComboBox>("oldUDADatecomboBox").SelectedIndex = 0;
+            Field<ComboBox>("newUDADatecomboBox").SelectedIndex = 1;
+        }
+
+        private void Click(string control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<Control>(control), new object[] { EventArgs.Empty });
+        }
+
+        private T Field<T>(string name)
+        {
+            return (T)typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
+        }
+
+        internal static void Wait(Func<bool> done, int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        internal static IEnumerable<Form> OpenForms()
+        {
+            foreach (Form open in Application.OpenForms)
+            {
+                yield return open;
+            }
+        }
+    }
+}
+
