@@ -68,18 +68,18 @@ internal class AttributeWriter
     }
 
     /// <summary>
-    /// Takes the attribute names from the bound text boxes; an unbound box keeps the last name.
+    /// Takes the attribute names from the bound text boxes.
     /// </summary>
     public void ReadValues()
     {
-        this.timeName = ReadName(this.timeBox, this.timeName);
-        this.angleName = ReadName(this.angleBox, this.angleName);
-        this.dateName = ReadName(this.dateBox, this.dateName);
-        this.categoryName = ReadName(this.categoryBox, this.categoryName);
-        this.titleName = ReadName(this.titleBox, this.titleName);
-        this.weightName = ReadName(this.weightBox, this.weightName);
-        this.numberName = ReadName(this.numberBox, this.numberName);
-        this.groupName = ReadName(this.groupBox, this.groupName);
+        this.timeName = this.timeBox.Text.Trim();
+        this.angleName = this.angleBox.Text.Trim();
+        this.dateName = this.dateBox.Text.Trim();
+        this.categoryName = this.categoryBox.Text.Trim();
+        this.titleName = this.titleBox.Text.Trim();
+        this.weightName = this.weightBox.Text.Trim();
+        this.numberName = this.numberBox.Text.Trim();
+        this.groupName = this.groupBox.Text.Trim();
     }
 
     /// <summary>
@@ -153,11 +153,6 @@ internal class AttributeWriter
     public bool azy(ModelObject modelObject, string title)
     {
         return modelObject.SetUserProperty(this.titleName, title);
-    }
-
-    private static string ReadName(TextBox box, string current)
-    {
-        return box == null ? current : box.Text.Trim();
     }
 
     private static int? ReadInt(ModelObject modelObject, string name)
