@@ -142,15 +142,15 @@ namespace pelnovel
                 List<Point> outline = new List<Point> { remaining[0].Point1 };
                 Point end = remaining[0].Point2;
                 remaining.RemoveAt(0);
-                while (!IsSame(end, outline[0]))
+                while (!Geo.CompareTwoPoints3D(end, outline[0]))
                 {
-                    int index = remaining.FindIndex(segment => IsSame(segment.Point1, end) || IsSame(segment.Point2, end));
+                    int index = remaining.FindIndex(segment => Geo.CompareTwoPoints3D(segment.Point1, end) || Geo.CompareTwoPoints3D(segment.Point2, end));
                     if (index < 0)
                     {
                         break;
                     }
                     outline.Add(end);
-                    end = IsSame(remaining[index].Point1, end) ? remaining[index].Point2 : remaining[index].Point1;
+                    end = Geo.CompareTwoPoints3D(remaining[index].Point1, end) ? remaining[index].Point2 : remaining[index].Point1;
                     remaining.RemoveAt(index);
                 }
                 if (outline.Count > 2)
@@ -159,11 +159,6 @@ namespace pelnovel
                 }
             }
             return outlines;
-        }
-
-        private static bool IsSame(Point first, Point second)
-        {
-            return Compare.ZR(Distance.PointToPoint(first, second));
         }
     }
 }
