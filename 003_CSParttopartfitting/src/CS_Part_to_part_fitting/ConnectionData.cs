@@ -58,11 +58,11 @@ namespace CS_Part_to_part_fitting
         }
 
         /// <summary>
-        /// Cuts are made only while the model is reachable and both beams were found.
+        /// Cuts are made only while the model is reachable.
         /// </summary>
         public bool anl
         {
-            get { return ank.GetConnectionStatus() && lt != null && lu != null; }
+            get { return ank.GetConnectionStatus(); }
         }
 
         static int Value(CS_Part_to_part_fitting_Net_j003Plugin plugin, int value, int defaultValue)
