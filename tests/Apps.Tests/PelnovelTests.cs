@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -95,6 +96,29 @@ namespace Apps.Tests
             message.Invoke((MethodInvoker)message.Close);
             WaitFor(() => OpenForm(f => f == message || f is SerialNumberDialog) == null ? string.Empty : null);
             Assert.False(security.ObtainPermission(false));
+        }
+
+        [Fact]
+        public void LocalizationFindsKnownKeysAndKeepsOthers()
+        {
+            string ail = Path.Combine(Path.GetTempPath(), "PelnovelTests.ail");
+            File.WriteAllLines(ail, new[]
+            {
+                "string_utf8 albl_ok =",
+                "{",
+                "    entry = (\"enu\", \"OK\");",
+                "    entry = (\"deu\", \"Gut\");",
+                "};"
+            });
+            CSLocalization localization = new CSLocalization(ail);
+            Assert.Equal("OK", localization.GetText("albl_ok"));
+            Assert.Equal("albl_cancel", localization.GetText("albl_cancel"));
+            Assert.Equal("Cancel", localization.GetText("albl_cancel", "Cancel"));
+
+            // Without the file every label falls back to English, and a hidden text stays its token.
+            CSLocalization empty = new CSLocalization("");
+            Assert.Equal("OK", empty.GetText("albl_ok", "OK"));
+            Assert.Equal("s1263", empty.GetText(StringTable.aju(1263), StringTable.aju(1276)));
         }
     }
 }
