@@ -117,53 +117,57 @@ namespace Tekla.Structures.Model
         }
     }
 
-    public class BoltArray : BoltGroup
+    // The x and y distance lists that BoltArray and BoltXYList share; each reads them in its own way.
+    public abstract class BoltDistanceGroup : BoltGroup
     {
-        private readonly ArrayList distX = new ArrayList();
-        private readonly ArrayList distY = new ArrayList();
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.BOLT_ARRAY; }
-        }
+        protected readonly ArrayList DistX = new ArrayList();
+        protected readonly ArrayList DistY = new ArrayList();
 
         public bool AddBoltDistX(double distance)
         {
-            distX.Add(distance);
+            DistX.Add(distance);
             return true;
         }
 
         public bool AddBoltDistY(double distance)
         {
-            distY.Add(distance);
+            DistY.Add(distance);
             return true;
         }
 
         public double GetBoltDistX(int index)
         {
-            return (double)distX[index];
+            return (double)DistX[index];
         }
 
         public double GetBoltDistY(int index)
         {
-            return (double)distY[index];
+            return (double)DistY[index];
         }
 
         public int GetBoltDistXCount()
         {
-            return distX.Count;
+            return DistX.Count;
         }
 
         public int GetBoltDistYCount()
         {
-            return distY.Count;
+            return DistY.Count;
+        }
+    }
+
+    public class BoltArray : BoltDistanceGroup
+    {
+        internal override ModelObjectEnum TypeEnum
+        {
+            get { return ModelObjectEnum.BOLT_ARRAY; }
         }
 
         // The distances are the spaces between bolts: rows start at the first position, columns are centred.
         internal override List<Point> LocalPositions()
         {
-            List<double> xs = Steps(distX);
-            List<double> ys = Steps(distY);
+            List<double> xs = Steps(DistX);
+            List<double> ys = Steps(DistY);
             double shift = ys.Last() / 2.0;
             return xs.SelectMany(x => ys.Select(y => new Point(x, y - shift, 0.0))).ToList();
         }
@@ -179,53 +183,18 @@ namespace Tekla.Structures.Model
         }
     }
 
-    public class BoltXYList : BoltGroup
+    public class BoltXYList : BoltDistanceGroup
     {
-        private readonly ArrayList distX = new ArrayList();
-        private readonly ArrayList distY = new ArrayList();
-
         internal override ModelObjectEnum TypeEnum
         {
             get { return ModelObjectEnum.BOLT_XYLIST; }
         }
 
-        public bool AddBoltDistX(double distance)
-        {
-            distX.Add(distance);
-            return true;
-        }
-
-        public bool AddBoltDistY(double distance)
-        {
-            distY.Add(distance);
-            return true;
-        }
-
-        public double GetBoltDistX(int index)
-        {
-            return (double)distX[index];
-        }
-
-        public double GetBoltDistY(int index)
-        {
-            return (double)distY[index];
-        }
-
-        public int GetBoltDistXCount()
-        {
-            return distX.Count;
-        }
-
-        public int GetBoltDistYCount()
-        {
-            return distY.Count;
-        }
-
         // Each bolt at its own x and y.
         internal override List<Point> LocalPositions()
         {
-            int n = Math.Min(distX.Count, distY.Count);
-            return Enumerable.Range(0, n).Select(i => new Point((double)distX[i], (double)distY[i], 0.0)).ToList();
+            int n = Math.Min(DistX.Count, DistY.Count);
+            return Enumerable.Range(0, n).Select(i => new Point((double)DistX[i], (double)DistY[i], 0.0)).ToList();
         }
     }
 
