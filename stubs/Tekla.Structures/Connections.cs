@@ -52,8 +52,6 @@ namespace Tekla.Structures.Model
         public double SlottedHoleX { get; set; }
         public double SlottedHoleY { get; set; }
         public BoltRotateSlotsEnum RotateSlots { get; set; }
-        private ArrayList otherPartsToBolt = new ArrayList();
-
         protected BoltGroup()
         {
             FirstPosition = new Point();
@@ -62,20 +60,15 @@ namespace Tekla.Structures.Model
             Bolt = true;
         }
 
-        public bool AddOtherPartToBolt(Part part)
-        {
-            otherPartsToBolt.Add(part);
-            return true;
-        }
-
+        // Nothing here bolts a third part, so there are none.
         public ArrayList GetOtherPartsToBolt()
         {
-            return new ArrayList(otherPartsToBolt);
+            return new ArrayList();
         }
 
         internal override bool IsChildOf(int id)
         {
-            return Is(PartToBeBolted, id) || Is(PartToBoltTo, id) || otherPartsToBolt.Cast<ModelObject>().Any(p => Is(p, id)) || base.IsChildOf(id);
+            return Is(PartToBeBolted, id) || Is(PartToBoltTo, id) || base.IsChildOf(id);
         }
 
         // The bolts in the group's own coordinates: x along First-SecondPosition, y across.

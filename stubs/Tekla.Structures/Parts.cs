@@ -584,17 +584,6 @@ namespace Tekla.Structures.Model
             return MainPartId == 0 ? null : ModelStore.SelectCopy(MainPartId);
         }
 
-        public bool SetMainPart(Part part)
-        {
-            if (MainPartId != 0 && MainPartId != part.Identifier.ID)
-            {
-                SecondaryIds.Add(MainPartId);
-            }
-            SecondaryIds.Remove(part.Identifier.ID);
-            MainPartId = part.Identifier.ID;
-            return true;
-        }
-
         public ArrayList GetSecondaries()
         {
             return new ArrayList(SecondaryIds.Select(ModelStore.SelectCopy).Where(o => o != null).ToList());
