@@ -13,14 +13,12 @@ using Tekla.Structures.Model;
 namespace Tekla.Structures.Dialog
 {
     /// <summary>
-    /// Keeps, per control, the attribute name its value is stored under, the attribute type, the
+    /// Keeps, per control, the attribute name its value is stored under, the
     /// property that holds the value, and whether it is a filter check box of that attribute.
     /// </summary>
     public class StructuresExtender : System.ComponentModel.Component
     {
         private readonly Dictionary<object, string> attributeNames = new Dictionary<object, string>();
-
-        private readonly Dictionary<object, string> attributeTypeNames = new Dictionary<object, string>();
 
         private readonly Dictionary<object, string> bindPropertyNames = new Dictionary<object, string>();
 
@@ -37,15 +35,9 @@ namespace Tekla.Structures.Dialog
             return attributeNames.TryGetValue(obj, out name) ? name : null;
         }
 
+        // Nothing reads the attribute type back, so it is not kept.
         public void SetAttributeTypeName(object obj, string name)
         {
-            Set(attributeTypeNames, obj, name);
-        }
-
-        public string GetAttributeTypeName(object obj)
-        {
-            string name;
-            return attributeTypeNames.TryGetValue(obj, out name) ? name : null;
         }
 
         public void SetBindPropertyName(object obj, string name)
@@ -69,11 +61,6 @@ namespace Tekla.Structures.Dialog
             {
                 filters.Remove(obj);
             }
-        }
-
-        public bool GetIsFilter(object obj)
-        {
-            return filters.Contains(obj);
         }
 
         /// <summary>The controls that hold a value under an attribute name (filter boxes left out).</summary>
