@@ -48,43 +48,7 @@ namespace Tekla.Structures.Catalogs
         }
     }
 
-    public class CatalogEnumerator<T> : IEnumerator
-    {
-        private readonly List<T> items;
-        private int index = -1;
-
-        internal CatalogEnumerator(List<T> items)
-        {
-            this.items = items;
-        }
-
-        public T Current
-        {
-            get { return index >= 0 && index < items.Count ? items[index] : default(T); }
-        }
-
-        object IEnumerator.Current
-        {
-            get { return Current; }
-        }
-
-        public bool MoveNext()
-        {
-            return ++index < items.Count;
-        }
-
-        public void Reset()
-        {
-            index = -1;
-        }
-
-        public int GetSize()
-        {
-            return items.Count;
-        }
-    }
-
-    public class RebarItemEnumerator : CatalogEnumerator<RebarItem>
+    public class RebarItemEnumerator : ItemEnumerator<RebarItem>
     {
         internal RebarItemEnumerator(List<RebarItem> items)
             : base(items)
@@ -92,7 +56,7 @@ namespace Tekla.Structures.Catalogs
         }
     }
 
-    public class MaterialItemEnumerator : CatalogEnumerator<MaterialItem>
+    public class MaterialItemEnumerator : ItemEnumerator<MaterialItem>
     {
         internal MaterialItemEnumerator(List<MaterialItem> items)
             : base(items)

@@ -106,42 +106,14 @@ namespace Tekla.Structures.Model
         }
     }
 
-    public class ModelObjectEnumerator : IEnumerator, IEnumerable
+    public class ModelObjectEnumerator : ItemEnumerator<ModelObject>, IEnumerable
     {
-        private readonly List<ModelObject> items;
-        private int index = -1;
-
         internal ModelObjectEnumerator(IEnumerable<ModelObject> objects)
+            : base(objects.ToList())
         {
-            items = objects.ToList();
         }
 
         public bool SelectInstances { get; set; }
-
-        public ModelObject Current
-        {
-            get { return index >= 0 && index < items.Count ? items[index] : null; }
-        }
-
-        object IEnumerator.Current
-        {
-            get { return Current; }
-        }
-
-        public bool MoveNext()
-        {
-            return ++index < items.Count;
-        }
-
-        public void Reset()
-        {
-            index = -1;
-        }
-
-        public int GetSize()
-        {
-            return items.Count;
-        }
 
         public IEnumerator GetEnumerator()
         {

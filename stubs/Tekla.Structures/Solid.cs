@@ -228,38 +228,7 @@ namespace Tekla.Structures.Solid
         }
     }
 
-    public class SolidEnumerator<T> : IEnumerator
-    {
-        private readonly List<T> items;
-        private int index = -1;
-
-        internal SolidEnumerator(List<T> items)
-        {
-            this.items = items;
-        }
-
-        public T Current
-        {
-            get { return index >= 0 && index < items.Count ? items[index] : default(T); }
-        }
-
-        object IEnumerator.Current
-        {
-            get { return Current; }
-        }
-
-        public bool MoveNext()
-        {
-            return ++index < items.Count;
-        }
-
-        public void Reset()
-        {
-            index = -1;
-        }
-    }
-
-    public class FaceEnumerator : SolidEnumerator<Face>
+    public class FaceEnumerator : ItemEnumerator<Face>
     {
         internal FaceEnumerator(List<Face> faces)
             : base(faces)
@@ -267,7 +236,7 @@ namespace Tekla.Structures.Solid
         }
     }
 
-    public class LoopEnumerator : SolidEnumerator<Loop>
+    public class LoopEnumerator : ItemEnumerator<Loop>
     {
         internal LoopEnumerator(List<Loop> loops)
             : base(loops)
@@ -275,7 +244,7 @@ namespace Tekla.Structures.Solid
         }
     }
 
-    public class VertexEnumerator : SolidEnumerator<Point>
+    public class VertexEnumerator : ItemEnumerator<Point>
     {
         internal VertexEnumerator(List<Point> vertices)
             : base(vertices)

@@ -1,5 +1,7 @@
-// Stand-in for the Tekla Structures API (not the real product): the host's main window, settings and shared enums.
+// Stand-in for the Tekla Structures API (not the real product): the host's main window, settings, shared enums and the list enumerator the others build on.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace Tekla.Structures
@@ -35,6 +37,43 @@ namespace Tekla.Structures
             }
             value = v;
             return true;
+        }
+    }
+
+    // A list read one item at a time: the base of the model's, the catalogs' and the solids' enumerators.
+    public class ItemEnumerator<T> : IEnumerator
+    {
+        private readonly List<T> items;
+        private int index = -1;
+
+        internal ItemEnumerator(List<T> items)
+        {
+            this.items = items;
+        }
+
+        public T Current
+        {
+            get { return index >= 0 && index < items.Count ? items[index] : default(T); }
+        }
+
+        object IEnumerator.Current
+        {
+            get { return Current; }
+        }
+
+        public bool MoveNext()
+        {
+            return ++index < items.Count;
+        }
+
+        public void Reset()
+        {
+            index = -1;
+        }
+
+        public int GetSize()
+        {
+            return items.Count;
         }
     }
 
