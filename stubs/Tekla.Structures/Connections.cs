@@ -13,20 +13,16 @@ namespace Tekla.Structures.Model
         public enum BoltTypeEnum
         {
             BOLT_TYPE_WORKSHOP,
-            BOLT_TYPE_SITE,
         }
 
         public enum BoltHoleTypeEnum
         {
             HOLE_TYPE_OVERSIZED,
-            HOLE_TYPE_SLOTTED,
         }
 
         public enum BoltRotateSlotsEnum
         {
             ROTATE_SLOTS_ODD,
-            ROTATE_SLOTS_EVEN,
-            ROTATE_SLOTS_PARALLEL,
         }
 
         public Part PartToBeBolted { get; set; }
@@ -271,29 +267,16 @@ namespace Tekla.Structures.Model
         public enum WeldProcessTypeEnum
         {
             WELD_PROCESS_NONE,
-            WELD_PROCESS_SMAW,
-            WELD_PROCESS_GMAW,
-            WELD_PROCESS_FCAW,
-            WELD_PROCESS_SAW,
-            WELD_PROCESS_GTAW,
         }
 
         public enum WeldElectrodeClassificationEnum
         {
             WELD_ELECTRODE_CLASSIFICATION_NONE,
-            WELD_ELECTRODE_CLASSIFICATION_E60XX,
-            WELD_ELECTRODE_CLASSIFICATION_E70XX,
-            WELD_ELECTRODE_CLASSIFICATION_E80XX,
         }
 
         public enum WeldNDTInspectionEnum
         {
             WELD_NDT_INSPECTION_NONE,
-            WELD_NDT_INSPECTION_A,
-            WELD_NDT_INSPECTION_B,
-            WELD_NDT_INSPECTION_C,
-            WELD_NDT_INSPECTION_D,
-            WELD_NDT_INSPECTION_E,
         }
 
         public ModelObject MainObject { get; set; }

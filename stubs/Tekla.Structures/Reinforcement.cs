@@ -14,10 +14,6 @@ namespace Tekla.Structures.Model
         public enum RebarHookShapeEnum
         {
             NO_HOOK,
-            HOOK_90_DEGREES,
-            HOOK_135_DEGREES,
-            HOOK_180_DEGREES,
-            CUSTOM_HOOK,
         }
 
         public RebarHookShapeEnum Shape { get; set; }
@@ -53,7 +49,6 @@ namespace Tekla.Structures.Model
         public enum RebarOffsetTypeEnum
         {
             OFFSET_TYPE_COVER_THICKNESS,
-            OFFSET_TYPE_LEG_LENGTH,
         }
 
         public string Name { get; set; }
@@ -177,26 +172,16 @@ namespace Tekla.Structures.Model
         public enum RebarGroupSpacingTypeEnum
         {
             SPACING_TYPE_UNDEFINED,
-            SPACING_TYPE_EXACT_SPACINGS,
-            SPACING_TYPE_EXACT_NUMBER,
-            SPACING_TYPE_TARGET_SPACE,
-            SPACING_TYPE_EXACT_SPACE_FLEX_AT_START,
-            SPACING_TYPE_EXACT_SPACE_FLEX_AT_END,
         }
 
         public enum ExcludeTypeEnum
         {
             EXCLUDE_TYPE_NONE,
-            EXCLUDE_TYPE_FIRST,
-            EXCLUDE_TYPE_LAST,
-            EXCLUDE_TYPE_BOTH,
         }
 
         public enum RebarGroupStirrupTypeEnum
         {
             STIRRUP_TYPE_POLYGONAL,
-            STIRRUP_TYPE_TAPERED_CURVED,
-            STIRRUP_TYPE_SPIRAL,
         }
 
         public string Size { get; set; }
@@ -252,20 +237,16 @@ namespace Tekla.Structures.Model
         public enum RebarMeshTypeEnum
         {
             RECTANGULAR_MESH,
-            POLYGON_MESH,
-            BENT_MESH,
         }
 
         public enum LongitudinalSpacingMethodEnum
         {
             SPACING_TYPE_SAME_DISTANCE,
-            SPACING_TYPE_VARIABLE_DISTANCE,
         }
 
         public enum RebarMeshCrossBarLocationEnum
         {
             LOCATION_TYPE_ABOVE,
-            LOCATION_TYPE_BELOW,
         }
 
         public string CatalogName { get; set; }
