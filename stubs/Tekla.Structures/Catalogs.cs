@@ -87,10 +87,7 @@ namespace Tekla.Structures.Catalogs
             PROFILE_U,
             PROFILE_D,
             PROFILE_PD,
-            PROFILE_P,
             PROFILE_PL,
-            PROFILE_C,
-            PROFILE_T,
         }
 
         public ProfileItemTypeEnum ProfileItemType { get; set; }

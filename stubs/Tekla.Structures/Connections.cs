@@ -261,7 +261,6 @@ namespace Tekla.Structures.Model
         {
             CONTINUOUS,
             CHAIN_INTERMITTENT,
-            STAGGERED_INTERMITTENT,
         }
 
         public enum WeldProcessTypeEnum
@@ -336,10 +335,6 @@ namespace Tekla.Structures.Model
         {
             WELD_POSITION_PLUS_X,
             WELD_POSITION_MINUS_X,
-            WELD_POSITION_PLUS_Y,
-            WELD_POSITION_MINUS_Y,
-            WELD_POSITION_PLUS_Z,
-            WELD_POSITION_MINUS_Z,
         }
 
         public WeldPositionEnum Position { get; set; }

@@ -11,8 +11,6 @@ namespace Tekla.Structures.Model
         public enum BooleanTypeEnum
         {
             BOOLEAN_CUT,
-            BOOLEAN_ADD,
-            BOOLEAN_WELDPREP,
         }
 
         public BooleanTypeEnum Type { get; set; }

@@ -80,17 +80,11 @@ namespace Tekla.Structures
     public enum PositionTypeEnum
     {
         COLLISION_PLANE,
-        BOX_PLANE,
-        MIDDLE_PLANE,
-        GUSSET_PLANE,
     }
 
     public enum AutoDirectionTypeEnum
     {
-        AUTODIR_NA,
         AUTODIR_BASIC,
-        AUTODIR_DETAIL,
-        AUTODIR_FROM_ATTRIBUTE_FILE,
     }
 }
 

@@ -69,10 +69,6 @@ namespace Tekla.Structures.Model.UI
         public enum PickObjectsEnum
         {
             PICK_N_OBJECTS,
-            PICK_N_PARTS,
-            PICK_N_WELDS,
-            PICK_N_BOLTGROUPS,
-            PICK_N_REINFORCEMENTS,
         }
 
         public ModelObjectEnumerator PickObjects(PickObjectsEnum type, string prompt)
