@@ -226,10 +226,10 @@ namespace Tekla.Structures.Geometry3d
         }
     }
 
-    public static class MatrixFactory
+    internal static class MatrixFactory
     {
         // Local coordinates of the coordinate system -> global.
-        public static Matrix FromCoordinateSystem(CoordinateSystem cs)
+        internal static Matrix FromCoordinateSystem(CoordinateSystem cs)
         {
             Vector x = cs.AxisX.GetNormal();
             Vector z = x.Cross(cs.AxisY).GetNormal();
@@ -249,7 +249,7 @@ namespace Tekla.Structures.Geometry3d
         }
 
         // Global coordinates -> local coordinates of the coordinate system.
-        public static Matrix ToCoordinateSystem(CoordinateSystem cs)
+        internal static Matrix ToCoordinateSystem(CoordinateSystem cs)
         {
             Matrix r = FromCoordinateSystem(cs).GetTranspose();
             Point t = r.TransformVector(cs.Origin);
