@@ -32,7 +32,6 @@ namespace Fusion
             {
                 view.IsShown = true;
                 view.Location = location;
-                view.ShowWithOthers = showWithOthers;
             }
         }
 

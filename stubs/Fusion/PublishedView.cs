@@ -21,7 +21,5 @@ namespace Fusion
         public bool IsTabVisible { get; set; }
 
         public string Location { get; set; }
-
-        public bool ShowWithOthers { get; set; }
     }
 }

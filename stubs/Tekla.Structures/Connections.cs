@@ -406,17 +406,15 @@ namespace Tekla.Structures.Model
         public string Name { get; set; }
         public int Number { get; set; }
         internal readonly Dictionary<string, object> Attributes = new Dictionary<string, object>();
-        internal string AttributeFile;
 
         protected BaseComponent()
         {
             Name = string.Empty;
         }
 
-        // Remembers the attribute file; true when the model's attributes folder holds it.
+        // True when the model's attributes folder holds the attribute file.
         public bool LoadAttributesFromFile(string fileName)
         {
-            AttributeFile = fileName;
             string folder = Path.Combine(new Model().GetInfo().ModelPath, "attributes");
             return Directory.Exists(folder) && Directory.GetFiles(folder, fileName + ".*").Length > 0;
         }

@@ -191,8 +191,6 @@ namespace Tekla.Structures.Model
         private static readonly SortedDictionary<int, ModelObject> objects = new SortedDictionary<int, ModelObject>();
         private static int lastId;
         internal static TransformationPlane CurrentPlane = new TransformationPlane();
-        // Set by the plug-in host while a component runs: what it inserts becomes the component's children.
-        internal static int CurrentComponentId;
         internal static readonly List<ModelObject> Selection = new List<ModelObject>();
         internal static readonly List<string> Records = new List<string>();
 

@@ -29,7 +29,6 @@ namespace Tekla.Structures.Model
 
         public Identifier Identifier { get; set; }
         internal Hashtable UserProperties = new Hashtable();
-        internal int FatherComponentId;
 
         protected ModelObject()
         {
@@ -43,7 +42,6 @@ namespace Tekla.Structures.Model
 
         public virtual bool Insert()
         {
-            FatherComponentId = ModelStore.CurrentComponentId;
             return ModelStore.Insert(this);
         }
 
@@ -62,10 +60,10 @@ namespace Tekla.Structures.Model
             return ModelStore.Delete(this);
         }
 
-        // The father relations: booleans, rebars, bolts, welds and what a component inserted.
+        // The father relations: booleans, rebars, bolts and welds name their fathers.
         internal virtual bool IsChildOf(int id)
         {
-            return FatherComponentId != 0 && FatherComponentId == id;
+            return false;
         }
 
         internal static bool Is(ModelObject o, int id)
