@@ -482,16 +482,7 @@ namespace Tekla.Structures.Model
         // The contour's normal (Newell), pointing to the side from which the points turn counter-clockwise.
         internal Vector Normal()
         {
-            Vector n = new Vector();
-            List<Point> p = Contour.ContourPoints.Cast<Point>().ToList();
-            for (int i = 0; i < p.Count; i++)
-            {
-                Point a = p[i];
-                Point b = p[(i + 1) % p.Count];
-                n.X += (a.Y - b.Y) * (a.Z + b.Z);
-                n.Y += (a.Z - b.Z) * (a.X + b.X);
-                n.Z += (a.X - b.X) * (a.Y + b.Y);
-            }
+            Vector n = Solid.Prism.Normal(Contour.ContourPoints.Cast<Point>().ToList());
             return n.GetLength() > 0.0 ? n.GetNormal() : new Vector(0, 0, 1);
         }
 
