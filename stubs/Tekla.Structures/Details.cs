@@ -69,8 +69,6 @@ namespace Tekla.Structures.Model
         private Point startPoint = new Point();
         private Point endPoint = new Point();
 
-        public string Name { get; set; }
-
         public bool SetInputPositions(Point start, Point end)
         {
             startPoint = start;
@@ -90,8 +88,6 @@ namespace Tekla.Structures.Model
     {
         private Point startPoint = new Point();
         private Point endPoint = new Point();
-
-        public string Name { get; set; }
 
         public bool SetInputPositions(Point start, Point end)
         {
