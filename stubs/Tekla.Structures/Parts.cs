@@ -99,19 +99,12 @@ namespace Tekla.Structures.Model
         public double RotationOffset { get; set; }
     }
 
+    // The chamfer is not kept: nothing reads it back.
     public class ContourPoint : Point
     {
-        public Chamfer Chamfer { get; set; }
-
-        public ContourPoint()
-        {
-            Chamfer = new Chamfer();
-        }
-
         public ContourPoint(Point point, Chamfer chamfer)
             : base(point)
         {
-            Chamfer = chamfer ?? new Chamfer();
         }
     }
 
