@@ -13,20 +13,16 @@ namespace Tekla.Structures.Model
         public enum BoltTypeEnum
         {
             BOLT_TYPE_WORKSHOP,
-            BOLT_TYPE_SITE,
         }
 
         public enum BoltHoleTypeEnum
         {
             HOLE_TYPE_OVERSIZED,
-            HOLE_TYPE_SLOTTED,
         }
 
         public enum BoltRotateSlotsEnum
         {
             ROTATE_SLOTS_ODD,
-            ROTATE_SLOTS_EVEN,
-            ROTATE_SLOTS_PARALLEL,
         }
 
         public Part PartToBeBolted { get; set; }
@@ -52,8 +48,6 @@ namespace Tekla.Structures.Model
         public double SlottedHoleX { get; set; }
         public double SlottedHoleY { get; set; }
         public BoltRotateSlotsEnum RotateSlots { get; set; }
-        private ArrayList otherPartsToBolt = new ArrayList();
-
         protected BoltGroup()
         {
             FirstPosition = new Point();
@@ -62,20 +56,15 @@ namespace Tekla.Structures.Model
             Bolt = true;
         }
 
-        public bool AddOtherPartToBolt(Part part)
-        {
-            otherPartsToBolt.Add(part);
-            return true;
-        }
-
+        // Nothing here bolts a third part, so there are none.
         public ArrayList GetOtherPartsToBolt()
         {
-            return new ArrayList(otherPartsToBolt);
+            return new ArrayList();
         }
 
         internal override bool IsChildOf(int id)
         {
-            return Is(PartToBeBolted, id) || Is(PartToBoltTo, id) || otherPartsToBolt.Cast<ModelObject>().Any(p => Is(p, id)) || base.IsChildOf(id);
+            return Is(PartToBeBolted, id) || Is(PartToBoltTo, id) || base.IsChildOf(id);
         }
 
         // The bolts in the group's own coordinates: x along First-SecondPosition, y across.
@@ -117,53 +106,57 @@ namespace Tekla.Structures.Model
         }
     }
 
-    public class BoltArray : BoltGroup
+    // The x and y distance lists that BoltArray and BoltXYList share; each reads them in its own way.
+    public abstract class BoltDistanceGroup : BoltGroup
     {
-        private readonly ArrayList distX = new ArrayList();
-        private readonly ArrayList distY = new ArrayList();
-
-        internal override ModelObjectEnum TypeEnum
-        {
-            get { return ModelObjectEnum.BOLT_ARRAY; }
-        }
+        protected readonly ArrayList DistX = new ArrayList();
+        protected readonly ArrayList DistY = new ArrayList();
 
         public bool AddBoltDistX(double distance)
         {
-            distX.Add(distance);
+            DistX.Add(distance);
             return true;
         }
 
         public bool AddBoltDistY(double distance)
         {
-            distY.Add(distance);
+            DistY.Add(distance);
             return true;
         }
 
         public double GetBoltDistX(int index)
         {
-            return (double)distX[index];
+            return (double)DistX[index];
         }
 
         public double GetBoltDistY(int index)
         {
-            return (double)distY[index];
+            return (double)DistY[index];
         }
 
         public int GetBoltDistXCount()
         {
-            return distX.Count;
+            return DistX.Count;
         }
 
         public int GetBoltDistYCount()
         {
-            return distY.Count;
+            return DistY.Count;
+        }
+    }
+
+    public class BoltArray : BoltDistanceGroup
+    {
+        internal override ModelObjectEnum TypeEnum
+        {
+            get { return ModelObjectEnum.BOLT_ARRAY; }
         }
 
         // The distances are the spaces between bolts: rows start at the first position, columns are centred.
         internal override List<Point> LocalPositions()
         {
-            List<double> xs = Steps(distX);
-            List<double> ys = Steps(distY);
+            List<double> xs = Steps(DistX);
+            List<double> ys = Steps(DistY);
             double shift = ys.Last() / 2.0;
             return xs.SelectMany(x => ys.Select(y => new Point(x, y - shift, 0.0))).ToList();
         }
@@ -179,53 +172,18 @@ namespace Tekla.Structures.Model
         }
     }
 
-    public class BoltXYList : BoltGroup
+    public class BoltXYList : BoltDistanceGroup
     {
-        private readonly ArrayList distX = new ArrayList();
-        private readonly ArrayList distY = new ArrayList();
-
         internal override ModelObjectEnum TypeEnum
         {
             get { return ModelObjectEnum.BOLT_XYLIST; }
         }
 
-        public bool AddBoltDistX(double distance)
-        {
-            distX.Add(distance);
-            return true;
-        }
-
-        public bool AddBoltDistY(double distance)
-        {
-            distY.Add(distance);
-            return true;
-        }
-
-        public double GetBoltDistX(int index)
-        {
-            return (double)distX[index];
-        }
-
-        public double GetBoltDistY(int index)
-        {
-            return (double)distY[index];
-        }
-
-        public int GetBoltDistXCount()
-        {
-            return distX.Count;
-        }
-
-        public int GetBoltDistYCount()
-        {
-            return distY.Count;
-        }
-
         // Each bolt at its own x and y.
         internal override List<Point> LocalPositions()
         {
-            int n = Math.Min(distX.Count, distY.Count);
-            return Enumerable.Range(0, n).Select(i => new Point((double)distX[i], (double)distY[i], 0.0)).ToList();
+            int n = Math.Min(DistX.Count, DistY.Count);
+            return Enumerable.Range(0, n).Select(i => new Point((double)DistX[i], (double)DistY[i], 0.0)).ToList();
         }
     }
 
@@ -303,35 +261,21 @@ namespace Tekla.Structures.Model
         {
             CONTINUOUS,
             CHAIN_INTERMITTENT,
-            STAGGERED_INTERMITTENT,
         }
 
         public enum WeldProcessTypeEnum
         {
             WELD_PROCESS_NONE,
-            WELD_PROCESS_SMAW,
-            WELD_PROCESS_GMAW,
-            WELD_PROCESS_FCAW,
-            WELD_PROCESS_SAW,
-            WELD_PROCESS_GTAW,
         }
 
         public enum WeldElectrodeClassificationEnum
         {
             WELD_ELECTRODE_CLASSIFICATION_NONE,
-            WELD_ELECTRODE_CLASSIFICATION_E60XX,
-            WELD_ELECTRODE_CLASSIFICATION_E70XX,
-            WELD_ELECTRODE_CLASSIFICATION_E80XX,
         }
 
         public enum WeldNDTInspectionEnum
         {
             WELD_NDT_INSPECTION_NONE,
-            WELD_NDT_INSPECTION_A,
-            WELD_NDT_INSPECTION_B,
-            WELD_NDT_INSPECTION_C,
-            WELD_NDT_INSPECTION_D,
-            WELD_NDT_INSPECTION_E,
         }
 
         public ModelObject MainObject { get; set; }
@@ -391,10 +335,6 @@ namespace Tekla.Structures.Model
         {
             WELD_POSITION_PLUS_X,
             WELD_POSITION_MINUS_X,
-            WELD_POSITION_PLUS_Y,
-            WELD_POSITION_MINUS_Y,
-            WELD_POSITION_PLUS_Z,
-            WELD_POSITION_MINUS_Z,
         }
 
         public WeldPositionEnum Position { get; set; }
@@ -466,17 +406,15 @@ namespace Tekla.Structures.Model
         public string Name { get; set; }
         public int Number { get; set; }
         internal readonly Dictionary<string, object> Attributes = new Dictionary<string, object>();
-        internal string AttributeFile;
 
         protected BaseComponent()
         {
             Name = string.Empty;
         }
 
-        // Remembers the attribute file; true when the model's attributes folder holds it.
+        // True when the model's attributes folder holds the attribute file.
         public bool LoadAttributesFromFile(string fileName)
         {
-            AttributeFile = fileName;
             string folder = Path.Combine(new Model().GetInfo().ModelPath, "attributes");
             return Directory.Exists(folder) && Directory.GetFiles(folder, fileName + ".*").Length > 0;
         }

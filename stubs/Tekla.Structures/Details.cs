@@ -11,8 +11,6 @@ namespace Tekla.Structures.Model
         public enum BooleanTypeEnum
         {
             BOOLEAN_CUT,
-            BOOLEAN_ADD,
-            BOOLEAN_WELDPREP,
         }
 
         public BooleanTypeEnum Type { get; set; }
@@ -71,8 +69,6 @@ namespace Tekla.Structures.Model
         private Point startPoint = new Point();
         private Point endPoint = new Point();
 
-        public string Name { get; set; }
-
         public bool SetInputPositions(Point start, Point end)
         {
             startPoint = start;
@@ -92,8 +88,6 @@ namespace Tekla.Structures.Model
     {
         private Point startPoint = new Point();
         private Point endPoint = new Point();
-
-        public string Name { get; set; }
 
         public bool SetInputPositions(Point start, Point end)
         {

@@ -106,42 +106,14 @@ namespace Tekla.Structures.Model
         }
     }
 
-    public class ModelObjectEnumerator : IEnumerator, IEnumerable
+    public class ModelObjectEnumerator : ItemEnumerator<ModelObject>, IEnumerable
     {
-        private readonly List<ModelObject> items;
-        private int index = -1;
-
         internal ModelObjectEnumerator(IEnumerable<ModelObject> objects)
+            : base(objects.ToList())
         {
-            items = objects.ToList();
         }
 
         public bool SelectInstances { get; set; }
-
-        public ModelObject Current
-        {
-            get { return index >= 0 && index < items.Count ? items[index] : null; }
-        }
-
-        object IEnumerator.Current
-        {
-            get { return Current; }
-        }
-
-        public bool MoveNext()
-        {
-            return ++index < items.Count;
-        }
-
-        public void Reset()
-        {
-            index = -1;
-        }
-
-        public int GetSize()
-        {
-            return items.Count;
-        }
 
         public IEnumerator GetEnumerator()
         {
@@ -219,8 +191,6 @@ namespace Tekla.Structures.Model
         private static readonly SortedDictionary<int, ModelObject> objects = new SortedDictionary<int, ModelObject>();
         private static int lastId;
         internal static TransformationPlane CurrentPlane = new TransformationPlane();
-        // Set by the plug-in host while a component runs: what it inserts becomes the component's children.
-        internal static int CurrentComponentId;
         internal static readonly List<ModelObject> Selection = new List<ModelObject>();
         internal static readonly List<string> Records = new List<string>();
 

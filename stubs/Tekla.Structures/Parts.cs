@@ -99,19 +99,12 @@ namespace Tekla.Structures.Model
         public double RotationOffset { get; set; }
     }
 
+    // The chamfer is not kept: nothing reads it back.
     public class ContourPoint : Point
     {
-        public Chamfer Chamfer { get; set; }
-
-        public ContourPoint()
-        {
-            Chamfer = new Chamfer();
-        }
-
         public ContourPoint(Point point, Chamfer chamfer)
             : base(point)
         {
-            Chamfer = chamfer ?? new Chamfer();
         }
     }
 
@@ -482,16 +475,7 @@ namespace Tekla.Structures.Model
         // The contour's normal (Newell), pointing to the side from which the points turn counter-clockwise.
         internal Vector Normal()
         {
-            Vector n = new Vector();
-            List<Point> p = Contour.ContourPoints.Cast<Point>().ToList();
-            for (int i = 0; i < p.Count; i++)
-            {
-                Point a = p[i];
-                Point b = p[(i + 1) % p.Count];
-                n.X += (a.Y - b.Y) * (a.Z + b.Z);
-                n.Y += (a.Z - b.Z) * (a.X + b.X);
-                n.Z += (a.X - b.X) * (a.Y + b.Y);
-            }
+            Vector n = Solid.Prism.Normal(Contour.ContourPoints.Cast<Point>().ToList());
             return n.GetLength() > 0.0 ? n.GetNormal() : new Vector(0, 0, 1);
         }
 
@@ -582,17 +566,6 @@ namespace Tekla.Structures.Model
         public ModelObject GetMainPart()
         {
             return MainPartId == 0 ? null : ModelStore.SelectCopy(MainPartId);
-        }
-
-        public bool SetMainPart(Part part)
-        {
-            if (MainPartId != 0 && MainPartId != part.Identifier.ID)
-            {
-                SecondaryIds.Add(MainPartId);
-            }
-            SecondaryIds.Remove(part.Identifier.ID);
-            MainPartId = part.Identifier.ID;
-            return true;
         }
 
         public ArrayList GetSecondaries()
