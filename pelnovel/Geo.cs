@@ -91,7 +91,7 @@ namespace pelnovel
             return normal.GetNormal();
         }
 
-        private static bool IsOnSegment2D(Point point, Point first, Point second)
+        internal static bool IsOnSegment2D(Point point, Point first, Point second)
         {
             Point flatPoint = new Point(point.X, point.Y, 0);
             LineSegment segment = new LineSegment(new Point(first.X, first.Y, 0), new Point(second.X, second.Y, 0));
@@ -104,6 +104,63 @@ namespace pelnovel
         public static bool CompareTwoPoints3D(Point first, Point second)
         {
             return Compare.EQ(first.X, second.X) && Compare.EQ(first.Y, second.Y) && Compare.EQ(first.Z, second.Z);
+        }
+
+        /// <summary>
+        /// True when the two points lie within the comparison tolerance in X and Y (Z is ignored).
+        /// </summary>
+        public static bool CompareTwoPoints2D(Point first, Point second)
+        {
+            return Compare.EQ(first.X, second.X) && Compare.EQ(first.Y, second.Y);
+        }
+
+        /// <summary>
+        /// True when the two segments join the same two points in X and Y, in either direction.
+        /// </summary>
+        public static bool CompareTwoLinesSegment2D(LineSegment first, LineSegment second)
+        {
+            return (CompareTwoPoints2D(first.Point1, second.Point1) && CompareTwoPoints2D(first.Point2, second.Point2))
+                || (CompareTwoPoints2D(first.Point1, second.Point2) && CompareTwoPoints2D(first.Point2, second.Point1));
+        }
+
+        /// <summary>
+        /// Replaces the points with the corners of their convex hull in X and Y, starting at the
+        /// lowest of the leftmost points, clockwise seen from +Z (counter-clockwise when
+        /// counterClockwise is set). Points on a hull edge are not corners.
+        /// </summary>
+        public static void ConvexHull(ref List<Point> points, bool counterClockwise)
+        {
+            List<Point> sorted = new List<Point>(points);
+            sorted.Sort((first, second) => first.X != second.X ? first.X.CompareTo(second.X) : first.Y.CompareTo(second.Y));
+            List<Point> hull = new List<Point>();
+            // Monotone chain, counter-clockwise: the lower chain left to right, then the upper chain back.
+            for (int pass = 0; pass < 2; pass++)
+            {
+                int chainStart = hull.Count;
+                foreach (Point point in sorted)
+                {
+                    while (hull.Count >= chainStart + 2 && Compare.LE(Turn2D(hull[hull.Count - 2], hull[hull.Count - 1], point), 0))
+                    {
+                        hull.RemoveAt(hull.Count - 1);
+                    }
+                    hull.Add(point);
+                }
+                hull.RemoveAt(hull.Count - 1);
+                sorted.Reverse();
+            }
+            if (!counterClockwise && hull.Count > 1)
+            {
+                hull.Reverse(1, hull.Count - 1);
+            }
+            points = hull;
+        }
+
+        /// <summary>
+        /// Positive when first, second, third turn counter-clockwise seen from +Z.
+        /// </summary>
+        private static double Turn2D(Point first, Point second, Point third)
+        {
+            return (second.X - first.X) * (third.Y - first.Y) - (second.Y - first.Y) * (third.X - first.X);
         }
 
         public static Point GetCenterPoint3D(Point first, Point second)

@@ -99,6 +99,53 @@ namespace pelnovel
         }
 
         /// <summary>
+        /// Where the two segments meet in X and Y (Z is ignored), into points (the list is
+        /// replaced): the crossing point, or for segments on one line the ends of their overlap in
+        /// the direction of first (one point where they only touch). Without endPointsCount, a
+        /// point at an end of either segment is left out. True when a point is left.
+        /// </summary>
+        public static bool IntersectLineSegmentToLineSegment2D(LineSegment first, LineSegment second, ref List<Point> points, bool endPointsCount)
+        {
+            points = new List<Point>();
+            Vector along = new Vector(first.Point2 - first.Point1);
+            Line firstLine = new Line(new Point(first.Point1.X, first.Point1.Y), new Point(first.Point2.X, first.Point2.Y));
+            if (Compare.ZR(Distance.PointToLine(new Point(second.Point1.X, second.Point1.Y), firstLine))
+                && Compare.ZR(Distance.PointToLine(new Point(second.Point2.X, second.Point2.Y), firstLine)))
+            {
+                List<Point> ends = new[] { first.Point1, first.Point2, second.Point1, second.Point2 }
+                    .Where(point => Geo.IsOnSegment2D(point, first.Point1, first.Point2) && Geo.IsOnSegment2D(point, second.Point1, second.Point2))
+                    .OrderBy(point => along.X * (point.X - first.Point1.X) + along.Y * (point.Y - first.Point1.Y)).ToList();
+                if (ends.Count > 0)
+                {
+                    points.Add(new Point(ends[0]));
+                    if (!Geo.CompareTwoPoints2D(ends[0], ends[ends.Count - 1]))
+                    {
+                        points.Add(new Point(ends[ends.Count - 1]));
+                    }
+                }
+            }
+            else
+            {
+                double cross = along.X * (second.Point2.Y - second.Point1.Y) - along.Y * (second.Point2.X - second.Point1.X);
+                if (cross != 0)
+                {
+                    double part = ((second.Point1.X - first.Point1.X) * (second.Point2.Y - second.Point1.Y)
+                        - (second.Point1.Y - first.Point1.Y) * (second.Point2.X - second.Point1.X)) / cross;
+                    Point crossing = first.Point1 + along * part;
+                    if (Geo.IsOnSegment2D(crossing, first.Point1, first.Point2) && Geo.IsOnSegment2D(crossing, second.Point1, second.Point2))
+                    {
+                        points.Add(crossing);
+                    }
+                }
+            }
+            if (!endPointsCount)
+            {
+                points.RemoveAll(point => new[] { first.Point1, first.Point2, second.Point1, second.Point2 }.Any(end => Geo.CompareTwoPoints2D(point, end)));
+            }
+            return points.Count > 0;
+        }
+
+        /// <summary>
         /// The vertices of each face of the part's solid, one list per face.
         /// </summary>
         public static List<List<Point>> GetPartFacesPoints(Part part, Solid.SolidCreationTypeEnum type)

@@ -24,5 +24,29 @@ namespace pelnovel
             }
             return area < 0;
         }
+
+        /// <summary>
+        /// Removes the points that make no corner: a point on the straight line from the point
+        /// before it to the point after it (a repeated point too), until no such point is left.
+        /// </summary>
+        public static void RemoveUnnecessaryPolygonPoints(Polygon polygon)
+        {
+            int index = 0;
+            while (index < polygon.Points.Count && polygon.Points.Count > 2)
+            {
+                int count = polygon.Points.Count;
+                Point previous = polygon.Points[(index + count - 1) % count] as Point;
+                Point next = polygon.Points[(index + 1) % count] as Point;
+                if (Geo.IsOnSegment2D(polygon.Points[index] as Point, previous, next))
+                {
+                    polygon.Points.RemoveAt(index);
+                    index = 0;
+                }
+                else
+                {
+                    index++;
+                }
+            }
+        }
     }
 }
