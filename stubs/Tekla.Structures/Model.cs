@@ -106,11 +106,22 @@ namespace Tekla.Structures.Model
         }
     }
 
-    public class ModelObjectEnumerator : ItemEnumerator<ModelObject>, IEnumerable
+    // Holds the stored (global) objects; each is read in the work plane current when Current is read.
+    public class ModelObjectEnumerator : ItemEnumerator<ModelObject>, IEnumerable, IEnumerator
     {
-        internal ModelObjectEnumerator(IEnumerable<ModelObject> objects)
-            : base(objects.ToList())
+        internal ModelObjectEnumerator(IEnumerable<ModelObject> stored)
+            : base(stored.ToList())
         {
+        }
+
+        public new ModelObject Current
+        {
+            get { return (ModelObject)ModelStore.Copy(base.Current, ModelStore.CurrentPlane.TransformationMatrixToLocal); }
+        }
+
+        object IEnumerator.Current
+        {
+            get { return Current; }
         }
 
         public bool SelectInstances { get; set; }
@@ -125,18 +136,18 @@ namespace Tekla.Structures.Model
     {
         public ModelObjectEnumerator GetAllObjects()
         {
-            return new ModelObjectEnumerator(ModelStore.SelectAll(o => true));
+            return new ModelObjectEnumerator(ModelStore.Stored(o => true));
         }
 
         public ModelObjectEnumerator GetAllObjectsWithType(ModelObject.ModelObjectEnum type)
         {
-            return new ModelObjectEnumerator(ModelStore.SelectAll(o => o.TypeEnum == type));
+            return new ModelObjectEnumerator(ModelStore.Stored(o => o.TypeEnum == type));
         }
 
         // An empty filter name keeps all objects of the type.
         public ModelObjectEnumerator GetFilteredObjectsWithType(ModelObject.ModelObjectEnum type, string filterName)
         {
-            return new ModelObjectEnumerator(ModelStore.SelectAll(o => o.TypeEnum == type
+            return new ModelObjectEnumerator(ModelStore.Stored(o => o.TypeEnum == type
                 && (string.IsNullOrEmpty(filterName) || Operations.Operation.ObjectMatchesToFilter(o, filterName))));
         }
     }

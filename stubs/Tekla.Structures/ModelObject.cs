@@ -83,7 +83,7 @@ namespace Tekla.Structures.Model
         public ModelObjectEnumerator GetChildren()
         {
             int id = Identifier.ID;
-            return new ModelObjectEnumerator(id == 0 ? new List<ModelObject>() : ModelStore.SelectAll(o => o.IsChildOf(id)));
+            return new ModelObjectEnumerator(id == 0 ? new List<ModelObject>() : ModelStore.Stored(o => o.IsChildOf(id)));
         }
 
         // The current (stored) state of this object, or the object itself when not inserted.

@@ -190,14 +190,20 @@ namespace Tekla.Structures.Model
 
         public Solid GetSolid()
         {
-            return new Solid(InCurrentPlane().GetPrisms());
+            return new Solid(Local(Stored().GetPrisms()));
         }
 
-        // Solid and coordinate system are read from the stored part in the work plane current at
-        // the call, not in the one of the last Select (this part when it is not inserted).
-        internal Part InCurrentPlane()
+        // Solid and coordinate system are built from the stored (global) part, not from the fields of
+        // the last Select (this part taken to global when it is not inserted), and then read in the
+        // work plane current at the call.
+        internal Part Stored()
         {
-            return (Identifier.ID == 0 ? null : ModelStore.SelectCopy(Identifier) as Part) ?? this;
+            return (Identifier.ID == 0 ? null : ModelStore.Find(Identifier) as Part) ?? (Part)ModelStore.Copy(this, ModelStore.CurrentPlane.TransformationMatrixToGlobal);
+        }
+
+        internal static T Local<T>(T global)
+        {
+            return (T)ModelStore.Copy(global, ModelStore.CurrentPlane.TransformationMatrixToLocal);
         }
 
         public Solid GetSolid(Solid.SolidCreationTypeEnum type)
@@ -211,25 +217,25 @@ namespace Tekla.Structures.Model
         public ModelObjectEnumerator GetBooleans()
         {
             int id = Identifier.ID;
-            return new ModelObjectEnumerator(ModelStore.SelectAll(o => (o is BooleanPart || o is Fitting || o is CutPlane) && o.IsChildOf(id)));
+            return new ModelObjectEnumerator(ModelStore.Stored(o => (o is BooleanPart || o is Fitting || o is CutPlane) && o.IsChildOf(id)));
         }
 
         public ModelObjectEnumerator GetReinforcements()
         {
             int id = Identifier.ID;
-            return new ModelObjectEnumerator(ModelStore.SelectAll(o => o is Reinforcement && o.IsChildOf(id)));
+            return new ModelObjectEnumerator(ModelStore.Stored(o => o is Reinforcement && o.IsChildOf(id)));
         }
 
         public ModelObjectEnumerator GetBolts()
         {
             int id = Identifier.ID;
-            return new ModelObjectEnumerator(ModelStore.SelectAll(o => o is BoltGroup && o.IsChildOf(id)));
+            return new ModelObjectEnumerator(ModelStore.Stored(o => o is BoltGroup && o.IsChildOf(id)));
         }
 
         public ModelObjectEnumerator GetWelds()
         {
             int id = Identifier.ID;
-            return new ModelObjectEnumerator(ModelStore.SelectAll(o => o is BaseWeld && o.IsChildOf(id)));
+            return new ModelObjectEnumerator(ModelStore.Stored(o => o is BaseWeld && o.IsChildOf(id)));
         }
 
         public Assembly GetAssembly()
@@ -397,8 +403,8 @@ namespace Tekla.Structures.Model
 
         public override CoordinateSystem GetCoordinateSystem()
         {
-            Beam beam = (Beam)InCurrentPlane();
-            return BeamCoordinateSystem(beam.StartPoint, beam.EndPoint, beam.Position);
+            Beam beam = (Beam)Stored();
+            return Local(BeamCoordinateSystem(beam.StartPoint, beam.EndPoint, beam.Position));
         }
 
         public ArrayList GetCenterLine(bool withCutsFittings)
@@ -443,12 +449,12 @@ namespace Tekla.Structures.Model
 
         public override CoordinateSystem GetCoordinateSystem()
         {
-            PolyBeam beam = (PolyBeam)InCurrentPlane();
+            PolyBeam beam = (PolyBeam)Stored();
             if (beam.Contour.ContourPoints.Count < 2)
             {
                 return new CoordinateSystem();
             }
-            return BeamCoordinateSystem((Point)beam.Contour.ContourPoints[0], (Point)beam.Contour.ContourPoints[1], beam.Position);
+            return Local(BeamCoordinateSystem((Point)beam.Contour.ContourPoints[0], (Point)beam.Contour.ContourPoints[1], beam.Position));
         }
     }
 
@@ -499,9 +505,26 @@ namespace Tekla.Structures.Model
             return new CoordinateSystem((Point)Contour.ContourPoints[0], x, Normal().Cross(x));
         }
 
+        // The outline's box in the plate's own frame: HEIGHT across the first edge, PROFILE_WIDTH along it.
+        internal override object Report(string name)
+        {
+            Matrix toLocal = MatrixFactory.ToCoordinateSystem(LengthFrame());
+            List<Point> points = Contour.ContourPoints.Cast<Point>().Select(toLocal.Transform).DefaultIfEmpty(new Point()).ToList();
+            switch (name)
+            {
+                case "HEIGHT":
+                    return points.Max(p => p.Y) - points.Min(p => p.Y);
+                case "PROFILE_WIDTH":
+                    return points.Max(p => p.X) - points.Min(p => p.X);
+                case "THICKNESS":
+                    return Profile.Numbers()[0];
+            }
+            return base.Report(name);
+        }
+
         public override CoordinateSystem GetCoordinateSystem()
         {
-            ContourPlate plate = (ContourPlate)InCurrentPlane();
+            ContourPlate plate = Local((ContourPlate)Stored());
             if (plate.Contour.ContourPoints.Count < 2)
             {
                 return new CoordinateSystem();
@@ -535,7 +558,7 @@ namespace Tekla.Structures.Model
 
         public override CoordinateSystem GetCoordinateSystem()
         {
-            return ((Brep)InCurrentPlane()).LengthFrame();
+            return Local(Stored().LengthFrame());
         }
     }
 

@@ -332,11 +332,22 @@ namespace Tekla.Structures.Model
         }
     }
 
+    // A set on a part (its Father). Its bars are inserted with the set as their father and are read
+    // with the set's part as theirs.
     public class RebarSet : ModelObject
     {
+        public ModelObject Father { get; set; }
+
         public ModelObjectEnumerator GetReinforcements()
         {
-            return GetChildren();
+            int id = Identifier.ID;
+            ModelObject part = ((RebarSet)Current()).Father;
+            return new ModelObjectEnumerator(ModelStore.Stored(o => o is Reinforcement && o.IsChildOf(id)).Select(o =>
+            {
+                Reinforcement bar = (Reinforcement)ModelStore.Copy(o, new Matrix());
+                bar.Father = part;
+                return bar;
+            }));
         }
     }
 }

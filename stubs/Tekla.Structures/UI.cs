@@ -57,7 +57,7 @@ namespace Tekla.Structures.Model.UI
             List<ModelObject> selected;
             lock (ModelStore.Lock)
             {
-                selected = ModelStore.Selection.Select(o => o.Identifier).ToList().Select(ModelStore.SelectCopy).Where(o => o != null).ToList();
+                selected = ModelStore.Selection.Select(o => o.Identifier).ToList().Select(ModelStore.Find).Where(o => o != null).ToList();
             }
             return new ModelObjectEnumerator(selected);
         }

@@ -160,6 +160,13 @@ namespace Tekla.Structures.Dialog
                 converted = Convert.ToString(value, CultureInfo.InvariantCulture);
             }
 
+            // An index the list does not hold is skipped.
+            ListBox list = control as ListBox;
+            if (list != null && converted is int && (int)converted >= list.Items.Count)
+            {
+                return;
+            }
+
             property.SetValue(control, converted, null);
         }
 
