@@ -18,17 +18,21 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void TheDialogOpensWithItsControlsAndImageLists()
+        public void TheDialogOpensAgainWithTheModeAndSubOptionApplied()
         {
+            // The sub-option is set before the mode that gives it its images.
             using (CS_Part_to_part_fitting_Net_j003 form = new CS_Part_to_part_fitting_Net_j003())
             {
                 form.Show();
-                // The constructor ran past InitializeComponent: the model was created at its end.
-                Assert.NotNull(Field<object>(form, "_model"));
-                Assert.Equal(new[] { 8, 27, 4, 6 }, new[] { "imageListWeldType", "imageListWeldSymbolType", "imageListContour", "imageListFinish" }
-                    .Select(name => Field<ImageList>(form, name).Images.Count));
-                Assert.Same(Field<ImageList>(form, "imageListWeldSymbolType"), Field<ImageListComboBox>(form, "imageComboBoxTypeAbove").ImageList);
-                Assert.True(Field<TabControl>(form, "tabControl1").TabPages.Count > 0);
+                Field<ImageListComboBox>(form, "imageComboBoxWeldTypeFlange").SelectedIndex = 4;
+                Field<ImageListComboBox>(form, "imageComboBoxStiffness").SelectedIndex = 1;
+                Field<Control>(form, "okApplyModifyGetOnOffCancel1").Controls[0].Controls.OfType<Button>().First(b => b.Text == "Apply").PerformClick();
+            }
+            using (CS_Part_to_part_fitting_Net_j003 form = new CS_Part_to_part_fitting_Net_j003())
+            {
+                form.Show();
+                Assert.Equal(4, Field<ImageListComboBox>(form, "imageComboBoxWeldTypeFlange").SelectedIndex);
+                Assert.Equal(1, Field<ImageListComboBox>(form, "imageComboBoxStiffness").SelectedIndex);
             }
         }
 

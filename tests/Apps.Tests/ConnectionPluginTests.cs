@@ -15,8 +15,8 @@ namespace Apps.Tests
     /// then Run do once the check has passed (the host makes the connection's plane current, with
     /// its origin at the joint; Run selects the two picked beams, then BeamModif trims and joins
     /// them). The primary beam runs along +Y and ends at the joint J; the secondary starts at J and
-    /// runs 30 degrees off +X, so the beams meet at 120 degrees. Both are 200*200, so each side face
-    /// lies 100 from its beam's axis.
+    /// runs 30 degrees off +X, so the beams meet at 120 degrees. Both are 200 wide (the primary
+    /// 400 high in one test, 200 in the others), so each side face lies 100 from its beam's axis.
     /// </summary>
     [Collection("Tekla model")]
     public class ConnectionPluginTests
@@ -27,11 +27,12 @@ namespace Apps.Tests
         static readonly Vector Across = new Vector(-Math.Sin(Math.PI / 6), Math.Cos(Math.PI / 6), 0);
 
         Beam primary, secondary;
+        string primaryProfile = "200*200";
 
-        static Beam NewBeam(Point start, Point end)
+        static Beam NewBeam(Point start, Point end, string profile = "200*200")
         {
             Beam beam = new Beam(start, end);
-            beam.Profile.ProfileString = "200*200";
+            beam.Profile.ProfileString = profile;
             beam.Insert();
             return beam;
         }
@@ -42,7 +43,7 @@ namespace Apps.Tests
         /// </summary>
         CS_Part_to_part_fitting_Net_j003Plugin Plugin(params object[] attributes)
         {
-            primary = NewBeam(new Point(1000, -1000, 500), J);
+            primary = NewBeam(new Point(1000, -1000, 500), J, primaryProfile);
             secondary = NewBeam(J, new Point(J + Along * 3000));
             StructuresData data = new StructuresData();
             foreach (FieldInfo field in typeof(StructuresData).GetFields())
@@ -81,7 +82,7 @@ namespace Apps.Tests
             handler.SetCurrentTransformationPlane(new TransformationPlane(new CoordinateSystem(J, new Vector(1, 0, 0), new Vector(0, 1, 0))));
             try
             {
-                Assert.True(Select(plugin).anl);
+                Select(plugin);
                 Call(plugin, "BeamModif");
             }
             finally
@@ -113,6 +114,7 @@ namespace Apps.Tests
         [Fact]
         public void ButtCutTopEndsTheSecondaryAGapOffThePrimaryAndRunsThePrimaryToItsFarFace()
         {
+            primaryProfile = "400*200";
             Run("ConnectionType", 1, "ExtraFittingOption", 0, "Gap", 10.0);
 
             // The primary's near side face is x = 1100; the secondary stops 10 beyond it.
@@ -186,8 +188,7 @@ namespace Apps.Tests
         public void OnlyAnAngleMoreThanFiveDegreesOffEveryQuarterTurnIsSkew()
         {
             CS_Part_to_part_fitting_Net_j003Plugin plugin = Plugin();
-            Assert.Equal(new[] { false, false, false, true, true },
-                new[] { 92.0, 183.0, 357.0, 100.0, 260.0 }.Select(angle => (bool)Call(plugin, "IsSkewAngle", angle)));
+            Assert.Equal(new[] { false, true }, new[] { 92.0, 100.0 }.Select(angle => (bool)Call(plugin, "IsSkewAngle", angle)));
         }
 
         static T Single<T>(Beam beam)

@@ -28,8 +28,6 @@ namespace Apps.Tests
                 .ToDictionary(export => (string)export.Metadata["CustomProperty"], export => export.Value);
         });
 
-        internal static int Count => plugins.Value.Count;
-
         internal static string Text(string name, ModelObject item) => plugins.Value[name].GetStringProperty(item.Identifier.ID);
 
         internal static double Number(string name, ModelObject item) => plugins.Value[name].GetDoubleProperty(item.Identifier.ID);

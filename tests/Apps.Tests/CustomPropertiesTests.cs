@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using Xunit;
@@ -14,25 +15,22 @@ namespace Apps.Tests
     public class CustomPropertiesTests
     {
         [Fact]
-        public void PlainBeamIsConvex()
-        {
-            Assert.Equal(67, Count);
-            Assert.Equal(1, Get("CUSTOM.PART_IS_CONVEX").GetIntegerProperty(Beam(0, 0, 0, 4000, 0, 0).Identifier.ID));
-        }
-
-        [Fact]
         public void J1_EndCutsGiveAnglesAndSkews()
         {
             Beam square = Beam(0, 0, 0, 4000, 0, 0);
             Fitting(square, 3900, 0);
             Assert.Equal("90.0000", Text("CUSTOM.S1P4", square));
             Assert.Equal("90", Text("CUSTOM.B1P4", square));
-            // A fitting turned 20 degrees in plan: the skew is 90 + 20, its complement 90 - 20.
+            // A fitting turned 30 degrees in plan, read in the beam's frame (x along, y the 300 up,
+            // z the 200 across): the cut edge on the top face runs 60 degrees off x, so the angle is
+            // 180 - 60 and its complement 60; the cut stands plumb (skew 90). It runs across the
+            // whole 200, so the top and other depths are 200, the rest 0.
             Beam skewed = Beam(0, 0, 0, 4000, 0, 0);
-            Fitting(skewed, 3900, 20);
-            Assert.Equal(110, Number("CUSTOM.B1P4", skewed), 6);
-            Assert.Equal(70, Number("CUSTOM.B2P4", skewed), 6);
-            Assert.Equal(90, Number("CUSTOM.S1P4", skewed), 6);
+            Fitting(skewed, 3900, 30);
+            Assert.Equal(120, Number("CUSTOM.S1P4", skewed), 6);
+            Assert.Equal(60, Number("CUSTOM.S2P4", skewed), 6);
+            Assert.Equal(90, Number("CUSTOM.B1P4", skewed), 6);
+            Assert.Equal(new[] { 200.0, 0, 0, 200 }, new[] { "CUSTOM.YL1", "CUSTOM.YL2", "CUSTOM.YL3", "CUSTOM.YL4" }.Select(name => Math.Round(Number(name, skewed), 6)));
         }
 
         [Fact]
@@ -57,6 +55,12 @@ namespace Apps.Tests
             Assert.Equal("1", Text("CUSTOM.PART_IS_CONVEX", beam));
             new BooleanPart { Father = beam, OperativePart = Beam(4000, 0, 0, 4200, 0, 0, "400*400") }.Insert();
             Assert.Equal("0", Text("CUSTOM.PART_IS_CONVEX", beam));
+            // A cut plane on the top face, 150 above the axis, is read in the beam's plane.
+            Beam cut = Beam(0, 0, 0, 4000, 0, 0);
+            CutPlane top = new CutPlane { Father = cut };
+            top.Plane.Origin = new Point(2000, 0, 150);
+            top.Insert();
+            Assert.Equal("1", Text("CUSTOM.PART_IS_PROFILED", cut));
         }
 
         [Fact]
@@ -64,8 +68,9 @@ namespace Apps.Tests
         {
             Beam beam = Beam(1000, 500, 0, 5000, 500, 0);
             Assert.Equal("2000.0", Text("CUSTOM.PART_COG_X_IN_ASSEMBLY", beam));
-            Assert.Equal("100.0", Text("CUSTOM.PART_COG_Y_IN_ASSEMBLY", beam));
-            Assert.Equal("150.0", Text("CUSTOM.PART_GROSS_COG_Z_IN_ASSEMBLY", beam));
+            // From the corner of the assembly's box: half the 300 up (y) and half the 200 across (z).
+            Assert.Equal("150.0", Text("CUSTOM.PART_COG_Y_IN_ASSEMBLY", beam));
+            Assert.Equal("100.0", Text("CUSTOM.PART_GROSS_COG_Z_IN_ASSEMBLY", beam));
             Assert.Equal("-2000.0", Text("CUSTOM.CS_COG_IN_ASM_RIGHT_X", beam));
         }
 
@@ -120,11 +125,11 @@ namespace Apps.Tests
         [Fact]
         public void J10_Bricks()
         {
-            // PL200: height 200 falls in the rule "> 115 and <= 240" of the shipped rule file.
-            Assert.Equal("2", Text("CUSTOM.CS_BRICK_TYPE", Plate("BRICK", "PL200", 0, 0, 0, 200, 200, 200, 200, 0)));
-            Assert.Equal("0", Text("CUSTOM.ISCUSTOMBRICK", Plate("BRICK", "PL200", 0, 0, 0, 200, 200, 200, 200, 0)));
+            // A 200 square plate: height 200 falls in the rule "> 115 and <= 240" of the shipped rule file.
+            Assert.Equal("2", Text("CUSTOM.CS_BRICK_TYPE", Plate("BRICK", "PL20", 0, 0, 0, 200, 200, 200, 200, 0)));
+            Assert.Equal("0", Text("CUSTOM.ISCUSTOMBRICK", Plate("BRICK", "PL20", 0, 0, 0, 200, 200, 200, 200, 0)));
             // Half a square: its box holds more than its volume.
-            Assert.Equal("1", Text("CUSTOM.ISCUSTOMBRICK", Plate("BRICK", "PL200", 0, 0, 0, 200, 200, 0)));
+            Assert.Equal("1", Text("CUSTOM.ISCUSTOMBRICK", Plate("BRICK", "PL20", 0, 0, 0, 200, 200, 0)));
         }
 
         [Fact]

@@ -252,12 +252,16 @@ namespace Apps.Tests
         [Fact]
         public void ColumnListKeepsTheOrderTheUserGives()
         {
-            // J11: loaded settings fill the part columns; moving one down is saved back.
+            // J11: settings loaded with the bar fill the part columns (their list index is one the
+            // shorter lists do not hold); moving one down is saved back.
             Run(() =>
             {
-                Field<TextBox>("sessionNameTextBox").Text = "0,1";
-                object saveLoad = Field<object>("saveLoad");
-                ((EventHandler)saveLoad.GetType().GetField("AttributesLoaded", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(saveLoad))(saveLoad, EventArgs.Empty);
+                Directory.CreateDirectory(Path.Combine(folder, "attributes"));
+                File.WriteAllLines(Path.Combine(folder, "attributes", "columns.MainForm"), new[] { "Session Name=0,1", "UserDefinedAttributesLISTBOX=5" });
+                Control bar = Field<Control>("saveLoad").Controls[0];
+                bar.Controls.OfType<ComboBox>().First().Text = "columns";
+                Button load = bar.Controls.OfType<Button>().First(button => button.Text == "Load");
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(load, new object[] { EventArgs.Empty });
                 ListBox chosen = Field<ListBox>("reportItemsList");
                 Assert.Equal(2, chosen.Items.Count);
                 object first = chosen.Items[0];
