@@ -35,9 +35,9 @@ namespace Apps.Tests
             Assert.True(done());
         }
 
-        private static MainDialog Open()
+        private static MainDialog Open(MainDialog.TypeOfTool tool = MainDialog.TypeOfTool.TruckLoadTool)
         {
-            MainDialog.ToolType = MainDialog.TypeOfTool.TruckLoadTool;
+            MainDialog.ToolType = tool;
             MainDialog dialog = new MainDialog();
             dialog.Show();
             Application.DoEvents();
@@ -221,6 +221,17 @@ namespace Apps.Tests
                     Click(dialog, "button15");
                 }
                 Assert.Equal(Color.Black.ToArgb(), segments.Rows[1].Cells[0].Style.BackColor.ToArgb());
+
+                // The segment colour, then the parts of the selected segment are selected.
+                segments.ClearSelection();
+                segments.Rows[0].Selected = true;
+                using (MessageBoxCloser.Start())
+                {
+                    Click(dialog, "button17");
+                }
+                Assert.Equal(Color.Black.ToArgb(), segments.Rows[0].Cells[0].Style.BackColor.ToArgb());
+                Pump(() => Parts(dialog).SelectedRows.Count == 2);
+                Assert.Equal(new[] { 0, 1 }, Parts(dialog).SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i));
             }
         }
 
@@ -283,11 +294,13 @@ namespace Apps.Tests
             // The palette file's name is made from hidden text, so here it is the user.config file
             // itself, which the palette XML then spoils for the next start; it is removed.
             System.IO.File.Delete(Get<string>(first, "settingsFilePath"));
-            using (MainDialog second = Open())
+            using (MainDialog second = Open(MainDialog.TypeOfTool.SequencerTool))
             {
                 Assert.Equal(1234, second.Width);
                 Assert.False(Get<CheckBox>(second, "checkBox3").Checked);
                 Assert.Equal(1, Get<ComboBox>(second, "comboBox8").SelectedIndex);
+                // The sequencer tool moves the number cell into the place of the hidden angle cell.
+                Assert.Equal(Get<Control>(second, "tlpReduceAssemblyCost").Location, Get<Control>(second, "tlpNestingCostTable").Location);
             }
         }
     }

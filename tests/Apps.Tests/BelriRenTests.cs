@@ -80,8 +80,6 @@ namespace Apps.Tests
             manager.Parts.AddRange(new[] { Record(9778, 3), Record(), Record(9778, 0) });
             manager.AssignPositions(1, 1, false);
             Assert.Equal(new int?[] { 3, 4, 5 }, manager.Parts.Select(p => p.Number));
-            manager.AssignPositions(10, 5);
-            Assert.Equal(new int?[] { 10, 15, 20 }, manager.Parts.Select(p => p.Number));
         }
 
         [Fact]

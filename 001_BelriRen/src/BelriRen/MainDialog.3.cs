@@ -44,16 +44,16 @@ public partial class MainDialog : ApplicationFormBase
                 foreach (Control cong in this.groupBox3.Controls)
                 {
                     string name = cong.Name;
-                    if (name != this.textBox1.Name && name != this.comboBox5.Name && name != this.sizeCombo.Name && name != this.textBox6.Name && name != this.textBox9.Name && name != this.rangeCombo.Name && name != this.label11.Name && name != this.modeCombo.Name && name != this.label16.Name && name != this.label17.Name)
+                    if (name != this.textBox1.Name && name != this.comboBox5.Name && name != this.sizeCombo.Name && name != this.textBox6.Name && name != this.textBox9.Name && name != this.rangeCombo.Name && name != this.tlpNestingCostTable.Name && name != this.modeCombo.Name && name != this.tlpSetOfFunctionsSelectSet.Name && name != this.tlpNumeringSingleOnly.Name)
                     {
                         cong.Visible = false;
                     }
                 }
-                this.label11.Location = this.label11.Location;
-                this.modeCombo.Location = new System.Drawing.Point(this.modeCombo.Location.X, this.label11.Location.Y);
-                this.label16.Location = new System.Drawing.Point(this.label16.Location.X, this.label11.Location.Y);
-                this.label17.Location = this.label17.Location;
-                this.groupBox3.Size = new Size(this.groupBox3.Size.Width, this.groupBox3.Size.Height);
+                this.tlpNestingCostTable.Location = this.tlpReduceAssemblyCost.Location;
+                this.modeCombo.Location = new System.Drawing.Point(this.modeCombo.Location.X, this.tlpNumeringAlignment.Location.Y);
+                this.tlpSetOfFunctionsSelectSet.Location = new System.Drawing.Point(this.tlpSetOfFunctionsSelectSet.Location.X, this.tlpNumeringAlignment.Location.Y);
+                this.tlpNumeringSingleOnly.Location = this.tlpNumeringMinAndMaxValue.Location;
+                this.groupBox3.Size = new Size(this.groupBox3.Size.Width, this.tlpFunctionsShort.Size.Height);
                 this.groupBox3.Location = this.groupBox4.Location;
                 // The function set is moved into the sequencing-cost page before its tab pages are
                 // removed, so it stays visible in machine mode.
@@ -84,12 +84,12 @@ public partial class MainDialog : ApplicationFormBase
             {
                 cong.Visible = true;
             }
-            this.label11.Location = new System.Drawing.Point(this.label11.Location.X, this.label11.Location.Y);
-            this.modeCombo.Location = new System.Drawing.Point(this.modeCombo.Location.X, this.label11.Location.Y);
-            this.label16.Location = new System.Drawing.Point(this.label16.Location.X, this.label11.Location.Y);
-            this.label17.Location = new System.Drawing.Point(this.label17.Location.X, this.label11.Location.Y);
-            this.groupBox3.Size = new Size(this.groupBox3.Size.Width, this.groupBox3.Size.Height);
-            this.groupBox3.Location = this.groupBox3.Location;
+            this.tlpNestingCostTable.Location = new System.Drawing.Point(this.tlpNestingCostTable.Location.X, this.tlpTruckSelect.Location.Y);
+            this.modeCombo.Location = new System.Drawing.Point(this.modeCombo.Location.X, this.tlpTruckSelect.Location.Y);
+            this.tlpSetOfFunctionsSelectSet.Location = new System.Drawing.Point(this.tlpSetOfFunctionsSelectSet.Location.X, this.tlpTruckSelect.Location.Y);
+            this.tlpNumeringSingleOnly.Location = new System.Drawing.Point(this.tlpNumeringSingleOnly.Location.X, this.tlpTruckSelect.Location.Y);
+            this.groupBox3.Size = new Size(this.groupBox3.Size.Width, this.tlpFunctionsFull.Size.Height);
+            this.groupBox3.Location = this.tlpFunctionsShort.Location;
             this.groupBox6.Visible = true;
             // Truck-load mode moves the panel back and rebuilds every tab in a fixed order.
             // Clearing the tabs first avoids duplicates when the mode is switched more than once.

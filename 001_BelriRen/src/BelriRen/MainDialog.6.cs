@@ -941,8 +941,10 @@ namespace BelriRen
 
         private void OnIdleRefresh(object sender, EventArgs e)
         {
-            // canIdleRefresh keeps this idle handler from running again while it is already
-            // updating the selections.
+            // The refresh timer runs this once after the segment selection changed, so the loops
+            // that set that selection finish before selectedRows is rebuilt here. canIdleRefresh
+            // keeps this idle handler from running again while it is already updating the selections.
+            refreshTimer.Stop();
             if (canIdleRefresh)
             {
                 try

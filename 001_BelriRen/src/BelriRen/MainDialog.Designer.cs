@@ -11,6 +11,25 @@ namespace BelriRen
     /// </summary>
     public partial class MainDialog
     {
+        // The cells of the attribute box and its two heights, under the names UpdateToolLayout uses.
+        private TableLayoutPanel tlpReduceAssemblyCost;
+
+        private TableLayoutPanel tlpNumeringAlignment;
+
+        private TableLayoutPanel tlpNumeringMinAndMaxValue;
+
+        private TableLayoutPanel tlpNestingCostTable;
+
+        private TableLayoutPanel tlpSetOfFunctionsSelectSet;
+
+        private TableLayoutPanel tlpNumeringSingleOnly;
+
+        private TableLayoutPanel tlpTruckSelect;
+
+        private TableLayoutPanel tlpFunctionsShort;
+
+        private TableLayoutPanel tlpFunctionsFull;
+
         private void InitializeComponent()
         {
             this.components = new Container();
@@ -742,14 +761,13 @@ namespace BelriRen
             this.tableLayoutPanel10.Controls.Add(this.button16, 9, 0);
             this.tableLayoutPanel13.AutoSize = true;
             this.tableLayoutPanel13.RowCount = 1;
-            this.tableLayoutPanel13.ColumnCount = 7;
+            this.tableLayoutPanel13.ColumnCount = 6;
             this.tableLayoutPanel13.Controls.Add(this.button17, 0, 0);
             this.tableLayoutPanel13.Controls.Add(this.button15, 1, 0);
             this.tableLayoutPanel13.Controls.Add(this.button7, 2, 0);
             this.tableLayoutPanel13.Controls.Add(this.panel4, 3, 0);
             this.tableLayoutPanel13.Controls.Add(this.dateTimePicker2, 4, 0);
-            this.tableLayoutPanel13.Controls.Add(this.button25, 5, 0);
-            this.tableLayoutPanel13.Controls.Add(this.panel2, 6, 0);
+            this.tableLayoutPanel13.Controls.Add(this.panel2, 5, 0);
             this.tableLayoutPanel5.AutoSize = true;
             this.tableLayoutPanel5.RowCount = 1;
             this.tableLayoutPanel5.ColumnCount = 8;
@@ -771,76 +789,44 @@ namespace BelriRen
             this.dataGridView1.Dock = DockStyle.Fill;
             this.tabPage2.Controls.Add(this.dataGridView1);
             this.tabPage2.Controls.Add(this.tableLayoutPanel9);
-            this.groupBox3.Size = new Size(760, 200);
-            this.label11.Location = new Point(10, 20);
+            // The attribute box: the cells of the truck-load tool on top, below them the cells the
+            // sequencer tool keeps, which UpdateToolLayout moves up into the places of the hidden ones.
+            this.groupBox3.Size = new Size(760, 90);
             this.label11.Width = 88;
-            this.groupBox3.Controls.Add(this.label11);
-            this.textBox1.Location = new Point(102, 20);
             this.textBox1.Width = 88;
-            this.groupBox3.Controls.Add(this.textBox1);
-            this.comboBox5.Location = new Point(194, 20);
             this.comboBox5.Width = 88;
-            this.groupBox3.Controls.Add(this.comboBox5);
-            this.label16.Location = new Point(286, 20);
             this.label16.Width = 88;
-            this.groupBox3.Controls.Add(this.label16);
-            this.textBox6.Location = new Point(378, 20);
             this.textBox6.Width = 88;
-            this.groupBox3.Controls.Add(this.textBox6);
-            this.modeCombo.Location = new Point(470, 20);
             this.modeCombo.Width = 88;
-            this.groupBox3.Controls.Add(this.modeCombo);
-            this.label17.Location = new Point(562, 20);
             this.label17.Width = 88;
-            this.groupBox3.Controls.Add(this.label17);
-            this.textBox9.Location = new Point(654, 20);
             this.textBox9.Width = 88;
-            this.groupBox3.Controls.Add(this.textBox9);
-            this.label12.Location = new Point(10, 50);
             this.label12.Width = 88;
-            this.groupBox3.Controls.Add(this.label12);
-            this.textBox2.Location = new Point(102, 50);
             this.textBox2.Width = 88;
-            this.groupBox3.Controls.Add(this.textBox2);
-            this.comboBox6.Location = new Point(194, 50);
             this.comboBox6.Width = 88;
-            this.groupBox3.Controls.Add(this.comboBox6);
-            this.label13.Location = new Point(286, 50);
             this.label13.Width = 88;
-            this.groupBox3.Controls.Add(this.label13);
-            this.textBox3.Location = new Point(378, 50);
             this.textBox3.Width = 88;
-            this.groupBox3.Controls.Add(this.textBox3);
-            this.comboBox4.Location = new Point(470, 50);
             this.comboBox4.Width = 88;
-            this.groupBox3.Controls.Add(this.comboBox4);
-            this.label14.Location = new Point(10, 80);
             this.label14.Width = 88;
-            this.groupBox3.Controls.Add(this.label14);
-            this.textBox4.Location = new Point(102, 80);
             this.textBox4.Width = 88;
-            this.groupBox3.Controls.Add(this.textBox4);
-            this.label15.Location = new Point(286, 80);
             this.label15.Width = 88;
-            this.groupBox3.Controls.Add(this.label15);
-            this.textBox5.Location = new Point(378, 80);
             this.textBox5.Width = 88;
-            this.groupBox3.Controls.Add(this.textBox5);
-            this.rangeCombo.Location = new Point(470, 80);
             this.rangeCombo.Width = 88;
-            this.groupBox3.Controls.Add(this.rangeCombo);
-            this.textBox10.Location = new Point(562, 80);
             this.textBox10.Width = 88;
-            this.groupBox3.Controls.Add(this.textBox10);
-            this.label18.Location = new Point(10, 110);
             this.label18.Width = 88;
-            this.groupBox3.Controls.Add(this.label18);
-            this.textBox8.Location = new Point(102, 110);
             this.textBox8.Width = 88;
-            this.groupBox3.Controls.Add(this.textBox8);
-            this.sizeCombo.Location = new Point(194, 110);
             this.sizeCombo.Width = 88;
-            this.groupBox3.Controls.Add(this.sizeCombo);
+            this.tlpReduceAssemblyCost = this.AddCell("tlpReduceAssemblyCost", 10, 20, this.label12, this.textBox2, this.comboBox6);
+            this.tlpNumeringAlignment = this.AddCell("tlpNumeringAlignment", 290, 20, this.label13, this.textBox3, this.comboBox4);
+            this.tlpNumeringMinAndMaxValue = this.AddCell("tlpNumeringMinAndMaxValue", 570, 20, this.label14, this.textBox4, this.label15, this.textBox5, this.rangeCombo, this.textBox10);
+            this.tlpNestingCostTable = this.AddCell("tlpNestingCostTable", 10, 50, this.label11, this.textBox1, this.comboBox5);
+            this.tlpSetOfFunctionsSelectSet = this.AddCell("tlpSetOfFunctionsSelectSet", 290, 50, this.label16, this.textBox6);
+            this.modeCombo.Location = new Point(440, 50);
+            this.groupBox3.Controls.Add(this.modeCombo);
+            this.tlpNumeringSingleOnly = this.AddCell("tlpNumeringSingleOnly", 570, 50, this.label17, this.textBox9);
+            this.tlpTruckSelect = this.AddCell("tlpTruckSelect", 760, 50, this.label18, this.textBox8, this.sizeCombo);
+            // The heights of the attribute box with the sequencer tool's one row and the truck-load tool's two.
+            this.tlpFunctionsShort = new TableLayoutPanel { Size = new Size(760, 60) };
+            this.tlpFunctionsFull = new TableLayoutPanel { Size = new Size(760, 90) };
             this.groupBox4.Size = new Size(760, 60);
             this.tableLayoutPanel7.AutoSize = true;
             this.tableLayoutPanel7.RowCount = 1;
@@ -952,6 +938,7 @@ namespace BelriRen
             options.Controls.Add(this.imageListComboBox2);
             options.Controls.Add(this.label47);
             options.Controls.Add(this.label48);
+            options.Controls.Add(this.button25);
             options.Controls.Add(this.label10);
             options.Controls.Add(this.pictureBox1);
             options.Controls.Add(this.label19);
@@ -1282,7 +1269,8 @@ namespace BelriRen
             this.dataGridView1.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(this.OnEditingControlShowing2);
             this.dataGridView1.KeyDown += new KeyEventHandler(this.OnKeyDown);
             this.dataGridView1.MouseUp += new MouseEventHandler(this.OnSequenceGridMouseUp);
-            this.dataGridView1.SelectionChanged += new EventHandler(this.OnIdleRefresh);
+            this.dataGridView1.SelectionChanged += (sender, e) => this.refreshTimer.Start();
+            this.refreshTimer.Tick += new EventHandler(this.OnIdleRefresh);
             this.dataGridView1.Paint += new PaintEventHandler(this.OnSequenceGridPaint);
             this.dataGridView1.Paint += new PaintEventHandler(this.DataGridView_ResultDrawings_Paint);
             this.panel4.Paint += new PaintEventHandler(this.LegendPanel_Paint);
@@ -1341,6 +1329,23 @@ namespace BelriRen
             this.ClientSize = new Size(1170, 500);
             this.ResumeLayout(false);
             this.PerformLayout();
+        }
+
+        /// <summary>
+        /// Puts the controls side by side into a new cell of the attribute box at the given place.
+        /// </summary>
+        private TableLayoutPanel AddCell(string name, int x, int y, params Control[] controls)
+        {
+            TableLayoutPanel cell = new TableLayoutPanel();
+            cell.Name = name;
+            cell.AutoSize = true;
+            cell.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            cell.RowCount = 1;
+            cell.ColumnCount = controls.Length;
+            cell.Controls.AddRange(controls);
+            cell.Location = new Point(x, y);
+            this.groupBox3.Controls.Add(cell);
+            return cell;
         }
     }
 }
