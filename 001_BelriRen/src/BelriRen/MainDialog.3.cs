@@ -44,7 +44,7 @@ public partial class MainDialog : ApplicationFormBase
                 foreach (Control cong in this.groupBox3.Controls)
                 {
                     string name = cong.Name;
-                    if (name != this.textBox1.Name && name != this.comboBox5.Name && name != this.sizeCombo.Name && name != this.textBox6.Name && name != this.textBox9.Name && name != this.rangeCombo.Name && name != this.tlpNestingCostTable.Name && name != this.modeCombo.Name && name != this.tlpSetOfFunctionsSelectSet.Name && name != this.tlpNumeringSingleOnly.Name)
+                    if (name != this.tlpTryNumber.Name && name != this.tlpTrucks.Name && name != this.sizeCombo.Name && name != this.tlpNumeringRadioButton.Name && name != this.tlpNumeringNumberAndUnit.Name && name != this.rangeCombo.Name && name != this.tlpNestingCostTable.Name && name != this.modeCombo.Name && name != this.tlpSetOfFunctionsSelectSet.Name && name != this.tlpNumeringSingleOnly.Name)
                     {
                         cong.Visible = false;
                     }

@@ -11,7 +11,8 @@ namespace BelriRen
     /// </summary>
     public partial class MainDialog
     {
-        // The cells of the attribute box and its two heights, under the names UpdateToolLayout uses.
+        // The cells of the attribute box, the panels in them that group a value box with its list,
+        // and the box's two heights, under the names UpdateToolLayout uses.
         private TableLayoutPanel tlpReduceAssemblyCost;
 
         private TableLayoutPanel tlpNumeringAlignment;
@@ -25,6 +26,14 @@ namespace BelriRen
         private TableLayoutPanel tlpNumeringSingleOnly;
 
         private TableLayoutPanel tlpTruckSelect;
+
+        private TableLayoutPanel tlpTryNumber;
+
+        private TableLayoutPanel tlpNumeringRadioButton;
+
+        private TableLayoutPanel tlpNumeringNumberAndUnit;
+
+        private TableLayoutPanel tlpTrucks;
 
         private TableLayoutPanel tlpFunctionsShort;
 
@@ -815,15 +824,20 @@ namespace BelriRen
             this.label18.Width = 88;
             this.textBox8.Width = 88;
             this.sizeCombo.Width = 88;
+            // A panel put into a cell moves from the box into that cell.
+            this.tlpTryNumber = this.AddCell("tlpTryNumber", 0, 0, this.textBox1, this.comboBox5);
+            this.tlpNumeringRadioButton = this.AddCell("tlpNumeringRadioButton", 0, 0, this.textBox3, this.comboBox4);
+            this.tlpNumeringNumberAndUnit = this.AddCell("tlpNumeringNumberAndUnit", 0, 0, this.textBox5, this.rangeCombo, this.textBox10);
+            this.tlpTrucks = this.AddCell("tlpTrucks", 0, 0, this.textBox8, this.sizeCombo);
             this.tlpReduceAssemblyCost = this.AddCell("tlpReduceAssemblyCost", 10, 20, this.label12, this.textBox2, this.comboBox6);
-            this.tlpNumeringAlignment = this.AddCell("tlpNumeringAlignment", 290, 20, this.label13, this.textBox3, this.comboBox4);
-            this.tlpNumeringMinAndMaxValue = this.AddCell("tlpNumeringMinAndMaxValue", 570, 20, this.label14, this.textBox4, this.label15, this.textBox5, this.rangeCombo, this.textBox10);
-            this.tlpNestingCostTable = this.AddCell("tlpNestingCostTable", 10, 50, this.label11, this.textBox1, this.comboBox5);
+            this.tlpNumeringAlignment = this.AddCell("tlpNumeringAlignment", 290, 20, this.label13, this.tlpNumeringRadioButton);
+            this.tlpNumeringMinAndMaxValue = this.AddCell("tlpNumeringMinAndMaxValue", 570, 20, this.label14, this.textBox4, this.label15, this.tlpNumeringNumberAndUnit);
+            this.tlpNestingCostTable = this.AddCell("tlpNestingCostTable", 10, 50, this.label11, this.tlpTryNumber);
             this.tlpSetOfFunctionsSelectSet = this.AddCell("tlpSetOfFunctionsSelectSet", 290, 50, this.label16, this.textBox6);
             this.modeCombo.Location = new Point(440, 50);
             this.groupBox3.Controls.Add(this.modeCombo);
             this.tlpNumeringSingleOnly = this.AddCell("tlpNumeringSingleOnly", 570, 50, this.label17, this.textBox9);
-            this.tlpTruckSelect = this.AddCell("tlpTruckSelect", 760, 50, this.label18, this.textBox8, this.sizeCombo);
+            this.tlpTruckSelect = this.AddCell("tlpTruckSelect", 760, 50, this.label18, this.tlpTrucks);
             // The heights of the attribute box with the sequencer tool's one row and the truck-load tool's two.
             this.tlpFunctionsShort = new TableLayoutPanel { Size = new Size(760, 60) };
             this.tlpFunctionsFull = new TableLayoutPanel { Size = new Size(760, 90) };
@@ -1340,6 +1354,7 @@ namespace BelriRen
             cell.Name = name;
             cell.AutoSize = true;
             cell.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            cell.Margin = Padding.Empty;
             cell.RowCount = 1;
             cell.ColumnCount = controls.Length;
             cell.Controls.AddRange(controls);
