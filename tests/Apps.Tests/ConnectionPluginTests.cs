@@ -83,6 +83,9 @@ namespace Apps.Tests
             {
                 Assert.True(Select(plugin).anl);
                 Call(plugin, "BeamModif");
+                // BeamModif leaves the connection's plane current, as it found it.
+                Point point = handler.GetCurrentTransformationPlane().TransformationMatrixToGlobal.Transform(new Point(1, 2, 3));
+                Assert.Equal(0, Distance.PointToPoint(point, J + new Vector(1, 2, 3)), 6);
             }
             finally
             {

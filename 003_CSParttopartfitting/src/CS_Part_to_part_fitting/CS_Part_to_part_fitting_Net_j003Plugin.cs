@@ -2167,7 +2167,7 @@ namespace CS_Part_to_part_fitting
                 alignPlane.End();
             }
 
-            if (mode == FittingMode.Dayali_Kaynak_Ust)
+            if (mode == FittingMode.Dayali_Kaynak_Ust || mode == FittingMode.Dayali_Kesim_Ust || mode == FittingMode.Dayali_Kesim_Alt)
             {
                 d.RemoveAllPoints();
                 d.RemoveAllModelObjects();
