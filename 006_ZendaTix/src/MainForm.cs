@@ -894,6 +894,8 @@ namespace ZendaTix
                 pFirst.Visible = false;
                 pSecond.Enabled = true;
                 pSecond.Visible = true;
+                // Mono does not move the docked second page up when the first is hidden.
+                pSecond.Location = pFirst.Location;
 
                 if (!this.backgroundWorker.IsBusy)
                 {
