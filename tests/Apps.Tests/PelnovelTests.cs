@@ -111,6 +111,7 @@ namespace Apps.Tests
                 "};"
             });
             CSLocalization localization = new CSLocalization(ail);
+            File.Delete(ail);
             Assert.Equal("OK", localization.GetText("albl_ok"));
             Assert.Equal("albl_cancel", localization.GetText("albl_cancel"));
             Assert.Equal("Cancel", localization.GetText("albl_cancel", "Cancel"));

@@ -9,10 +9,20 @@ using ZendaTix;
 
 namespace Apps.Tests
 {
-    public class ZendaTixTests
+    public class ZendaTixTests : IDisposable
     {
         const string Uninstall = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
         const string Entry = "{f329a189-4844-4994-9c06-f43c71c8efda}";
+
+        // The process environment as the test found it; the form test changes it and Dispose puts it back.
+        readonly string registry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+        readonly string windir = Environment.GetEnvironmentVariable("WINDIR");
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+            Environment.SetEnvironmentVariable("WINDIR", windir);
+        }
 
         // A new stand-in installation (stubs/tekla-installation) under a temp folder.
         static string NewInstallation()
