@@ -84,6 +84,9 @@ namespace Apps.Tests
             {
                 Select(plugin);
                 Call(plugin, "BeamModif");
+                // BeamModif leaves the connection's plane current, as it found it.
+                Point point = handler.GetCurrentTransformationPlane().TransformationMatrixToGlobal.Transform(new Point(1, 2, 3));
+                Assert.Equal(0, Distance.PointToPoint(point, J + new Vector(1, 2, 3)), 6);
             }
             finally
             {
