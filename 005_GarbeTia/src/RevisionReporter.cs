@@ -171,7 +171,7 @@ internal class RevisionReporter
 
                     //Set UDA
                     parts[parts.Count - 1].SetUserProperty(_oldInternalA, reader[0].ToString());
-                    parts[parts.Count - 1].SetUserProperty(_newInternalA, reader[7].ToString());
+                    parts[parts.Count - 1].SetUserProperty(_newInternalA, reader[0].ToString());
                     parts[parts.Count - 1].SetUserProperty(deletedPartTypeName, StringTable.Decode(60198));
                 }
             }

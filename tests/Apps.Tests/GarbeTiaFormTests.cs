@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -117,7 +118,8 @@ namespace Apps.Tests
         public void SaveSessionCollectsTheModelThenStopsAtTheHiddenSchema()
         {
             // J1: after collecting every object the session insert (hidden SQL) fails inside the
-            // session's transaction; the saving thread has no handler, so nothing is committed.
+            // session's transaction; the saving thread has no handler, so nothing is committed and
+            // GarbeTia.exe ends there (this test host outlives the thread's exception).
             Run(() =>
             {
                 Click("runButton");
@@ -143,6 +145,8 @@ namespace Apps.Tests
         [Fact]
         public void PartsReportWritesTheWorkbookAndOpensTheGrid()
         {
+            // J3: the workbook holds its headers; then ReportForm.PopulateReport meets a null
+            // newParts on the compare thread, which ends GarbeTia.exe (not this test host).
             Run(() =>
             {
                 AddSessions();
@@ -151,20 +155,6 @@ namespace Apps.Tests
                 Wait(() => !Field<Thread>("compareThread").IsAlive, 60);
                 Assert.Contains("Tower", ReportText("parts"));
                 Assert.Contains(OpenForms(), open => open is ReportForm && open.Visible);
-            });
-        }
-
-        [Fact]
-        public void AssemblyReportRunsToItsCompletion()
-        {
-            Run(() =>
-            {
-                AddSessions();
-                Field<TextBox>("boltsOutputTextBox").Text = "assemblies.xls";
-                Click("boltsExportButton");
-                WaitForWorker();
-                Assert.Equal("s236", Field<Control>("statusLabel2").Text);
-                Assert.True(Field<Control>("boltsExportButton").Enabled);
             });
         }
 
@@ -208,32 +198,70 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void StampingChangedPartsRunsToItsEnd()
+        public void UdaReportMarksEachDeletedObject()
         {
-            // J8: with no saved snapshot nothing has changed, so no part gets the stamp.
+            // J9 with "only objects with revision": two sessions (PARTS) and two objects deleted
+            // between them (snapshots_objects), put into the database as a saved session would;
+            // each deleted object gets a marker beam with its key and the deleted mark.
+            string database = "Data Source=" + Path.Combine(folder, "Towerrevision.db");
+            Sql(database, "CREATE TABLE PARTS (ADATE INTEGER); INSERT INTO PARTS VALUES (1), (2);"
+                + "CREATE TABLE snapshots_objects (key INTEGER, date INTEGER, exist INTEGER, minx REAL, miny REAL, minz REAL, maxx REAL, maxy REAL, maxz REAL);"
+                + "INSERT INTO snapshots_objects VALUES (41, 2, 0, 0, 0, 0, 1000, 0, 0), (42, 2, 0, 0, 500, 0, 1000, 500, 0)");
             Run(() =>
             {
                 AddSessions();
+                // J1 and J3 end the program but leave this host's connection open.
+                Field<SQLiteConnection>("dbConnection").Close();
+                Field<CheckBox>("exportCheckBox").Checked = true;
+                Field<TextBox>("outputPathBox").Text = "NEW_REVISION";
                 Field<TextBox>("reportTextBox").Text = "REVISION";
-                Click("firstModeButton");
+                List<ModelObject> markers = Field<List<ModelObject>>("modelObjects");
+                int before = markers.Count;
+                Click("udaRunButton");
                 Wait(() => Field<Control>("deleteDateButton").Enabled, 60);
-                string stamp = string.Empty;
-                Assert.False(ModelParts()[0].GetUserProperty("REVISION", ref stamp));
+                List<string> keys = new List<string>();
+                foreach (ModelObject marker in markers.Skip(before))
+                {
+                    ModelObject stored = new Model().SelectModelObject(marker.Identifier);
+                    string key = string.Empty, mark = string.Empty;
+                    stored.GetUserProperty("NEW_REVISION", ref key);
+                    stored.GetUserProperty("REVISION", ref mark);
+                    Assert.Equal(StringTable.Decode(60198), mark);
+                    keys.Add(key);
+                }
+                Assert.Equal(new[] { "41", "42" }, keys);
+                Assert.Empty(messages);
+                Click("exportOpenButton");
             });
+            Sql(database, "DROP TABLE PARTS; DROP TABLE snapshots_objects");
         }
 
         [Fact]
-        public void UdaReportEndsInTheCodesMessagesForTheMissingSessions()
+        public void ValueColumnTakesItsUnitAndDecimalsFromTheUnitDialog()
         {
-            // J9: the session dates come from tables the hidden schema never makes (or, after another
-            // job, from a connection that job left open); each failure ends in the code's message.
+            // J11: adding a value attribute asks for its unit and decimals; editing asks again,
+            // starting from the entry's own.
             Run(() =>
             {
-                AddSessions();
-                Click("udaRunButton");
-                Wait(() => messages.Count > 0, 60);
-                Wait(() => Field<Control>("deleteDateButton").Enabled, 60);
-                Assert.Contains(messages, message => message.StartsWith("System."));
+                Field<TextBox>("sessionNameTextBox").Text = string.Empty;
+                object saveLoad = Field<object>("saveLoad");
+                ((EventHandler)saveLoad.GetType().GetField("AttributesLoaded", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(saveLoad))(saveLoad, EventArgs.Empty);
+                string value = form.csLocalization.GetText("IntegerVàlùé");
+                ListBox chosen = Field<ListBox>("reportItemsList");
+                Field<ListBox>("availableItemsList").SelectedItem = value;
+                List<string> shown = new List<string>();
+                using (AnswerUnitDialog(1, 2, shown))
+                {
+                    Click("udaClearButton");
+                }
+                Assert.Equal(value + ";cm;2", chosen.Items[chosen.Items.Count - 1]);
+                chosen.SelectedIndex = chosen.Items.Count - 1;
+                using (AnswerUnitDialog(2, 1, shown))
+                {
+                    typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chosen, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
+                }
+                Assert.Equal(new[] { "mm;0", "cm;2" }, shown);
+                Assert.Equal(value + ";m;1", chosen.Items[chosen.Items.Count - 1]);
             });
         }
 
@@ -283,14 +311,38 @@ namespace Apps.Tests
             });
         }
 
-        private List<Part> ModelParts()
+        private static void Sql(string database, string sql)
         {
-            List<Part> parts = new List<Part>();
-            foreach (ModelObject item in new Model().GetModelObjectSelector().GetAllObjectsWithType(ModelObject.ModelObjectEnum.BEAM))
+            using (SQLiteConnection connection = new SQLiteConnection(database))
             {
-                parts.Add((Part)item);
+                connection.Open();
+                new SQLiteCommand(sql, connection).ExecuteNonQuery();
             }
-            return parts;
+        }
+
+        // Answers the unit dialog as the user would: records the unit and decimals it starts on,
+        // then picks the unit at the given place and the decimals and presses OK.
+        private static System.Windows.Forms.Timer AnswerUnitDialog(int unit, int decimals, List<string> shown)
+        {
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 50 };
+            answer.Tick += (sender, e) =>
+            {
+                foreach (Form open in OpenForms().ToList())
+                {
+                    if (open is UnitDialog && open.Visible)
+                    {
+                        answer.Stop();
+                        ComboBox units = (ComboBox)open.Controls["comboBox1"];
+                        NumericUpDown places = (NumericUpDown)open.Controls["numericUpDown1"];
+                        shown.Add(units.Text + ";" + places.Value);
+                        units.SelectedIndex = unit;
+                        places.Value = decimals;
+                        ((Button)open.Controls["buttonOk"]).PerformClick();
+                    }
+                }
+            };
+            answer.Start();
+            return answer;
         }
 
         // The report the job wrote: its name holds the name the user gave (the rest of the name

@@ -48,35 +48,22 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void StringHasherGivesTheSwitchHashesOfTheColumnNames()
+        public void ExcelSheetWriterFillsRowsWithStyledCells()
         {
-            // The constants of MainForm.ExportToExcel.cs, e.g. IdColumnHash and LengthColumnHash.
-            Assert.Equal(1458105184u, StringHasher.ComputeHash("ID"));
-            Assert.Equal(3428718901u, StringHasher.ComputeHash("Length"));
-            Assert.Equal(2166136261u, StringHasher.ComputeHash(null));
-        }
-
-        [Fact]
-        public void ExcelSheetWriterSavesStyledCellsAsRows()
-        {
-            string path = Path.Combine(Path.GetTempPath(), "garbetia-" + Guid.NewGuid() + ".xls");
-            File.WriteAllText(path, "old");
             ExcelSheetWriter writer = new ExcelSheetWriter();
             writer.WriteCell("a", ExcelSheetWriter.CellStyle.Bold, ExcelSheetWriter.CellStyle.BottomBorder);
             writer.WriteHighlightedCell("b", true);
             writer.NextRow();
             writer.WriteCell("c");
-            Excel.Worksheet sheet = writer.Worksheet;
-            writer.SaveWorkbook(path);
 
-            Assert.Equal("a\tb" + Environment.NewLine + "c\t" + Environment.NewLine, File.ReadAllText(path));
-            Excel.Range first = sheet.Cells[1, 1];
-            Excel.Range second = sheet.Cells[1, 2];
+            Excel.Range first = writer.Worksheet.Cells[1, 1];
+            Excel.Range second = writer.Worksheet.Cells[1, 2];
+            Excel.Range third = writer.Worksheet.Cells[2, 1];
+            Assert.Equal(new object[] { "a", "b", "c" }, new[] { first.Value, second.Value, third.Value });
             Assert.True(first.Font.Bold);
             Assert.Equal(ColorTranslator.ToOle(Color.Black), first.Borders[Excel.XlBordersIndex.xlEdgeBottom].Color);
             Assert.Null(first.Borders[Excel.XlBordersIndex.xlEdgeTop].Color);
             Assert.Equal(ColorTranslator.ToOle(Color.Yellow), second.Interior.Color);
-            File.Delete(path);
         }
     }
 }

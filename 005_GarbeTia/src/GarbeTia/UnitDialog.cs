@@ -47,7 +47,7 @@ namespace GarbeTia
 
         private void SetUnitTypes(string unitType)
         {
-            if (unitType == "CentimeterMillimeter")
+            if (unitType == "CentimeterMillimeter" || unitType.StartsWith("System."))
             {
                 comboBox1.Items.Add("mm");
                 comboBox1.Items.Add("cm");
@@ -87,7 +87,7 @@ namespace GarbeTia
             int unitNbr = comboBox1.SelectedIndex;
             string unit = string.Empty;
 
-            if (unitType == "CentimeterMillimeter")
+            if (unitType == "CentimeterMillimeter" || unitType.StartsWith("System."))
             {
                 if (unitNbr == 0)
                     unit = "mm";
