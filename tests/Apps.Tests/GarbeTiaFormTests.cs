@@ -204,9 +204,13 @@ namespace Apps.Tests
             // between them (snapshots_objects), put into the database as a saved session would;
             // each deleted object gets a marker beam with its key and the deleted mark.
             string database = "Data Source=" + Path.Combine(folder, "Towerrevision.db");
-            Sql(database, "CREATE TABLE PARTS (ADATE INTEGER); INSERT INTO PARTS VALUES (1), (2);"
-                + "CREATE TABLE snapshots_objects (key INTEGER, date INTEGER, exist INTEGER, minx REAL, miny REAL, minz REAL, maxx REAL, maxy REAL, maxz REAL);"
-                + "INSERT INTO snapshots_objects VALUES (41, 2, 0, 0, 0, 0, 1000, 0, 0), (42, 2, 0, 0, 500, 0, 1000, 500, 0)");
+            Sql(database, "CREATE TABLE PARTS (ADATE INTEGER); CREATE TABLE snapshots_objects (key INTEGER, date INTEGER, exist INTEGER, minx REAL, miny REAL, minz REAL, maxx REAL, maxy REAL, maxz REAL)");
+            string insertDate = "INSERT INTO PARTS VALUES (@p0)";
+            Sql(database, insertDate, 1);
+            Sql(database, insertDate, 2);
+            string insertObject = "INSERT INTO snapshots_objects VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)";
+            Sql(database, insertObject, 41, 2, 0, 0, 0, 0, 1000, 0, 0);
+            Sql(database, insertObject, 42, 2, 0, 0, 500, 0, 1000, 500, 0);
             Run(() =>
             {
                 AddSessions();
@@ -315,12 +319,17 @@ namespace Apps.Tests
             });
         }
 
-        private static void Sql(string database, string sql)
+        private static void Sql(string database, string sql, params object[] values)
         {
             using (SQLiteConnection connection = new SQLiteConnection(database))
             {
                 connection.Open();
-                new SQLiteCommand(sql, connection).ExecuteNonQuery();
+                SQLiteCommand command = new SQLiteCommand(sql, connection);
+                for (int i = 0; i < values.Length; i++)
+                {
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                }
+                command.ExecuteNonQuery();
             }
         }
 
