@@ -333,6 +333,8 @@ internal class AppSettings
 
 		Application.CurrentCulture = culture;
 
+		try
+		{
 		// Under Mono the per-user config folder exists only once something has been saved there.
 		Directory.CreateDirectory(Path.GetDirectoryName(ParamFilePath));
 
@@ -447,8 +449,11 @@ internal class AppSettings
 			writer.WriteWhitespace("\n");
 			writer.WriteEndDocument();
 		}
-
-		Application.CurrentCulture = cultureBefor;
+		}
+		finally
+		{
+			Application.CurrentCulture = cultureBefor;
+		}
 	}
 
 	#region getter&setter
