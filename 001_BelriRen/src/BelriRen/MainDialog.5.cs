@@ -189,10 +189,11 @@ namespace BelriRen
                                     {
                                         // If the box beam cannot be inserted or the faces cannot
                                         // be read, the part is removed and j is stepped back so
-                                        // the next part is not skipped. selectedpart still refers
-                                        // to the removed item for the rest of this pass.
+                                        // the next part is not skipped. The rest of this pass is
+                                        // skipped for the removed item.
                                         selectedparts.RemoveAt(j);
                                         j--;
+                                        continue;
                                     }
                                 }
                             }
@@ -200,6 +201,7 @@ namespace BelriRen
                             {
                                 selectedparts.RemoveAt(j);
                                 j--;
+                                continue;
                             }
                         }
 
