@@ -100,6 +100,7 @@ namespace BelriRen
         protected override void OnLeave(EventArgs e)
         {
             UpdateText();
+            base.OnLeave(e);
         }
 
         /// <summary>
@@ -112,6 +113,7 @@ namespace BelriRen
                 case NumberTypes.Decimal: doubleValue = ParseDouble(Text); break;
                 case NumberTypes.Integer: integerValue = ParseInteger(Text); break;
             }
+            base.OnTextChanged(e);
         }
 
         private bool IsAllowedKey(TextBoxBase textBox, char keyChar)
