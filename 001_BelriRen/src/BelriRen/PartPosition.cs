@@ -230,12 +230,12 @@ namespace BelriRen
 
         /// <summary>
         /// The difference is rounded to an int, so distances within 0.5 compare as equal, for
-        /// example 10.4 against 10.0 gives 0. A gap larger than int.MaxValue, such as one involving
-        /// an unassigned double.MaxValue, makes Convert.ToInt32 throw OverflowException.
+        /// example 10.4 against 10.0 gives 0. Only the sign of the rounded difference is returned,
+        /// so an unassigned double.MaxValue sorts after assigned distances.
         /// </summary>
         public static int GetDistanceSnake(PartPosition a, PartPosition b)
         {
-            return Convert.ToInt32(Math.Round((a.distanceOfSnake - b.distanceOfSnake), 0));
+            return Math.Sign(Math.Round((a.distanceOfSnake - b.distanceOfSnake), 0));
         }
 
         public static int GetSmallUDA(PartPosition a, PartPosition b)
