@@ -359,6 +359,7 @@ class PartManager
         else
         {
             number = start;
+            bool found = false;
             foreach (PartRecord part in this.Parts)
             {
                 if (part.Number.HasValue)
@@ -366,13 +367,14 @@ class PartManager
                     if (part.Number.Value != 0)
                     {
                         number = part.Number.Value;
+                        found = true;
                     }
                 }
             }
             int next;
             // When no nonzero number exists, numbering begins at start itself rather than one step
             // past it.
-            if (number != start)
+            if (found)
             {
                 next = number + step;
             }
@@ -670,6 +672,7 @@ class PartManager
                 if (!this.TryAddToSegment(ref segment, part, SegmentMode.Checked))
                 {
                     bool created = false;
+                    SequenceRecord previous = segment;
                     if (segmentIndex < this.Segments.Count)
                     {
                         segment = this.Segments[segmentIndex++];
@@ -695,7 +698,7 @@ class PartManager
                         // Steps back to the segment used before so the following parts keep
                         // filling it.
                         segmentIndex--;
-                        segment = this.Segments[segmentIndex - 1];
+                        segment = previous;
                     }
                     else
                     {
@@ -840,7 +843,7 @@ class PartManager
         }
         else if (angle > 180.0 && angle < 270.0)
         {
-            angle = 270.0 - angle;
+            angle = angle - 180.0;
         }
         else if (angle >= 270.0 && angle < 360.0)
         {
