@@ -508,21 +508,21 @@ internal class PartRecord : IComparable<PartRecord>
         pWriter.WriteAttributeString(ResourceLookup.LookupString(10231), Name);
         pWriter.WriteAttributeString(ResourceLookup.LookupString(10216), Profile);
         pWriter.WriteAttributeString(ResourceLookup.LookupString(10208), ClassNumber.ToString());
-        // ToString uses the current culture while ReadContentAsDouble expects XML number format,
-        // so a comma decimal separator will not read back.
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(10202), BottomLevel.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(10199), TopLevel.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(9897), CogX.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(9891), CogY.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(9893), CogZ.ToString());
+        // Doubles are written with the invariant culture, matching the XML number format that
+        // ReadContentAsDouble expects.
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(10202), BottomLevel?.ToString(Globalization.CultureInfo.InvariantCulture));
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(10199), TopLevel?.ToString(Globalization.CultureInfo.InvariantCulture));
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(9897), CogX?.ToString(Globalization.CultureInfo.InvariantCulture));
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(9891), CogY?.ToString(Globalization.CultureInfo.InvariantCulture));
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(9893), CogZ?.ToString(Globalization.CultureInfo.InvariantCulture));
         pWriter.WriteAttributeString(ResourceLookup.LookupString(10189), Material);
         pWriter.WriteAttributeString(ResourceLookup.LookupString(10170), Group.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(10166), Weight.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(10153), Length.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(10137), Height.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(10121), Width.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(10104), Volume.ToString());
-        pWriter.WriteAttributeString(ResourceLookup.LookupString(10088), ComputedVolume.ToString());
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(10166), Weight?.ToString(Globalization.CultureInfo.InvariantCulture));
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(10153), Length?.ToString(Globalization.CultureInfo.InvariantCulture));
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(10137), Height?.ToString(Globalization.CultureInfo.InvariantCulture));
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(10121), Width?.ToString(Globalization.CultureInfo.InvariantCulture));
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(10104), Volume?.ToString(Globalization.CultureInfo.InvariantCulture));
+        pWriter.WriteAttributeString(ResourceLookup.LookupString(10088), ComputedVolume?.ToString(Globalization.CultureInfo.InvariantCulture));
         pWriter.WriteAttributeString(ResourceLookup.LookupString(10076), Sequence);
         pWriter.WriteAttributeString(ResourceLookup.LookupString(10050), ItemCount.ToString());
         pWriter.WriteAttributeString(ResourceLookup.LookupString(9746), Remarks.ToString());
@@ -671,7 +671,7 @@ internal class PartRecord : IComparable<PartRecord>
             if (!parsed)
             {
                 this.CogX = Convert.ToDouble(attributes[AttributeTypes.COGX].GetIntValue(ModelObject));
-                if (Compare.NE(this.CogX.GetValueOrDefault(), 0d))
+                if (!Compare.NE(this.CogX.GetValueOrDefault(), 0d))
                 {
                     try { this.CogX = attributes[AttributeTypes.COGX].GetDoubleValue(ModelObject); }
                     catch { }
@@ -688,7 +688,7 @@ internal class PartRecord : IComparable<PartRecord>
             if (!parsed)
             {
                 this.CogY = Convert.ToDouble(attributes[AttributeTypes.COGY].GetIntValue(ModelObject));
-                if (Compare.NE(this.CogY.GetValueOrDefault(), 0d))
+                if (!Compare.NE(this.CogY.GetValueOrDefault(), 0d))
                 {
                     try { this.CogY = attributes[AttributeTypes.COGY].GetDoubleValue(ModelObject); }
                     catch { }
@@ -705,7 +705,7 @@ internal class PartRecord : IComparable<PartRecord>
             if (!parsed)
             {
                 this.CogZ = Convert.ToDouble(attributes[AttributeTypes.COGZ].GetIntValue(ModelObject));
-                if (Compare.NE(this.CogZ.GetValueOrDefault(), 0d))
+                if (!Compare.NE(this.CogZ.GetValueOrDefault(), 0d))
                 {
                     try { this.CogZ = attributes[AttributeTypes.COGZ].GetDoubleValue(ModelObject); }
                     catch { }
@@ -726,7 +726,7 @@ internal class PartRecord : IComparable<PartRecord>
             if (!parsed)
             {
                 this.CogY = Convert.ToDouble(attributes[AttributeTypes.COGY].GetIntValue(ModelObject));
-                if (Compare.NE(this.CogY.GetValueOrDefault(), 0d))
+                if (!Compare.NE(this.CogY.GetValueOrDefault(), 0d))
                 {
                     try { this.CogY = attributes[AttributeTypes.COGY].GetDoubleValue(ModelObject); }
                     catch { }
@@ -743,7 +743,7 @@ internal class PartRecord : IComparable<PartRecord>
             if (!parsed)
             {
                 this.Weight = Convert.ToDouble(attributes[AttributeTypes.Weight].GetIntValue(ModelObject));
-                if (Compare.NE(this.Weight.GetValueOrDefault(), 0d))
+                if (!Compare.NE(this.Weight.GetValueOrDefault(), 0d))
                 {
                     try { this.Weight = attributes[AttributeTypes.Weight].GetDoubleValue(ModelObject); }
                     catch { }
@@ -762,7 +762,7 @@ internal class PartRecord : IComparable<PartRecord>
             if (!parsed)
             {
                 this.Volume = Convert.ToDouble(attributes[AttributeTypes.Volume].GetIntValue(ModelObject)) / 1000000000;
-                if (Compare.NE(this.Volume.GetValueOrDefault(), 0d))
+                if (!Compare.NE(this.Volume.GetValueOrDefault(), 0d))
                 {
                     try { this.Volume = attributes[AttributeTypes.Volume].GetDoubleValue(ModelObject) / 1000000000; }
                     catch { }
@@ -779,7 +779,7 @@ internal class PartRecord : IComparable<PartRecord>
             if (!parsed)
             {
                 this.Length = Convert.ToDouble(attributes[AttributeTypes.Length].GetIntValue(ModelObject));
-                if (Compare.NE(this.Length.GetValueOrDefault(), 0d))
+                if (!Compare.NE(this.Length.GetValueOrDefault(), 0d))
                 {
                     try { this.Length = attributes[AttributeTypes.Length].GetDoubleValue(ModelObject); }
                     catch { }
@@ -796,7 +796,7 @@ internal class PartRecord : IComparable<PartRecord>
             if (!parsed)
             {
                 this.Height = Convert.ToDouble(attributes[AttributeTypes.Height].GetIntValue(ModelObject));
-                if (Compare.NE(this.Height.GetValueOrDefault(), 0d))
+                if (!Compare.NE(this.Height.GetValueOrDefault(), 0d))
                 {
                     try { this.Height = attributes[AttributeTypes.Height].GetDoubleValue(ModelObject); }
                     catch { }
@@ -813,7 +813,7 @@ internal class PartRecord : IComparable<PartRecord>
             if (!parsed)
             {
                 this.Width = Convert.ToDouble(attributes[AttributeTypes.Width].GetIntValue(ModelObject));
-                if (Compare.NE(this.Width.GetValueOrDefault(), 0d))
+                if (!Compare.NE(this.Width.GetValueOrDefault(), 0d))
                 {
                     try { this.Width = attributes[AttributeTypes.Width].GetDoubleValue(ModelObject); }
                     catch { }
