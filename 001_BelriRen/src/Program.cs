@@ -35,12 +35,7 @@ internal static class Program
             try
             {
                 dialog.Show(TeklaStructures.MainWindow);
-                // The message loop runs only if the dialog took focus after being shown over the
-                // main application window.
-                if (dialog.ContainsFocus)
-                {
-                    Application.Run(dialog);
-                }
+                Application.Run(dialog);
             }
             catch (Exception)
             {
