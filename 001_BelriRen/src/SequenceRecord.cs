@@ -919,14 +919,14 @@ internal class SequenceRecord : System.IComparable<SequenceRecord>
         while (direction < 0) {
             direction += 360;
         }
-        // Reflects each quadrant back onto the first one, e.g. 120 becomes 60, 200 becomes 70 and
+        // Reflects each quadrant back onto the first one, e.g. 120 becomes 60, 200 becomes 20 and
         // 300 becomes 60. An angle of exactly 90 is left as it is.
         if (direction > 90 && direction <= 180) {
             direction = 180 - direction;
         }
         else {
             if (direction > 180 && direction < 270) {
-                direction = 270 - direction;
+                direction = direction - 180;
             }
             else {
                 if (direction >= 270 && direction < 360) {
