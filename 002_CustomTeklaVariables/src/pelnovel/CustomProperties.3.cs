@@ -86,14 +86,14 @@ namespace pelnovel
 				return coordinateSystem;
 			}
 			/// <summary>
-			/// Keeps the faces that are not covered by a face of the uncut NORMAL solid, meaning
+			/// Keeps the faces that are not covered by a face of the uncut RAW solid, meaning
 			/// surfaces made by cuts. A face parallel to the beam axis is kept only if its plane
 			/// meets the solid.
 			/// </summary>
 			public List<Polygon> SelectOuterPolygons(List<Polygon> polygons, Part part)
 			{
 				List<Polygon> d = new List<Polygon>();
-				List<Polygon> m = ConvertFacesToPolygons(part.GetSolid(Tekla.Structures.Model.Solid.SolidCreationTypeEnum.NORMAL).GetFaceEnumerator());
+				List<Polygon> m = ConvertFacesToPolygons(part.GetSolid(Tekla.Structures.Model.Solid.SolidCreationTypeEnum.RAW).GetFaceEnumerator());
 				foreach (Polygon x in polygons)
 				{
 					bool isCovered = false;
