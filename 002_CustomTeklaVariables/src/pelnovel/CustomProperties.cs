@@ -242,6 +242,12 @@ namespace pelnovel
                     Point origin = cc.Points[1] as Point;
                     Point first = cc.Points[0] as Point;
                     Point second = cc.Points[2] as Point;
+                    foreach (Point point in cc.Points)
+                    {
+                        if (ArePointsEqual(point, origin) || IsCollinear(origin, first, point)) continue;
+                        second = point;
+                        break;
+                    }
                     // The cutter face's own points must be added too, because
                     // IsPointInsidePolygon2D reads them in the same temporary system.
                     y.Add(cc.Points);
