@@ -157,6 +157,7 @@ class ExcelSheetWriter
 
         Workbook.SaveAs(path, Excel.XlFileFormat.xlWorkbookNormal, missing, missing, missing, missing, Excel.XlSaveAsAccessMode.xlExclusive, missing, missing, missing, missing, missing);
         Workbook.Close(true, missing, missing);
+        excelApp.Quit();
 
         // Releases the worksheet first, then the workbook, then the application, so each child
         // object is released before its parent.

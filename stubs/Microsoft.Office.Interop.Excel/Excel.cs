@@ -28,6 +28,11 @@ namespace Microsoft.Office.Interop.Excel
     public class Application
     {
         public Workbooks Workbooks = new Workbooks();
+
+        // There is no Excel process to end.
+        public void Quit()
+        {
+        }
     }
 
     public class Workbooks
