@@ -44,12 +44,12 @@ namespace GarbeTia
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0021"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0022"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0023"));
-            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0008"));
+            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0024"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0025"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0026"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0027"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0028"));
-            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0015"));
+            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0029"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0030"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0031"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0032"));
@@ -109,7 +109,7 @@ namespace GarbeTia
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0086"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0087"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0088"));
-            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0027"));
+            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0089"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0090"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0091"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0092"));
@@ -118,7 +118,7 @@ namespace GarbeTia
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0095"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0096"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0097"));
-            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0020"));
+            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0098"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0099"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0100"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0101"));
@@ -136,7 +136,7 @@ namespace GarbeTia
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0113"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0114"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0115"));
-            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0015"));
+            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0116"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0117"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0118"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0119"));
@@ -156,7 +156,7 @@ namespace GarbeTia
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0133"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0134"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0135"));
-            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0026"));
+            this.attributes.Add(csLocalization.GetText("Label.icfonakz.0136"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0137"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0138"));
             this.attributes.Add(csLocalization.GetText("Label.icfonakz.0139"));
