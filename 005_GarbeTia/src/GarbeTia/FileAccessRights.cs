@@ -73,7 +73,7 @@ namespace GarbeTia
                                     _isFileDenyRule = true;
 
                                 //file DENY Write rule
-                                if (this.HasFileSystemRights(fileSystemAccessRule, FileSystemRights.Write))
+                                if ((fileSystemAccessRule.FileSystemRights & FileSystemRights.Write) != 0)
                                     _isDirectoryDenyRule = true;
                             }
                             //ALLOW rule
@@ -128,7 +128,7 @@ namespace GarbeTia
         {
             // Every bit of the requested right must be present in the rule, not just some. Write
             // combines several bits, so a rule with only one of them (for example WriteData alone)
-            // does not count as a Write rule, either to allow or to deny.
+            // does not satisfy this check.
             return ((fileSystemAccessRule.FileSystemRights & fileSystemRights) == fileSystemRights);
         }
     }    
