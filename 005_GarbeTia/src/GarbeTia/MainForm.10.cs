@@ -174,9 +174,10 @@ namespace GarbeTia
       string opStr = string.Empty;
       TeklaStructuresSettings.GetAdvancedOption( StringTable.Decode( 19980 ), ref opStr );
       string revisionsFileName = StringTable.Decode( 20007 );
-      // The option value is split on dots, and the second piece names the output subfolder, so a
-      // value without a dot throws IndexOutOfRange at sv[1].
+      // The option value is split on dots, and the second piece names the output subfolder; a
+      // value without a dot is used whole as the subfolder.
       string[] sv = opStr.Split('.');
+      if ( sv.Length < 2 ) sv = new string[] { string.Empty, opStr };
       try
       {
         // Directory creation failures are swallowed, so a missing folder only shows up when the
