@@ -51,10 +51,16 @@ namespace GarbeTia
 
 			boltPartIds.AddRange(boltsIdParts);
 
-			// This holds the count that WriteHeaderFields returns for a section. Each section sets
-			// it again before its rows are written. Each part row uses it as the starting offset
-			// for its trailing attribute values.
-			int headerOffset = 0;
+			// This holds the count that WriteHeaderFields returns for a section. When a workbook is
+			// written, each section sets it again before its rows are written; without one it is
+			// counted here the same way: the attribute columns, plus one for the changed-parts
+			// section. Each part row uses it as the starting offset for its trailing attribute
+			// values.
+			int attributeColumns = headers.Count(h =>
+				(header.uda && h.ToUpper().StartsWith(StringTable.Decode(19091)))
+				||
+				(header.template && h.StartsWith(StringTable.Decode(19104))));
+			int headerOffset = attributeColumns + 1;
 
 			// This formats a numeric cell with the unit and number of decimals chosen for that
 			// column. It then replaces one separator string with another, so every formatted value
@@ -1109,6 +1115,8 @@ namespace GarbeTia
 
 			// The three empty rows separate this section from the changed-parts section. The
 			// header call sets the attribute offset again for this section's layout.
+			headerOffset = attributeColumns;
+
 			if (
 				newParts.Count > 0
 				&&
