@@ -527,12 +527,14 @@ namespace GarbeTia
                 double distVal = bArray.GetBoltDistX(counter);
 
                 boltDistancesX += distVal.ToString();
+                if (counter + 1 < count) boltDistancesX += " ";
             }
             for (int counter = 0; counter < count2; counter++)
             {
                 double distVal = bArray.GetBoltDistY(counter);
 
                 boltDistancesY += distVal.ToString();
+                if (counter + 1 < count2) boltDistancesY += " ";
             }
             #endregion BoltsDistances
 
