@@ -43,12 +43,12 @@ namespace GarbeTia
             for (int i = 0; i < distX; i++)
             {
                 double x = bolt.GetBoltDistX(i);
-                boltDistanceX = boltDistanceX + x.ToString();
+                boltDistanceX = boltDistanceX + (i > 0 ? " " : string.Empty) + x.ToString();
             }
             for (int i = 0; i < distY; i++)
             {
                 double y = bolt.GetBoltDistY(i);
-                boltDistanceY = boltDistanceY + y.ToString();
+                boltDistanceY = boltDistanceY + (i > 0 ? " " : string.Empty) + y.ToString();
             }
 
             ArrayList otherParts = bolt.GetOtherPartsToBolt();
