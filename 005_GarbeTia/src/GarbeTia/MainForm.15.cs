@@ -370,10 +370,10 @@ namespace GarbeTia
                             FormatSqlNumber(endX),
                             FormatSqlNumber(endY),
                             FormatSqlNumber(endZ),
-                            mainPartValue,
-                            reportValueA,
+                            FormatSqlNumber(mainPartValue),
+                            FormatSqlNumber(reportValueA),
                             EscapeSqlText(material),
-                            reportValueB,
+                            FormatSqlNumber(reportValueB),
                             extraValues
                         });
                         ExecuteSql(sql);
