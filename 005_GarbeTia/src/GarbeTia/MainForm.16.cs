@@ -271,10 +271,11 @@ namespace GarbeTia
             for (index = 0; index < partIds.Count; index++)
             {
                 int partId = partIds[index];
-                SQLiteCommand command = new SQLiteCommand();
+                using (SQLiteCommand command = new SQLiteCommand())
+                {
                 command.Connection = dbConnection;
                 command.CommandText = StringTable.Decode(39300) + partId + StringTable.Decode(8958) + partId + StringTable.Decode(8841) + dates[rightIndex] + StringTable.Decode(1732) + dates[leftIndex] + StringTable.Decode(39352);
-                SQLiteDataReader reader = command.ExecuteReader();
+                using (SQLiteDataReader reader = command.ExecuteReader())
                 while (reader.Read())
                 {
                     fieldCount = reader.FieldCount;
@@ -282,6 +283,7 @@ namespace GarbeTia
                     {
                         foundIds.Add(int.Parse(reader[j].ToString()));
                     }
+                }
                 }
             }
             foreach (int foundId in foundIds)
