@@ -18,7 +18,7 @@ namespace GarbeTia
         {
             int leftIndex = GetListBoxSelectedIndex(leftListBox);
             int rightIndex = GetListBoxSelectedIndex(rightListBox);
-            if (data.NameGroups.Count < groupIndex)
+            if (data.NameGroups.Count <= groupIndex)
             {
                 return;
             }
@@ -93,9 +93,9 @@ namespace GarbeTia
                 {
                     this.excludedMarks.Add(param.Value);
                     oldPartChange = true;
-                    data.HeaderNames.FindIndex(param.MatchesAlternate);
+                    int mainIndex = data.MainNames.FindIndex(param.Matches);
                     text2 = string.Empty;
-                    list2 = data.MainGroups[k];
+                    list2 = data.MainGroups[mainIndex];
                     list2.Sort();
                     for (int l = 0; l < list2.Count; l++)
                     {
@@ -417,6 +417,7 @@ namespace GarbeTia
             string text2 = string.Empty;
             List<int> list = data.SubGroups[num2];
             int count = list.Count;
+            int udaOffset = columns.Count(c => header.uda && c.ToUpper().StartsWith(StringTable.Decode(19091)) || header.template && c.StartsWith(StringTable.Decode(19104)));
             for (int i = 0; i < columns.Count; i++)
             {
                 string text3 = columns[i];
@@ -581,7 +582,8 @@ namespace GarbeTia
                 else if (header.uda && columns[i].ToUpper().StartsWith(StringTable.Decode(19091)) || header.template && columns[i].StartsWith(StringTable.Decode(19104)))
                 {
                     text2 += StringTable.Decode(5256);
-                    text = text + idw[i].ToString() + StringTable.Decode(7748);
+                    text = text + idw[idw.Count - udaOffset].ToString() + StringTable.Decode(7748);
+                    udaOffset--;
                 }
             }
 
