@@ -186,7 +186,7 @@ namespace GarbeTia
             }
 
             // This state is reset before the connection check, so a failed check still leaves
-            // isBusy set and the collection lists empty.
+            // the collection lists empty.
             pausedTicks = 0L;
             cancelRequested = false;
             // isBusy is set before the worker starts, so a second click from here on takes the
@@ -263,8 +263,9 @@ namespace GarbeTia
                         processor.OtherObjects = GetListFromEnumerator(selector.GetAllObjectsWithType(ModelObject.ModelObjectEnum.SINGLEREBAR));
                     }
 
-                    // The total is summed over two statements from all twelve lists, and it sets
-                    // the progress bar maximum.
+                    // The total is summed over two statements from the eleven lists the collection
+                    // steps walk, and it sets the progress bar maximum. The assemblies
+                    // (ExtraObjects) are not collected; SaveReportSession counts them in its own total.
                     processor.totalCount = processor.PendingObjects.Count + processor.BeamObjects.Count + processor.ColumnObjects.Count + processor.PlateObjects.Count + processor.BoltObjects.Count + processor.WeldObjects.Count;
                     processor.totalCount = processor.totalCount + (processor.RebarObjects.Count + processor.AssemblyObjects.Count + processor.PartObjects.Count + processor.DrawingObjects.Count + processor.OtherObjects.Count);
                     saveSessionProgressBar.Minimum = 0;
@@ -298,10 +299,14 @@ namespace GarbeTia
                     // Any failure while collecting objects is shown as the full exception text,
                     // and no worker thread is started.
                     MessageBox.Show(ex.ToString());
+                    isBusy = false;
+                    SetButtonVisible(partsSaveButton, false);
+                    SetButtonVisible(runButton, true);
                 }
                 return;
             }
             // This is reached only when the model is not connected.
+            isBusy = false;
             MessageBox.Show(this, StringTable.Decode(932), StringTable.Decode(93), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         #endregion BtnApplyClickEvent
