@@ -110,8 +110,8 @@ namespace GarbeTia
 		/// </summary>
 		private void AppendPartRows(ref ExcelSheetWriter outPutDocument, List<string> texts, PartHeader ph, List<int> highestRev, MainForm.ReportData changedParts, string modelPath, int report, List<int> repIdCollector, ref List<int> tLastSave, string modelname, RevisionReportParser group)
 		{
-			// Returns with no rows when there are fewer name groups than the requested report.
-			if (changedParts.NameGroups.Count < report) return;
+			// Returns with no rows when there is no name group at the requested report index.
+			if (changedParts.NameGroups.Count <= report) return;
 			// The selected indices are read once and reused for every row. The right selection is
 			// queried with modelname, the left one with partName.
 			int leftIndex = GetListBoxSelectedIndex(leftListBox);
