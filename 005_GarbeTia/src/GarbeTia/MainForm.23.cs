@@ -549,12 +549,23 @@ namespace GarbeTia
                             }
                             break;
 
-                        // Only UDA_ attributes are stepped through here, so ddda decreases only
-                        // for those.
+                        // UDA_ and template_ attributes are stepped through here, so ddda decreases
+                        // only for those.
                         default:
                             if (ph.uda)
                             {
                                 if (att.ToUpper().StartsWith("UDA_"))
+                                {
+                                    var pos = newParts1.Count - ddda;
+                                    excel.NextColumn();
+                                    change = change + newParts1[pos].ToString() + "; ";
+                                    ddda = ddda - 1;
+                                }
+                            }
+
+                            if (ph.template)
+                            {
+                                if (att.StartsWith("template_"))
                                 {
                                     var pos = newParts1.Count - ddda;
                                     excel.NextColumn();
@@ -744,6 +755,17 @@ namespace GarbeTia
                                         // The position is worked out from the length of newParts1
                                         // but is used to index delParts, so delParts is expected
                                         // to have the same length.
+                                        var pos = newParts1.Count - ddda;
+                                        excel.NextColumn();
+                                        change = change + delParts[pos].ToString() + "; ";
+                                        ddda = ddda - 1;
+                                    }
+                                }
+
+                                if (ph.template)
+                                {
+                                    if (att.StartsWith("template_"))
+                                    {
                                         var pos = newParts1.Count - ddda;
                                         excel.NextColumn();
                                         change = change + delParts[pos].ToString() + "; ";
