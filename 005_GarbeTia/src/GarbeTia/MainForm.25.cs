@@ -553,12 +553,12 @@ namespace GarbeTia
                             {
                                 PartIdRegistry.IdList15.Add(oldId);
                             }
-                            // The lookup uses Value, but a new group is titled and keyed by
-                            // AlternateValue. So a later row with the same Value does not find
-                            // this group unless the two strings match.
-                            if (revsTable.Contains(revisionRecord.Value))
+                            // A new group is titled and keyed by AlternateValue (column 1, the
+                            // name, as in the other passes), and the lookup uses it too. So a later
+                            // row with the same name finds this group.
+                            if (revsTable.Contains(revisionRecord.AlternateValue))
                             {
-                                int index = revsTable.FindIndex(new Predicate<string>(revisionRecord.Matches));
+                                int index = revsTable.FindIndex(new Predicate<string>(revisionRecord.MatchesAlternate));
                                 RevisionGroup group = revsList[index];
                                 if (!group.SectionIds.Contains(oldId))
                                 {
@@ -618,20 +618,19 @@ namespace GarbeTia
                                 }
                                 revsList.Add(newGroup);
                             }
-                            // The new side is merged under ThirdValue but keyed by FourthValue
-                            // when it is new, the same split as on the old side.
-                            if (revsTable.Contains(revisionRecord.ThirdValue))
+                            // The new side is merged under FourthValue and keyed by FourthValue
+                            // when it is new, the same as AlternateValue on the old side.
+                            if (revsTable.Contains(revisionRecord.FourthValue))
                             {
-                                int index = revsTable.FindIndex(new Predicate<string>(revisionRecord.MatchesThird));
+                                int index = revsTable.FindIndex(new Predicate<string>(revisionRecord.MatchesFourth));
                                 RevisionGroup group = revsList[index];
                                 if (!group.SectionIds.Contains(newId))
                                 {
                                     group.SectionIds.Add(newId);
                                 }
-                                // The test reads groupId, the old side's group, but the code adds
-                                // newGroupId. A new-side group id is skipped whenever the old side
-                                // has none.
-                                if (groupId != -1)
+                                // The test reads newGroupId, the new side's group, and the code
+                                // adds newGroupId only when the new side has one.
+                                if (newGroupId != -1)
                                 {
                                     group.GroupIds.Add(newGroupId);
                                 }
@@ -660,7 +659,7 @@ namespace GarbeTia
                                 newGroup.Title = revisionRecord.FourthValue;
                                 revsTable.Add(revisionRecord.FourthValue);
                                 newGroup.SectionIds.Add(newId);
-                                if (groupId != -1)
+                                if (newGroupId != -1)
                                 {
                                     newGroup.GroupIds.Add(newGroupId);
                                 }
@@ -799,9 +798,9 @@ namespace GarbeTia
                                     {
                                         group.SectionIds.Add(secondId);
                                     }
-                                    // This also tests groupId but adds secondGroupId, the same as
+                                    // This tests secondGroupId before adding it, the same as
                                     // in the changed-item pass.
-                                    if (groupId != -1)
+                                    if (secondGroupId != -1)
                                     {
                                         group.GroupIds.Add(secondGroupId);
                                     }
@@ -814,7 +813,7 @@ namespace GarbeTia
                                 newGroup.Title = subItemRecord.AlternateValue;
                                 revsTable.Add(subItemRecord.AlternateValue);
                                 newGroup.SectionIds.Add(secondId);
-                                if (groupId != -1)
+                                if (secondGroupId != -1)
                                 {
                                     newGroup.GroupIds.Add(secondGroupId);
                                 }
@@ -932,7 +931,7 @@ namespace GarbeTia
                                     {
                                         group.SectionIds.Add(secondId);
                                     }
-                                    if (groupId != -1)
+                                    if (secondGroupId != -1)
                                     {
                                         group.GroupIds.Add(secondGroupId);
                                     }
@@ -945,7 +944,7 @@ namespace GarbeTia
                                 newGroup.Title = childRecord.AlternateValue;
                                 revsTable.Add(childRecord.AlternateValue);
                                 newGroup.SectionIds.Add(secondId);
-                                if (groupId != -1)
+                                if (secondGroupId != -1)
                                 {
                                     newGroup.GroupIds.Add(secondGroupId);
                                 }
@@ -964,8 +963,9 @@ namespace GarbeTia
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.ToString());
             }
         }
     }
