@@ -846,7 +846,7 @@ namespace GarbeTia
 
 
                     // Keeps the first row seen for each id. A later duplicate can only raise its
-                    // geometry (11) or attribute (12) flag to Decode(10447), never lower it.
+                    // geometry (10) or attribute (11) flag to Decode(10447), never lower it.
                     // Example: flags (10444, 10447) merged with (10447, 10444) give (10447,
                     // 10447).
                     if (idDayList.Contains(int.Parse(row[0].ToString())))
@@ -856,14 +856,14 @@ namespace GarbeTia
                             ArrayList row2 = mergedRows[y] as ArrayList;
                             if (int.Parse(row[0].ToString()) == int.Parse(row2[0].ToString()))
                             {
+                                if (row2[10].ToString() != StringTable.Decode(10447) && row[10].ToString() == StringTable.Decode(10447))
+                                {
+                                    row2[10] = StringTable.Decode(10447);
+                                }
+
                                 if (row2[11].ToString() != StringTable.Decode(10447) && row[11].ToString() == StringTable.Decode(10447))
                                 {
                                     row2[11] = StringTable.Decode(10447);
-                                }
-
-                                if (row2[12].ToString() != StringTable.Decode(10447) && row[12].ToString() == StringTable.Decode(10447))
-                                {
-                                    row2[12] = StringTable.Decode(10447);
                                 }
                             }
                         }
