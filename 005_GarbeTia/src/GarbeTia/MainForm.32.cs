@@ -61,9 +61,12 @@ namespace GarbeTia
                             {
                                 data = data + "\n";
                                 // The origin entry gets a blank heading line but has no value
-                                // slot, so the index is reduced by one. Unlike the distance and
-                                // move-bolt cases, this applies whether or not the ID came first.
-                                i--;
+                                // slot, so the index is reduced by one. Like the distance and
+                                // move-bolt cases, this applies only before the ID.
+                                if (co < 0)
+                                {
+                                    i--;
+                                }
                             }
                         }
                         break;
@@ -358,9 +361,9 @@ namespace GarbeTia
                 {
                     if (boltHeader.id)
                     {
-                        // This assignment replaces whatever data held before. Anything appended
-                        // for names that come before "ID" is therefore discarded.
-                        data = csLocalization.GetText("Bolt_ID") + " ";
+                        // The ID line is appended after anything already written for names that
+                        // come before "ID".
+                        data = data + csLocalization.GetText("Bolt_ID") + " ";
                         data = data + values[i].ToString() + "\n";
                         components = components + values[i].ToString() + "\n";
                     }
