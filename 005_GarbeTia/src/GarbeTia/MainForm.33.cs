@@ -585,9 +585,8 @@ namespace GarbeTia
 					case "3rd Part:":
 					case "4th Part:":
 						{
-							// All five part attributes are controlled only by partToBoldTo, even
-							// though the headings check part1 to part4 separately.
-							if (boltHeader.partToBoldTo)
+							// Each part attribute is controlled by its own flag, as in the headings.
+							if ((attributeNames2[r] == "Part to be Bolted To:" && boltHeader.partToBoldTo) || (attributeNames2[r] == "1st Part:" && boltHeader.part1) || (attributeNames2[r] == "2nd Part:" && boltHeader.part2) || (attributeNames2[r] == "3rd Part:" && boltHeader.part3) || (attributeNames2[r] == "4th Part:" && boltHeader.part4))
 							{
 								// The exact text "Error" leaves the cell blank by moving on a
 								// column, and leaves an empty field in the text line, so both keep
