@@ -93,9 +93,10 @@ namespace GarbeTia
             }
             catch (Exception ex)
             {
-                // Any failure while comparing or stamping is discarded here, and the run still
-                // goes on to build and write the report.
-                ex.ToString();
+                // Any failure while comparing or stamping is shown and ends the run here, so no
+                // report is built from partial results.
+                MessageBox.Show(ex.ToString());
+                return;
             }
             if (CheckCancellation(e))
             {
@@ -128,13 +129,13 @@ namespace GarbeTia
             if (outputFileNameArray.Length == 2)
             {
                 // Example: "report.csv" with sessions "2020-01-02 10:11:12" and "2019-12-01
-                // 08:09:10" becomes "report (2020-01-02 10:11:12 - 2019-12-01 08:09:10).csv",
+                // 08:09:10" becomes "report (2020-01-02 10-11-12 - 2019-12-01 08-09-10).csv",
                 // newest first.
-                outputFileName = string.Concat(outputFileNameArray[0], " (", newestRevisionDateArray[0], " ", newestRevisionDateArray2[0], ":", newestRevisionDateArray2[1], ":", newestRevisionDateArray2[2], " - ", oldestRevisionDateArray[0], " ", oldestRevisionDateArray2[0], ":", oldestRevisionDateArray2[1], ":", oldestRevisionDateArray2[2], ").", outputFileNameArray[1]);
+                outputFileName = string.Concat(outputFileNameArray[0], " (", newestRevisionDateArray[0], " ", newestRevisionDateArray2[0], "-", newestRevisionDateArray2[1], "-", newestRevisionDateArray2[2], " - ", oldestRevisionDateArray[0], " ", oldestRevisionDateArray2[0], "-", oldestRevisionDateArray2[1], "-", oldestRevisionDateArray2[2], ").", outputFileNameArray[1]);
             }
             else
             {
-                outputFileName = string.Concat(outputFileNameArray[0], " (", newestRevisionDateArray[0], " ", newestRevisionDateArray2[0], ":", newestRevisionDateArray2[1], ":", newestRevisionDateArray2[2], " - ", oldestRevisionDateArray[0], " ", oldestRevisionDateArray2[0], ":", oldestRevisionDateArray2[1], ":", oldestRevisionDateArray2[2], ")");
+                outputFileName = string.Concat(outputFileNameArray[0], " (", newestRevisionDateArray[0], " ", newestRevisionDateArray2[0], "-", newestRevisionDateArray2[1], "-", newestRevisionDateArray2[2], " - ", oldestRevisionDateArray[0], " ", oldestRevisionDateArray2[0], "-", oldestRevisionDateArray2[1], "-", oldestRevisionDateArray2[2], ")");
             }
             reportPath += "\\";
             reportPath += outputFileName;
@@ -186,7 +187,7 @@ namespace GarbeTia
                     ExportReport(reportPath, outputFileName, this.attributeNames2, this.boltHeader);
                 }
             }
-            else if (outputFileNameArray.Length == 1 && flag)
+            else if (flag)
             {
                 ExportReport(reportPath, outputFileName, this.attributeNames2, this.boltHeader);
             }
