@@ -89,6 +89,7 @@ namespace GarbeTia
                 {
                     string changeString = string.Empty;
                     string newString = string.Empty;
+                    revString = string.Empty;
                     ArrayList currRev = changedWelds[i] as ArrayList;
                     ArrayList newRev = changedWelds[i + 1] as ArrayList;
                     int currColumnCounter = 0;
@@ -310,6 +311,7 @@ namespace GarbeTia
                 for (int i = 0; i < this.newWelds.Count; i++)
                 {
                     string strDs = string.Empty;
+                    revString = string.Empty;
                     ArrayList arlAr = this.newWelds[i] as ArrayList;
                     // The trailing element is removed from the stored new-weld row in the same way
                     // as for the changed rows.
@@ -376,8 +378,8 @@ namespace GarbeTia
                                 break;
                         }
                     }
-                    // revString is not cleared between rows. A row without a FIELD_MODIFYED or
-                    // FIELD_TSUPDATED column keeps appending to the previous row's text.
+                    // revString is cleared at the start of each row, so each summary holds only
+                    // that row's text.
                     newWeldList.Add(revString);
                     newReport.WriteLine(strDs);
                 }
