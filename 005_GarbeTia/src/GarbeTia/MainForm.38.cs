@@ -182,7 +182,7 @@ namespace GarbeTia
                         }
                     case "SURFACE PREPARATION":
                         {
-                            fileContentLines += csLocalization.GetText("Ultrasonic") + "<br />";
+                            fileContentLines += csLocalization.GetText("Surface Preparation") + "<br />";
                             break;
                         }
                     case "STIFFENER PLATE":
