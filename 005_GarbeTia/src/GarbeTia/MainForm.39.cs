@@ -574,13 +574,15 @@ namespace GarbeTia
                         }
                         else if (currentHeader == StringTable.Decode(42170))
                         {
-                            // Grouped columns write nothing here and no cell is advanced, so every
-                            // column after a group sits one place further left than in the changed
+                            // Grouped columns write no value here; one cell is skipped, so every
+                            // column after a group stays in the same place as in the changed
                             // section.
+                            writer.NextColumn();
                             fromCollection += 5;
                         }
                         else if (currentHeader == StringTable.Decode(42326))
                         {
+                            writer.NextColumn();
                             fromCollection += 2;
                         }
                         else if (currentHeader == StringTable.Decode(45941))
@@ -675,10 +677,12 @@ namespace GarbeTia
                         }
                         else if (currentHeader == StringTable.Decode(42170))
                         {
+                            writer.NextColumn();
                             fromCollection += 5;
                         }
                         else if (currentHeader == StringTable.Decode(42326))
                         {
+                            writer.NextColumn();
                             fromCollection += 2;
                         }
                         else if (currentHeader == StringTable.Decode(45941))
