@@ -301,11 +301,13 @@ namespace GarbeTia
                     return;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // On any failure the database connection is closed and the run goes on to build
-                // the report file name.
+                // On any failure the database connection is closed, the error is shown and the run
+                // ends before the report is written.
                 this.dbConnection.Close();
+                MessageBox.Show(ex.ToString());
+                return;
             }
                         
             if (CheckCancellation(e))
@@ -389,16 +391,17 @@ namespace GarbeTia
                         ExportReport(source);
                     }
                 }
-                else if ((splitTargetTwo.Length == 1) & (fileexists == true))
+                else if ((splitTargetTwo.Length != 2) & (fileexists == true))
                 {
-                    // A name without a dot is exported with the generated ending already added
-                    // above.
+                    // A name without a single extension is exported with the generated ending
+                    // already added above.
                     ExportReport(source);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.ToString());
+                return;
             }
 
             if (CheckCancellation(e))
