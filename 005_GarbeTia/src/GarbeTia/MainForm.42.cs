@@ -81,11 +81,11 @@ namespace GarbeTia
 						index = 1;
 					}
 					// The last entry of each row is dropped before formatting, so it never appears
-					// in the report. This mutates the shared ArrayList, so running the export
-					// twice on the same data removes a second entry each time. The same happens
+					// in the report. A shortened copy is used, so the shared ArrayList keeps all
+					// its entries and a repeated export reads the same data. The same happens
 					// for new rows, but not for deleted rows.
-					tempList1.RemoveAt(tempList1.Count - 1);
-					tempList2.RemoveAt(tempList2.Count - 1);
+					tempList1 = new ArrayList(tempList1.GetRange(0, tempList1.Count - 1));
+					tempList2 = new ArrayList(tempList2.GetRange(0, tempList2.Count - 1));
 					for (int t = 0; t < attributeNames.Count; index++, t++)
 					{
 						string head = attributeNames[t];
@@ -298,7 +298,7 @@ namespace GarbeTia
 				{
 					var rfPropi = string.Empty;
 					var tempList = newReinforcements[g] as ArrayList;
-					tempList.RemoveAt(tempList.Count - 1);
+					tempList = new ArrayList(tempList.GetRange(0, tempList.Count - 1));
 					int index = 0;
 					if (!attributeNames.Contains("Position_number")) {
 						index = 1;
