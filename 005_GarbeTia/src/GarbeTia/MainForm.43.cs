@@ -48,7 +48,7 @@ namespace GarbeTia
       xls.NextColumn();
 
       xls.WriteCell(csLocalization.GetText("TITLE_CU"));
-      xls.WriteCell(DateTime.Now.Date.ToString("TITLE_DATE_FORMAT"));
+      xls.WriteCell(DateTime.Now.Date.ToString(csLocalization.GetText("TITLE_DATE_FORMAT")));
 
       xls.NextRow();
 
@@ -67,7 +67,7 @@ namespace GarbeTia
       xls.NextColumn();
 
       xls.WriteCell(csLocalization.GetText("REPORT_GENERATED"));
-      xls.WriteCell(DateTime.Now.ToString("REPORT_GENERATED_FORMAT"));
+      xls.WriteCell(DateTime.Now.ToString(csLocalization.GetText("REPORT_GENERATED_FORMAT")));
 
       xls.NextRow();
 
