@@ -483,7 +483,7 @@ namespace GarbeTia
 				{
 					// The name after the first space is used both in the expression and as the
 					// query argument.
-					string[] attributeSplit = shortenAttribute.Split(' ');
+					string[] attributeSplit = shortenAttribute.Split(new[] { ' ' }, 2);
 					filterString.Add(StringTable.Decode(59810) + attributeSplit[1]);
 					selectedNames.Add(attributeSplit[1]);
 
