@@ -41,9 +41,8 @@ namespace GarbeTia
             List<int> cols = new List<int>();
 
             // cols is indexed by list box selection index, so it must hold one column index per
-            // revision in the list boxes. If this lookup fails, the error is swallowed and cols
-            // stays empty, and the indexing when the later commands are built throws outside any
-            // handler.
+            // revision in the list boxes. If this lookup fails, the error is shown, the connection
+            // is closed and the method returns before the later commands are built.
             try
             {
                 SQLiteDataReader dr = oCmd.ExecuteReader();
@@ -53,7 +52,12 @@ namespace GarbeTia
                 }
                 dr.Close();
             }
-            catch { }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.ToString());
+                dbConnection.Close();
+                return;
+            }
 
             #endregion
 
@@ -168,7 +172,12 @@ namespace GarbeTia
                 }
                 dr.Close();
             }
-            catch { }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.ToString());
+                dbConnection.Close();
+                return;
+            }
 
             #endregion
 
@@ -304,7 +313,12 @@ namespace GarbeTia
                 }
                 dr.Close();
             }
-            catch { }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.ToString());
+                dbConnection.Close();
+                return accessData;
+            }
 
             string colsNames = string.Empty;
             string colsNamesVal = string.Empty;
