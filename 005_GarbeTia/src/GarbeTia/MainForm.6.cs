@@ -57,9 +57,10 @@ namespace GarbeTia
             #endregion
             
             string upDate = string.Empty;
-            // This text is appended verbatim to the end of the changed-parts query, and only when
-            // the chosen old revision is later than the new one.
-            if (oldDate > newDate) { upDate = "revision_isLateDate"; }
+            // The suffix the other revision-pair queries take (BuildRevisionReport, BuildRevisionData)
+            // is appended to the end of the changed-parts query, only when the chosen old revision
+            // is later than the new one.
+            if (oldDate > newDate) { upDate = StringTable.Decode(1079); }
 
             #region prepare sql
             dbConnection.Open();
