@@ -36,7 +36,7 @@ namespace GarbeTia
         {
           if (aH.newOrigin)
           {
-            str = str + "\n";
+            str = str + csLocalization.GetText("AssemblyMemberPosition") + "\n";
           }
         }
         else if (curStr == "AssemblyMemberPartName")
