@@ -281,8 +281,8 @@ namespace GarbeTia
                     }
                     else if (column == StringTable.Decode(19663))
                     {
-                        // This column is gated by header.changed but reads element 13.
-                        if (header.changed)
+                        // This column is gated by header.weldChanged and reads element 13.
+                        if (header.weldChanged)
                         {
                             if (secondRow[13].ToString() == StringTable.Decode(10447))
                             {
