@@ -65,8 +65,10 @@ namespace GarbeTia
                return;
             }
          }
-         catch (Exception)
+         catch (Exception ex)
          {
+            MessageBox.Show(ex.ToString());
+            return;
          }
          if (CheckCancellation(e))
          {
@@ -201,8 +203,10 @@ namespace GarbeTia
                return;
             }
          }
-         catch (Exception)
+         catch (Exception ex)
          {
+            MessageBox.Show(ex.ToString());
+            return;
          }
          SetControlText(statusLabel2, csLocalization.GetText(StringTable.Decode(63441)));
          if (pendingRows == null)
@@ -419,7 +423,7 @@ namespace GarbeTia
          }
          List<string> names = sectionNames[sectionIndex];
          int nameIndex = names.FindIndex(new Predicate<string>(matcher.MatchesAlternate));
-         if (names.Count > nameIndex + 1)
+         if (nameIndex < 0)
          {
             List<List<int>> addedGroup = new List<List<int>>();
             List<int> addedIds = new List<int>();
