@@ -555,7 +555,6 @@ namespace GarbeTia
             // The insertion order of these names defines the column order of the report.
             partHeaderOrder.Add("PART/Identifier");
             partHeaderOrder.Add("PART/New origin in Global system");
-            partHeaderOrder.Add("PART/Count");
             partHeaderOrder.Add("PART/Part Number");
             partHeaderOrder.Add("PART/Assembly Number");
             partHeaderOrder.Add("PART/Phase Number");
@@ -568,6 +567,7 @@ namespace GarbeTia
             partHeaderOrder.Add("PART/Name");
             partHeaderOrder.Add("PART/Finish");
             partHeaderOrder.Add("PART/Model Class Number");
+            partHeaderOrder.Add("PART/Reference Line");
             partHeaderOrder.Add("PART/REV: Primary Axis Points in U-D-A Local");
             partHeaderOrder.Add("PART/REV: Primary Axis Points in U-D-A Global");
             partHeaderOrder.Add("PART/REV: # Bolts on this Part Changed Between Checks");
