@@ -159,6 +159,7 @@ internal partial class ReportForm : Form
             // volume from 11 and flags from 12 to 14, one more than the compared rows use. Calling
             // this twice on the same list would shift them again.
             rowData.Insert(5, 1);
+            int tailOffset = 0;
             int itemId = int.Parse(rowData[0].ToString());
             this.columnIndexes.Add(itemId);
             // comparedItems holds flat pairs, where even index k is one revision and k + 1 the
@@ -171,14 +172,14 @@ internal partial class ReportForm : Form
                     // On a match, the row is rebuilt from the compared entry, and sourceRow values
                     // 11 to 14 are appended. After the insert above, those are volume and the
                     // moved, changed and weld flags, so they become the last four fields of
-                    // rowData. The uda and template values read from the tail below then come from
-                    // the compared row only if extraColumnCount is zero. Otherwise the tail index
-                    // lands on these appended fields.
+                    // rowData. The uda and template values read from the tail below skip these
+                    // four appended fields.
                     rowData = (comparedItems[k] as ArrayList);
                     rowData.Add(sourceRow[11]);
                     rowData.Add(sourceRow[12]);
                     rowData.Add(sourceRow[13]);
                     rowData.Add(sourceRow[14]);
+                    tailOffset = 4;
                     // Both halves of the matched pair are removed, k + 1 first so that index k
                     // still points at its partner. The removal leaves only unmatched pairs for the
                     // second block and changes comparedItems.Count, which the header indexes below
@@ -257,10 +258,10 @@ internal partial class ReportForm : Form
                 else if (column == StringTable.Decode(19676))
                 {
                     // Only this column is guarded by a count check. A row with 15 or fewer fields
-                    // gets no cell here, which moves every later cell one column to the left.
-                    if (assemblyHeader.boltChanged && rowData.Count > 15)
+                    // gets an empty cell here.
+                    if (assemblyHeader.boltChanged)
                     {
-                        cells.Add(rowData[15].ToString());
+                        cells.Add(rowData.Count > 15 ? rowData[15].ToString() : string.Empty);
                     }
                 }
                 else if (column == StringTable.Decode(18847))
@@ -297,7 +298,7 @@ internal partial class ReportForm : Form
                     // the cells come from indexes 17, 18 and 19 in column order. This assumes the
                     // row ends with exactly one value per added extra column, in the same order as
                     // columnNames.
-                    cells.Add(rowData[rowData.Count - remainingExtra].ToString());
+                    cells.Add(rowData[rowData.Count - tailOffset - remainingExtra].ToString());
                     remainingExtra--;
                 }
             }
