@@ -41,13 +41,13 @@ internal partial class ReportForm : Form
             {
                 case Strings.id:
 
+                    // currentColumn keeps the list position of the id column, shown or not. It
+                    // stays 0 when the id column is missing, so the old-object id test then
+                    // compares entry 0.
+                    currentColumn = i;
                     if (!headerProps.idNumber) continue;
 
                     reportGrid.Columns.Add(Strings.id, mainForm.csLocalization.GetText(Strings.idColumnHeader));
-                    // currentColumn keeps the list position of the id column. It stays 0 when the
-                    // id column is missing or not shown, so the old-object id test then compares
-                    // entry 0.
-                    currentColumn = i;
                     continue;
                 case Strings.catalogName:
 
@@ -365,10 +365,10 @@ internal partial class ReportForm : Form
                 attributesList.Add("");
                 attributes = attributesList.ToArray();
 
-                reportGrid.Rows.Add(attributes);
-                // This index assumes every pair before this one added a row. When a pair fails the
-                // id test, later labels land on the wrong row, or past the last row.
-                reportGrid.Rows[i / 2].HeaderCell.Value = mainForm.csLocalization.GetText(Strings.legacyObject);
+                int rowIndex = reportGrid.Rows.Add(attributes);
+                // The label goes on the row that was just added, whatever pairs before this one
+                // did.
+                reportGrid.Rows[rowIndex].HeaderCell.Value = mainForm.csLocalization.GetText(Strings.legacyObject);
 
 
             }
@@ -384,10 +384,9 @@ internal partial class ReportForm : Form
             attributesList.Add("");
             attributes = attributesList.ToArray();
 
-            reportGrid.Rows.Add(attributes);
-            // New rows are labelled after the old rows, starting at half the old list length,
-            // because each old row takes two list entries.
-            reportGrid.Rows[objectsListOld.Count / 2 + i].HeaderCell.Value = mainForm.csLocalization.GetText(Strings.newObject);
+            int rowIndex = reportGrid.Rows.Add(attributes);
+            // New rows are labelled after the old rows, each on the row that was just added.
+            reportGrid.Rows[rowIndex].HeaderCell.Value = mainForm.csLocalization.GetText(Strings.newObject);
 
 
         }
@@ -402,10 +401,10 @@ internal partial class ReportForm : Form
 
             attributes = attributesList.ToArray();
 
-            reportGrid.Rows.Add(attributes);
-            // Changed rows come after the old and new rows. With two old pairs and three new
-            // objects, the first changed row is row 2 + 3 = 5.
-            reportGrid.Rows[objectsListOld.Count / 2 + objectsListNew.Count + i ].HeaderCell.Value = mainForm.csLocalization.GetText(Strings.changedObject);
+            int rowIndex = reportGrid.Rows.Add(attributes);
+            // Changed rows come after the old and new rows. Each label goes on the row that was
+            // just added.
+            reportGrid.Rows[rowIndex].HeaderCell.Value = mainForm.csLocalization.GetText(Strings.changedObject);
         }
     }
 
