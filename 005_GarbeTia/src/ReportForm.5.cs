@@ -336,6 +336,8 @@ internal partial class ReportForm : Form
                         // The connection is opened here and closed only after the marker has been
                         // inserted, at the end of this branch.
                         DatabaseConnection.Open();
+                        try
+                        {
                         myCommand.Connection = DatabaseConnection;
 
                         myCommand.CommandText = StringTable.Decode(1084);
@@ -402,7 +404,11 @@ internal partial class ReportForm : Form
                             ExpandBounds(ref pt1, ref pt2, bSolid.MinimumPoint, bSolid.MaximumPoint);
 
                         objects.Add(ActiveModel.SelectModelObject(Beam.Identifier));
-                        DatabaseConnection.Close();
+                        }
+                        finally
+                        {
+                            DatabaseConnection.Close();
+                        }
                     }
                     else
                     {
@@ -420,7 +426,7 @@ internal partial class ReportForm : Form
             }
             // The combined zoom happens only for a multi-row pick. A single row was already zoomed
             // inside the loop.
-            if (selectedCount > 1 && optionCheckBox.Checked)
+            if (selectedCount > 1 && optionCheckBox.Checked && pt1 != null && pt2 != null)
             {
                 ViewHandler.ZoomToBoundingBox(new AABB(pt1, pt2));
             }
