@@ -711,11 +711,10 @@ internal partial class ReportForm : W.Form
                 CollectBoltValues(boltHeader, values, boltColumns, oldRow, newRow, parser, true);
                 values.Add("");
                 rowValues = values.ToArray();
-                reportGrid.Rows.Add(rowValues);
-                // pairIndex / 2 assumes every earlier pair added a row. A pair skipped by the id
-                // check shifts the real row positions, so this header and later ones can land on a
-                // different row. The same offset is reused by the added and removed loops below.
-                reportGrid.Rows[pairIndex / 2].HeaderCell.Value = mainForm.csLocalization.GetText(StringTable.Decode(45185));
+                int rowIndex = reportGrid.Rows.Add(rowValues);
+                // The header goes on the row just added, so a pair skipped by the id check does
+                // not shift this header or later ones.
+                reportGrid.Rows[rowIndex].HeaderCell.Value = mainForm.csLocalization.GetText(StringTable.Decode(45185));
             }
         }
         for (int addedIndex = 0; addedIndex < addedRows.Count; addedIndex++)
@@ -728,10 +727,10 @@ internal partial class ReportForm : W.Form
             CollectBoltValues(boltHeader, values, boltColumns, new ArrayList(), addedRow, parser, false);
             values.Add("");
             rowValues = values.ToArray();
-            reportGrid.Rows.Add(rowValues);
-            // This offset counts every modified pair, including any pair skipped above because its
-            // ids differed.
-            reportGrid.Rows[modifiedRows.Count / 2 + addedIndex].HeaderCell.Value = mainForm.csLocalization.GetText(StringTable.Decode(41558));
+            int rowIndex = reportGrid.Rows.Add(rowValues);
+            // The header goes on the row just added, whatever number of modified pairs were
+            // listed above.
+            reportGrid.Rows[rowIndex].HeaderCell.Value = mainForm.csLocalization.GetText(StringTable.Decode(41558));
         }
         for (int removedIndex = 0; removedIndex < removedRows.Count; removedIndex++)
         {
@@ -754,8 +753,8 @@ internal partial class ReportForm : W.Form
             CollectBoltValues(boltHeader, values, boltColumns, new ArrayList(), removedRow, parser, false);
             values.Add(StringTable.Decode(29527) + xValue + StringTable.Decode(20156) + yValue + StringTable.Decode(20156) + zValue + StringTable.Decode(29521));
             rowValues = values.ToArray();
-            reportGrid.Rows.Add(rowValues);
-            reportGrid.Rows[modifiedRows.Count / 2 + addedRows.Count + removedIndex].HeaderCell.Value = mainForm.csLocalization.GetText(StringTable.Decode(41403));
+            int rowIndex = reportGrid.Rows.Add(rowValues);
+            reportGrid.Rows[rowIndex].HeaderCell.Value = mainForm.csLocalization.GetText(StringTable.Decode(41403));
         }
     }
 }
