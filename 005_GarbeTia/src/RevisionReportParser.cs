@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Forms;
 using Tekla.Structures.Model;
 using Tekla.Structures.Solid;
@@ -131,7 +132,7 @@ class RevisionReportParser
         valueIn = valueIn.Replace(StringTable.Decode(20156), StringTable.Decode(7786));
         // Trying the parse here is what decides which separator the local culture accepts. The
         // outcome of this check chooses the form that is returned.
-        if (!double.TryParse(valueIn, out temp))
+        if (!double.TryParse(valueIn, NumberStyles.Float, CultureInfo.CurrentCulture, out temp))
             {
             // This reverse replace also changes any of that character that was already in the
             // input. Only a string without both separators round-trips exactly.
