@@ -708,7 +708,7 @@ internal class RevisionReporter
     {
         ManipulateRebarsModelObjectsSequence(theModel, addedAssemblyIdList, internalUDAName, StringTable.Decode(68825));
         ManipulateRebarsModelObjectsSequence(theModel, tempDeletedAssemblyIdList, internalUDAName, StringTable.Decode(68833));
-        ManipulateContourPlateModelObjectsSequence(theModel, removedKeysIdList, internalUDAName, StringTable.Decode(60198));
+        ManipulateRebarsModelObjectsSequence(theModel, removedKeysIdList, internalUDAName, StringTable.Decode(60198));
         ManipulateRebarsModelObjectsSequence(theModel, filteredObjectsIdList, internalUDAName, StringTable.Decode(68845));
     }
 
@@ -783,7 +783,8 @@ internal class RevisionReporter
             if (givenModelObject != null)
             {
                 Assembly givenAssembly = givenModelObject as Assembly;
-                givenAssembly.SetUserProperty(internalName, newInternalUDA);
+                if (givenAssembly != null)
+                    givenAssembly.SetUserProperty(internalName, newInternalUDA);
             }
         }
     }
