@@ -46,6 +46,7 @@ namespace ZendaTix
             try
             {
                 this.language = language.ToString();
+                // ZendaTix.ail holds only "enu" entries, so the texts are always taken in English.
                 this.language = "enu";
             }
             catch (Exception)
@@ -368,7 +369,7 @@ namespace ZendaTix
                 // word characters. For entry = ("deu", "Abbrechen"); the code is deu and the text
                 // is Abbrechen.
                 this.parseLanguageCode = new Regex("\"[a-zA-Z]{3}\"");
-                this.parseTranslateText = new Regex(@"\, ""([^""]*)""\);");
+                this.parseTranslateText = new Regex(@"\, ""((?:[^""\\]|\\.)*)""\);");
                 this.parseLabel = new Regex(@"albl_\w*");
             }
 
@@ -686,6 +687,15 @@ namespace ZendaTix
                 ToolStrip strip = obj as ToolStrip;
                 if (strip == null)
                 {
+                    ContextMenu menu = obj as ContextMenu;
+                    if (menu != null)
+                    {
+                        foreach (MenuItem menuItem in menu.MenuItems)
+                        {
+                            localization.Localize(menuItem);
+                        }
+                    }
+
                     return;
                 }
 
