@@ -54,6 +54,7 @@ namespace ZendaTix
                 }
                 catch
                 {
+                    this.document.RemoveAll();
                     this.CreateDefaultEmptySettings();
                 }
             }
