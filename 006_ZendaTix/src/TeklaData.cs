@@ -231,6 +231,8 @@ namespace ZendaTix
 
             if (installedVersion == null)
                 installedVersion = parent.Installer.CreateNewInstalledVersion(FolderInstall);
+            else
+                Uninstall(installedVersion);
 
             // The record is emptied first, so a later Uninstall restores only what this run
             // replaced.
