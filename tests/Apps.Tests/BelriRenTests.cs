@@ -83,6 +83,15 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void AssignPositionsWithoutOverwriteContinuesAfterANumberEqualToStart()
+        {
+            PartManager manager = new PartManager(new Model());
+            manager.Parts.AddRange(new[] { Record(9778, 1), Record() });
+            manager.AssignPositions(1, 1, false);
+            Assert.Equal(new int?[] { 1, 2 }, manager.Parts.Select(p => p.Number));
+        }
+
+        [Fact]
         public void SortPartsOrdersByEachColumn()
         {
             // Column, the XML id that fills it, its index in GetValues and three values in order.
@@ -146,6 +155,59 @@ namespace Apps.Tests
             }
             SequenceRecord.DefaultCeiling = 18000;
             SequenceRecord.DefaultLimit = 999000;
+        }
+
+        [Fact]
+        public void AssignSegmentsCheckedKeepsTheLimitsAfterARejectedPart()
+        {
+            MainDialog.ToolType = MainDialog.TypeOfTool.TruckLoadTool;
+            SequenceRecord.DefaultGroup = 1;
+            SequenceRecord.DefaultCeiling = 1000;
+            PartManager manager = new PartManager(new Model());
+            foreach (double weight in new[] { 600.0, 2000.0, 600.0 })
+            {
+                manager.Parts.Add(new PartRecord { Weight = weight });
+            }
+            manager.AssignSegments(PartManager.SegmentMode.Checked);
+            SequenceRecord.DefaultCeiling = 18000;
+            Assert.Equal(new int?[] { 1, null, 2 }, manager.Parts.Select(p => p.Group));
+        }
+
+        [Fact]
+        public void SegmentSizeChecksFoldAnAngleOf200DegreesTo20()
+        {
+            MainDialog.ToolType = MainDialog.TypeOfTool.TruckLoadTool;
+            SequenceRecord.DefaultGroup = 1;
+            SequenceRecord.DefaultStep = 3;
+            PartManager manager = new PartManager(new Model());
+            // 6000 x 400 at 20 degrees spans about 5.8 by 2.4 (thousands); at 70 it would be 2.4 by 5.8.
+            manager.Parts.Add(new PartRecord { Length = 6000, Height = 400, Sequence = "200" });
+            manager.AssignSegments(PartManager.SegmentMode.Checked);
+            int? group = manager.Parts[0].Group;
+            manager.CalculateSegments();
+            SequenceRecord.DefaultStep = 2;
+            Assert.Equal(1, group);
+            Assert.True(manager.Segments[0].IsReady);
+        }
+
+        [Fact]
+        public void PartListWrittenUnderACommaCultureReadsBackItsFractions()
+        {
+            PartRecord part = Record(10166, 12.5, 9897, 1500.25, 10104, 0.3);
+            System.Globalization.CultureInfo before = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            XmlReader partXml;
+            try
+            {
+                partXml = Written(w => Assert.Throws<ArgumentException>(() => part.WriteXml(w)));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = before;
+            }
+            partXml.ReadToFollowing(ResourceLookup.LookupString(9420));
+            PartRecord partBack = new PartRecord(partXml);
+            Assert.Equal(new double?[] { 12.5, 1500.25, 0.3 }, new[] { partBack.Weight, partBack.CogX, partBack.Volume });
         }
 
         [Fact]
