@@ -76,6 +76,29 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void UninstallAfterSecondInstallRestoresReplacedFile()
+        {
+            string root = NewInstallation();
+            Directory.CreateDirectory(Path.GetDirectoryName(Plugin(root)));
+            File.WriteAllText(Plugin(root), "old");
+            RunInstaller(root, "-s");
+            RunInstaller(root, "-s");
+            RunInstaller(root, "-u -s");
+            Assert.Equal("old", File.ReadAllText(Plugin(root)));
+        }
+
+        [Fact]
+        public void MalformedSettingsFallBackToDefaults()
+        {
+            string root = NewInstallation();
+            Directory.CreateDirectory(Path.Combine(root, "windows", "Installer", Entry));
+            File.WriteAllText(Path.Combine(root, "windows", "Installer", Entry, "settings.xml"),
+                "<?xml version=\"1.0\" encoding=\"UTF-8\"?><InstallerData><Settings><Language Code=\"enu\" />");
+            RunInstaller(root, "-s");
+            Assert.True(File.Exists(Plugin(root)));
+        }
+
+        [Fact]
         public void RepairPutsBackARemovedTool()
         {
             string root = NewInstallation();
