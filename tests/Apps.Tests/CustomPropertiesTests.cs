@@ -55,6 +55,17 @@ namespace Apps.Tests
             Assert.Equal("1", Text("CUSTOM.PART_IS_CONVEX", beam));
             new BooleanPart { Father = beam, OperativePart = Beam(4000, 0, 0, 4200, 0, 0, "400*400") }.Insert();
             Assert.Equal("0", Text("CUSTOM.PART_IS_CONVEX", beam));
+            // The same with a plate cutter whose face on the end starts with three points on one
+            // edge (an extra vertex on that edge).
+            Beam plated = Beam(0, 0, 0, 4000, 0, 0);
+            ContourPlate cutter = new ContourPlate();
+            cutter.Profile.ProfileString = "PL20";
+            cutter.Position.Depth = Position.DepthEnum.FRONT;
+            foreach (double[] yz in new[] { new[] { -500.0, -500 }, new[] { 500.0, -500 }, new[] { 500.0, 500 }, new[] { 0.0, 500 }, new[] { -500.0, 500 } })
+                cutter.AddContourPoint(new ContourPoint(new Point(4000, yz[0], yz[1]), null));
+            cutter.Insert();
+            new BooleanPart { Father = plated, OperativePart = cutter }.Insert();
+            Assert.Equal("0", Text("CUSTOM.PART_IS_CONVEX", plated));
             // A cut plane on the top face, 150 above the axis, is read in the beam's plane.
             Beam cut = Beam(0, 0, 0, 4000, 0, 0);
             CutPlane top = new CutPlane { Father = cut };
