@@ -65,5 +65,77 @@ namespace Apps.Tests
             Assert.Null(first.Borders[Excel.XlBordersIndex.xlEdgeTop].Color);
             Assert.Equal(ColorTranslator.ToOle(Color.Yellow), second.Interior.Color);
         }
+
+        private static void SetField(object target, string name, object value)
+        {
+            typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        [Fact]
+        public void RevisionReportWithoutWorkbookReadsTheChangedPartsTemplateValue()
+        {
+            // The parts report when the report file cannot be opened (createWorkbook false): the
+            // text rows of changed parts still take their template value from the end of each row,
+            // one before the row's last field, as the workbook's header count gives it.
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            form.csLocalization = new pelnovel.CSLocalization("none");
+            form.boltsIdParts = new List<int>();
+            form.newParts = new System.Collections.ArrayList();
+            form.deletedParts = new System.Collections.ArrayList();
+            form.saveSessionProgressBar = new System.Windows.Forms.ProgressBar();
+            System.Windows.Forms.ListBox sessions = new System.Windows.Forms.ListBox();
+            sessions.Items.Add("2024-01-01 10:00:00");
+            sessions.SelectedIndex = 0;
+            SetField(form, "rightListBox", sessions);
+            SetField(form, "leftListBox", sessions);
+            SetField(form, "statusLabel2", new System.Windows.Forms.Label());
+            SetField(form, "openReportCheckBox", new System.Windows.Forms.CheckBox());
+            System.Collections.ArrayList oldRow = new System.Collections.ArrayList();
+            System.Collections.ArrayList newRow = new System.Collections.ArrayList();
+            for (int i = 0; i < 24; i++)
+            {
+                oldRow.Add("1");
+                newRow.Add("1");
+            }
+            oldRow.AddRange(new object[] { "old grade", "x" });
+            newRow.AddRange(new object[] { "new grade", "x" });
+            SetField(form, "pendingRows", new System.Collections.ArrayList { oldRow, newRow });
+
+            typeof(MainForm).GetMethod("WriteRevisionReport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form,
+                new object[] { "parts.xls", "parts", false, new List<string> { StringTable.Decode(19104) + "GRADE" } });
+
+            System.Collections.ArrayList sections = (System.Collections.ArrayList)typeof(MainForm).GetField("reportSections", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            Assert.Equal(new List<string> { "1" + StringTable.Decode(7748) + "new grade" + StringTable.Decode(7748) }, sections[0]);
+        }
+
+        [Fact]
+        public void RevisionFileIsWrittenWhenTheOutputFolderOptionIsNotSet()
+        {
+            // The revisions text file goes to the model folder when the output folder option has
+            // no dot (here: it is not set at all).
+            string folder = Path.Combine(Path.GetTempPath(), "garbetia-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string modelPath = Environment.GetEnvironmentVariable("TS_MODEL_PATH");
+            Environment.SetEnvironmentVariable("TS_MODEL_PATH", folder);
+            Environment.SetEnvironmentVariable(StringTable.Decode(6695), folder);
+            try
+            {
+                MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+                SetField(form, "model", new Tekla.Structures.Model.Model());
+                SetField(form, "reportSections", new System.Collections.ArrayList { new List<string> { "BEAM 1" }, new List<string> { "COLUMN 2" }, "Model" });
+
+                typeof(MainForm).GetMethod("ExportRevisionFile", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+
+                string text = File.ReadAllText(Path.Combine(folder, StringTable.Decode(20007)));
+                Assert.Contains("BEAM 1", text);
+                Assert.Contains("COLUMN 2", text);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TS_MODEL_PATH", modelPath);
+                Environment.SetEnvironmentVariable(StringTable.Decode(6695), null);
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
