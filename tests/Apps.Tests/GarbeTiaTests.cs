@@ -137,5 +137,44 @@ namespace Apps.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void AssemblyTextReportWritesWeldChangedCellWithoutChangedColumn()
+        {
+            // The assembly text report (MainForm.9.cs) with only the weld-changed column chosen:
+            // a changed assembly's second line gets that column's cell.
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            form.csLocalization = new pelnovel.CSLocalization("none");
+            SetField(form, "model", new Tekla.Structures.Model.Model());
+            foreach (string box in new[] { "rightListBox", "leftListBox" })
+            {
+                System.Windows.Forms.ListBox list = new System.Windows.Forms.ListBox();
+                list.Items.Add("2024-01-01 10:00:00");
+                list.SelectedIndex = 0;
+                SetField(form, box, list);
+            }
+            SetField(form, "advancedCheckBox", new System.Windows.Forms.CheckBox());
+            SetField(form, "OpenReportCheckBox", new System.Windows.Forms.CheckBox());
+            System.Collections.ArrayList row = new System.Collections.ArrayList { "7", "", "", "", "", "MARK-1", "", "", "", "", "", "", StringTable.Decode(10447), "", "" };
+            SetField(form, "pendingRows", new System.Collections.ArrayList { row });
+            SetField(form, "allAssembly", new System.Collections.ArrayList());
+            SetField(form, "newAssembly", new System.Collections.ArrayList());
+            SetField(form, "deleteAssembly", new System.Collections.ArrayList());
+            string file = Path.GetTempFileName();
+            try
+            {
+                typeof(MainForm).GetMethod("ExportRevisionReport", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { file, "assemblies", new List<string> { StringTable.Decode(19663) } });
+
+                string[] lines = File.ReadAllLines(file);
+                string separator = StringTable.Decode(5256);
+                Assert.Contains("MARK-1" + separator + separator, lines);
+                Assert.Contains("MARK-1" + separator + StringTable.Decode(19348) + StringTable.Decode(19350) + StringTable.Decode(19359), lines);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
