@@ -492,8 +492,11 @@ namespace GarbeTia
                 }
                 reader.Close();
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.ToString());
+                dbConnection.Close();
+                return;
             }
             string str = string.Empty;
             string str2 = string.Empty;
