@@ -31,7 +31,12 @@ namespace GarbeTia
                     existingTables.Add(sqReader.GetInt32(0));
                 sqReader.Close();
             }
-            catch { }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.ToString());
+                dbConnection.Close();
+                return;
+            }
 
             String udaStringNew = String.Empty;
             String udaStringOld = String.Empty;
@@ -646,7 +651,12 @@ namespace GarbeTia
                     existingTables.Add(sqReader.GetInt32(0));
                 sqReader.Close();
             }
-            catch { }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.ToString());
+                dbConnection.Close();
+                return;
+            }
 
             String udaStringNew = String.Empty;
             String udaStringOld = String.Empty;
