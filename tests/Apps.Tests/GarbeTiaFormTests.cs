@@ -431,6 +431,47 @@ namespace Apps.Tests
                 yield return open;
             }
         }
+
+        [Fact]
+        public void ReportGridLabelsTheRowsAfterAPairWhoseIdsDiffer()
+        {
+            // An old/modified pair whose two ids differ adds no row; the rows after it keep their
+            // own labels (the reinforcement grid and the bolt grid).
+            Run(() =>
+            {
+                ReportForm grid = Field<ReportForm>("reportForm");
+                grid.BuildReport(Pairs(), new ArrayList { new ArrayList { "8" } }, new ArrayList(), new Model(), new List<string>());
+                Assert.Equal(new object[] { "albl_Changed_reinforcement", "albl_New_reinforcement" }, RowHeaders(grid));
+                grid.BuildBoltReport(Pairs(), new ArrayList { new ArrayList { "8" } }, new ArrayList(), new Model(), new List<string>());
+                Assert.Equal(new object[] { form.csLocalization.GetText(StringTable.Decode(45185)), form.csLocalization.GetText(StringTable.Decode(41558)) }, RowHeaders(grid));
+            });
+        }
+
+        [Fact]
+        public void AssemblyGridKeepsTheComparedRowsValuesInTheirColumns()
+        {
+            // A modified assembly matched by a shorter compared row, with the bolt-change and a
+            // template column chosen: the bolt cell stays empty and the template cell shows the
+            // compared row's last value, not an appended flag.
+            Run(() =>
+            {
+                ReportForm grid = Field<ReportForm>("reportForm");
+                ArrayList modified = new ArrayList { new ArrayList { "10", "m1", "m2", "m3", "m4", "m5", "m6", "m7", "m8", "m9", "m10", "m11", "m12", "m13", "m14" } };
+                ArrayList compared = new ArrayList { new ArrayList { "10", "c1", "c2", "c3", "c4", "c5", "c6", "TEMPLATE" }, new ArrayList { "10" } };
+                grid.FillReportGrid(modified, compared, new ArrayList(), new ArrayList(), new Model(), new List<string> { StringTable.Decode(19676), StringTable.Decode(19104) + "_TEMPLATE" });
+                Assert.Equal(new object[] { string.Empty, "TEMPLATE", string.Empty }, grid.reportGrid.Rows[0].Cells.Cast<DataGridViewCell>().Select(cell => cell.Value));
+            });
+        }
+
+        private static ArrayList Pairs()
+        {
+            return new ArrayList { new ArrayList { "5" }, new ArrayList { "6" }, new ArrayList { "7" }, new ArrayList { "7" } };
+        }
+
+        private static IEnumerable<object> RowHeaders(ReportForm grid)
+        {
+            return grid.reportGrid.Rows.Cast<DataGridViewRow>().Select(row => row.HeaderCell.Value).ToList();
+        }
     }
 }
 
