@@ -141,7 +141,7 @@ namespace GarbeTia
                     delParts = deletedParts[indexD] as ArrayList;
                     delItem = string.Empty;
                     // As with SubGroups, this sorts the list held in revinfo.MainGroups in place.
-                    idsDelC = revinfo.MainGroups[ddd];
+                    idsDelC = revinfo.MainGroups[revinfo.MainNames.FindIndex(comparer.Matches)];
                     idsDelC.Sort();
                     for (int p = 0; p < idsDelC.Count; p++)
                     {
