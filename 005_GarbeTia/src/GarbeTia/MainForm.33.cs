@@ -387,10 +387,9 @@ namespace GarbeTia
 						{
 							if (boltHeader.id)
 							{
-								// Assignment, not append: an enabled "No." entry discards anything
-								// already in tabbedLines. Entries listed before it are therefore
-								// lost from the text line.
-								tabbedLines = csLocalization.GetText("ID") + "\t";
+								// Appended after anything already written for entries listed
+								// before "No.".
+								tabbedLines = tabbedLines + csLocalization.GetText("ID") + "\t";
 								tabbedLines += values[headerRow].ToString() + "\t";
 								table1.WriteCell(values[headerRow].ToString(), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Center, ExcelSheetWriter.CellStyle.Bold });
 							}
