@@ -98,9 +98,10 @@ namespace GarbeTia
 
 				// Column positions in currentValues are fixed: 0 id, 1 part prefix, 2 assembly
 				// prefix, 3 position, 4 profile, 5 material, 6 to 9 length, weight, volume and
-				// area, 10 name, 11 finish, 12 class. UDA and template values are read at the same
-				// index as their entry in props.
+				// area, 10 name, 11 finish, 12 class. UDA and template values are the trailing
+				// values, in the order of their entries in props.
 				ArrayList currentValues = deletedParts[currentIdIndex] as ArrayList;
+				int udaOffset = props.FindAll(p => (partheader.uda && p.ToUpper().StartsWith("UDA_")) || (partheader.template && p.StartsWith("Template_"))).Count;
 				string dataLine = string.Empty;
 				string dataFabricateString = string.Empty;
 
@@ -289,8 +290,9 @@ namespace GarbeTia
 					else if ((partheader.uda && (props[i].ToUpper().StartsWith("UDA_"))) || (partheader.template && (props[i].StartsWith("Template_"))))
 					{
 						fabricateString += Constants.TAB_SPACING;
-						dataFabricateString += currentValues[i].ToString() + Constants.TAB_SPACING;
-						dataLine += currentValues[i].ToString() + Constants.CURLY_LINE_BREAK;
+						dataFabricateString += currentValues[currentValues.Count - udaOffset].ToString() + Constants.TAB_SPACING;
+						dataLine += currentValues[currentValues.Count - udaOffset].ToString() + Constants.CURLY_LINE_BREAK;
+						udaOffset--;
 					}
 				}
 				// The part mark caption goes out only before the first group, and only when row or
