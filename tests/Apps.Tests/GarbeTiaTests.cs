@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -175,6 +176,50 @@ namespace Apps.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void TextPartsReportWritesANewPartRowWithATemplateColumnAfterTheStandardOnes()
+        {
+            // The text parts report's row for a new part (MainForm.19.cs): a template column comes
+            // after the nineteen standard ones, its value is the last of the part's fourteen values.
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            List<string> columns = new List<string>();
+            PartHeader header = new PartHeader(ref columns);
+            header.template = true;
+            columns.Add(StringTable.Decode(19104) + "ZONE");
+            ArrayList values = new ArrayList { 5, "P", "A", 1, "HEA200", "S355", 6000, 250, 0.03, 8.5, "BEAM", "PAINT", 3, "Z1" };
+            form.newParts = new ArrayList { values };
+            MainForm.ReportData data = new MainForm.ReportData();
+            data.SubNames.Add("P1");
+            data.FooterNames.Add("P1");
+            data.SubGroups.Add(new List<int> { 5 });
+            StreamWriter writer = new StreamWriter(new MemoryStream());
+            object[] arguments = { writer, columns, header, new RevisionReportParser(form), data, "P1" };
+            typeof(MainForm).GetMethod("WriteAndRemoveParts", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, arguments);
+
+            writer.Flush();
+            writer.BaseStream.Position = 0;
+            Assert.Equal(StringTable.Decode(5256), new StreamReader(writer.BaseStream).ReadLine());
+            Assert.Empty(data.SubNames);
+        }
+
+        [Fact]
+        public void TextBoltReportKeepsTheLinesBeforeTheId()
+        {
+            // The text bolt report (MainForm.32.cs) with the profile listed before the ID.
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            form.csLocalization = new pelnovel.CSLocalization("none");
+            List<string> names = new List<string>();
+            BoltHeader header = new BoltHeader(ref names);
+            header.size = true;
+            header.id = true;
+            typeof(MainForm).GetField("boltHeader", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, header);
+            typeof(MainForm).GetField("attributeNames2", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, new List<string> { "Profile", "ID" });
+            object[] arguments = { string.Empty, string.Empty, new RevisionReportParser(form), new ArrayList { "M20", 7 }, true };
+            typeof(MainForm).GetMethod("AppendReportLines", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, arguments);
+
+            Assert.Equal("M20\nBolt_ID 7\n", arguments[0]);
         }
     }
 }
