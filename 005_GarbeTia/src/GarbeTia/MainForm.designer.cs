@@ -122,13 +122,15 @@ namespace GarbeTia
                   btnExport_Click(folder);
                }
             }
-            else if (nameParts.Length == 1 & accessible)
+            else if (nameParts.Length != 2 & accessible)
             {
                btnExport_Click(folder);
             }
          }
-         catch
+         catch (Exception ex)
          {
+            MessageBox.Show(ex.ToString());
+            return;
          }
          if (CheckCancellation(e))
          {
@@ -261,7 +263,7 @@ namespace GarbeTia
                   GenerateReport2(folder, fileName, accessible, reportLines);
                }
             }
-            else if (nameParts.Length == 1)
+            else if (nameParts.Length != 2)
             {
                if (CheckCancellation(e))
                {
@@ -294,7 +296,7 @@ namespace GarbeTia
                   ExportToExcel(folder, fileName, reportLines);
                }
             }
-            else if (nameParts.Length == 1)
+            else if (nameParts.Length != 2)
             {
                if (CheckCancellation(e))
                {
