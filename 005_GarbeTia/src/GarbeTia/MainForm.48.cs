@@ -469,7 +469,7 @@ namespace GarbeTia
                                 owner.GenerateReport(folderPath, fileName, selectedParts, reportData);
                             }
                         }
-                        else if (nameParts.Length == 1 & canAccess)
+                        else if (nameParts.Length != 2 & canAccess)
                         {
                             owner.GenerateReport(folderPath, fileName, selectedParts, reportData);
                         }
@@ -491,7 +491,7 @@ namespace GarbeTia
                             owner.WriteRevisionReport(folderPath, fileName, canAccess, selectedParts);
                         }
                     }
-                    else if (nameParts.Length == 1)
+                    else if (nameParts.Length != 2)
                     {
                         owner.WriteRevisionReport(folderPath, fileName, canAccess, selectedParts);
                     }
