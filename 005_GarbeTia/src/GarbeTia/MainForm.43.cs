@@ -119,10 +119,10 @@ namespace GarbeTia
             m = 1;
           }
 
-          // Both rows lose their last element in place, before any column is written. The shared
-          // lists are changed, so a second pass over them would drop another element.
-          oldReinforcements.RemoveAt(oldReinforcements.Count - 1);
-          newReinforcementRow.RemoveAt(newReinforcementRow.Count - 1);
+          // Both rows lose their last element before any column is written. A shortened copy is
+          // used, so the shared lists keep all their entries for a second pass.
+          oldReinforcements = new ArrayList(oldReinforcements.GetRange(0, oldReinforcements.Count - 1));
+          newReinforcementRow = new ArrayList(newReinforcementRow.GetRange(0, newReinforcementRow.Count - 1));
 
           for (int j = 0; j < attributeNames.Count; j++)
           {
@@ -181,9 +181,9 @@ namespace GarbeTia
         {
           ArrayList reinf = newReinforcements[k] as ArrayList;
 
-          // New rows lose their last element in place, like changed rows. Deleted rows below are
+          // New rows lose their last element in a copy, like changed rows. Deleted rows below are
           // written without this step.
-          reinf.RemoveAt(reinf.Count - 1);
+          reinf = new ArrayList(reinf.GetRange(0, reinf.Count - 1));
 
           int m = 0;
 
