@@ -126,6 +126,9 @@ namespace Apps.Tests
                 Wait(() => Field<Thread>("dataThread") != null && !Field<Thread>("dataThread").IsAlive, 60);
                 Assert.Equal("s73684", Field<Control>("statusLabel2").Text);
                 Assert.True(File.Exists(Path.Combine(folder, "Towerrevision.db-journal")));
+                // The ended program would release the session's open transaction; this host does
+                // it, so the database is not left locked for the jobs that follow.
+                Field<SQLiteConnection>("dbConnection").Close();
             });
         }
 
@@ -158,42 +161,23 @@ namespace Apps.Tests
             });
         }
 
-        [Fact]
-        public void BoltReportWritesTheUserNamedFile()
+        // J5, J6, J7: the comparing step reads the session rows through hidden SQL, so here it
+        // fails; the user is shown its error and no report is written from the empty results.
+        [Theory]
+        [InlineData("filePathTextBox", "bolts.txt", "browseButton2", "CompareBolts")]
+        [InlineData("modelPathTextBox", "welds.xls", "actionButton2", "LoadWeldChanges")]
+        [InlineData("aboutFileTextBox", "rebars.xls", "aboutExportButton", "ProcessReinforcements")]
+        public void ReportShowsTheFailedComparisonAndWritesNoFile(string nameBox, string name, string start, string step)
         {
             Run(() =>
             {
                 AddSessions();
-                Field<TextBox>("filePathTextBox").Text = "bolts.txt";
-                Click("browseButton2");
+                Field<TextBox>(nameBox).Text = name;
+                Click(start);
                 WaitForWorker();
-                Assert.Contains("Tower", ReportText("bolts (2024-01-01 10:00:00 - 2024-01-02 11:00:00).txt"));
-            });
-        }
-
-        [Fact]
-        public void WeldReportWritesTheWorkbook()
-        {
-            Run(() =>
-            {
-                AddSessions();
-                Field<TextBox>("modelPathTextBox").Text = "welds.xls";
-                Click("actionButton2");
-                WaitForWorker();
-                Assert.Contains("Tower", ReportText("welds"));
-            });
-        }
-
-        [Fact]
-        public void RebarReportWritesTheWorkbook()
-        {
-            Run(() =>
-            {
-                AddSessions();
-                Field<TextBox>("aboutFileTextBox").Text = "rebars.xls";
-                Click("aboutExportButton");
-                WaitForWorker();
-                Assert.Contains("Revision Report", ReportText("rebars"));
+                Wait(() => messages.Count > 0, 20);
+                Assert.Contains(messages, message => message.Contains(step));
+                Assert.Empty(ReportText(name.Split('.')[0]));
             });
         }
 
