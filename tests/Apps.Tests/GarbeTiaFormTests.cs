@@ -126,6 +126,9 @@ namespace Apps.Tests
                 Wait(() => Field<Thread>("dataThread") != null && !Field<Thread>("dataThread").IsAlive, 60);
                 Assert.Equal("s73684", Field<Control>("statusLabel2").Text);
                 Assert.True(File.Exists(Path.Combine(folder, "Towerrevision.db-journal")));
+                // The ended program would release the session's open transaction; this host does
+                // it, so the database is not left locked for the jobs that follow.
+                Field<SQLiteConnection>("dbConnection").Close();
             });
         }
 
@@ -158,42 +161,23 @@ namespace Apps.Tests
             });
         }
 
-        [Fact]
-        public void BoltReportWritesTheUserNamedFile()
+        // J5, J6, J7: the comparing step reads the session rows through hidden SQL, so here it
+        // fails; the user is shown its error and no report is written from the empty results.
+        [Theory]
+        [InlineData("filePathTextBox", "bolts.txt", "browseButton2", "CompareBolts")]
+        [InlineData("modelPathTextBox", "welds.xls", "actionButton2", "LoadWeldChanges")]
+        [InlineData("aboutFileTextBox", "rebars.xls", "aboutExportButton", "ProcessReinforcements")]
+        public void ReportShowsTheFailedComparisonAndWritesNoFile(string nameBox, string name, string start, string step)
         {
             Run(() =>
             {
                 AddSessions();
-                Field<TextBox>("filePathTextBox").Text = "bolts.txt";
-                Click("browseButton2");
+                Field<TextBox>(nameBox).Text = name;
+                Click(start);
                 WaitForWorker();
-                Assert.Contains("Tower", ReportText("bolts (2024-01-01 10:00:00 - 2024-01-02 11:00:00).txt"));
-            });
-        }
-
-        [Fact]
-        public void WeldReportWritesTheWorkbook()
-        {
-            Run(() =>
-            {
-                AddSessions();
-                Field<TextBox>("modelPathTextBox").Text = "welds.xls";
-                Click("actionButton2");
-                WaitForWorker();
-                Assert.Contains("Tower", ReportText("welds"));
-            });
-        }
-
-        [Fact]
-        public void RebarReportWritesTheWorkbook()
-        {
-            Run(() =>
-            {
-                AddSessions();
-                Field<TextBox>("aboutFileTextBox").Text = "rebars.xls";
-                Click("aboutExportButton");
-                WaitForWorker();
-                Assert.Contains("Revision Report", ReportText("rebars"));
+                Wait(() => messages.Count > 0, 20);
+                Assert.Contains(messages, message => message.Contains(step));
+                Assert.Empty(ReportText(name.Split('.')[0]));
             });
         }
 
@@ -430,6 +414,47 @@ namespace Apps.Tests
             {
                 yield return open;
             }
+        }
+
+        [Fact]
+        public void ReportGridLabelsTheRowsAfterAPairWhoseIdsDiffer()
+        {
+            // An old/modified pair whose two ids differ adds no row; the rows after it keep their
+            // own labels (the reinforcement grid and the bolt grid).
+            Run(() =>
+            {
+                ReportForm grid = Field<ReportForm>("reportForm");
+                grid.BuildReport(Pairs(), new ArrayList { new ArrayList { "8" } }, new ArrayList(), new Model(), new List<string>());
+                Assert.Equal(new object[] { "albl_Changed_reinforcement", "albl_New_reinforcement" }, RowHeaders(grid));
+                grid.BuildBoltReport(Pairs(), new ArrayList { new ArrayList { "8" } }, new ArrayList(), new Model(), new List<string>());
+                Assert.Equal(new object[] { form.csLocalization.GetText(StringTable.Decode(45185)), form.csLocalization.GetText(StringTable.Decode(41558)) }, RowHeaders(grid));
+            });
+        }
+
+        [Fact]
+        public void AssemblyGridKeepsTheComparedRowsValuesInTheirColumns()
+        {
+            // A modified assembly matched by a shorter compared row, with the bolt-change and a
+            // template column chosen: the bolt cell stays empty and the template cell shows the
+            // compared row's last value, not an appended flag.
+            Run(() =>
+            {
+                ReportForm grid = Field<ReportForm>("reportForm");
+                ArrayList modified = new ArrayList { new ArrayList { "10", "m1", "m2", "m3", "m4", "m5", "m6", "m7", "m8", "m9", "m10", "m11", "m12", "m13", "m14" } };
+                ArrayList compared = new ArrayList { new ArrayList { "10", "c1", "c2", "c3", "c4", "c5", "c6", "TEMPLATE" }, new ArrayList { "10" } };
+                grid.FillReportGrid(modified, compared, new ArrayList(), new ArrayList(), new Model(), new List<string> { StringTable.Decode(19676), StringTable.Decode(19104) + "_TEMPLATE" });
+                Assert.Equal(new object[] { string.Empty, "TEMPLATE", string.Empty }, grid.reportGrid.Rows[0].Cells.Cast<DataGridViewCell>().Select(cell => cell.Value));
+            });
+        }
+
+        private static ArrayList Pairs()
+        {
+            return new ArrayList { new ArrayList { "5" }, new ArrayList { "6" }, new ArrayList { "7" }, new ArrayList { "7" } };
+        }
+
+        private static IEnumerable<object> RowHeaders(ReportForm grid)
+        {
+            return grid.reportGrid.Rows.Cast<DataGridViewRow>().Select(row => row.HeaderCell.Value).ToList();
         }
     }
 }

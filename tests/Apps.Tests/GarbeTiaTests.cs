@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -64,6 +65,161 @@ namespace Apps.Tests
             Assert.Equal(ColorTranslator.ToOle(Color.Black), first.Borders[Excel.XlBordersIndex.xlEdgeBottom].Color);
             Assert.Null(first.Borders[Excel.XlBordersIndex.xlEdgeTop].Color);
             Assert.Equal(ColorTranslator.ToOle(Color.Yellow), second.Interior.Color);
+        }
+
+        private static void SetField(object target, string name, object value)
+        {
+            typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        [Fact]
+        public void RevisionReportWithoutWorkbookReadsTheChangedPartsTemplateValue()
+        {
+            // The parts report when the report file cannot be opened (createWorkbook false): the
+            // text rows of changed parts still take their template value from the end of each row,
+            // one before the row's last field, as the workbook's header count gives it.
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            form.csLocalization = new pelnovel.CSLocalization("none");
+            form.boltsIdParts = new List<int>();
+            form.newParts = new System.Collections.ArrayList();
+            form.deletedParts = new System.Collections.ArrayList();
+            form.saveSessionProgressBar = new System.Windows.Forms.ProgressBar();
+            System.Windows.Forms.ListBox sessions = new System.Windows.Forms.ListBox();
+            sessions.Items.Add("2024-01-01 10:00:00");
+            sessions.SelectedIndex = 0;
+            SetField(form, "rightListBox", sessions);
+            SetField(form, "leftListBox", sessions);
+            SetField(form, "statusLabel2", new System.Windows.Forms.Label());
+            SetField(form, "openReportCheckBox", new System.Windows.Forms.CheckBox());
+            System.Collections.ArrayList oldRow = new System.Collections.ArrayList();
+            System.Collections.ArrayList newRow = new System.Collections.ArrayList();
+            for (int i = 0; i < 24; i++)
+            {
+                oldRow.Add("1");
+                newRow.Add("1");
+            }
+            oldRow.AddRange(new object[] { "old grade", "x" });
+            newRow.AddRange(new object[] { "new grade", "x" });
+            SetField(form, "pendingRows", new System.Collections.ArrayList { oldRow, newRow });
+
+            typeof(MainForm).GetMethod("WriteRevisionReport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form,
+                new object[] { "parts.xls", "parts", false, new List<string> { StringTable.Decode(19104) + "GRADE" } });
+
+            System.Collections.ArrayList sections = (System.Collections.ArrayList)typeof(MainForm).GetField("reportSections", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            Assert.Equal(new List<string> { "1" + StringTable.Decode(7748) + "new grade" + StringTable.Decode(7748) }, sections[0]);
+        }
+
+        [Fact]
+        public void RevisionFileIsWrittenWhenTheOutputFolderOptionIsNotSet()
+        {
+            // The revisions text file goes to the model folder when the output folder option has
+            // no dot (here: it is not set at all).
+            string folder = Path.Combine(Path.GetTempPath(), "garbetia-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string modelPath = Environment.GetEnvironmentVariable("TS_MODEL_PATH");
+            Environment.SetEnvironmentVariable("TS_MODEL_PATH", folder);
+            Environment.SetEnvironmentVariable(StringTable.Decode(6695), folder);
+            try
+            {
+                MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+                SetField(form, "model", new Tekla.Structures.Model.Model());
+                SetField(form, "reportSections", new System.Collections.ArrayList { new List<string> { "BEAM 1" }, new List<string> { "COLUMN 2" }, "Model" });
+
+                typeof(MainForm).GetMethod("ExportRevisionFile", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+
+                string text = File.ReadAllText(Path.Combine(folder, StringTable.Decode(20007)));
+                Assert.Contains("BEAM 1", text);
+                Assert.Contains("COLUMN 2", text);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TS_MODEL_PATH", modelPath);
+                Environment.SetEnvironmentVariable(StringTable.Decode(6695), null);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void AssemblyTextReportWritesWeldChangedCellWithoutChangedColumn()
+        {
+            // The assembly text report (MainForm.9.cs) with only the weld-changed column chosen:
+            // a changed assembly's second line gets that column's cell.
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            form.csLocalization = new pelnovel.CSLocalization("none");
+            SetField(form, "model", new Tekla.Structures.Model.Model());
+            foreach (string box in new[] { "rightListBox", "leftListBox" })
+            {
+                System.Windows.Forms.ListBox list = new System.Windows.Forms.ListBox();
+                list.Items.Add("2024-01-01 10:00:00");
+                list.SelectedIndex = 0;
+                SetField(form, box, list);
+            }
+            SetField(form, "advancedCheckBox", new System.Windows.Forms.CheckBox());
+            SetField(form, "OpenReportCheckBox", new System.Windows.Forms.CheckBox());
+            System.Collections.ArrayList row = new System.Collections.ArrayList { "7", "", "", "", "", "MARK-1", "", "", "", "", "", "", StringTable.Decode(10447), "", "" };
+            SetField(form, "pendingRows", new System.Collections.ArrayList { row });
+            SetField(form, "allAssembly", new System.Collections.ArrayList());
+            SetField(form, "newAssembly", new System.Collections.ArrayList());
+            SetField(form, "deleteAssembly", new System.Collections.ArrayList());
+            string file = Path.GetTempFileName();
+            try
+            {
+                typeof(MainForm).GetMethod("ExportRevisionReport", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { file, "assemblies", new List<string> { StringTable.Decode(19663) } });
+
+                string[] lines = File.ReadAllLines(file);
+                string separator = StringTable.Decode(5256);
+                Assert.Contains("MARK-1" + separator + separator, lines);
+                Assert.Contains("MARK-1" + separator + StringTable.Decode(19348) + StringTable.Decode(19350) + StringTable.Decode(19359), lines);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void TextPartsReportWritesANewPartRowWithATemplateColumnAfterTheStandardOnes()
+        {
+            // The text parts report's row for a new part (MainForm.19.cs): a template column comes
+            // after the nineteen standard ones, its value is the last of the part's fourteen values.
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            List<string> columns = new List<string>();
+            PartHeader header = new PartHeader(ref columns);
+            header.template = true;
+            columns.Add(StringTable.Decode(19104) + "ZONE");
+            ArrayList values = new ArrayList { 5, "P", "A", 1, "HEA200", "S355", 6000, 250, 0.03, 8.5, "BEAM", "PAINT", 3, "Z1" };
+            form.newParts = new ArrayList { values };
+            MainForm.ReportData data = new MainForm.ReportData();
+            data.SubNames.Add("P1");
+            data.FooterNames.Add("P1");
+            data.SubGroups.Add(new List<int> { 5 });
+            StreamWriter writer = new StreamWriter(new MemoryStream());
+            object[] arguments = { writer, columns, header, new RevisionReportParser(form), data, "P1" };
+            typeof(MainForm).GetMethod("WriteAndRemoveParts", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, arguments);
+
+            writer.Flush();
+            writer.BaseStream.Position = 0;
+            Assert.Equal(StringTable.Decode(5256), new StreamReader(writer.BaseStream).ReadLine());
+            Assert.Empty(data.SubNames);
+        }
+
+        [Fact]
+        public void TextBoltReportKeepsTheLinesBeforeTheId()
+        {
+            // The text bolt report (MainForm.32.cs) with the profile listed before the ID.
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            form.csLocalization = new pelnovel.CSLocalization("none");
+            List<string> names = new List<string>();
+            BoltHeader header = new BoltHeader(ref names);
+            header.size = true;
+            header.id = true;
+            typeof(MainForm).GetField("boltHeader", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, header);
+            typeof(MainForm).GetField("attributeNames2", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, new List<string> { "Profile", "ID" });
+            object[] arguments = { string.Empty, string.Empty, new RevisionReportParser(form), new ArrayList { "M20", 7 }, true };
+            typeof(MainForm).GetMethod("AppendReportLines", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, arguments);
+
+            Assert.Equal("M20\nBolt_ID 7\n", arguments[0]);
         }
     }
 }

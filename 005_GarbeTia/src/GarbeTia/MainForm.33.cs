@@ -387,10 +387,9 @@ namespace GarbeTia
 						{
 							if (boltHeader.id)
 							{
-								// Assignment, not append: an enabled "No." entry discards anything
-								// already in tabbedLines. Entries listed before it are therefore
-								// lost from the text line.
-								tabbedLines = csLocalization.GetText("ID") + "\t";
+								// Appended after anything already written for entries listed
+								// before "No.".
+								tabbedLines = tabbedLines + csLocalization.GetText("ID") + "\t";
 								tabbedLines += values[headerRow].ToString() + "\t";
 								table1.WriteCell(values[headerRow].ToString(), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Center, ExcelSheetWriter.CellStyle.Bold });
 							}
@@ -585,9 +584,8 @@ namespace GarbeTia
 					case "3rd Part:":
 					case "4th Part:":
 						{
-							// All five part attributes are controlled only by partToBoldTo, even
-							// though the headings check part1 to part4 separately.
-							if (boltHeader.partToBoldTo)
+							// Each part attribute is controlled by its own flag, as in the headings.
+							if ((attributeNames2[r] == "Part to be Bolted To:" && boltHeader.partToBoldTo) || (attributeNames2[r] == "1st Part:" && boltHeader.part1) || (attributeNames2[r] == "2nd Part:" && boltHeader.part2) || (attributeNames2[r] == "3rd Part:" && boltHeader.part3) || (attributeNames2[r] == "4th Part:" && boltHeader.part4))
 							{
 								// The exact text "Error" leaves the cell blank by moving on a
 								// column, and leaves an empty field in the text line, so both keep

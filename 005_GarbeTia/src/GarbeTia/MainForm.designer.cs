@@ -65,8 +65,10 @@ namespace GarbeTia
                return;
             }
          }
-         catch (Exception)
+         catch (Exception ex)
          {
+            MessageBox.Show(ex.ToString());
+            return;
          }
          if (CheckCancellation(e))
          {
@@ -120,13 +122,15 @@ namespace GarbeTia
                   btnExport_Click(folder);
                }
             }
-            else if (nameParts.Length == 1 & accessible)
+            else if (nameParts.Length != 2 & accessible)
             {
                btnExport_Click(folder);
             }
          }
-         catch
+         catch (Exception ex)
          {
+            MessageBox.Show(ex.ToString());
+            return;
          }
          if (CheckCancellation(e))
          {
@@ -201,8 +205,10 @@ namespace GarbeTia
                return;
             }
          }
-         catch (Exception)
+         catch (Exception ex)
          {
+            MessageBox.Show(ex.ToString());
+            return;
          }
          SetControlText(statusLabel2, csLocalization.GetText(StringTable.Decode(63441)));
          if (pendingRows == null)
@@ -257,7 +263,7 @@ namespace GarbeTia
                   GenerateReport2(folder, fileName, accessible, reportLines);
                }
             }
-            else if (nameParts.Length == 1)
+            else if (nameParts.Length != 2)
             {
                if (CheckCancellation(e))
                {
@@ -290,7 +296,7 @@ namespace GarbeTia
                   ExportToExcel(folder, fileName, reportLines);
                }
             }
-            else if (nameParts.Length == 1)
+            else if (nameParts.Length != 2)
             {
                if (CheckCancellation(e))
                {
@@ -419,7 +425,7 @@ namespace GarbeTia
          }
          List<string> names = sectionNames[sectionIndex];
          int nameIndex = names.FindIndex(new Predicate<string>(matcher.MatchesAlternate));
-         if (names.Count > nameIndex + 1)
+         if (nameIndex < 0)
          {
             List<List<int>> addedGroup = new List<List<int>>();
             List<int> addedIds = new List<int>();
