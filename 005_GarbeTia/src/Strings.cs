@@ -1,7 +1,7 @@
 using GarbeTia;
 
 /// <summary>
-/// Column keys of the reinforcement and weld grids (ReportForm.4.cs) and the localization keys
+/// Column keys of the reinforcement and weld grids (ReportForm.ReinforcementGrid.cs) and the localization keys
 /// of their captions, which are the Translation keys.
 /// </summary>
 internal static class Strings

@@ -31,7 +31,7 @@ namespace Apps.Tests
         [InlineData("1000.5", "\"changed\";")]
         public void PartLogRowFlagsLocalGeometryChangeBeyondTolerance(string newZ, string expected)
         {
-            // The text parts report (mainform.17.cs) compares old and new coordinates of a part.
+            // The text parts report (MainForm.PartLogHeader.cs) compares old and new coordinates of a part.
             MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
             form.csLocalization = new pelnovel.CSLocalization("none");
             List<string> columns = new List<string> { "U_GEOMETRY_LOCAL" };
@@ -142,7 +142,7 @@ namespace Apps.Tests
         [Fact]
         public void AssemblyTextReportWritesWeldChangedCellWithoutChangedColumn()
         {
-            // The assembly text report (MainForm.9.cs) with only the weld-changed column chosen:
+            // The assembly text report (MainForm.ExportRevisionReport.cs) with only the weld-changed column chosen:
             // a changed assembly's second line gets that column's cell.
             MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
             form.csLocalization = new pelnovel.CSLocalization("none");
@@ -181,7 +181,7 @@ namespace Apps.Tests
         [Fact]
         public void TextPartsReportWritesANewPartRowWithATemplateColumnAfterTheStandardOnes()
         {
-            // The text parts report's row for a new part (MainForm.19.cs): a template column comes
+            // The text parts report's row for a new part (MainForm.PartTextSections.cs): a template column comes
             // after the nineteen standard ones, its value is the last of the part's fourteen values.
             MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
             List<string> columns = new List<string>();
@@ -207,7 +207,7 @@ namespace Apps.Tests
         [Fact]
         public void TextBoltReportKeepsTheLinesBeforeTheId()
         {
-            // The text bolt report (MainForm.32.cs) with the profile listed before the ID.
+            // The text bolt report (MainForm.BoltTextReport.cs) with the profile listed before the ID.
             MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
             form.csLocalization = new pelnovel.CSLocalization("none");
             List<string> names = new List<string>();

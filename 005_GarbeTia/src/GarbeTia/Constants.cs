@@ -1,7 +1,7 @@
 namespace GarbeTia
 {
     /// <summary>
-    /// Separators of the part text report (MainForm.18.cs): cells are closed by a tab, lines
+    /// Separators of the part text report (MainForm.PartTextGroups.cs): cells are closed by a tab, lines
     /// inside a cell are broken by a line feed.
     /// </summary>
     internal static class Constants

@@ -115,7 +115,7 @@ namespace GarbeTia
             assemblyOrderList.Add("PART/REV: Assembly Count of Part and Bolts Between Checks");
         }
 
-        // Column keys of the assembly text report (MainForm.27.cs), as in assemblyOrderList.
+        // Column keys of the assembly text report (MainForm.AssemblyTextRows.cs), as in assemblyOrderList.
         public const string checkPointIdHeader = "Assembly identifier";
         public const string checkPointOriginHeader = "New origin in Global system";
         public const string checkPointNameAttHeader = "Assembly name";

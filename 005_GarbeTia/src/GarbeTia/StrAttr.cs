@@ -1,7 +1,7 @@
 namespace GarbeTia
 {
     /// <summary>
-    /// Fixed texts of the part text report (mainform.17.cs): quote and space marks, column-key
+    /// Fixed texts of the part text report (MainForm.PartLogHeader.cs): quote and space marks, column-key
     /// prefixes and the localization keys of the change captions.
     /// </summary>
     internal static class StrAttr
