@@ -129,7 +129,7 @@ internal class AppSettings
 	{
 		// The current culture is captured before it is switched so it can be put back at the end.
 		// It is rebuilt from its LCID rather than kept as the same object.
-		CultureInfo cultureBefor = new CultureInfo(Application.CurrentCulture.LCID);
+		CultureInfo cultureBefore = new CultureInfo(Application.CurrentCulture.LCID);
 		CultureInfo culture = CultureInfo.InvariantCulture;
 
 		// Parsing runs under the invariant culture so the numbers and booleans written by
@@ -318,7 +318,7 @@ internal class AppSettings
 
 		// The culture is put back after every path through the try block, including a file that
 		// does not exist.
-		Application.CurrentCulture = cultureBefor;
+		Application.CurrentCulture = cultureBefore;
 	}
 
 	/// <summary>
@@ -328,7 +328,7 @@ internal class AppSettings
 	{
 		// Invariant culture is used while writing so every value is saved in the form LoadSettings
 		// expects.
-		CultureInfo cultureBefor = new CultureInfo(Application.CurrentCulture.LCID);
+		CultureInfo cultureBefore = new CultureInfo(Application.CurrentCulture.LCID);
 		CultureInfo culture = CultureInfo.InvariantCulture;
 
 		Application.CurrentCulture = culture;
@@ -452,7 +452,7 @@ internal class AppSettings
 		}
 		finally
 		{
-			Application.CurrentCulture = cultureBefor;
+			Application.CurrentCulture = cultureBefore;
 		}
 	}
 

@@ -29,7 +29,7 @@ namespace BelriRen
 
         private bool keyPressAttached;
 
-        private bool flagAssemblyMenagerCell;
+        private bool partsKeyPressAttached;
 
         private bool canEditFields = true;
 
@@ -37,7 +37,7 @@ namespace BelriRen
 
         private bool sequencesModified;
 
-        private int currentAssemblyMenagerCell = -1;
+        private int currentEditRowIndex = -1;
 
         private int currentEventColumnIndex = -1;
 

@@ -240,28 +240,28 @@ public partial class MainDialog : ApplicationFormBase
         // Repeated header clicks toggle the sort: a column with no glyph or a descending one
         // becomes ascending, and an ascending one becomes descending. The glyph on the header is
         // the only record of the current order.
-        SortOrder sortOder = SortOrder.None;
+        SortOrder nextOrder = SortOrder.None;
         SortOrder currentOrder = dgv.Columns[columnIndex].HeaderCell.SortGlyphDirection;
         if (currentOrder == SortOrder.None || currentOrder == SortOrder.Descending)
         {
             dgv.Columns[columnIndex].HeaderCell.SortGlyphDirection = SortOrder.Ascending;
-            sortOder = SortOrder.Ascending;
+            nextOrder = SortOrder.Ascending;
         }
         else
         {
             dgv.Columns[columnIndex].HeaderCell.SortGlyphDirection = SortOrder.Descending;
-            sortOder = SortOrder.Descending;
+            nextOrder = SortOrder.Descending;
         }
-        return sortOder;
+        return nextOrder;
     }
     private void RefreshRows(bool layoutFlag)
     {
-        bool layer = false;
+        bool countTracksAllRows = false;
         // The count box counts as tracking "all rows" only when it equals the row count before the
         // rebuild. Only in that case is it moved to the new total after the rebuild.
         if (numericUpDown4.Value == resultGrid.RowCount)
         {
-            layer = true;
+            countTracksAllRows = true;
         }
         // The rows are rebuilt from modelTools.Parts in order, so grid row i always corresponds to
         // Parts[i]. The edit handlers and the duplicate colouring depend on this.
@@ -283,24 +283,24 @@ public partial class MainDialog : ApplicationFormBase
         this.numericUpDown2.Maximum = this.resultGrid.Rows.Count;
         this.numericUpDown4.Minimum = decimal.One;
         this.numericUpDown4.Maximum = this.resultGrid.Rows.Count;
-        if (layer)
+        if (countTracksAllRows)
         {
             this.numericUpDown4.Value = this.resultGrid.RowCount;
             this.toolStripTextBox1.Text = this.resultGrid.RowCount.ToString();
         }
-        ConflictFinder seqnce = new ConflictFinder(this.modelTools);
-        seqnce.SearchAssemblyDuplicates();
+        ConflictFinder conflicts = new ConflictFinder(this.modelTools);
+        conflicts.SearchAssemblyDuplicates();
         // Only groups with more than one row are duplicates. ItemDup holds row indices, which are
         // valid because rows mirror Parts.
-        for (int i = 0; i < seqnce.AssemblyRepeatIDs.Count; i++)
+        for (int i = 0; i < conflicts.AssemblyRepeatIDs.Count; i++)
         {
-            if (seqnce.AssemblyRepeatIDs[i].ItemDup.Count > 1)
+            if (conflicts.AssemblyRepeatIDs[i].ItemDup.Count > 1)
             {
-                for (int j = 0; j < seqnce.AssemblyRepeatIDs[i].ItemDup.Count; j++)
+                for (int j = 0; j < conflicts.AssemblyRepeatIDs[i].ItemDup.Count; j++)
                 {
                     // SetRowBackColor skips cells that already have a colour, so a palette colour
                     // on the block cell survives the yellow duplicate marking.
-                    SetRowBackColor(this.resultGrid, seqnce.AssemblyRepeatIDs[i].ItemDup[j], System.Drawing.Color.Yellow);
+                    SetRowBackColor(this.resultGrid, conflicts.AssemblyRepeatIDs[i].ItemDup[j], System.Drawing.Color.Yellow);
                 }
             }
         }
@@ -315,15 +315,15 @@ public partial class MainDialog : ApplicationFormBase
             RefreshGrid(false);
         }
     }
-    private void RefreshRowsWithRepetitions(List<int> parametrForResetBG)
+    private void RefreshRowsWithRepetitions(List<int> repeatedRows)
     {
-        bool layer = false;
+        bool countTracksAllRows = false;
         // The GUID list is rebuilt from scratch on every call, so it holds only the rows passed in
         // this time.
         RepetivePartsGUID.Clear();
         if (numericUpDown4.Value == resultGrid.RowCount)
         {
-            layer = true;
+            countTracksAllRows = true;
         }
         this.resultGrid.Rows.Clear();
         for (int i = 0; i < this.modelTools.Parts.Count; i++)
@@ -341,7 +341,7 @@ public partial class MainDialog : ApplicationFormBase
             {
                 this.resultGrid.Rows[i].Cells[column41.Index].Style.BackColor = System.Drawing.Color.Red;
             }
-            if (parametrForResetBG.Contains(i))
+            if (repeatedRows.Contains(i))
             {
                 SetRowForeColor(this.resultGrid, i, System.Drawing.Color.DarkRed);
                 // A part is identified by its model GUID. If the GUID is empty, its model id is
@@ -360,27 +360,27 @@ public partial class MainDialog : ApplicationFormBase
         this.numericUpDown2.Maximum = this.resultGrid.RowCount;
         this.numericUpDown4.Minimum = decimal.One;
         this.numericUpDown4.Maximum = this.resultGrid.RowCount;
-        if (layer)
+        if (countTracksAllRows)
         {
             this.numericUpDown4.Value = this.resultGrid.RowCount;
             this.toolStripTextBox1.Text = this.resultGrid.RowCount.ToString();
         }
-        ConflictFinder seqnce = new ConflictFinder(this.modelTools);
-        seqnce.SearchAssemblyDuplicates();
-        for (int i = 0; i < seqnce.AssemblyRepeatIDs.Count; i++)
+        ConflictFinder conflicts = new ConflictFinder(this.modelTools);
+        conflicts.SearchAssemblyDuplicates();
+        for (int i = 0; i < conflicts.AssemblyRepeatIDs.Count; i++)
         {
-            if (seqnce.AssemblyRepeatIDs[i].ItemDup.Count > 1)
+            if (conflicts.AssemblyRepeatIDs[i].ItemDup.Count > 1)
             {
-                for (int j = 0; j < seqnce.AssemblyRepeatIDs[i].ItemDup.Count; j++)
+                for (int j = 0; j < conflicts.AssemblyRepeatIDs[i].ItemDup.Count; j++)
                 {
-                    SetRowBackColor(this.resultGrid, seqnce.AssemblyRepeatIDs[i].ItemDup[j], System.Drawing.Color.Yellow);
+                    SetRowBackColor(this.resultGrid, conflicts.AssemblyRepeatIDs[i].ItemDup[j], System.Drawing.Color.Yellow);
                 }
             }
         }
         numericUpDown3.Maximum = this.resultGrid.RowCount;
         numericUpDown3.Minimum = numericUpDown3.Maximum > 0 ? 1 : 0;
         // The repetition dialog opens only when at least one row was flagged.
-        if (parametrForResetBG.Count > 0)
+        if (repeatedRows.Count > 0)
         {
             RepetivePartsDialog p = new RepetivePartsDialog(this);
             p.Show();
@@ -537,50 +537,50 @@ public partial class MainDialog : ApplicationFormBase
             {
                 // The position text box is cleared after the edit, so the header-click commit does
                 // not apply the same edit twice.
-                var outpValue = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewTextBoxCell;
-                currentAssemblyMenagerCell = -1;
-                if (outpValue != null)
+                var cell = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewTextBoxCell;
+                currentEditRowIndex = -1;
+                if (cell != null)
                 {
-                    ApplyIntegerEdit(outpValue.EditedFormattedValue.ToString(), e.RowIndex);
+                    ApplyIntegerEdit(cell.EditedFormattedValue.ToString(), e.RowIndex);
                     this.positionStatusLabel.Text = this.modelTools.GetMaxNumber().ToString();
                 }
             }
             else if (e.ColumnIndex == column41.Index)
             {
-                var outpValue = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewTextBoxCell;
-                currentAssemblyMenagerCell = -1;
-                if (outpValue == null)
+                var cell = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewTextBoxCell;
+                currentEditRowIndex = -1;
+                if (cell == null)
                 {
                     return;
                 }
-                ApplyNumericEdit(outpValue.EditedFormattedValue.ToString(), e.RowIndex);
+                ApplyNumericEdit(cell.EditedFormattedValue.ToString(), e.RowIndex);
                 return;
             }
             else if (e.ColumnIndex == column48.Index)
             {
-                var outpValue = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewComboBoxCell;
-                currentAssemblyMenagerCell = -1;
+                var cell = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewComboBoxCell;
+                currentEditRowIndex = -1;
                 // Combo edits are skipped while the guard is lowered. This ignores the value
                 // changes that OnDataError and the rebuild cause themselves.
-                if (outpValue == null || !initCellValueNeeded)
+                if (cell == null || !initCellValueNeeded)
                 {
                     return;
                 }
-                ApplyComboEdit(outpValue.EditedFormattedValue.ToString(), e.RowIndex);
+                ApplyComboEdit(cell.EditedFormattedValue.ToString(), e.RowIndex);
                 return;
             }
             else if (e.ColumnIndex == column49.Index)
             {
-                var outpValue = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewComboBoxCell;
-                currentAssemblyMenagerCell = -1;
-                if (outpValue == null || !initCellValueNeeded)
+                var cell = resultGrid[e.ColumnIndex, e.RowIndex] as DataGridViewComboBoxCell;
+                currentEditRowIndex = -1;
+                if (cell == null || !initCellValueNeeded)
                 {
                     return;
                 }
                 // The load status is passed as the item's position in the combo, so it depends on
                 // the order of the items. When the text is not in the list, -1 is passed.
                 ApplyNumber(
-                    outpValue.Items.IndexOf(outpValue.EditedFormattedValue.ToString()), e.RowIndex);
+                    cell.Items.IndexOf(cell.EditedFormattedValue.ToString()), e.RowIndex);
             }
         }
     }
@@ -591,7 +591,7 @@ public partial class MainDialog : ApplicationFormBase
             // Any edit still pending is committed before sorting, using the column and row stored
             // by OnEditingControlShowing. When no edit is open the row is -1, and OnCellEndEdit
             // ignores negative rows.
-            this.OnCellEndEdit(sender, new DataGridViewCellEventArgs(currentEventColumnIndex, currentAssemblyMenagerCell));
+            this.OnCellEndEdit(sender, new DataGridViewCellEventArgs(currentEventColumnIndex, currentEditRowIndex));
             // A click on the last column does not sort.
             if (e.ColumnIndex != this.resultGrid.ColumnCount - 1)
             {
@@ -602,8 +602,8 @@ public partial class MainDialog : ApplicationFormBase
                         this.initCellValueNeeded = false;
                         isLoading = true;
                         var sortOrder = GetNextSortOrder(this.resultGrid, e.ColumnIndex);
-                        var sortFlah = GetColumnId(e.ColumnIndex);
-                        this.modelTools.SortParts(sortFlah, sortOrder);
+                        var sortColumn = GetColumnId(e.ColumnIndex);
+                        this.modelTools.SortParts(sortColumn, sortOrder);
                         this.RefreshRows(true);
                     }
                     catch
@@ -674,24 +674,24 @@ public partial class MainDialog : ApplicationFormBase
         if (columnIndex == this.column26.Index)
         {
             this.currentEventColumnIndex = this.column26.Index;
-            this.currentAssemblyMenagerCell = this.resultGrid.CurrentCell.RowIndex;
-            // flagAssemblyMenagerCell records that OnCellKeyPress is already attached. The grid
+            this.currentEditRowIndex = this.resultGrid.CurrentCell.RowIndex;
+            // partsKeyPressAttached records that OnCellKeyPress is already attached. The grid
             // reuses its editing controls, so without the flag every edit would add another
             // handler.
-            if (this.flagAssemblyMenagerCell == default(bool))
+            if (this.partsKeyPressAttached == default(bool))
             {
                 e.Control.KeyPress += new KeyPressEventHandler(OnCellKeyPress);
-                this.flagAssemblyMenagerCell = true;
+                this.partsKeyPressAttached = true;
             }
         }
         else if (columnIndex == this.column41.Index)
         {
             this.currentEventColumnIndex = this.column41.Index;
-            this.currentAssemblyMenagerCell = this.resultGrid.CurrentCell.RowIndex;
-            if (this.flagAssemblyMenagerCell == default(bool))
+            this.currentEditRowIndex = this.resultGrid.CurrentCell.RowIndex;
+            if (this.partsKeyPressAttached == default(bool))
             {
                 e.Control.KeyPress += new KeyPressEventHandler(OnCellKeyPress);
-                this.flagAssemblyMenagerCell = true;
+                this.partsKeyPressAttached = true;
             }
         }
         else if (columnIndex == this.column48.Index)
@@ -737,7 +737,7 @@ public partial class MainDialog : ApplicationFormBase
             // Other columns detach the key handler, because the grid may hand the same editing
             // control to them.
             e.Control.KeyPress -= OnCellKeyPress;
-            this.flagAssemblyMenagerCell = false;
+            this.partsKeyPressAttached = false;
         }
     }
     private void OnGridKeyDown(object sender, KeyEventArgs e)
@@ -779,31 +779,31 @@ public partial class MainDialog : ApplicationFormBase
             this.UpdateSelectedRows(this.resultGrid);
             // Text that does not parse becomes 0. Empty or non-numeric input therefore sets the
             // segment number to 0 rather than leaving it unchanged.
-            int issueNumber = 0;
+            int group = 0;
             try
             {
-                issueNumber = int.Parse(str);
+                group = int.Parse(str);
             }
             catch
             {
-                issueNumber = 0;
+                group = 0;
             }
-            int assemblySelectionObjectCountMask = -1;
+            int firstSelected = -1;
             if (this.selectedRows.Count > 0)
             {
-                assemblySelectionObjectCountMask = selectedRows[0];
+                firstSelected = selectedRows[0];
             }
             // An explicit row edits only that part. With the default -1, the value is applied to
             // every selected row.
             if (rowNumber != -1)
             {
-                this.modelTools.Parts[rowNumber].Group = issueNumber;
+                this.modelTools.Parts[rowNumber].Group = group;
             }
             else
             {
                 foreach (int i in this.selectedRows)
                 {
-                    this.modelTools.Parts[i].Group = issueNumber;
+                    this.modelTools.Parts[i].Group = group;
                 }
             }
             // The scroll position and selection are captured before RefreshRows clears the grid,
@@ -811,7 +811,7 @@ public partial class MainDialog : ApplicationFormBase
             // before.
             int assemblyScrollIndex = this.resultGrid.FirstDisplayedScrollingRowIndex;
             this.RefreshRows(true);
-            if (assemblySelectionObjectCountMask != -1)
+            if (firstSelected != -1)
             {
                 this.ClearRowSelection(this.resultGrid);
                 this.resultGrid.FirstDisplayedScrollingRowIndex = assemblyScrollIndex;
@@ -842,34 +842,34 @@ public partial class MainDialog : ApplicationFormBase
             this.UpdateSelectedRows(this.resultGrid);
             // Unparsable text becomes 0, just as in ApplyNumericEdit. This value is written to
             // Number.
-            int weightBlock = 0;
+            int number = 0;
             try
             {
-                weightBlock = int.Parse(str);
+                number = int.Parse(str);
             }
             catch
             {
-                weightBlock = 0;
+                number = 0;
             }
-            int assemblySelectionObjectCountMask = -1;
+            int firstSelected = -1;
             if (this.selectedRows.Count > 0)
             {
-                assemblySelectionObjectCountMask = selectedRows[0];
+                firstSelected = selectedRows[0];
             }
             if (rowNumber != -1)
             {
-                this.modelTools.Parts[rowNumber].Number = weightBlock;
+                this.modelTools.Parts[rowNumber].Number = number;
             }
             else
             {
                 foreach (int i in this.selectedRows)
                 {
-                    this.modelTools.Parts[i].Number = weightBlock;
+                    this.modelTools.Parts[i].Number = number;
                 }
             }
             int assemblyScrollIndex = this.resultGrid.FirstDisplayedScrollingRowIndex;
             this.RefreshRows(true);
-            if (assemblySelectionObjectCountMask != -1)
+            if (firstSelected != -1)
             {
                 this.ClearRowSelection(this.resultGrid);
                 this.resultGrid.FirstDisplayedScrollingRowIndex = assemblyScrollIndex;
@@ -898,10 +898,10 @@ public partial class MainDialog : ApplicationFormBase
         {
             this.initCellValueNeeded = false;
             this.UpdateSelectedRows(this.resultGrid);
-            int assemblySelectionObjectCountMask = -1;
+            int firstSelected = -1;
             if (this.selectedRows.Count > 0)
             {
-                assemblySelectionObjectCountMask = selectedRows[0];
+                firstSelected = selectedRows[0];
             }
             if (rowNumber != -1)
             {
@@ -917,7 +917,7 @@ public partial class MainDialog : ApplicationFormBase
             }
             int assemblyScrollIndex = this.resultGrid.FirstDisplayedScrollingRowIndex;
             this.RefreshRows(true);
-            if (assemblySelectionObjectCountMask != -1)
+            if (firstSelected != -1)
             {
                 this.ClearRowSelection(this.resultGrid);
                 this.resultGrid.FirstDisplayedScrollingRowIndex = assemblyScrollIndex;
