@@ -233,9 +233,9 @@ namespace BelriRen
 
                                 List<LineSegment> line = lines[pointList];
 
-                                for (int abc = 0; abc < line.Count; abc++)
+                                for (int edgeIndex = 0; edgeIndex < line.Count; edgeIndex++)
                                 {
-                                    LineSegment point = line[abc];
+                                    LineSegment point = line[edgeIndex];
                                     ArrayList coords = selectedpart.snakedPart.GetSolid().Intersect(point.Point1, point.Point2);
 
                                     if (coords.Count > 0)
@@ -247,7 +247,7 @@ namespace BelriRen
                                         {
                                             for (int pointListInside = pointList - 1; pointListInside >= 0; pointListInside--)
                                             {
-                                                LineSegment point2 = lines[pointListInside][abc];
+                                                LineSegment point2 = lines[pointListInside][edgeIndex];
                                                 selectedpart.distanceOfSnake += pelnovel.Geo.GetDistanceBeetveenTwoPoints3D(point2.Point1, point2.Point2);
                                             }
                                         }
@@ -389,12 +389,12 @@ namespace BelriRen
         void RefreshResults(List<ModelObject> objects)
         {
             this.isLoading = true;
-            int timesHorizTemp = GetAttributeValue<int>(this.startTextBox);
-            int timesVertTemp = GetAttributeValue<int>(this.stepTextBox);
+            int start = GetAttributeValue<int>(this.startTextBox);
+            int step = GetAttributeValue<int>(this.stepTextBox);
 
-            if (timesVertTemp < 1)
+            if (step < 1)
             {
-                timesVertTemp = 1;
+                step = 1;
             }
 
             int rowIndex = 0;
@@ -415,16 +415,16 @@ namespace BelriRen
             this.modelTools.MatchedIndexes.Clear();
 
             objects.Reverse();
-            List<PartRecord> nParts = new List<PartRecord>();
+            List<PartRecord> added = new List<PartRecord>();
 
             foreach (ModelObject selectedPart in objects)
             {
-                PartRecord part = this.modelTools.AddPart(selectedPart, timesHorizTemp, timesVertTemp, ref rowIndex, scopeCombo.SelectedIndex == 0, this.controlBinder);
-                if (part != null) nParts.Add(part);
+                PartRecord part = this.modelTools.AddPart(selectedPart, start, step, ref rowIndex, scopeCombo.SelectedIndex == 0, this.controlBinder);
+                if (part != null) added.Add(part);
             }
 
             // The status shows the summed weight of the parts just added, not of the whole grid.
-            this.countStatusLabel.Text = this.modelTools.SumWeightOf(nParts).ToString() + ResourceLookup.LookupString(12118);
+            this.countStatusLabel.Text = this.modelTools.SumWeightOf(added).ToString() + ResourceLookup.LookupString(12118);
 
             RefreshRowsWithRepetitions(modelTools.MatchedIndexes);
 
@@ -464,12 +464,12 @@ namespace BelriRen
         {
             SnakesForSelecting.Clear();
 
-            foreach (ModelObject abc in parts)
+            foreach (ModelObject part in parts)
             {
-                abc.Select();
-                if (!SnakesForSelecting.ContainsKey(abc.Identifier.ID))
+                part.Select();
+                if (!SnakesForSelecting.ContainsKey(part.Identifier.ID))
                 {
-                    SnakesForSelecting.Add(abc.Identifier.ID, abc);
+                    SnakesForSelecting.Add(part.Identifier.ID, part);
                 }
             }
         }
@@ -506,32 +506,32 @@ namespace BelriRen
         }
 
         /// <summary>
-        /// Applies the type and name filter to paarts. With Only, the list is replaced with just
+        /// Applies the type and name filter to positions. With Only, the list is replaced with just
         /// the members whose ID is found in the filtered model objects. With any other filter
-        /// except All, those members are removed instead. All leaves paarts untouched. The total is
-        /// added to perem and sent to the progress bar before collecting, so the bar's maximum
+        /// except All, those members are removed instead. All leaves positions untouched. The total is
+        /// added to amount and sent to the progress bar before collecting, so the bar's maximum
         /// covers every object the loops below will report.
         /// </summary>
-        void CollectPartPositions(ref List<PartPosition> paarts, ref int num, ref int perem, BackgroundWorker worker)
+        void FilterPartPositions(ref List<PartPosition> positions, ref int num, ref int amount, BackgroundWorker worker)
         {
             if (typeFilter == TypeFilters.None)
             {
                 return;
             }
 
-            ModelObjectSelector loMolsBeam = model.GetModelObjectSelector();
-            ModelObjectEnumerator selectedBeams = loMolsBeam.GetFilteredObjectsWithType(ModelObject.ModelObjectEnum.BEAM, nameFilter);
-            ModelObjectEnumerator selectedBeamsPolyBeams = loMolsBeam.GetFilteredObjectsWithType(ModelObject.ModelObjectEnum.POLYBEAM, nameFilter);
-            ModelObjectEnumerator selectedBeamsContourPlate = loMolsBeam.GetFilteredObjectsWithType(ModelObject.ModelObjectEnum.CONTOURPLATE, nameFilter);
-            ModelObjectEnumerator selectedObjects41 = loMolsBeam.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)41, nameFilter);
-            ModelObjectEnumerator selectedObjects28 = loMolsBeam.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)28, nameFilter);
-            ModelObjectEnumerator selectedObjects42 = loMolsBeam.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)42, nameFilter);
-            ModelObjectEnumerator selectedObjects29 = loMolsBeam.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)29, nameFilter);
-            ModelObjectEnumerator selectedObjects11 = loMolsBeam.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)11, nameFilter);
-            ModelObjectEnumerator selectedObjects10 = loMolsBeam.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)10, nameFilter);
-            ModelObjectEnumerator selectedObjects12 = loMolsBeam.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)12, nameFilter);
-            ModelObjectEnumerator selectedObjects47 = loMolsBeam.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)47, nameFilter);
-            ModelObjectEnumerator selectedObjects52 = loMolsBeam.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)52, nameFilter);
+            ModelObjectSelector selector = model.GetModelObjectSelector();
+            ModelObjectEnumerator selectedBeams = selector.GetFilteredObjectsWithType(ModelObject.ModelObjectEnum.BEAM, nameFilter);
+            ModelObjectEnumerator selectedBeamsPolyBeams = selector.GetFilteredObjectsWithType(ModelObject.ModelObjectEnum.POLYBEAM, nameFilter);
+            ModelObjectEnumerator selectedBeamsContourPlate = selector.GetFilteredObjectsWithType(ModelObject.ModelObjectEnum.CONTOURPLATE, nameFilter);
+            ModelObjectEnumerator selectedObjects41 = selector.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)41, nameFilter);
+            ModelObjectEnumerator selectedObjects28 = selector.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)28, nameFilter);
+            ModelObjectEnumerator selectedObjects42 = selector.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)42, nameFilter);
+            ModelObjectEnumerator selectedObjects29 = selector.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)29, nameFilter);
+            ModelObjectEnumerator selectedObjects11 = selector.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)11, nameFilter);
+            ModelObjectEnumerator selectedObjects10 = selector.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)10, nameFilter);
+            ModelObjectEnumerator selectedObjects12 = selector.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)12, nameFilter);
+            ModelObjectEnumerator selectedObjects47 = selector.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)47, nameFilter);
+            ModelObjectEnumerator selectedObjects52 = selector.GetFilteredObjectsWithType((ModelObject.ModelObjectEnum)52, nameFilter);
 
             int countOfParts = selectedBeams.GetSize() + selectedBeamsPolyBeams.GetSize() + selectedBeamsContourPlate.GetSize() + selectedObjects41.GetSize() + selectedObjects28.GetSize() + selectedObjects42.GetSize();
             int countOfParts1 = selectedObjects29.GetSize() + selectedObjects11.GetSize() + selectedObjects10.GetSize() + selectedObjects12.GetSize();
@@ -539,8 +539,8 @@ namespace BelriRen
 
             int totalCountOfParts = countOfParts + countOfParts1 + countOfParts2;
 
-            perem += totalCountOfParts;
-            Invoke(SetProgressDelegate, perem);
+            amount += totalCountOfParts;
+            Invoke(SetProgressDelegate, amount);
 
             List<ModelObject> selectedParts = new List<ModelObject>(totalCountOfParts);
 
@@ -559,38 +559,38 @@ namespace BelriRen
 
             if (typeFilter == TypeFilters.Only)
             {
-                List<PartPosition> selectedParts2 = new List<PartPosition>(paarts.Count);
+                List<PartPosition> selectedParts2 = new List<PartPosition>(positions.Count);
 
                 // Both lists are sorted by ID and each matched model object is removed. This keeps
-                // the order by ID, and a duplicate ID in paarts matches only as many times as it
+                // the order by ID, and a duplicate ID in positions matches only as many times as it
                 // appears in the model results.
                 selectedParts.Sort(CompareModelObjectsById);
-                paarts.Sort(ComparePartPositionsById);
+                positions.Sort(ComparePartPositionsById);
 
-                for (int i = 0; i < paarts.Count; i++)
+                for (int i = 0; i < positions.Count; i++)
                 {
                     for (int j = 0; j < selectedParts.Count; j++)
                     {
-                        if (selectedParts[j].Identifier.ID == paarts[i].partObject.Identifier.ID)
+                        if (selectedParts[j].Identifier.ID == positions[i].partObject.Identifier.ID)
                         {
-                            selectedParts2.Add(paarts[i]);
+                            selectedParts2.Add(positions[i]);
                             selectedParts.RemoveAt(j);
                             break;
                         }
                     }
                 }
 
-                paarts = selectedParts2;
+                positions = selectedParts2;
             }
             else
             {
-                for (int i = 0; i < paarts.Count; i++)
+                for (int i = 0; i < positions.Count; i++)
                 {
                     for (int j = 0; j < selectedParts.Count; j++)
                     {
-                        if (selectedParts[j].Identifier.ID == paarts[i].partObject.Identifier.ID)
+                        if (selectedParts[j].Identifier.ID == positions[i].partObject.Identifier.ID)
                         {
-                            paarts.RemoveAt(i);
+                            positions.RemoveAt(i);
                             i--;
                             selectedParts.RemoveAt(j);
                             break;

@@ -921,7 +921,7 @@ namespace BelriRen
             // and progress.
             if (typeFilter != TypeFilters.None)
             {
-                CollectPartPositions(
+                FilterPartPositions(
                     ref positions, ref progress, ref amount, worker);
             }
         }
