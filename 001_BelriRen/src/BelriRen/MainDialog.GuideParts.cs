@@ -606,9 +606,7 @@ namespace BelriRen
         /// </summary>
         void InitProgress(int value)
         {
-            int num = value;
-            int i = 0;
-            if (num <= i)
+            if (value <= 0)
             {
                 value = 100;
             }

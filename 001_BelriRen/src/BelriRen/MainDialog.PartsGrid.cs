@@ -637,7 +637,7 @@ public partial class MainDialog : ApplicationFormBase
                 };
                 cell.Items.Clear();
                 cell.Items.AddRange(list.ToArray());
-                cell.Value = this.modelTools.Parts[e.RowIndex].Sequence as object;
+                cell.Value = this.modelTools.Parts[e.RowIndex].Sequence;
             }
             else if (e.ColumnIndex == this.column49.Index)
             {
@@ -727,7 +727,7 @@ public partial class MainDialog : ApplicationFormBase
                 }
                 dropDown.Items.Clear();
                 dropDown.Items.AddRange(list.ToArray());
-                dropDown.SelectedItem = this.modelTools.Parts[this.resultGrid.CurrentCell.RowIndex].Sequence as object;
+                dropDown.SelectedItem = this.modelTools.Parts[this.resultGrid.CurrentCell.RowIndex].Sequence;
                 // DropDown style lets the user type a company that is not in the list.
                 dropDown.DropDownStyle = ComboBoxStyle.DropDown;
             }
