@@ -9,7 +9,7 @@ namespace BelriRen
     public partial class MainDialog : Tekla.Structures.Dialog.ApplicationFormBase
     {
 
-        private void SelectNextHit(object sender, EventArgs e)
+        private void MoveSelectedRowsDown(object sender, EventArgs e)
         {
             // isLoading is set and updates are suspended before the grid is changed, so the events
             // raised by reselecting rows do not start another refresh.
@@ -23,7 +23,7 @@ namespace BelriRen
 
                 UpdateSelectedRows(resultGrid);
 
-                int LastIndex = resultGrid.FirstDisplayedScrollingRowIndex;
+                int firstDisplayedRow = resultGrid.FirstDisplayedScrollingRowIndex;
 
                 int counter = 0;
                 
@@ -84,7 +84,7 @@ namespace BelriRen
 
                 // The old scroll position is restored first. Only the first moved row then decides
                 // whether the view has to scroll to keep it visible.
-                resultGrid.FirstDisplayedScrollingRowIndex = LastIndex;
+                resultGrid.FirstDisplayedScrollingRowIndex = firstDisplayedRow;
 
                 for (int i = 0; i < selectedRows.Count; i++)
                 {
@@ -117,7 +117,7 @@ namespace BelriRen
             }
         }
 
-        private void SelectPreviousHit(object sender, EventArgs e)
+        private void MoveSelectedRowsUp(object sender, EventArgs e)
         {
             isLoading = true;
             EndGridEdits();
@@ -127,20 +127,20 @@ namespace BelriRen
                 List<bool> enables = new List<bool>();
                 List<bool> currents = new List<bool>();
 
-                int lastIndex = resultGrid.FirstDisplayedScrollingRowIndex;
+                int firstDisplayedRow = resultGrid.FirstDisplayedScrollingRowIndex;
 
                 UpdateSelectedRows(resultGrid);
 
                 {  // Este bloco é para organizar as varíaveis dos subir e descer.
                     // The rows are reversed so that the topmost selected row moves first. That
                     // keeps rows moving up from running into each other, as the bottom-first order
-                    // does for SelectNextHit.
+                    // does for MoveSelectedRowsDown.
                     selectedRows.Reverse();
                     int counter = 0;
 
                     for (int j = 0; j < selectedRows.Count; j++)
                     {
-                        // This uses the same rule as SelectNextHit: only the first row may take
+                        // This uses the same rule as MoveSelectedRowsDown: only the first row may take
                         // the full numericUpDown1 steps. Every other row is capped at the steps that
                         // row actually managed.
                         for (int i = 0; i < numericUpDown1.Value && (i < counter || j == 0); i++)
@@ -187,7 +187,7 @@ namespace BelriRen
                 // end up selected.
                 resultGrid.Rows[0].Selected = false;
 
-                resultGrid.FirstDisplayedScrollingRowIndex = lastIndex;
+                resultGrid.FirstDisplayedScrollingRowIndex = firstDisplayedRow;
 
                 for (int i = 0; i < selectedRows.Count; i++)
                 {
@@ -268,7 +268,7 @@ namespace BelriRen
             PartsPickerThreads[PartsPickerThreads.Count - 1].Start();
         }
 
-        private void ReloadAndSelect(object sender, EventArgs e)
+        private void RenumberParts(object sender, EventArgs e)
         {
             isLoading = true;
             EndGridEdits();
@@ -304,7 +304,7 @@ namespace BelriRen
             positionStatusLabel.Text = modelTools.GetMaxNumber().ToString();
         }
 
-        private void ShowAddingParts(object sender, EventArgs e)
+        private void WriteAttributesToModel(object sender, EventArgs e)
         {
             isLoading = true;
             EndGridEdits();
@@ -385,9 +385,9 @@ namespace BelriRen
                 // The last grid row has its date, time, target weight, percent, volume and total
                 // count cells locked. The row above it gets those same cells unlocked, because it
                 // may have been the locked last row before a row was added.
-                int LlastLine = dataGridView1.RowCount - 1;
+                int lastRow = dataGridView1.RowCount - 1;
 
-                foreach (DataGridViewCell vcell in dataGridView1.Rows[LlastLine].Cells)
+                foreach (DataGridViewCell vcell in dataGridView1.Rows[lastRow].Cells)
                 {
                     if ((vcell.ColumnIndex == column3.Index) ||
                             (vcell.ColumnIndex == column4.Index) ||
@@ -402,9 +402,9 @@ namespace BelriRen
                 }
                 // The row above is only touched when there are at least two rows. With a single
                 // row there is no row above to unlock.
-                if (LlastLine - 1 >= 0)
+                if (lastRow - 1 >= 0)
                 {
-                    foreach (DataGridViewCell cell in dataGridView1.Rows[LlastLine - 1].Cells)
+                    foreach (DataGridViewCell cell in dataGridView1.Rows[lastRow - 1].Cells)
                     {
                         if ((cell.ColumnIndex == column3.Index) ||
                                 (cell.ColumnIndex == column4.Index) ||
@@ -694,7 +694,7 @@ namespace BelriRen
             }
         }
 
-        private void OnCellEndEdit2(object sender, DataGridViewCellEventArgs e)
+        private void OnSegmentCellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
             if (!CanContinuousRemodel)
                 return;
@@ -815,7 +815,7 @@ namespace BelriRen
             }
         }
 
-        private void OnHeaderClick(object sender, DataGridViewCellMouseEventArgs e)
+        private void OnSegmentHeaderClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             sequencesModified = true;
             SortOrder order = GetNextSortOrder(dataGridView1, e.ColumnIndex);
@@ -824,7 +824,7 @@ namespace BelriRen
             RefreshGrid(true);
         }
 
-        private void OnDataError2(object sender, DataGridViewDataErrorEventArgs e)
+        private void OnSegmentDataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             try
             {
@@ -865,7 +865,7 @@ namespace BelriRen
             catch { }
         }
 
-        private void OnEditingControlShowing2(object sender, DataGridViewEditingControlShowingEventArgs e)
+        private void OnSegmentEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             int columnIndex = dataGridView1.CurrentCell.ColumnIndex;
 
@@ -933,7 +933,7 @@ namespace BelriRen
             keyPressAttached = false;
         }
 
-        private void OnKeyDown(object sender, KeyEventArgs e)
+        private void OnSegmentKeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Delete)
                 DeleteSelectedRows(sender, e);
