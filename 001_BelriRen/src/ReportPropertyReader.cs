@@ -32,81 +32,81 @@ internal class ReportPropertyReader
     /// </summary>
     public double GetDoubleValue(ModelObject modelObject)
     {
-        double num = 0.0;
-        foreach (string str in this.PropertyNames)
+        double result = 0.0;
+        foreach (string name in this.PropertyNames)
         {
-            double reportProperty = 0.0;
-            modelObject.GetReportProperty(str, ref reportProperty);
+            double value = 0.0;
+            modelObject.GetReportProperty(name, ref value);
             // A real zero can't be told apart from a missing property; both leave the result at 0.
-            if (Compare.NE(reportProperty, 0.0))
+            if (Compare.NE(value, 0.0))
             {
-                num = reportProperty;
+                result = value;
                 break;
             }
         }
-        foreach (string str2 in this.PropertyNames)
+        foreach (string name in this.PropertyNames)
         {
-            double num3 = 0.0;
-            modelObject.GetReportProperty(ResourceLookup.LookupString(4639) + str2, ref num3);
-            if (Compare.NE(num3, 0.0))
+            double prefixedValue = 0.0;
+            modelObject.GetReportProperty(ResourceLookup.LookupString(4639) + name, ref prefixedValue);
+            if (Compare.NE(prefixedValue, 0.0))
             {
-                num = num3;
+                result = prefixedValue;
                 break;
             }
         }
-        return num;
+        return result;
     }
 
     public int GetIntValue(ModelObject modelObject)
     {
-        int num = 0;
-        foreach (string str in this.PropertyNames)
+        int result = 0;
+        foreach (string name in this.PropertyNames)
         {
-            int reportProperty = 0;
-            modelObject.GetReportProperty(str, ref reportProperty);
-            if (reportProperty != 0)
+            int value = 0;
+            modelObject.GetReportProperty(name, ref value);
+            if (value != 0)
             {
-                num = reportProperty;
+                result = value;
                 break;
             }
         }
-        foreach (string str2 in this.PropertyNames)
+        foreach (string name in this.PropertyNames)
         {
-            int num3 = 0;
-            modelObject.GetReportProperty(ResourceLookup.LookupString(4639) + str2, ref num3);
-            if (num3 != 0)
+            int prefixedValue = 0;
+            modelObject.GetReportProperty(ResourceLookup.LookupString(4639) + name, ref prefixedValue);
+            if (prefixedValue != 0)
             {
-                num = num3;
+                result = prefixedValue;
                 break;
             }
         }
-        return num;
+        return result;
     }
 
     public string GetStringValue(ModelObject modelObject)
     {
-        string str = string.Empty;
-        foreach (string str2 in this.PropertyNames)
+        string result = string.Empty;
+        foreach (string name in this.PropertyNames)
         {
-            string reportProperty = string.Empty;
-            modelObject.GetReportProperty(str2, ref reportProperty);
+            string value = string.Empty;
+            modelObject.GetReportProperty(name, ref value);
             // An empty string is treated as missing, the same way zero is for the numeric readers.
-            if (reportProperty.Length > 0)
+            if (value.Length > 0)
             {
-                str = reportProperty;
+                result = value;
                 break;
             }
         }
-        foreach (string str3 in this.PropertyNames)
+        foreach (string name in this.PropertyNames)
         {
-            string str4 = string.Empty;
-            modelObject.GetReportProperty(ResourceLookup.LookupString(4639) + str3, ref str4);
-            if (str4.Length > 0)
+            string prefixedValue = string.Empty;
+            modelObject.GetReportProperty(ResourceLookup.LookupString(4639) + name, ref prefixedValue);
+            if (prefixedValue.Length > 0)
             {
-                str = str4;
+                result = prefixedValue;
                 break;
             }
         }
-        return str;
+        return result;
     }
 }

@@ -272,19 +272,19 @@ namespace BelriRen
 
         public static int CompareTime(string time1, string time2)
         {
-            string[] array = time1.Split(':');
-            int num = int.Parse(array[0]);
-            int num2 = int.Parse(array[1]);
-            string[] array2 = time2.Split(':');
-            int num3 = int.Parse(array2[0]);
-            int num4 = int.Parse(array2[1]);
-            int num5 = num - num3;
-            if (num5 != 0)
+            string[] parts1 = time1.Split(':');
+            int hours1 = int.Parse(parts1[0]);
+            int minutes1 = int.Parse(parts1[1]);
+            string[] parts2 = time2.Split(':');
+            int hours2 = int.Parse(parts2[0]);
+            int minutes2 = int.Parse(parts2[1]);
+            int hourDifference = hours1 - hours2;
+            if (hourDifference != 0)
             {
-                return num5;
+                return hourDifference;
             }
 
-            return num2 - num4;
+            return minutes1 - minutes2;
         }
 
         public static double ParseDouble(string text, System.Globalization.CultureInfo cultureInfo = null)
