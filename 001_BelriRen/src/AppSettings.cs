@@ -137,7 +137,7 @@ internal class AppSettings
 		Application.CurrentCulture = culture;
 
 		FileInfo fi = new FileInfo(ParamFilePath);
-		bool flag = false;
+		bool rootFound = false;
 
 		if (fi.Exists)
 		{
@@ -157,12 +157,12 @@ internal class AppSettings
 						}
 
 						// the top element of param.txt
-						if (!flag)
+						if (!rootFound)
 						{
 							// Nothing is read until an element named CS_sequence_ML013 has been
 							// seen. Elements met before it are only tested as the possible root,
 							// so their attributes are never applied.
-							flag = reader.Name == "CS_sequence_ML013";
+							rootFound = reader.Name == "CS_sequence_ML013";
 							continue;
 						}
 

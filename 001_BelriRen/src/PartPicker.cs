@@ -15,11 +15,11 @@ internal class PartPicker
     private readonly string pickSnakesPrompt;
     private readonly string pickPartsPrompt;
 
-    public PartPicker(MainDialog a)
+    public PartPicker(MainDialog dialog)
     {
-        this.dialog = a;
-        this.pickSnakesPrompt = a.PickSnakesString;
-        this.pickPartsPrompt = a.PickPartsString;
+        this.dialog = dialog;
+        this.pickSnakesPrompt = dialog.PickSnakesString;
+        this.pickPartsPrompt = dialog.PickPartsString;
     }
 
     public void PickParts()
@@ -28,16 +28,16 @@ internal class PartPicker
         try
         {
             List<ModelObject> parts = new List<ModelObject>();
-            foreach (ModelObject obj2 in picker.PickObjects(Picker.PickObjectsEnum.PICK_N_OBJECTS, this.pickPartsPrompt))
+            foreach (ModelObject picked in picker.PickObjects(Picker.PickObjectsEnum.PICK_N_OBJECTS, this.pickPartsPrompt))
             {
-                if (obj2 != null)
+                if (picked != null)
                 {
-                    Type type = obj2.GetType();
+                    Type type = picked.GetType();
                     // The type is matched exactly, so subclasses of these types are not accepted
                     // unless they are listed here.
                     if ((type == typeof(Part)) || (type == typeof(Beam)) || (type == typeof(ContourPlate)) || (type == typeof(PolyBeam)) || (type == typeof(Assembly)) || (type == typeof(ReferenceModel)) || (type == typeof(ReferenceModelObject)) || (type == typeof(Reinforcement)) || (type == typeof(RebarGroup)) || (type == typeof(RebarMesh)) || (type == typeof(SingleRebar)) || (type == typeof(PourObject)) || (type == typeof(Brep)))
                     {
-                        parts.Add(obj2);
+                        parts.Add(picked);
                     }
                 }
             }
@@ -62,18 +62,18 @@ internal class PartPicker
         try
         {
             List<ModelObject> parts = new List<ModelObject>(1);
-            foreach (ModelObject obj2 in picker.PickObjects(Picker.PickObjectsEnum.PICK_N_OBJECTS, this.pickSnakesPrompt))
+            foreach (ModelObject picked in picker.PickObjects(Picker.PickObjectsEnum.PICK_N_OBJECTS, this.pickSnakesPrompt))
             {
-                if (obj2 != null)
+                if (picked != null)
                 {
-                    Type type = obj2.GetType();
+                    Type type = picked.GetType();
                     if ((type == typeof(Beam)) || (type == typeof(PolyBeam)))
                     {
-                        parts.Add(obj2);
+                        parts.Add(picked);
                     }
                     else if (type == typeof(Assembly))
                     {
-                        ModelObject mainPart = (obj2 as Assembly).GetMainPart();
+                        ModelObject mainPart = (picked as Assembly).GetMainPart();
                         if ((mainPart is Beam) || (mainPart is PolyBeam))
                         {
                             parts.Add(mainPart);

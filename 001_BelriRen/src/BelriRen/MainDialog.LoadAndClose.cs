@@ -64,25 +64,25 @@ namespace BelriRen
                 }
             }
 
-            ModelObjectEnumerator AssemblyChildrens = assembly.GetChildren();
-            while (AssemblyChildrens.MoveNext())
+            ModelObjectEnumerator children = assembly.GetChildren();
+            while (children.MoveNext())
             {
                 // Exceptions raised while reading a child are swallowed, so one bad child does not
                 // stop the rest of the walk.
                 try
                 {
-                    if (AssemblyChildrens.Current != null)
+                    if (children.Current != null)
                     {
-                        switch (AssemblyChildrens.Current.GetType().ToString())
+                        switch (children.Current.GetType().ToString())
                         {
                             case "Tekla.Structures.Model.Beam":
                             case "Tekla.Structures.Model.ContourPlate":
                             case "Tekla.Structures.Model.PolyBeam":
                             case "Tekla.Structures.Model.Part":
-                                parts.Add(AssemblyChildrens.Current as Part);
+                                parts.Add(children.Current as Part);
                                 break;
                             case "Tekla.Structures.Model.Assembly":
-                                GetAssemblyParts(AssemblyChildrens.Current as Assembly, ref parts);
+                                GetAssemblyParts(children.Current as Assembly, ref parts);
                                 break;
                             default: break;
                         }

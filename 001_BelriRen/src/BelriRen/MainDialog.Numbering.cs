@@ -647,7 +647,7 @@ namespace BelriRen
                 PartPosition.selectedDirection.Add(last);
             }
 
-            positions.Sort(PartPosition.CompareXXX);
+            positions.Sort(PartPosition.CompareByDirections);
             List<List<PartPosition>> groups = new List<List<PartPosition>>();
             // All positions form a single group and are numbered in their sorted order.
             groups.Add(positions);

@@ -41,12 +41,12 @@ public partial class MainDialog : ApplicationFormBase
                 this.column47.Visible = false;
                 // In machine mode, every control in the function set is hidden except the
                 // whitelisted ones, which keep the sizing, range, mode and nesting-cost controls.
-                foreach (Control cong in this.groupBox3.Controls)
+                foreach (Control control in this.groupBox3.Controls)
                 {
-                    string name = cong.Name;
+                    string name = control.Name;
                     if (name != this.tlpTryNumber.Name && name != this.tlpTrucks.Name && name != this.sizeCombo.Name && name != this.tlpNumeringRadioButton.Name && name != this.tlpNumeringNumberAndUnit.Name && name != this.rangeCombo.Name && name != this.tlpNestingCostTable.Name && name != this.modeCombo.Name && name != this.tlpSetOfFunctionsSelectSet.Name && name != this.tlpNumeringSingleOnly.Name)
                     {
-                        cong.Visible = false;
+                        control.Visible = false;
                     }
                 }
                 this.tlpNestingCostTable.Location = this.tlpReduceAssemblyCost.Location;
@@ -62,9 +62,9 @@ public partial class MainDialog : ApplicationFormBase
                 this.groupBox6.Visible = false;
                 this.groupBox5.Visible = false;
                 this.tableLayoutPanel12.Visible = false;
-                foreach (Control control3 in this.groupBox6.Controls)
+                foreach (Control control in this.groupBox6.Controls)
                 {
-                    control3.Visible = false;
+                    control.Visible = false;
                 }
                 this.groupBox4.Visible = false;
                 this.comboBox8.Visible = false;
@@ -80,9 +80,9 @@ public partial class MainDialog : ApplicationFormBase
             this.column48.Visible = true;
             this.column49.Visible = true;
             this.column47.Visible = true;
-            foreach (Control cong in this.groupBox3.Controls)
+            foreach (Control control in this.groupBox3.Controls)
             {
-                cong.Visible = true;
+                control.Visible = true;
             }
             this.tlpNestingCostTable.Location = new System.Drawing.Point(this.tlpNestingCostTable.Location.X, this.tlpTruckSelect.Location.Y);
             this.modeCombo.Location = new System.Drawing.Point(this.modeCombo.Location.X, this.tlpTruckSelect.Location.Y);
@@ -95,9 +95,9 @@ public partial class MainDialog : ApplicationFormBase
             // Clearing the tabs first avoids duplicates when the mode is switched more than once.
             this.tabPage4.Controls.Remove(this.groupBox3);
             this.tabPage3.Controls.Add(this.groupBox3);
-            foreach (Control cong in this.groupBox6.Controls)
+            foreach (Control control in this.groupBox6.Controls)
             {
-                cong.Visible = true;
+                control.Visible = true;
             }
             this.groupBox4.Visible = true;
             this.comboBox8.Visible = true;

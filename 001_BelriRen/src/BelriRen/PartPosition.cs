@@ -17,13 +17,13 @@ namespace BelriRen
         private Part snakedPartValue;
         private LineSegment snakeLineValue;
         /// <summary>
-        /// Holds direction codes that index sortListDelegate. CompareXXX reads entries 0 to 3, so
+        /// Holds direction codes that index sortListDelegate. CompareByDirections reads entries 0 to 3, so
         /// this list needs at least four entries, and -1 in entry 2 means no primary key.
         /// </summary>
         public static List<int> selectedDirection = new List<int>();
         /// <summary>
         /// Shared comparer table, indexed by direction code: 0 big Y, 1 small Y, 2 big X, 3 small
-        /// X, 4 big Z, 5 small Z, 6 UDA, 7 snake distance. CompareSnake and CompareXXX depend on
+        /// X, 4 big Z, 5 small Z, 6 UDA, 7 snake distance. CompareSnake and CompareByDirections depend on
         /// this order.
         /// </summary>
         public static List<Delegate> sortListDelegate = new List<Delegate>(8);
@@ -167,7 +167,7 @@ namespace BelriRen
         /// Multi-key compare. When entry 2 is set, it comes first, then entry 1, then entry 0. When
         /// entry 2 is -1, the order is entry 1, entry 0, then entry 3 as the last tie-breaker.
         /// </summary>
-        public static int CompareXXX(PartPosition a, PartPosition b)
+        public static int CompareByDirections(PartPosition a, PartPosition b)
         {
             int num = 0;
             if (selectedDirection[2] != -1)
