@@ -30,10 +30,9 @@ public partial class MainDialog : ApplicationFormBase
     {
         // Layout is switched only for the machine tool and the truck-load tool. Any other tool
         // type leaves the controls as they are.
-        TypeOfTool typeOfTool = ToolType;
-        if (typeOfTool != TypeOfTool.TruckLoadTool)
+        if (ToolType != TypeOfTool.TruckLoadTool)
         {
-            if (typeOfTool == TypeOfTool.SequencerTool)
+            if (ToolType == TypeOfTool.SequencerTool)
             {
                 this.button14.Visible = false;
                 this.column48.Visible = false;
@@ -117,12 +116,11 @@ public partial class MainDialog : ApplicationFormBase
     }
     private void ArrangeColumnDisplayOrder()
     {
-        TypeOfUI typeOfUI = CurrentUI;
         // Only the truck-load and sequencer layouts set a column order. CustomUI keeps whatever
         // order the user has.
-        if (typeOfUI != TypeOfUI.TruckLoadUI)
+        if (CurrentUI != TypeOfUI.TruckLoadUI)
         {
-            if (typeOfUI == TypeOfUI.SequencerUI)
+            if (CurrentUI == TypeOfUI.SequencerUI)
             {
                 this.column26.DisplayIndex = 0;
                 this.column27.DisplayIndex = 1;

@@ -46,13 +46,9 @@ namespace BelriRen
             // The items are cleared before being added, so any designer-time entries are replaced
             // rather than duplicated.
             comboBox6.Items.Clear();
-            ComboBox.ObjectCollection objectCollection = comboBox6.Items;
-            var array = ComboItemsA;
-            objectCollection.AddRange(array);
+            comboBox6.Items.AddRange(ComboItemsA);
             comboBox4.Items.Clear();
-            objectCollection = comboBox4.Items;
-            array = ComboItemsB;
-            objectCollection.AddRange(array);
+            comboBox4.Items.AddRange(ComboItemsB);
             dialogState = new PaletteStore();
             controlBinder = new AttributeWriter();
             // Each call ties a text box to its combo (or to a single box, or to three controls).
