@@ -11,7 +11,7 @@ class PaletteStore
 {
     public PaletteStore() 
     {
-        Containter = new List<PaletteEntry>();
+        Container = new List<PaletteEntry>();
     }
     public void SetColor(int aIndex, Color aColor)
     {
@@ -23,23 +23,23 @@ class PaletteStore
         {
             lItem = new PaletteEntry();
             lItem.Index = aIndex;
-            Containter.Add(lItem);//Add instede of insert because we sort the collection after this.
+            Container.Add(lItem);//Add instede of insert because we sort the collection after this.
             // Keeping the list sorted by Index means SaveToFile writes entries in ascending order,
             // for example 1, 3, 7.
-            Containter.Sort();
+            Container.Sort();
         }
         lItem.Color = aColor;
     }
     public void Clear()
     {
-        Containter.Clear();
+        Container.Clear();
     }
     public PaletteEntry FindEntry(int aIndex)
     {
         PaletteEntry lItem = null;
         // This is a linear scan that returns the first entry with a matching index. It returns
         // null when no entry matches.
-        foreach (PaletteEntry lItemTemp in Containter)
+        foreach (PaletteEntry lItemTemp in Container)
         {
             if (lItemTemp.Index == aIndex)
             {
@@ -58,7 +58,7 @@ class PaletteStore
         // The culture is switched to invariant so that ToString and int.Parse use one number
         // format. The copy is rebuilt from the LCID, so user overrides of the culture are not kept
         // when it is restored.
-        CultureInfo lcc = new CultureInfo(System.Windows.Forms.Application.CurrentCulture.LCID);
+        CultureInfo cultureBefore = new CultureInfo(System.Windows.Forms.Application.CurrentCulture.LCID);
         System.Windows.Forms.Application.CurrentCulture = CultureInfo.InvariantCulture;
         using (XmlWriter lWriter = XmlWriter.Create(aPath))
         {
@@ -66,18 +66,18 @@ class PaletteStore
             lWriter.WriteWhitespace(Environment.NewLine);
             lWriter.WriteStartElement(ResourceLookup.LookupString(8577));
             lWriter.WriteWhitespace(Environment.NewLine);
-            for (int i = 0; i < Containter.Count; i++)
+            for (int i = 0; i < Container.Count; i++)
             {
                 // Entries read from a file that had no colour data still get a colour from
                 // UpdateColor. Only an entry whose Color was never set is skipped here.
-                if (Containter[i].Color != null)
+                if (Container[i].Color != null)
                 {
                     lWriter.WriteStartElement(ResourceLookup.LookupString(8565));
-                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8559), Containter[i].Index.ToString());
-                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8545), Containter[i].Color.Value.A.ToString());
-                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8537), Containter[i].Color.Value.R.ToString());
-                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8529), Containter[i].Color.Value.G.ToString());
-                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8521), Containter[i].Color.Value.B.ToString());
+                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8559), Container[i].Index.ToString());
+                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8545), Container[i].Color.Value.A.ToString());
+                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8537), Container[i].Color.Value.R.ToString());
+                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8529), Container[i].Color.Value.G.ToString());
+                    lWriter.WriteAttributeString(ResourceLookup.LookupString(8521), Container[i].Color.Value.B.ToString());
                     lWriter.WriteFullEndElement();
                     lWriter.WriteWhitespace(Environment.NewLine);
                 }
@@ -88,14 +88,14 @@ class PaletteStore
         }
         // This line is not in a finally block, so if XmlWriter.Create or a write throws, the
         // invariant culture stays set.
-        System.Windows.Forms.Application.CurrentCulture = lcc;
+        System.Windows.Forms.Application.CurrentCulture = cultureBefore;
     }
      /// <summary>
     /// Reads settings from xml file, if file does not exists nothing is read
     /// </summary>
     public void LoadFromFile(string aPath)
     {
-        CultureInfo lcc = new CultureInfo(System.Windows.Forms.Application.CurrentCulture.LCID);
+        CultureInfo cultureBefore = new CultureInfo(System.Windows.Forms.Application.CurrentCulture.LCID);
         System.Windows.Forms.Application.CurrentCulture = CultureInfo.InvariantCulture;
         FileInfo lFileInfo = new FileInfo(aPath);
         bool lInContainer = false;
@@ -181,7 +181,7 @@ class PaletteStore
                                     // Loaded entries are appended without Sort and without a
                                     // duplicate check. File order is kept, and a repeated index
                                     // gives two entries, of which FindEntry returns the first.
-                                    Containter.Add(lItem);
+                                    Container.Add(lItem);
 
                                 }
                                 break;
@@ -198,10 +198,10 @@ class PaletteStore
         }
         // This line is reached even when parsing fails, because the outer catch swallows every
         // exception.
-        System.Windows.Forms.Application.CurrentCulture = lcc;
+        System.Windows.Forms.Application.CurrentCulture = cultureBefore;
     }
 
-    List<PaletteEntry> Containter;
+    List<PaletteEntry> Container;
 }
 
 class PaletteEntry : IComparable<PaletteEntry>

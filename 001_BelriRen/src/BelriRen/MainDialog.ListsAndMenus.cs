@@ -117,7 +117,7 @@ namespace BelriRen
 			modelTools.Parts.Clear();
 
 			//Store the current PC settings
-			CultureInfo pcRegion = new CultureInfo(Application.CurrentCulture.LCID);
+			CultureInfo cultureBefore = new CultureInfo(Application.CurrentCulture.LCID);
 
 			//Force numbers with decimal separator "."
 			Application.CurrentCulture = CultureInfo.InvariantCulture;  				
@@ -160,7 +160,7 @@ namespace BelriRen
 			RefreshRows(true);
 			
 			//Restore PC region setting in the end
-			Application.CurrentCulture = pcRegion;				
+			Application.CurrentCulture = cultureBefore;				
 		}
 		
 		private void OnOpenSequencesClick(object sender, EventArgs e)
@@ -228,7 +228,7 @@ namespace BelriRen
 			modelTools.ClearSegments();
 
 			//Store the current PC settings
-			CultureInfo pcRegion = new CultureInfo(Application.CurrentCulture.LCID);
+			CultureInfo cultureBefore = new CultureInfo(Application.CurrentCulture.LCID);
 
 			//Force numbers with decimal separator "."
 			Application.CurrentCulture = CultureInfo.InvariantCulture;
@@ -275,7 +275,7 @@ namespace BelriRen
 			}
 			
 			//Restore PC region setting
-			Application.CurrentCulture = pcRegion;				
+			Application.CurrentCulture = cultureBefore;				
 		}		
 		
 		private void OnBrowseSaveComponentsClick(object sender, EventArgs e)
@@ -390,7 +390,7 @@ namespace BelriRen
 			isLoading = false;
 
 			//Store the current PC settings
-			CultureInfo pcRegion = new CultureInfo(Application.CurrentCulture.LCID);
+			CultureInfo cultureBefore = new CultureInfo(Application.CurrentCulture.LCID);
 
 			//Force numbers with decimal separator "."
 			Application.CurrentCulture = CultureInfo.InvariantCulture;
@@ -416,7 +416,7 @@ namespace BelriRen
 			}
 
 			//Restore PC region setting
-			Application.CurrentCulture = pcRegion;
+			Application.CurrentCulture = cultureBefore;
 		}
 
 		private void OnSaveSequencesClick(object sender, EventArgs e)
@@ -513,7 +513,7 @@ namespace BelriRen
 			sequencesModified = false;
 
 			//Store the current PC settings
-			CultureInfo pcRegion = new CultureInfo(Application.CurrentCulture.LCID);
+			CultureInfo cultureBefore = new CultureInfo(Application.CurrentCulture.LCID);
 
 			//Force numbers with decimal separator "."
 			Application.CurrentCulture = CultureInfo.InvariantCulture;
@@ -538,7 +538,7 @@ namespace BelriRen
 			}
 
 			//Restore PC region setting
-			Application.CurrentCulture = pcRegion;
+			Application.CurrentCulture = cultureBefore;
 		}
 
 		private void OnBrowseSaveSequencesClick(object sender, EventArgs e)
