@@ -770,18 +770,18 @@ internal class SequenceRecord : System.IComparable<SequenceRecord>
         var remainingWeight = System.Math.Round(RemainingWeight, 0);
         var totalAmount = System.Math.Round(TotalAmount, 1);
         var remainingAmount = System.Math.Round(RemainingAmount, 1);
-        var passe = string.Empty;
+        var categoryText = string.Empty;
         // Categories other than 1, 2 and 3 show an empty text.
         if (Category == 1) {
-            passe = PartManager.Dialog.GetTranslate("Debordements");
+            categoryText = PartManager.Dialog.GetTranslate("Debordements");
         }
         else if (Category == 2) {
-            passe = PartManager.Dialog.GetTranslate("NominalMixing");
+            categoryText = PartManager.Dialog.GetTranslate("NominalMixing");
         }
         else if (Category == 3) {
-            passe = PartManager.Dialog.GetTranslate("Transfert");
+            categoryText = PartManager.Dialog.GetTranslate("Transfert");
         }
-        return new System.Object[] { Number, Title, Date, TimeLabel, passe, TargetWeight, totalWeight, WeightPercent, remainingWeight, RemainingWeightPercent, Volume, Percent, TargetAmount, totalAmount, AmountPercent, remainingAmount, RemainingAmountPercent, TotalCount, Count, PercentDone, Remaining, PercentRemaining, PrimaryLimit, LoadLimit, SecondaryLimit };
+        return new System.Object[] { Number, Title, Date, TimeLabel, categoryText, TargetWeight, totalWeight, WeightPercent, remainingWeight, RemainingWeightPercent, Volume, Percent, TargetAmount, totalAmount, AmountPercent, remainingAmount, RemainingAmountPercent, TotalCount, Count, PercentDone, Remaining, PercentRemaining, PrimaryLimit, LoadLimit, SecondaryLimit };
     }
     /// <summary>
     /// A part already held by this sequence is ignored, so adding it twice never counts its weight
