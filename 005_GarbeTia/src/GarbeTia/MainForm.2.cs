@@ -591,70 +591,70 @@ namespace GarbeTia
                 state.count = 1;
                 if (a == firstModeButton)
                 {
-                    PartIdRegistry.IdList15 = new List<int>();
-                    PartIdRegistry.IdList3 = new List<int>();
-                    PartIdRegistry.IdList9 = new List<int>();
-                    PartIdRegistry.IdList21 = new List<int>();
-                    PartIdRegistry.IdList14 = new List<int>();
-                    PartIdRegistry.IdList2 = new List<int>();
-                    PartIdRegistry.IdList8 = new List<int>();
-                    PartIdRegistry.IdList20 = new List<int>();
+                    PartIdRegistry.ChangedIds = new List<int>();
+                    PartIdRegistry.NewIds = new List<int>();
+                    PartIdRegistry.DeletedIds = new List<int>();
+                    PartIdRegistry.OtherIds = new List<int>();
+                    PartIdRegistry.ChangedPartIds = new List<int>();
+                    PartIdRegistry.NewPartIds = new List<int>();
+                    PartIdRegistry.DeletedPartIds = new List<int>();
+                    PartIdRegistry.OtherPartIds = new List<int>();
                     boltsIdParts = new List<int>();
                     CollectBoltIds();
                     RunComparison(true);
                     // These merge steps come after RunComparison, because the lists they copy are
                     // filled by it.
-                    PartIdRegistry.IdList14.AddRange(PartIdRegistry.IdList15);
-                    PartIdRegistry.IdList2.AddRange(PartIdRegistry.IdList3);
-                    PartIdRegistry.IdList8.AddRange(PartIdRegistry.IdList9);
-                    PartIdRegistry.IdList20.AddRange(PartIdRegistry.IdList21);
+                    PartIdRegistry.ChangedPartIds.AddRange(PartIdRegistry.ChangedIds);
+                    PartIdRegistry.NewPartIds.AddRange(PartIdRegistry.NewIds);
+                    PartIdRegistry.DeletedPartIds.AddRange(PartIdRegistry.DeletedIds);
+                    PartIdRegistry.OtherPartIds.AddRange(PartIdRegistry.OtherIds);
                 }
                 else if (a == secondModeButton)
                 {
                     state.count = 2;
                     boltsIdParts = new List<int>();
-                    PartIdRegistry.IdList15 = new List<int>();
-                    PartIdRegistry.IdList3 = new List<int>();
-                    PartIdRegistry.IdList9 = new List<int>();
-                    PartIdRegistry.IdList21 = new List<int>();
-                    PartIdRegistry.IdList13 = new List<int>();
-                    PartIdRegistry.IdList1 = new List<int>();
-                    PartIdRegistry.IdList7 = new List<int>();
-                    PartIdRegistry.IdList19 = new List<int>();
+                    PartIdRegistry.ChangedIds = new List<int>();
+                    PartIdRegistry.NewIds = new List<int>();
+                    PartIdRegistry.DeletedIds = new List<int>();
+                    PartIdRegistry.OtherIds = new List<int>();
+                    PartIdRegistry.ChangedAssemblyIds = new List<int>();
+                    PartIdRegistry.NewAssemblyIds = new List<int>();
+                    PartIdRegistry.DeletedAssemblyIds = new List<int>();
+                    PartIdRegistry.OtherAssemblyIds = new List<int>();
                     LoadModelIds();
                     BuildRevisionData();
                     // These run after BuildRevisionData, so they copy its results into the lists
                     // for this mode.
-                    PartIdRegistry.IdList13.AddRange(PartIdRegistry.IdList15);
-                    PartIdRegistry.IdList1.AddRange(PartIdRegistry.IdList3);
-                    PartIdRegistry.IdList7.AddRange(PartIdRegistry.IdList9);
-                    PartIdRegistry.IdList19.AddRange(PartIdRegistry.IdList21);
+                    PartIdRegistry.ChangedAssemblyIds.AddRange(PartIdRegistry.ChangedIds);
+                    PartIdRegistry.NewAssemblyIds.AddRange(PartIdRegistry.NewIds);
+                    PartIdRegistry.DeletedAssemblyIds.AddRange(PartIdRegistry.DeletedIds);
+                    PartIdRegistry.OtherAssemblyIds.AddRange(PartIdRegistry.OtherIds);
                 }
                 else if (a == aboutHelpButton)
                 {
                     state.count = 3;
-                    PartIdRegistry.IdList16 = new List<int>();
-                    PartIdRegistry.IdList4 = new List<int>();
-                    PartIdRegistry.IdList10 = new List<int>();
-                    PartIdRegistry.IdList22 = new List<int>();
+                    PartIdRegistry.ChangedBoltIds = new List<int>();
+                    PartIdRegistry.NewBoltIds = new List<int>();
+                    PartIdRegistry.DeletedBoltIds = new List<int>();
+                    PartIdRegistry.OtherBoltIds = new List<int>();
                     CompareUdaDates();
                 }
                 else if (a == aboutResetButton)
                 {
                     state.count = 4;
-                    PartIdRegistry.IdList17 = new List<int>();
-                    PartIdRegistry.IdList5 = new List<int>();
-                    PartIdRegistry.IdList11 = new List<int>();
-                    PartIdRegistry.IdList23 = new List<int>();
+                    PartIdRegistry.ChangedWeldIds = new List<int>();
+                    PartIdRegistry.NewWeldIds = new List<int>();
+                    PartIdRegistry.DeletedWeldIds = new List<int>();
+                    PartIdRegistry.OtherWeldIds = new List<int>();
                     LoadUdaChanges();
                 }
                 else if (a == aboutBrowseButton)
                 {
                     state.count = 5;
-                    PartIdRegistry.IdList18 = new List<int>();
-                    PartIdRegistry.IdList6 = new List<int>();
-                    PartIdRegistry.IdList12 = new List<int>();
-                    PartIdRegistry.IdList24 = new List<int>();
+                    PartIdRegistry.ChangedRebarIds = new List<int>();
+                    PartIdRegistry.NewRebarIds = new List<int>();
+                    PartIdRegistry.DeletedRebarIds = new List<int>();
+                    PartIdRegistry.OtherRebarIds = new List<int>();
                     // Both UDA date loads run in sequence, the quiet one first.
                     LoadUdaDateChangesQuiet();
                     LoadUdaDateChanges();

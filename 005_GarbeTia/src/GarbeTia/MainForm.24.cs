@@ -535,9 +535,9 @@ namespace GarbeTia
 						int num4 = int.Parse(sqliteDataReader[3 + this.selectedNames.Count].ToString());
 						changedFilter.AlternateValue = sqliteDataReader[4 + this.selectedNames.Count].ToString();
 						int num5 = int.Parse(sqliteDataReader[5 + this.selectedNames.Count].ToString());
-						if (!PartIdRegistry.IdList15.Contains(num2))
+						if (!PartIdRegistry.ChangedIds.Contains(num2))
 						{
-							PartIdRegistry.IdList15.Add(num2);
+							PartIdRegistry.ChangedIds.Add(num2);
 						}
 						if (titles.Contains(changedFilter.Value))
 						{
@@ -616,9 +616,9 @@ namespace GarbeTia
 						int num8 = int.Parse(sqliteDataReader[0].ToString());
 						newFilter.Value = sqliteDataReader[1].ToString();
 						int num9 = int.Parse(sqliteDataReader[2].ToString());
-						if (!PartIdRegistry.IdList3.Contains(num8))
+						if (!PartIdRegistry.NewIds.Contains(num8))
 						{
-							PartIdRegistry.IdList3.Add(num8);
+							PartIdRegistry.NewIds.Add(num8);
 						}
 						if (titles.Contains(newFilter.Value))
 						{
@@ -658,9 +658,9 @@ namespace GarbeTia
 						int num11 = int.Parse(sqliteDataReader[0].ToString());
 						deletedFilter.Value = sqliteDataReader[1].ToString();
 						int num12 = int.Parse(sqliteDataReader[2].ToString());
-						if (!PartIdRegistry.IdList9.Contains(num11))
+						if (!PartIdRegistry.DeletedIds.Contains(num11))
 						{
-							PartIdRegistry.IdList9.Add(num11);
+							PartIdRegistry.DeletedIds.Add(num11);
 						}
 						if (titles.Contains(deletedFilter.Value))
 						{

@@ -87,9 +87,9 @@ namespace GarbeTia
                     {
                         possibleRefRevIDs.Add(sectionId);
                     }
-                    if (!PartIdRegistry.IdList15.Contains(sectionId))
+                    if (!PartIdRegistry.ChangedIds.Contains(sectionId))
                     {
-                        PartIdRegistry.IdList15.Add(sectionId);
+                        PartIdRegistry.ChangedIds.Add(sectionId);
                     }
                     // A revision name that has been seen already merges into its group. revsTable
                     // and revsList grow together, so the index found in one is valid in the other.
@@ -181,9 +181,9 @@ namespace GarbeTia
                     int nestedId = int.Parse(reader[3].ToString());
                     assemblyRecord.AlternateValue = reader[4].ToString();
                     int extraGroupId = int.Parse(reader[5].ToString());
-                    if (!PartIdRegistry.IdList15.Contains(sectionId))
+                    if (!PartIdRegistry.ChangedIds.Contains(sectionId))
                     {
-                        PartIdRegistry.IdList15.Add(sectionId);
+                        PartIdRegistry.ChangedIds.Add(sectionId);
                     }
                     if (!possibleSoftCutRevIDs.Contains(sectionId))
                     {
@@ -260,9 +260,9 @@ namespace GarbeTia
                     int sectionId = int.Parse(reader[0].ToString());
                     referenceRecord.Value = reader[1].ToString();
                     int groupId = int.Parse(reader[2].ToString());
-                    if (!PartIdRegistry.IdList3.Contains(sectionId))
+                    if (!PartIdRegistry.NewIds.Contains(sectionId))
                     {
-                        PartIdRegistry.IdList3.Add(sectionId);
+                        PartIdRegistry.NewIds.Add(sectionId);
                     }
                     if (!possibleMainRevIDs.Contains(sectionId))
                     {
@@ -322,9 +322,9 @@ namespace GarbeTia
                     int sectionId = int.Parse(reader[0].ToString());
                     componentRecord.Value = reader[1].ToString();
                     int groupId = int.Parse(reader[2].ToString());
-                    if (!PartIdRegistry.IdList9.Contains(sectionId))
+                    if (!PartIdRegistry.DeletedIds.Contains(sectionId))
                     {
-                        PartIdRegistry.IdList9.Add(sectionId);
+                        PartIdRegistry.DeletedIds.Add(sectionId);
                     }
                     if (!possibleMainRevIDs.Contains(sectionId))
                     {
@@ -373,7 +373,7 @@ namespace GarbeTia
                 }
                 reader.Close();
                 // Any left-revision id not placed by the four queries above goes into allRevsList.
-                // The registry check gives IdList21 each leftover id once, while allRevsList gets
+                // The registry check gives OtherIds each leftover id once, while allRevsList gets
                 // no such duplicate check.
                 reader = remainingCommand.ExecuteReader();
                 while (reader.Read())
@@ -383,9 +383,9 @@ namespace GarbeTia
                     {
                         allRevsList.Add(remainingId);
                     }
-                    if (!PartIdRegistry.IdList9.Contains(remainingId) && !PartIdRegistry.IdList3.Contains(remainingId) && !PartIdRegistry.IdList15.Contains(remainingId) && !PartIdRegistry.IdList21.Contains(remainingId))
+                    if (!PartIdRegistry.DeletedIds.Contains(remainingId) && !PartIdRegistry.NewIds.Contains(remainingId) && !PartIdRegistry.ChangedIds.Contains(remainingId) && !PartIdRegistry.OtherIds.Contains(remainingId))
                     {
-                        PartIdRegistry.IdList21.Add(remainingId);
+                        PartIdRegistry.OtherIds.Add(remainingId);
                     }
                 }
             }
@@ -547,11 +547,11 @@ namespace GarbeTia
                             int newGroupId = int.Parse(reader[5].ToString());
                             revisionRecord.Value = reader[6].ToString();
                             revisionRecord.ThirdValue = reader[7].ToString();
-                            // Only the old-side id goes into IdList15. The new-side id is tracked
+                            // Only the old-side id goes into ChangedIds. The new-side id is tracked
                             // through possibleMainRevIDs at the end of the row.
-                            if (!PartIdRegistry.IdList15.Contains(oldId))
+                            if (!PartIdRegistry.ChangedIds.Contains(oldId))
                             {
-                                PartIdRegistry.IdList15.Add(oldId);
+                                PartIdRegistry.ChangedIds.Add(oldId);
                             }
                             // A new group is titled and keyed by AlternateValue (column 1, the
                             // name, as in the other passes), and the lookup uses it too. So a later
@@ -751,11 +751,11 @@ namespace GarbeTia
                             int secondId = int.Parse(reader[3].ToString());
                             subItemRecord.AlternateValue = reader[4].ToString();
                             int secondGroupId = int.Parse(reader[5].ToString());
-                            // An id already in IdList15 or IdList3 is left alone, so each id sits
+                            // An id already in ChangedIds or NewIds is left alone, so each id sits
                             // in at most one of these two lists from this pass.
-                            if (!PartIdRegistry.IdList15.Contains(firstId) && !PartIdRegistry.IdList3.Contains(firstId))
+                            if (!PartIdRegistry.ChangedIds.Contains(firstId) && !PartIdRegistry.NewIds.Contains(firstId))
                             {
-                                PartIdRegistry.IdList3.Add(firstId);
+                                PartIdRegistry.NewIds.Add(firstId);
                             }
                             if (revsTable.Contains(subItemRecord.Value))
                             {
@@ -832,7 +832,7 @@ namespace GarbeTia
                     }
                 }
                 // Third pass: items only in the right revision. It mirrors the added pass, but
-                // filters on the right box and records ids in IdList9.
+                // filters on the right box and records ids in DeletedIds.
                 reader = removedCommand.ExecuteReader();
                 firstIds = new List<int>();
                 secondIds = new List<int>();
@@ -886,11 +886,11 @@ namespace GarbeTia
                             int secondId = int.Parse(reader[3].ToString());
                             childRecord.AlternateValue = reader[4].ToString();
                             int secondGroupId = int.Parse(reader[5].ToString());
-                            // This checks IdList15 and IdList9, and IdList3 plays no part here. So
-                            // an id added in the second pass can also land in IdList9.
-                            if (!PartIdRegistry.IdList15.Contains(firstId) && !PartIdRegistry.IdList9.Contains(firstId))
+                            // This checks ChangedIds and DeletedIds, and NewIds plays no part here. So
+                            // an id added in the second pass can also land in DeletedIds.
+                            if (!PartIdRegistry.ChangedIds.Contains(firstId) && !PartIdRegistry.DeletedIds.Contains(firstId))
                             {
-                                PartIdRegistry.IdList9.Add(firstId);
+                                PartIdRegistry.DeletedIds.Add(firstId);
                             }
                             if (revsTable.Contains(childRecord.Value))
                             {

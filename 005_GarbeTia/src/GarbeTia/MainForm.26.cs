@@ -198,11 +198,11 @@ namespace GarbeTia
         private void AddPartEntry(int guidFromDate1, string markFromDate1, int arrangementCounter, ref List<RevisionGroup> assemblyInformations, ref List<string> strMarks, ref List<int> guidFromBothDate)
         {
             string mark1 = markFromDate1;
-            // Every id that passes through here is added once to PartIdRegistry.IdList15,
+            // Every id that passes through here is added once to PartIdRegistry.ChangedIds,
             // whichever group it ends up in.
-            if (!PartIdRegistry.IdList15.Contains(guidFromDate1))
+            if (!PartIdRegistry.ChangedIds.Contains(guidFromDate1))
             {
-                PartIdRegistry.IdList15.Add(guidFromDate1);
+                PartIdRegistry.ChangedIds.Add(guidFromDate1);
             }
             if (strMarks.Contains(mark1))
             {
@@ -256,9 +256,9 @@ namespace GarbeTia
         private void AddComponentEntry(int guidFromDate1, string markFromDate1, int arrangementCounter, ref List<RevisionGroup> assemblyInformations, ref List<string> strMarks, ref List<int> guidFromBothDate)
         {
             string mark1 = markFromDate1;
-            if (!PartIdRegistry.IdList15.Contains(guidFromDate1))
+            if (!PartIdRegistry.ChangedIds.Contains(guidFromDate1))
             {
-                PartIdRegistry.IdList15.Add(guidFromDate1);
+                PartIdRegistry.ChangedIds.Add(guidFromDate1);
             }
             if (strMarks.Contains(mark1))
             {
@@ -308,9 +308,9 @@ namespace GarbeTia
         private void AddAssemblyEntry(int guidFromDate1, string markFromDate1, int arrangementCounter, ref List<RevisionGroup> assemblyInformations, ref List<string> strMarks, ref List<int> guidFromBothDate)
         {
             string mark1 = markFromDate1;
-            if (!PartIdRegistry.IdList15.Contains(guidFromDate1))
+            if (!PartIdRegistry.ChangedIds.Contains(guidFromDate1))
             {
-                PartIdRegistry.IdList15.Add(guidFromDate1);
+                PartIdRegistry.ChangedIds.Add(guidFromDate1);
             }
             if (strMarks.Contains(mark1))
             {

@@ -207,7 +207,7 @@ namespace GarbeTia
                     {
 
                         // Stores every changed row as-is. The first column is the part id and is
-                        // also recorded in IdList15.
+                        // also recorded in ChangedIds.
                         while (dataReader.Read())
                         {
                             ArrayList rowValues = new ArrayList();
@@ -221,9 +221,9 @@ namespace GarbeTia
                                 {
                                     day.Add(int.Parse(dataReader[0].ToString()));
 
-                                    if (!PartIdRegistry.IdList15.Contains(int.Parse(dataReader[0].ToString())))
+                                    if (!PartIdRegistry.ChangedIds.Contains(int.Parse(dataReader[0].ToString())))
                                     {
-                                        PartIdRegistry.IdList15.Add(int.Parse(dataReader[0].ToString()));
+                                        PartIdRegistry.ChangedIds.Add(int.Parse(dataReader[0].ToString()));
                                     }
                                 }
 
@@ -398,9 +398,9 @@ namespace GarbeTia
                                     }
                                 }
 
-                                if (i == 0 && !PartIdRegistry.IdList15.Contains(int.Parse(dataReader[0].ToString())))
+                                if (i == 0 && !PartIdRegistry.ChangedIds.Contains(int.Parse(dataReader[0].ToString())))
                                 {
-                                    PartIdRegistry.IdList15.Add(int.Parse(dataReader[0].ToString()));
+                                    PartIdRegistry.ChangedIds.Add(int.Parse(dataReader[0].ToString()));
                                 }
                                 rowValues.Add(dataReader[i]);
 
@@ -442,9 +442,9 @@ namespace GarbeTia
                                     partAssembly.Add(int.Parse(dataReader[i].ToString()));
                                 }
 
-                                if (i == 0 && !PartIdRegistry.IdList3.Contains(int.Parse(dataReader[0].ToString())))
+                                if (i == 0 && !PartIdRegistry.NewIds.Contains(int.Parse(dataReader[0].ToString())))
                                 {
-                                    PartIdRegistry.IdList3.Add(int.Parse(dataReader[0].ToString()));
+                                    PartIdRegistry.NewIds.Add(int.Parse(dataReader[0].ToString()));
                                 }
                             }
                             newAssembly.Add(rowValues);
@@ -478,9 +478,9 @@ namespace GarbeTia
                                 {
                                     partAssembly.Add(int.Parse(dataReader[i].ToString()));
                                 }
-                                if (i == 0 && !PartIdRegistry.IdList9.Contains(int.Parse(dataReader[0].ToString())))
+                                if (i == 0 && !PartIdRegistry.DeletedIds.Contains(int.Parse(dataReader[0].ToString())))
                                 {
-                                    PartIdRegistry.IdList9.Add(int.Parse(dataReader[0].ToString()));
+                                    PartIdRegistry.DeletedIds.Add(int.Parse(dataReader[0].ToString()));
                                 }
                             }
                             deleteAssembly.Add(rowValues);
@@ -613,9 +613,9 @@ namespace GarbeTia
                                                     attributeFlag = StringTable.Decode(10447);
                                                 }
 
-                                                if (!PartIdRegistry.IdList15.Contains(int.Parse(dataReader[0].ToString())))
+                                                if (!PartIdRegistry.ChangedIds.Contains(int.Parse(dataReader[0].ToString())))
                                                 {
-                                                    PartIdRegistry.IdList15.Add(int.Parse(dataReader[0].ToString()));
+                                                    PartIdRegistry.ChangedIds.Add(int.Parse(dataReader[0].ToString()));
                                                 }
                                             }
 
@@ -735,9 +735,9 @@ namespace GarbeTia
 
                                         }
 
-                                        if (i == 0 && !PartIdRegistry.IdList3.Contains(int.Parse(dataReader[0].ToString())))
+                                        if (i == 0 && !PartIdRegistry.NewIds.Contains(int.Parse(dataReader[0].ToString())))
                                         {
-                                            PartIdRegistry.IdList3.Add(int.Parse(dataReader[0].ToString()));
+                                            PartIdRegistry.NewIds.Add(int.Parse(dataReader[0].ToString()));
                                         }
 
                                         if (i < 10)
@@ -805,15 +805,15 @@ namespace GarbeTia
                         }
                     }
                     // Ids in the left revision that fall under none of the new, deleted or changed
-                    // lists go to IdList21. Duplicates are not checked here.
+                    // lists go to OtherIds. Duplicates are not checked here.
                     dataReader = otherIdsComm.ExecuteReader();
                     while (dataReader.Read())
                     {
                         int otherId = int.Parse(dataReader[0].ToString());
 
-                        if (!PartIdRegistry.IdList3.Contains(otherId) && !PartIdRegistry.IdList9.Contains(otherId) && !PartIdRegistry.IdList15.Contains(otherId))
+                        if (!PartIdRegistry.NewIds.Contains(otherId) && !PartIdRegistry.DeletedIds.Contains(otherId) && !PartIdRegistry.ChangedIds.Contains(otherId))
                         {
-                            PartIdRegistry.IdList21.Add(otherId);
+                            PartIdRegistry.OtherIds.Add(otherId);
                         }
 
 

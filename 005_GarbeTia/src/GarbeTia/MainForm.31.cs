@@ -406,7 +406,7 @@ namespace GarbeTia
 							_attributes1.Add(sqlr1[i]);
 						}
 						int newIdent = int.Parse(sqlr1[extractedDataColumnStart].ToString());
-						if (!PartIdRegistry.IdList16.Contains(newIdent)) PartIdRegistry.IdList16.Add(newIdent);
+						if (!PartIdRegistry.ChangedBoltIds.Contains(newIdent)) PartIdRegistry.ChangedBoltIds.Add(newIdent);
 						changedBolts.Add(_attributes1);
 					}
 					sqlr1.Close();
@@ -416,7 +416,7 @@ namespace GarbeTia
 					while (sqlr1.Read())
 					{
 						int newIdent = int.Parse(sqlr1[extractedDataColumnStart].ToString());
-						if (!PartIdRegistry.IdList22.Contains(newIdent)) PartIdRegistry.IdList22.Add(newIdent);
+						if (!PartIdRegistry.OtherBoltIds.Contains(newIdent)) PartIdRegistry.OtherBoltIds.Add(newIdent);
 					}
 					sqlr1.Close();
 				}
@@ -437,7 +437,7 @@ namespace GarbeTia
 							_attributes.Add(sqlr1[i]);
 						}
 						int newIdent = int.Parse(sqlr1[extractedDataColumnStart].ToString());
-						if (!PartIdRegistry.IdList4.Contains(newIdent)) PartIdRegistry.IdList4.Add(newIdent);
+						if (!PartIdRegistry.NewBoltIds.Contains(newIdent)) PartIdRegistry.NewBoltIds.Add(newIdent);
 						newBolts.Add(_attributes);
 					}
 					sqlr1.Close();
@@ -461,7 +461,7 @@ namespace GarbeTia
 						}
 						deletedBolts.Add(_attributes1);
 						int newIdent1 = int.Parse(sqlr1[extractedDataColumnStart].ToString());
-						if (!PartIdRegistry.IdList10.Contains(newIdent1)) PartIdRegistry.IdList10.Add(newIdent1);
+						if (!PartIdRegistry.DeletedBoltIds.Contains(newIdent1)) PartIdRegistry.DeletedBoltIds.Add(newIdent1);
 					}
 					sqlr1.Close();
 				}
@@ -554,14 +554,14 @@ namespace GarbeTia
                     while (reader.Read())
                     {
                         int newIdent = int.Parse(reader[0].ToString());
-                        if (!PartIdRegistry.IdList16.Contains(newIdent)) PartIdRegistry.IdList16.Add(newIdent);
+                        if (!PartIdRegistry.ChangedBoltIds.Contains(newIdent)) PartIdRegistry.ChangedBoltIds.Add(newIdent);
                     }
                     reader.Close();
                     reader = sqlChangedIds.ExecuteReader();
                     while (reader.Read())
                     {
                         int newIdent = int.Parse(reader[0].ToString());
-                        if (!PartIdRegistry.IdList22.Contains(newIdent)) PartIdRegistry.IdList22.Add(newIdent);
+                        if (!PartIdRegistry.OtherBoltIds.Contains(newIdent)) PartIdRegistry.OtherBoltIds.Add(newIdent);
                     }
                     reader.Close();
                 }
@@ -571,7 +571,7 @@ namespace GarbeTia
                     while (reader.Read())
                     {
                         int newIdent = int.Parse(reader[0].ToString());
-                        if (!PartIdRegistry.IdList4.Contains(newIdent)) PartIdRegistry.IdList4.Add(newIdent);
+                        if (!PartIdRegistry.NewBoltIds.Contains(newIdent)) PartIdRegistry.NewBoltIds.Add(newIdent);
                     }
                     reader.Close();
                 }
@@ -581,7 +581,7 @@ namespace GarbeTia
                     while (reader.Read())
                     {
                         int newIdent = int.Parse(reader[0].ToString());
-                        if (!PartIdRegistry.IdList10.Contains(newIdent)) PartIdRegistry.IdList10.Add(newIdent);
+                        if (!PartIdRegistry.DeletedBoltIds.Contains(newIdent)) PartIdRegistry.DeletedBoltIds.Add(newIdent);
                     }
                     reader.Close();
                 }

@@ -57,11 +57,11 @@ namespace GarbeTia
             {
                 // The ID lists are emptied before comparing because the stamping step below reads
                 // them, and they must hold only this run's matches.
-                PartIdRegistry.IdList16 = new List<Int32>();
-                PartIdRegistry.IdList4 = new List<Int32>();
+                PartIdRegistry.ChangedBoltIds = new List<Int32>();
+                PartIdRegistry.NewBoltIds = new List<Int32>();
 
-                PartIdRegistry.IdList10 = new List<Int32>();
-                PartIdRegistry.IdList22 = new List<Int32>();
+                PartIdRegistry.DeletedBoltIds = new List<Int32>();
+                PartIdRegistry.OtherBoltIds = new List<Int32>();
 
 
                 if (CheckCancellation(e))
@@ -84,7 +84,7 @@ namespace GarbeTia
                 // comes after the comparison that fills the ID lists.
                 if (this.exportCheck.Checked)
                 {
-                    RevisionReporter.StampBoltProperties(model, PartIdRegistry.IdList16, PartIdRegistry.IdList4, PartIdRegistry.IdList10, PartIdRegistry.IdList22, this.aboutNoteTextBox.Text);
+                    RevisionReporter.StampBoltProperties(model, PartIdRegistry.ChangedBoltIds, PartIdRegistry.NewBoltIds, PartIdRegistry.DeletedBoltIds, PartIdRegistry.OtherBoltIds, this.aboutNoteTextBox.Text);
                 }
                 if (CheckCancellation(e))
                 {

@@ -608,11 +608,11 @@ namespace GarbeTia
                             }
                         }
 
-                        // IdList17 holds changed weld ids. The Contains check keeps each id once,
+                        // ChangedWeldIds holds changed weld ids. The Contains check keeps each id once,
                         // though it scans the whole list for every row.
-                        if (!PartIdRegistry.IdList17.Contains(welded))
+                        if (!PartIdRegistry.ChangedWeldIds.Contains(welded))
                         {
-                            PartIdRegistry.IdList17.Add(welded);
+                            PartIdRegistry.ChangedWeldIds.Add(welded);
                         }
                         changedWelds.Add(weldList);
                     }
@@ -631,9 +631,9 @@ namespace GarbeTia
                     while (rdr.Read())
                     {
                         int welded = int.Parse(rdr[posOld].ToString());
-                        if (!PartIdRegistry.IdList17.Contains(welded))
+                        if (!PartIdRegistry.ChangedWeldIds.Contains(welded))
                         {
-                            PartIdRegistry.IdList17.Add(welded);
+                            PartIdRegistry.ChangedWeldIds.Add(welded);
                         }
                     }
                     rdr.Close();
@@ -675,10 +675,10 @@ namespace GarbeTia
                             }
                         }
 
-                        // IdList5 holds ids of welds present only at the newer selection.
-                        if (!PartIdRegistry.IdList5.Contains(welded))
+                        // NewWeldIds holds ids of welds present only at the newer selection.
+                        if (!PartIdRegistry.NewWeldIds.Contains(welded))
                         {
-                            PartIdRegistry.IdList5.Add(welded);
+                            PartIdRegistry.NewWeldIds.Add(welded);
                         }
 
                         newWelds.Add(weldList);
@@ -720,11 +720,11 @@ namespace GarbeTia
                             }
                         }
 
-                        // IdList11 holds ids of removed welds. The id is read at posNew like the
+                        // DeletedWeldIds holds ids of removed welds. The id is read at posNew like the
                         // other diff rows because the SELECT columns are the same.
-                        if (!PartIdRegistry.IdList11.Contains(welded))
+                        if (!PartIdRegistry.DeletedWeldIds.Contains(welded))
                         {
-                            PartIdRegistry.IdList11.Add(welded);
+                            PartIdRegistry.DeletedWeldIds.Add(welded);
                         }
                         deletedWelds.Add(weldList);
                     }
@@ -840,9 +840,9 @@ namespace GarbeTia
                         // where the position depends on the chosen columns.
                         int welded = int.Parse(rdr[0].ToString());
 
-                        if (!PartIdRegistry.IdList17.Contains(welded))
+                        if (!PartIdRegistry.ChangedWeldIds.Contains(welded))
                         {
-                            PartIdRegistry.IdList17.Add(welded);
+                            PartIdRegistry.ChangedWeldIds.Add(welded);
                         }
                     }
                     rdr.Close();
@@ -852,9 +852,9 @@ namespace GarbeTia
                     while (rdr.Read())
                     {
                         int welded = int.Parse(rdr[0].ToString());
-                        if (!PartIdRegistry.IdList17.Contains(welded))
+                        if (!PartIdRegistry.ChangedWeldIds.Contains(welded))
                         {
-                            PartIdRegistry.IdList17.Add(welded);
+                            PartIdRegistry.ChangedWeldIds.Add(welded);
                         }
                     }
                     rdr.Close();
@@ -864,16 +864,16 @@ namespace GarbeTia
 
                 if (newCheckBox.Checked)
                 {
-                    // Ids land in the same IdList5 used by LoadWeldChanges, so running both keeps
+                    // Ids land in the same NewWeldIds used by LoadWeldChanges, so running both keeps
                     // one deduplicated list.
                     SQLiteDataReader rdr = newCommand.ExecuteReader();
                     while (rdr.Read())
                     {
                         int welded = int.Parse(rdr[0].ToString());
 
-                        if (!PartIdRegistry.IdList5.Contains(welded))
+                        if (!PartIdRegistry.NewWeldIds.Contains(welded))
                         {
-                            PartIdRegistry.IdList5.Add(welded);
+                            PartIdRegistry.NewWeldIds.Add(welded);
                         }
                     }
                     rdr.Close();
@@ -887,9 +887,9 @@ namespace GarbeTia
                     {
                         int welded = int.Parse(rdr[0].ToString());
 
-                        if (!PartIdRegistry.IdList11.Contains(welded))
+                        if (!PartIdRegistry.DeletedWeldIds.Contains(welded))
                         {
-                            PartIdRegistry.IdList11.Add(welded);
+                            PartIdRegistry.DeletedWeldIds.Add(welded);
                         }
                     }
                     rdr.Close();

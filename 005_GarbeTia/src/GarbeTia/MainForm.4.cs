@@ -129,11 +129,11 @@ namespace GarbeTia
                             if (i == 0)
                             {
                                 listIADAssembleID.Add(int.Parse(summaryReader[0].ToString()));
-                                // Ids of changed assemblies are stored once each in IdList15. The
+                                // Ids of changed assemblies are stored once each in ChangedIds. The
                                 // later removed-id pass uses this list to tell them apart.
-                                if (!PartIdRegistry.IdList15.Contains(int.Parse(summaryReader[0].ToString())))
+                                if (!PartIdRegistry.ChangedIds.Contains(int.Parse(summaryReader[0].ToString())))
                                 {
-                                    PartIdRegistry.IdList15.Add(int.Parse(summaryReader[0].ToString()));
+                                    PartIdRegistry.ChangedIds.Add(int.Parse(summaryReader[0].ToString()));
                                 }
                             }
                             rowArray.Add(summaryReader[i]);
@@ -244,9 +244,9 @@ namespace GarbeTia
                                 partAssembly.Add(int.Parse(summaryReader[i].ToString()));
                             }
 
-                            if (i == 0 && !PartIdRegistry.IdList15.Contains(int.Parse(summaryReader[0].ToString())))
+                            if (i == 0 && !PartIdRegistry.ChangedIds.Contains(int.Parse(summaryReader[0].ToString())))
                             {
-                                PartIdRegistry.IdList15.Add(int.Parse(summaryReader[0].ToString()));
+                                PartIdRegistry.ChangedIds.Add(int.Parse(summaryReader[0].ToString()));
                             }
 
                             rowArray.Add(summaryReader[i]);
@@ -277,11 +277,11 @@ namespace GarbeTia
                                 partAssembly.Add(int.Parse(summaryReader[i].ToString()));
                             }
 
-                            // New-assembly ids go into IdList3, and deleted-assembly ids go into
-                            // IdList9 below.
-                            if (i == 0 && !PartIdRegistry.IdList3.Contains(int.Parse(summaryReader[0].ToString())))
+                            // New-assembly ids go into NewIds, and deleted-assembly ids go into
+                            // DeletedIds below.
+                            if (i == 0 && !PartIdRegistry.NewIds.Contains(int.Parse(summaryReader[0].ToString())))
                             {
-                                PartIdRegistry.IdList3.Add(int.Parse(summaryReader[0].ToString()));
+                                PartIdRegistry.NewIds.Add(int.Parse(summaryReader[0].ToString()));
                             }
                         }
 
@@ -308,9 +308,9 @@ namespace GarbeTia
                                 partAssembly.Add(int.Parse(summaryReader[i].ToString()));
                             }
 
-                            if(i == 0 && !PartIdRegistry.IdList9.Contains(int.Parse(summaryReader[0].ToString())))
+                            if(i == 0 && !PartIdRegistry.DeletedIds.Contains(int.Parse(summaryReader[0].ToString())))
                             {
-                                PartIdRegistry.IdList9.Add(int.Parse(summaryReader[0].ToString()));
+                                PartIdRegistry.DeletedIds.Add(int.Parse(summaryReader[0].ToString()));
                             }
                         }
                         deleteAssembly.Add(rowArray);
@@ -330,7 +330,7 @@ namespace GarbeTia
                 summaryReader = oldRevCommand.ExecuteReader();
 
                 // Ids from the newer snapshot that were not recorded as changed, new or deleted
-                // assemblies go to IdList21. This loop has to stay last because it reads the three
+                // assemblies go to OtherIds. This loop has to stay last because it reads the three
                 // lists that the earlier readers fill.
                 while (summaryReader.Read())
                 {
@@ -338,9 +338,9 @@ namespace GarbeTia
 
                     // Three linear Contains scans run for each row, so the cost grows with the
                     // size of the lists.
-                    if (!PartIdRegistry.IdList3.Contains(rowArray) && !PartIdRegistry.IdList9.Contains(rowArray) && !PartIdRegistry.IdList15.Contains(rowArray))
+                    if (!PartIdRegistry.NewIds.Contains(rowArray) && !PartIdRegistry.DeletedIds.Contains(rowArray) && !PartIdRegistry.ChangedIds.Contains(rowArray))
                     {
-                        PartIdRegistry.IdList21.Add(rowArray);
+                        PartIdRegistry.OtherIds.Add(rowArray);
                     }
                 }
             }

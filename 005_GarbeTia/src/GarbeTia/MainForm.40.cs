@@ -268,10 +268,10 @@ namespace GarbeTia
             {
                 // These id lists are rebuilt before loading, because LoadWeldChanges fills them
                 // and StampWeldProperties reads them.
-                PartIdRegistry.IdList17 = new List<int>();
-                PartIdRegistry.IdList5 = new List<int>();
-                PartIdRegistry.IdList11 = new List<int>();
-                PartIdRegistry.IdList23 = new List<int>();
+                PartIdRegistry.ChangedWeldIds = new List<int>();
+                PartIdRegistry.NewWeldIds = new List<int>();
+                PartIdRegistry.DeletedWeldIds = new List<int>();
+                PartIdRegistry.OtherWeldIds = new List<int>();
 
                 if (CheckCancellation(e))
                 {
@@ -293,7 +293,7 @@ namespace GarbeTia
                 {
                     // Properties are stamped on the model objects only when export is checked,
                     // using the ids collected by the load.
-                    RevisionReporter.StampWeldProperties(model, PartIdRegistry.IdList17, PartIdRegistry.IdList5, PartIdRegistry.IdList11, PartIdRegistry.IdList23, aboutDateTextBox.Text);
+                    RevisionReporter.StampWeldProperties(model, PartIdRegistry.ChangedWeldIds, PartIdRegistry.NewWeldIds, PartIdRegistry.DeletedWeldIds, PartIdRegistry.OtherWeldIds, aboutDateTextBox.Text);
                 }
 
                 if (CheckCancellation(e))
@@ -857,26 +857,26 @@ namespace GarbeTia
                         }
 
                         // Ids are added once even if a reinforcement appears in several rows.
-                        if (!PartIdRegistry.IdList18.Contains(selecIntOneBase))
+                        if (!PartIdRegistry.ChangedRebarIds.Contains(selecIntOneBase))
                         {
-                            PartIdRegistry.IdList18.Add(selecIntOneBase);
+                            PartIdRegistry.ChangedRebarIds.Add(selecIntOneBase);
                         }
 
                         changedReinforcements.Add(revisedReinforcement);
                     }
                     selectReader.Close();
 
-                    // Only ids are taken from this query. They go to IdList24, separate from the
-                    // changed-row ids in IdList18.
+                    // Only ids are taken from this query. They go to OtherRebarIds, separate from the
+                    // changed-row ids in ChangedRebarIds.
                     selectReader = commandChangedReinforcementsTable.ExecuteReader();
 
                     while (selectReader.Read())
                     {
                         int selectIntOneBase = Int32.Parse(selectReader[idBase].ToString());
 
-                        if (!PartIdRegistry.IdList24.Contains(selectIntOneBase))
+                        if (!PartIdRegistry.OtherRebarIds.Contains(selectIntOneBase))
                         {
-                            PartIdRegistry.IdList24.Add(selectIntOneBase);
+                            PartIdRegistry.OtherRebarIds.Add(selectIntOneBase);
                         }
                     }
                     selectReader.Close();
@@ -925,10 +925,10 @@ namespace GarbeTia
 
 
 
-                        // New reinforcement ids go to IdList6 without duplicates.
-                        if (!PartIdRegistry.IdList6.Contains(selectInt))
+                        // New reinforcement ids go to NewRebarIds without duplicates.
+                        if (!PartIdRegistry.NewRebarIds.Contains(selectInt))
                         {
-                            PartIdRegistry.IdList6.Add(selectInt);
+                            PartIdRegistry.NewRebarIds.Add(selectInt);
                         }
 
                         newReinforcements.Add(createdReinforcement);
@@ -975,10 +975,10 @@ namespace GarbeTia
                         }
 
 
-                        // Deleted reinforcement ids go to IdList12 without duplicates.
-                        if (!PartIdRegistry.IdList12.Contains(selectInt))
+                        // Deleted reinforcement ids go to DeletedRebarIds without duplicates.
+                        if (!PartIdRegistry.DeletedRebarIds.Contains(selectInt))
                         {
-                            PartIdRegistry.IdList12.Add(selectInt);
+                            PartIdRegistry.DeletedRebarIds.Add(selectInt);
                         }
 
                         deletedReinforcements.Add(deletedReinforcement);

@@ -74,14 +74,14 @@ namespace GarbeTia
                     while (sqlReader.Read())
                     {
                         int r = int.Parse(sqlReader[0].ToString());
-                        if (!MainForm.PartIdRegistry.IdList18.Contains(r)) MainForm.PartIdRegistry.IdList18.Add(r);
+                        if (!MainForm.PartIdRegistry.ChangedRebarIds.Contains(r)) MainForm.PartIdRegistry.ChangedRebarIds.Add(r);
                     }
                     sqlReader.Close();
                     sqlReader = pt1.ExecuteReader();
                     while (sqlReader.Read())
                     {
                         int r = int.Parse(sqlReader[0].ToString());
-                        if (!MainForm.PartIdRegistry.IdList24.Contains(r)) MainForm.PartIdRegistry.IdList24.Add(r);
+                        if (!MainForm.PartIdRegistry.OtherRebarIds.Contains(r)) MainForm.PartIdRegistry.OtherRebarIds.Add(r);
                     }
                     sqlReader.Close();
                 }
@@ -91,7 +91,7 @@ namespace GarbeTia
                     while (sqlReader.Read())
                     {
                         int r = int.Parse(sqlReader[0].ToString());
-                        if (!MainForm.PartIdRegistry.IdList6.Contains(r)) MainForm.PartIdRegistry.IdList6.Add(r);
+                        if (!MainForm.PartIdRegistry.NewRebarIds.Contains(r)) MainForm.PartIdRegistry.NewRebarIds.Add(r);
                     }
                     sqlReader.Close();
                 }
@@ -101,7 +101,7 @@ namespace GarbeTia
                     while (sqlReader.Read())
                     {
                         int r = int.Parse(sqlReader[0].ToString());
-                        if (!MainForm.PartIdRegistry.IdList12.Contains(r)) MainForm.PartIdRegistry.IdList12.Add(r);
+                        if (!MainForm.PartIdRegistry.DeletedRebarIds.Contains(r)) MainForm.PartIdRegistry.DeletedRebarIds.Add(r);
                     }
                     model.CommitChanges();
                     sqlReader.Close();
@@ -569,7 +569,7 @@ namespace GarbeTia
                             else row.Add(sqlReader[i]);
                         }
                         int r = int.Parse(sqlReader[primary_key].ToString());
-                        if (!MainForm.PartIdRegistry.IdList18.Contains(r)) MainForm.PartIdRegistry.IdList18.Add(r);
+                        if (!MainForm.PartIdRegistry.ChangedRebarIds.Contains(r)) MainForm.PartIdRegistry.ChangedRebarIds.Add(r);
                         changedReinforcements.Add(row);
                     }
                     sqlReader.Close();
@@ -577,7 +577,7 @@ namespace GarbeTia
                     while (sqlReader.Read())
                     {
                         int r = int.Parse(sqlReader[primary_key].ToString());
-                        if (!MainForm.PartIdRegistry.IdList24.Contains(r)) MainForm.PartIdRegistry.IdList24.Add(r);
+                        if (!MainForm.PartIdRegistry.OtherRebarIds.Contains(r)) MainForm.PartIdRegistry.OtherRebarIds.Add(r);
                     }
                     sqlReader.Close();
                 }
@@ -599,7 +599,7 @@ namespace GarbeTia
 
                         }
                         int r = int.Parse(sqlReader[primary_key].ToString());
-                        if (!MainForm.PartIdRegistry.IdList6.Contains(r)) MainForm.PartIdRegistry.IdList6.Add(r);
+                        if (!MainForm.PartIdRegistry.NewRebarIds.Contains(r)) MainForm.PartIdRegistry.NewRebarIds.Add(r);
                         newReinforcements.Add(row);
                     }
                     sqlReader.Close();
@@ -621,7 +621,7 @@ namespace GarbeTia
                             else row.Add(sqlReader[i]);
                         }
                         int r = int.Parse(sqlReader[primary_key].ToString());
-                        if (!MainForm.PartIdRegistry.IdList12.Contains(r)) MainForm.PartIdRegistry.IdList12.Add(r);
+                        if (!MainForm.PartIdRegistry.DeletedRebarIds.Contains(r)) MainForm.PartIdRegistry.DeletedRebarIds.Add(r);
                         deletedReinforcements.Add(row);
                     }
                     sqlReader.Close();
@@ -694,14 +694,14 @@ namespace GarbeTia
                     while (sqlReader.Read())
                     {
                         int r = int.Parse(sqlReader[0].ToString());
-                        if (!MainForm.PartIdRegistry.IdList18.Contains(r)) MainForm.PartIdRegistry.IdList18.Add(r);
+                        if (!MainForm.PartIdRegistry.ChangedRebarIds.Contains(r)) MainForm.PartIdRegistry.ChangedRebarIds.Add(r);
                     }
                     sqlReader.Close();
                     sqlReader = pt1.ExecuteReader();
                     while (sqlReader.Read())
                     {
                         int r = int.Parse(sqlReader[0].ToString());
-                        if (!MainForm.PartIdRegistry.IdList24.Contains(r)) MainForm.PartIdRegistry.IdList24.Add(r);
+                        if (!MainForm.PartIdRegistry.OtherRebarIds.Contains(r)) MainForm.PartIdRegistry.OtherRebarIds.Add(r);
                     }
                     sqlReader.Close();
                 }
@@ -711,7 +711,7 @@ namespace GarbeTia
                     while (sqlReader.Read())
                     {
                         int r = int.Parse(sqlReader[0].ToString());
-                        if (!MainForm.PartIdRegistry.IdList6.Contains(r)) MainForm.PartIdRegistry.IdList6.Add(r);
+                        if (!MainForm.PartIdRegistry.NewRebarIds.Contains(r)) MainForm.PartIdRegistry.NewRebarIds.Add(r);
                     }
                     sqlReader.Close();
                 }
@@ -721,7 +721,7 @@ namespace GarbeTia
                     while (sqlReader.Read())
                     {
                         int r = int.Parse(sqlReader[0].ToString());
-                        if (!MainForm.PartIdRegistry.IdList12.Contains(r)) MainForm.PartIdRegistry.IdList12.Add(r);
+                        if (!MainForm.PartIdRegistry.DeletedRebarIds.Contains(r)) MainForm.PartIdRegistry.DeletedRebarIds.Add(r);
                     }
                     sqlReader.Close();
                 }

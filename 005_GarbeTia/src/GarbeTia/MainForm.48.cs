@@ -367,24 +367,24 @@ namespace GarbeTia
 
                     // The registry lists are replaced before the bolt and session collection, so
                     // ids from an earlier run cannot leak into this one.
-                    PartIdRegistry.IdList15 = new List<int>();
-                    PartIdRegistry.IdList3 = new List<int>();
-                    PartIdRegistry.IdList9 = new List<int>();
-                    PartIdRegistry.IdList21 = new List<int>();
-                    PartIdRegistry.IdList14 = new List<int>();
-                    PartIdRegistry.IdList2 = new List<int>();
-                    PartIdRegistry.IdList8 = new List<int>();
-                    PartIdRegistry.IdList20 = new List<int>();
+                    PartIdRegistry.ChangedIds = new List<int>();
+                    PartIdRegistry.NewIds = new List<int>();
+                    PartIdRegistry.DeletedIds = new List<int>();
+                    PartIdRegistry.OtherIds = new List<int>();
+                    PartIdRegistry.ChangedPartIds = new List<int>();
+                    PartIdRegistry.NewPartIds = new List<int>();
+                    PartIdRegistry.DeletedPartIds = new List<int>();
+                    PartIdRegistry.OtherPartIds = new List<int>();
 
                     owner.CollectBoltIds();
                     owner.PrepareSession(ref reportData);
 
                     // The copies are made only after PrepareSession has filled the source lists;
                     // doing it before would copy empty lists.
-                    PartIdRegistry.IdList14.AddRange(PartIdRegistry.IdList15);
-                    PartIdRegistry.IdList2.AddRange(PartIdRegistry.IdList3);
-                    PartIdRegistry.IdList8.AddRange(PartIdRegistry.IdList9);
-                    PartIdRegistry.IdList20.AddRange(PartIdRegistry.IdList21);
+                    PartIdRegistry.ChangedPartIds.AddRange(PartIdRegistry.ChangedIds);
+                    PartIdRegistry.NewPartIds.AddRange(PartIdRegistry.NewIds);
+                    PartIdRegistry.DeletedPartIds.AddRange(PartIdRegistry.DeletedIds);
+                    PartIdRegistry.OtherPartIds.AddRange(PartIdRegistry.OtherIds);
 
                     if (owner.summaryCheckBox.Checked)
                         owner.ExportSelectedObjects(0);

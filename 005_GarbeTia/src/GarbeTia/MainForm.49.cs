@@ -38,32 +38,34 @@ namespace GarbeTia
         {
             /// <summary>
             /// All lists share one process-wide lifetime, and none is cleared automatically between
-            /// runs of the form.
+            /// runs of the form. A comparison fills ChangedIds, NewIds, DeletedIds and OtherIds; the
+            /// part and assembly runs copy them into their own lists, while the bolt, weld and rebar
+            /// runs fill theirs directly.
             /// </summary>
-            public static List<int> IdList1;
-            public static List<int> IdList2;
-            public static List<int> IdList3;
-            public static List<int> IdList4;
-            public static List<int> IdList5;
-            public static List<int> IdList6;
-            public static List<int> IdList7;
-            public static List<int> IdList8;
-            public static List<int> IdList9;
-            public static List<int> IdList10;
-            public static List<int> IdList11;
-            public static List<int> IdList12;
-            public static List<int> IdList13;
-            public static List<int> IdList14;
-            public static List<int> IdList15;
-            public static List<int> IdList16;
-            public static List<int> IdList17;
-            public static List<int> IdList18;
-            public static List<int> IdList19;
-            public static List<int> IdList20;
-            public static List<int> IdList21;
-            public static List<int> IdList22;
-            public static List<int> IdList23;
-            public static List<int> IdList24;
+            public static List<int> NewAssemblyIds;
+            public static List<int> NewPartIds;
+            public static List<int> NewIds;
+            public static List<int> NewBoltIds;
+            public static List<int> NewWeldIds;
+            public static List<int> NewRebarIds;
+            public static List<int> DeletedAssemblyIds;
+            public static List<int> DeletedPartIds;
+            public static List<int> DeletedIds;
+            public static List<int> DeletedBoltIds;
+            public static List<int> DeletedWeldIds;
+            public static List<int> DeletedRebarIds;
+            public static List<int> ChangedAssemblyIds;
+            public static List<int> ChangedPartIds;
+            public static List<int> ChangedIds;
+            public static List<int> ChangedBoltIds;
+            public static List<int> ChangedWeldIds;
+            public static List<int> ChangedRebarIds;
+            public static List<int> OtherAssemblyIds;
+            public static List<int> OtherPartIds;
+            public static List<int> OtherIds;
+            public static List<int> OtherBoltIds;
+            public static List<int> OtherWeldIds;
+            public static List<int> OtherRebarIds;
         }
 
         #endregion

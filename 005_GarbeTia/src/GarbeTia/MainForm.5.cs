@@ -444,9 +444,9 @@ namespace GarbeTia
                             {
                                 skippedPositions.Remove(int.Parse(dr[j].ToString()));
                             }
-                            if ((j == 0) && (!PartIdRegistry.IdList3.Contains(int.Parse(dr[0].ToString()))))
+                            if ((j == 0) && (!PartIdRegistry.NewIds.Contains(int.Parse(dr[0].ToString()))))
                             {
-                                PartIdRegistry.IdList3.Add(int.Parse(dr[0].ToString()));
+                                PartIdRegistry.NewIds.Add(int.Parse(dr[0].ToString()));
                             }
 
                             temp.Add(dr[j]);
@@ -490,10 +490,10 @@ namespace GarbeTia
                         newParts.Add(temp);
                     }
                     dr.Close();
-                    // Any ids still left over are added to IdList15 only inside the new-parts
+                    // Any ids still left over are added to ChangedIds only inside the new-parts
                     // branch. With the new check box cleared, they are not added, which changes
                     // what the final pass counts as vanished.
-                    PartIdRegistry.IdList15.AddRange(skippedPositions);
+                    PartIdRegistry.ChangedIds.AddRange(skippedPositions);
                 }
                 if (deletedCheckBox.Checked)
                 {
@@ -511,14 +511,14 @@ namespace GarbeTia
                                 skippedPositions.Remove(int.Parse(dr[j].ToString()));
                             }
                             // deletedIds takes every row's id without a duplicate check, while
-                            // IdList9 keeps each id only once.
+                            // DeletedIds keeps each id only once.
                             if ((j == 0))
                             {
                                 deletedIds.Add(int.Parse(dr[j].ToString()));
                             }
-                            if ((j == 0) && (!PartIdRegistry.IdList9.Contains(int.Parse(dr[0].ToString()))))
+                            if ((j == 0) && (!PartIdRegistry.DeletedIds.Contains(int.Parse(dr[0].ToString()))))
                             {
-                                PartIdRegistry.IdList9.Add(int.Parse(dr[0].ToString()));
+                                PartIdRegistry.DeletedIds.Add(int.Parse(dr[0].ToString()));
                             }
                             temp.Add(dr[j]);
                         }
@@ -557,15 +557,15 @@ namespace GarbeTia
                 }
 
                 // This pass runs whatever the check boxes say. An id from the left revision goes
-                // to IdList21 only when it is in none of IdList3, IdList9 or IdList15, and it is
+                // to OtherIds only when it is in none of NewIds, DeletedIds or ChangedIds, and it is
                 // added without a Contains check, so repeated rows repeat the id.
                 dr = cmd41.ExecuteReader();
                 while (dr.Read())
                 {
                     int i = int.Parse(dr[0].ToString());
-                    if (!PartIdRegistry.IdList3.Contains(i) && !PartIdRegistry.IdList9.Contains(i) && !PartIdRegistry.IdList15.Contains(i))
+                    if (!PartIdRegistry.NewIds.Contains(i) && !PartIdRegistry.DeletedIds.Contains(i) && !PartIdRegistry.ChangedIds.Contains(i))
                     {
-                        PartIdRegistry.IdList21.Add(i);
+                        PartIdRegistry.OtherIds.Add(i);
                     }
                 }
 
@@ -615,13 +615,13 @@ namespace GarbeTia
             {
                 if (j == 1)
                 {
-                    // Every column 1 id seen here is recorded in IdList15 once, whatever the row's
+                    // Every column 1 id seen here is recorded in ChangedIds once, whatever the row's
                     // parity.
-                    bool isNewPart = PartIdRegistry.IdList15.Contains(int.Parse(dr[1].ToString()));
+                    bool isNewPart = PartIdRegistry.ChangedIds.Contains(int.Parse(dr[1].ToString()));
 
                     if (!isNewPart)
                     {
-                        PartIdRegistry.IdList15.Add(int.Parse(dr[1].ToString()));
+                        PartIdRegistry.ChangedIds.Add(int.Parse(dr[1].ToString()));
                     }
                 }
                 if (ctr % 2 == 0)

@@ -142,10 +142,10 @@ namespace GarbeTia
                             // Column 0 must hold integer text. Otherwise int.Parse throws, the
                             // outer catch shows the error, and none of the remaining steps run.
                             if (i == 0) { if (lisItem.Contains(int.Parse(rdrMessageListq[i].ToString()))) { lisItem.Remove(int.Parse(rdrMessageListq[i].ToString())); } }
-                            // IdList15 collects changed IDs without duplicates. IdList3 holds new
-                            // IDs and IdList9 deleted IDs, and together they decide what lands in
-                            // IdList21.
-                            if (i == 0) { if (!PartIdRegistry.IdList15.Contains(int.Parse(rdrMessageListq[i].ToString()))) { PartIdRegistry.IdList15.Add(int.Parse(rdrMessageListq[i].ToString())); } }
+                            // ChangedIds collects changed IDs without duplicates. NewIds holds new
+                            // IDs and DeletedIds deleted IDs, and together they decide what lands in
+                            // OtherIds.
+                            if (i == 0) { if (!PartIdRegistry.ChangedIds.Contains(int.Parse(rdrMessageListq[i].ToString()))) { PartIdRegistry.ChangedIds.Add(int.Parse(rdrMessageListq[i].ToString())); } }
                             itemAdd.Add(rdrMessageListq[i]);
                         }
                         pendingRows.Add(itemAdd);
@@ -167,7 +167,7 @@ namespace GarbeTia
                         for (int i = 0; i < rdrMessageListq.FieldCount; i++)
                         {
                             if (i == 0) { if (lisItem.Contains(int.Parse(rdrMessageListq[i].ToString()))) { lisItem.Remove(int.Parse(rdrMessageListq[i].ToString())); } }
-                            if (i == 0) { if (!PartIdRegistry.IdList3.Contains(int.Parse(rdrMessageListq[i].ToString()))) { PartIdRegistry.IdList3.Add(int.Parse(rdrMessageListq[i].ToString())); } }
+                            if (i == 0) { if (!PartIdRegistry.NewIds.Contains(int.Parse(rdrMessageListq[i].ToString()))) { PartIdRegistry.NewIds.Add(int.Parse(rdrMessageListq[i].ToString())); } }
                             itemAdd.Add(rdrMessageListq[i]);
                         }
                         newParts.Add(itemAdd);
@@ -196,7 +196,7 @@ namespace GarbeTia
                         for (int i = 0; i < rdrMessageListq.FieldCount; i++)
                         {
                             if (i == 0) { if (lisItem.Contains(int.Parse(rdrMessageListq[i].ToString()))) { lisItem.Remove(int.Parse(rdrMessageListq[i].ToString())); } }
-                            if (i == 0) { if (!PartIdRegistry.IdList9.Contains(int.Parse(rdrMessageListq[i].ToString()))) { PartIdRegistry.IdList9.Add(int.Parse(rdrMessageListq[i].ToString())); } }
+                            if (i == 0) { if (!PartIdRegistry.DeletedIds.Contains(int.Parse(rdrMessageListq[i].ToString()))) { PartIdRegistry.DeletedIds.Add(int.Parse(rdrMessageListq[i].ToString())); } }
                             itemAdd.Add(rdrMessageListq[i]);
                         }
                         deletedParts.Add(itemAdd);
@@ -228,7 +228,7 @@ namespace GarbeTia
                                 itemAdd.Add(rdrMessageListq[ij]);
                                 // This adds to the same list as the changed parts, so these rows
                                 // appear alongside them in pendingRows.
-                                if (ij == 0) {  if (!PartIdRegistry.IdList15.Contains(int.Parse(rdrMessageListq[0].ToString())))  {   PartIdRegistry.IdList15.Add(int.Parse(rdrMessageListq[0].ToString()));   }   }
+                                if (ij == 0) {  if (!PartIdRegistry.ChangedIds.Contains(int.Parse(rdrMessageListq[0].ToString())))  {   PartIdRegistry.ChangedIds.Add(int.Parse(rdrMessageListq[0].ToString()));   }   }
                             }
                             pendingRows.Add(itemAdd);
                         }
@@ -240,14 +240,14 @@ namespace GarbeTia
 
                 #region get parts like fitting and so on
                 // Any ID present at the new date that is in none of the three lists is counted as
-                // an other part, such as a fitting, in IdList21.
+                // an other part, such as a fitting, in OtherIds.
                 rdrMessageListq = cmdStatus.ExecuteReader();
                 while (rdrMessageListq.Read())
                 {
                     int CheckValue = int.Parse(rdrMessageListq[0].ToString());
-                    if (!PartIdRegistry.IdList3.Contains(CheckValue) && !PartIdRegistry.IdList9.Contains(CheckValue) && !PartIdRegistry.IdList15.Contains(CheckValue))
+                    if (!PartIdRegistry.NewIds.Contains(CheckValue) && !PartIdRegistry.DeletedIds.Contains(CheckValue) && !PartIdRegistry.ChangedIds.Contains(CheckValue))
                     {
-                        PartIdRegistry.IdList21.Add(CheckValue);
+                        PartIdRegistry.OtherIds.Add(CheckValue);
                     }                    
                 }
                 Application.DoEvents();

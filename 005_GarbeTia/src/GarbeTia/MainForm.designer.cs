@@ -32,10 +32,10 @@ namespace GarbeTia
          deletedReinforcements = new ArrayList();
          try
          {
-            PartIdRegistry.IdList18 = new List<int>();
-            PartIdRegistry.IdList6 = new List<int>();
-            PartIdRegistry.IdList12 = new List<int>();
-            PartIdRegistry.IdList24 = new List<int>();
+            PartIdRegistry.ChangedRebarIds = new List<int>();
+            PartIdRegistry.NewRebarIds = new List<int>();
+            PartIdRegistry.DeletedRebarIds = new List<int>();
+            PartIdRegistry.OtherRebarIds = new List<int>();
             if (CheckCancellation(e))
             {
                return;
@@ -58,7 +58,7 @@ namespace GarbeTia
             }
             if (exportCheck.Checked)
             {
-               RevisionReporter.StampRebarProperties(model, PartIdRegistry.IdList18, PartIdRegistry.IdList6, PartIdRegistry.IdList12, PartIdRegistry.IdList24, aboutNameTextBox.Text);
+               RevisionReporter.StampRebarProperties(model, PartIdRegistry.ChangedRebarIds, PartIdRegistry.NewRebarIds, PartIdRegistry.DeletedRebarIds, PartIdRegistry.OtherRebarIds, aboutNameTextBox.Text);
             }
             if (CheckCancellation(e))
             {
@@ -162,14 +162,14 @@ namespace GarbeTia
          boltsIdParts = new List<int>();
          try
          {
-            PartIdRegistry.IdList15 = new List<int>();
-            PartIdRegistry.IdList3 = new List<int>();
-            PartIdRegistry.IdList9 = new List<int>();
-            PartIdRegistry.IdList21 = new List<int>();
-            PartIdRegistry.IdList13 = new List<int>();
-            PartIdRegistry.IdList1 = new List<int>();
-            PartIdRegistry.IdList7 = new List<int>();
-            PartIdRegistry.IdList19 = new List<int>();
+            PartIdRegistry.ChangedIds = new List<int>();
+            PartIdRegistry.NewIds = new List<int>();
+            PartIdRegistry.DeletedIds = new List<int>();
+            PartIdRegistry.OtherIds = new List<int>();
+            PartIdRegistry.ChangedAssemblyIds = new List<int>();
+            PartIdRegistry.NewAssemblyIds = new List<int>();
+            PartIdRegistry.DeletedAssemblyIds = new List<int>();
+            PartIdRegistry.OtherAssemblyIds = new List<int>();
             SetControlText(statusLabel2, csLocalization.GetText(StringTable.Decode(63263)));
             if (CheckCancellation(e))
             {
@@ -191,13 +191,13 @@ namespace GarbeTia
             {
                return;
             }
-            PartIdRegistry.IdList13.AddRange(PartIdRegistry.IdList15);
-            PartIdRegistry.IdList1.AddRange(PartIdRegistry.IdList3);
-            PartIdRegistry.IdList7.AddRange(PartIdRegistry.IdList9);
-            PartIdRegistry.IdList19.AddRange(PartIdRegistry.IdList21);
+            PartIdRegistry.ChangedAssemblyIds.AddRange(PartIdRegistry.ChangedIds);
+            PartIdRegistry.NewAssemblyIds.AddRange(PartIdRegistry.NewIds);
+            PartIdRegistry.DeletedAssemblyIds.AddRange(PartIdRegistry.DeletedIds);
+            PartIdRegistry.OtherAssemblyIds.AddRange(PartIdRegistry.OtherIds);
             if (exportCheck.Checked)
             {
-               RevisionReporter.StampAssemblyGroups(model, PartIdRegistry.IdList15, PartIdRegistry.IdList3, PartIdRegistry.IdList9, reinforcementTextBox.Text);
+               RevisionReporter.StampAssemblyGroups(model, PartIdRegistry.ChangedIds, PartIdRegistry.NewIds, PartIdRegistry.DeletedIds, reinforcementTextBox.Text);
                SetControlText(statusLabel2, csLocalization.GetText(StringTable.Decode(63290)));
             }
             if (CheckCancellation(e))
@@ -567,12 +567,12 @@ namespace GarbeTia
          switch (mode)
          {
             case 0:
-               RevisionReporter.StampPartProperties(model, PartIdRegistry.IdList15, PartIdRegistry.IdList3, PartIdRegistry.IdList9, PartIdRegistry.IdList21, reportTextBox.Text);
+               RevisionReporter.StampPartProperties(model, PartIdRegistry.ChangedIds, PartIdRegistry.NewIds, PartIdRegistry.DeletedIds, PartIdRegistry.OtherIds, reportTextBox.Text);
                break;
             case 1:
-               if (PartIdRegistry.IdList14 != null && PartIdRegistry.IdList2 != null && PartIdRegistry.IdList8 != null && PartIdRegistry.IdList20 != null)
+               if (PartIdRegistry.ChangedPartIds != null && PartIdRegistry.NewPartIds != null && PartIdRegistry.DeletedPartIds != null && PartIdRegistry.OtherPartIds != null)
                {
-                  RevisionReporter.StampPartProperties(model, PartIdRegistry.IdList14, PartIdRegistry.IdList2, PartIdRegistry.IdList8, PartIdRegistry.IdList20, reportTextBox.Text);
+                  RevisionReporter.StampPartProperties(model, PartIdRegistry.ChangedPartIds, PartIdRegistry.NewPartIds, PartIdRegistry.DeletedPartIds, PartIdRegistry.OtherPartIds, reportTextBox.Text);
                }
                else
                {
@@ -580,9 +580,9 @@ namespace GarbeTia
                }
                break;
             case 2:
-               if (PartIdRegistry.IdList13 != null && PartIdRegistry.IdList1 != null && PartIdRegistry.IdList7 != null && PartIdRegistry.IdList19 != null)
+               if (PartIdRegistry.ChangedAssemblyIds != null && PartIdRegistry.NewAssemblyIds != null && PartIdRegistry.DeletedAssemblyIds != null && PartIdRegistry.OtherAssemblyIds != null)
                {
-                  RevisionReporter.StampAllAssemblies(model, PartIdRegistry.IdList13, PartIdRegistry.IdList1, PartIdRegistry.IdList7, PartIdRegistry.IdList19, reinforcementTextBox.Text);
+                  RevisionReporter.StampAllAssemblies(model, PartIdRegistry.ChangedAssemblyIds, PartIdRegistry.NewAssemblyIds, PartIdRegistry.DeletedAssemblyIds, PartIdRegistry.OtherAssemblyIds, reinforcementTextBox.Text);
                }
                else
                {
@@ -590,9 +590,9 @@ namespace GarbeTia
                }
                break;
             case 3:
-               if (PartIdRegistry.IdList16 != null && PartIdRegistry.IdList4 != null && PartIdRegistry.IdList10 != null && PartIdRegistry.IdList22 != null)
+               if (PartIdRegistry.ChangedBoltIds != null && PartIdRegistry.NewBoltIds != null && PartIdRegistry.DeletedBoltIds != null && PartIdRegistry.OtherBoltIds != null)
                {
-                  RevisionReporter.StampBoltProperties(model, PartIdRegistry.IdList16, PartIdRegistry.IdList4, PartIdRegistry.IdList10, PartIdRegistry.IdList22, aboutNoteTextBox.Text);
+                  RevisionReporter.StampBoltProperties(model, PartIdRegistry.ChangedBoltIds, PartIdRegistry.NewBoltIds, PartIdRegistry.DeletedBoltIds, PartIdRegistry.OtherBoltIds, aboutNoteTextBox.Text);
                }
                else
                {
@@ -600,9 +600,9 @@ namespace GarbeTia
                }
                break;
             case 4:
-               if (PartIdRegistry.IdList17 != null && PartIdRegistry.IdList5 != null && PartIdRegistry.IdList11 != null && PartIdRegistry.IdList23 != null)
+               if (PartIdRegistry.ChangedWeldIds != null && PartIdRegistry.NewWeldIds != null && PartIdRegistry.DeletedWeldIds != null && PartIdRegistry.OtherWeldIds != null)
                {
-                  RevisionReporter.StampWeldProperties(model, PartIdRegistry.IdList17, PartIdRegistry.IdList5, PartIdRegistry.IdList11, PartIdRegistry.IdList23, aboutDateTextBox.Text);
+                  RevisionReporter.StampWeldProperties(model, PartIdRegistry.ChangedWeldIds, PartIdRegistry.NewWeldIds, PartIdRegistry.DeletedWeldIds, PartIdRegistry.OtherWeldIds, aboutDateTextBox.Text);
                }
                else
                {
@@ -610,9 +610,9 @@ namespace GarbeTia
                }
                break;
             case 5:
-               if (PartIdRegistry.IdList18 != null && PartIdRegistry.IdList6 != null && PartIdRegistry.IdList12 != null && PartIdRegistry.IdList24 != null)
+               if (PartIdRegistry.ChangedRebarIds != null && PartIdRegistry.NewRebarIds != null && PartIdRegistry.DeletedRebarIds != null && PartIdRegistry.OtherRebarIds != null)
                {
-                  RevisionReporter.StampRebarProperties(model, PartIdRegistry.IdList18, PartIdRegistry.IdList6, PartIdRegistry.IdList12, PartIdRegistry.IdList24, aboutNameTextBox.Text);
+                  RevisionReporter.StampRebarProperties(model, PartIdRegistry.ChangedRebarIds, PartIdRegistry.NewRebarIds, PartIdRegistry.DeletedRebarIds, PartIdRegistry.OtherRebarIds, aboutNameTextBox.Text);
                }
                else
                {
