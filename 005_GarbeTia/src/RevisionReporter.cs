@@ -649,67 +649,67 @@ internal class RevisionReporter
     /// <summary>
     /// Save status values on Bolts
     /// </summary>
-    public static void StampBoltProperties(Model theModel, List<int> addedAssemblyIdList, List<int> tempDeletedAssemblyIdList, List<int> removedKeysIdList, List<int> filteredObjectsIdList, string internalUDAName)
+    public static void StampBoltProperties(Model theModel, List<int> changedIds, List<int> newIds, List<int> deletedIds, List<int> otherIds, string internalUDAName)
     {
         // The four groups are stamped in order. An id that appears in more than one list ends up
         // with the value from the later call.
-        ManipulateBoltModelObjectsSequence(theModel, addedAssemblyIdList, internalUDAName, StringTable.Decode(68825));
-        ManipulateBoltModelObjectsSequence(theModel, tempDeletedAssemblyIdList, internalUDAName, StringTable.Decode(68833));
-        ManipulateBoltModelObjectsSequence(theModel, removedKeysIdList, internalUDAName, StringTable.Decode(60198));
-        ManipulateBoltModelObjectsSequence(theModel, filteredObjectsIdList, internalUDAName, StringTable.Decode(68845));
+        ManipulateBoltModelObjectsSequence(theModel, changedIds, internalUDAName, StringTable.Decode(68825));
+        ManipulateBoltModelObjectsSequence(theModel, newIds, internalUDAName, StringTable.Decode(68833));
+        ManipulateBoltModelObjectsSequence(theModel, deletedIds, internalUDAName, StringTable.Decode(60198));
+        ManipulateBoltModelObjectsSequence(theModel, otherIds, internalUDAName, StringTable.Decode(68845));
     }
 
     /// <summary>
     /// Save status values on all Assemblies
     /// </summary>
-    internal static void StampAllAssemblies(Model theModel, List<int> addedAssemblyIdList, List<int> tempDeletedAssemblyIdList, List<int> removedKeysIdList, List<int> filteredObjectsIdList, string internalUDAName)
+    internal static void StampAllAssemblies(Model theModel, List<int> changedIds, List<int> newIds, List<int> deletedIds, List<int> otherIds, string internalUDAName)
     {
-        // Same group order as the other stamp methods, with the filtered list stamped last.
-        StampAssemblyGroups(theModel, addedAssemblyIdList, tempDeletedAssemblyIdList, removedKeysIdList, internalUDAName);
-        ManipulateAssemblyModelObjectsSequence(theModel, filteredObjectsIdList, internalUDAName, StringTable.Decode(68845));
+        // Same group order as the other stamp methods, with the other ids stamped last.
+        StampAssemblyGroups(theModel, changedIds, newIds, deletedIds, internalUDAName);
+        ManipulateAssemblyModelObjectsSequence(theModel, otherIds, internalUDAName, StringTable.Decode(68845));
     }
 
     /// <summary>
-    /// Save status values on added, temporarily deleted and removed Assemblies
+    /// Save status values on changed, new and deleted Assemblies
     /// </summary>
-    internal static void StampAssemblyGroups(Model theModel, List<int> addedAssemblyIdList, List<int> tempDeletedAssemblyIdList, List<int> removedKeysIdList, string internalUDAName)
+    internal static void StampAssemblyGroups(Model theModel, List<int> changedIds, List<int> newIds, List<int> deletedIds, string internalUDAName)
     {
-        ManipulateAssemblyModelObjectsSequence(theModel, addedAssemblyIdList, internalUDAName, StringTable.Decode(68825));
-        ManipulateAssemblyModelObjectsSequence(theModel, tempDeletedAssemblyIdList, internalUDAName, StringTable.Decode(68833));
-        ManipulateAssemblyModelObjectsSequence(theModel, removedKeysIdList, internalUDAName, StringTable.Decode(60198));
+        ManipulateAssemblyModelObjectsSequence(theModel, changedIds, internalUDAName, StringTable.Decode(68825));
+        ManipulateAssemblyModelObjectsSequence(theModel, newIds, internalUDAName, StringTable.Decode(68833));
+        ManipulateAssemblyModelObjectsSequence(theModel, deletedIds, internalUDAName, StringTable.Decode(60198));
     }
 
     /// <summary>
     /// Save status values on Parts
     /// </summary>
-    public static void StampPartProperties(Model theModel, List<int> addedAssemblyIdList, List<int> tempDeletedAssemblyIdList, List<int> removedKeysIdList, List<int> filteredObjectsIdList, string internalUDAName)
+    public static void StampPartProperties(Model theModel, List<int> changedIds, List<int> newIds, List<int> deletedIds, List<int> otherIds, string internalUDAName)
     {
-        ManipulateContourPlateModelObjectsSequence(theModel, addedAssemblyIdList, internalUDAName, StringTable.Decode(68825));
-        ManipulateContourPlateModelObjectsSequence(theModel, tempDeletedAssemblyIdList, internalUDAName, StringTable.Decode(68833));
-        ManipulateContourPlateModelObjectsSequence(theModel, removedKeysIdList, internalUDAName, StringTable.Decode(60198));
-        ManipulateContourPlateModelObjectsSequence(theModel, filteredObjectsIdList, internalUDAName, StringTable.Decode(68845));
+        ManipulateContourPlateModelObjectsSequence(theModel, changedIds, internalUDAName, StringTable.Decode(68825));
+        ManipulateContourPlateModelObjectsSequence(theModel, newIds, internalUDAName, StringTable.Decode(68833));
+        ManipulateContourPlateModelObjectsSequence(theModel, deletedIds, internalUDAName, StringTable.Decode(60198));
+        ManipulateContourPlateModelObjectsSequence(theModel, otherIds, internalUDAName, StringTable.Decode(68845));
     }
 
     /// <summary>
     /// Save status values on Welds
     /// </summary>
-    public static void StampWeldProperties(Model theModel, List<int> addedAssemblyIdList, List<int> tempDeletedAssemblyIdList, List<int> removedKeysIdList, List<int> filteredObjectsIdList, string internalUDAName)
+    public static void StampWeldProperties(Model theModel, List<int> changedIds, List<int> newIds, List<int> deletedIds, List<int> otherIds, string internalUDAName)
     {
-        ManipulateWeldModelObjectsSequence(theModel, addedAssemblyIdList, internalUDAName, StringTable.Decode(68825));
-        ManipulateWeldModelObjectsSequence(theModel, tempDeletedAssemblyIdList, internalUDAName, StringTable.Decode(68833));
-        ManipulateWeldModelObjectsSequence(theModel, removedKeysIdList, internalUDAName, StringTable.Decode(60198));
-        ManipulateWeldModelObjectsSequence(theModel, filteredObjectsIdList, internalUDAName, StringTable.Decode(68845));
+        ManipulateWeldModelObjectsSequence(theModel, changedIds, internalUDAName, StringTable.Decode(68825));
+        ManipulateWeldModelObjectsSequence(theModel, newIds, internalUDAName, StringTable.Decode(68833));
+        ManipulateWeldModelObjectsSequence(theModel, deletedIds, internalUDAName, StringTable.Decode(60198));
+        ManipulateWeldModelObjectsSequence(theModel, otherIds, internalUDAName, StringTable.Decode(68845));
     }
 
     /// <summary>
     /// Save status values on Rebars
     /// </summary>
-    public static void StampRebarProperties(Model theModel, List<int> addedAssemblyIdList, List<int> tempDeletedAssemblyIdList, List<int> removedKeysIdList, List<int> filteredObjectsIdList, string internalUDAName)
+    public static void StampRebarProperties(Model theModel, List<int> changedIds, List<int> newIds, List<int> deletedIds, List<int> otherIds, string internalUDAName)
     {
-        ManipulateRebarsModelObjectsSequence(theModel, addedAssemblyIdList, internalUDAName, StringTable.Decode(68825));
-        ManipulateRebarsModelObjectsSequence(theModel, tempDeletedAssemblyIdList, internalUDAName, StringTable.Decode(68833));
-        ManipulateRebarsModelObjectsSequence(theModel, removedKeysIdList, internalUDAName, StringTable.Decode(60198));
-        ManipulateRebarsModelObjectsSequence(theModel, filteredObjectsIdList, internalUDAName, StringTable.Decode(68845));
+        ManipulateRebarsModelObjectsSequence(theModel, changedIds, internalUDAName, StringTable.Decode(68825));
+        ManipulateRebarsModelObjectsSequence(theModel, newIds, internalUDAName, StringTable.Decode(68833));
+        ManipulateRebarsModelObjectsSequence(theModel, deletedIds, internalUDAName, StringTable.Decode(60198));
+        ManipulateRebarsModelObjectsSequence(theModel, otherIds, internalUDAName, StringTable.Decode(68845));
     }
 
     /// <summary>
