@@ -176,18 +176,18 @@ namespace GarbeTia
       string revisionsFileName = StringTable.Decode( 20007 );
       // The option value is split on dots, and the second piece names the output subfolder; a
       // value without a dot is used whole as the subfolder.
-      string[] sv = opStr.Split('.');
-      if ( sv.Length < 2 ) sv = new string[] { string.Empty, opStr };
+      string[] optionParts = opStr.Split('.');
+      if ( optionParts.Length < 2 ) optionParts = new string[] { string.Empty, opStr };
       try
       {
         // Directory creation failures are swallowed, so a missing folder only shows up when the
         // FileStream below is opened.
-        System.IO.Directory.CreateDirectory(newModelPathAndOutputFilename + sv[1]);
+        System.IO.Directory.CreateDirectory(newModelPathAndOutputFilename + optionParts[1]);
       }
       catch
       {
       }
-      newModelPathAndOutputFilename = newModelPathAndOutputFilename + sv[1] + "\\" + revisionsFileName;
+      newModelPathAndOutputFilename = newModelPathAndOutputFilename + optionParts[1] + "\\" + revisionsFileName;
 
       // New filestream created and opened.
       StreamWriter sw = new StreamWriter(

@@ -50,7 +50,7 @@ namespace GarbeTia
         /// shown in a message box rather than thrown, so one bad part does not stop the loop that
         /// calls this.
         /// </summary>
-        private void WritePartRecord(TSPart part, int sessionId, double doMs, double wiMs, double hgMs, int quN, double solidValueX, double solidValueY, double solidValueZ, int solidCount, double centroidX, double centroidY, double centroidZ, double ofStrtX, double ofStrtY, double ofStrtZ, double ofEndX, double ofEndY, double ofEndZ, double ofUCoX, double ofUCoY, double ofUCoZ, double ofVCoX, double ofVCoY, double ofVCoZ)
+        private void WritePartRecord(TSPart part, int sessionId, double sumX, double sumY, double sumZ, int pointCount, double solidValueX, double solidValueY, double solidValueZ, int solidCount, double centroidX, double centroidY, double centroidZ, double startX, double startY, double startZ, double endX, double endY, double endZ, double minX, double minY, double minZ, double maxX, double maxY, double maxZ)
         {
             new RevisionReportParser(this);
             string extraColumns = string.Empty;
@@ -105,10 +105,10 @@ namespace GarbeTia
                     EscapeSqlText(part.Finish),
                     EscapeSqlText(part.Class),
                     sessionId,
-                    FormatSqlNumber(doMs),
-                    FormatSqlNumber(wiMs),
-                    FormatSqlNumber(hgMs),
-                    quN,
+                    FormatSqlNumber(sumX),
+                    FormatSqlNumber(sumY),
+                    FormatSqlNumber(sumZ),
+                    pointCount,
                     FormatSqlNumber(solidValueX),
                     FormatSqlNumber(solidValueY),
                     FormatSqlNumber(solidValueZ),
@@ -117,18 +117,18 @@ namespace GarbeTia
                     FormatSqlNumber(centroidY),
                     FormatSqlNumber(centroidZ),
                     assemblyId,
-                    FormatSqlNumber(ofStrtX),
-                    FormatSqlNumber(ofStrtY),
-                    FormatSqlNumber(ofStrtZ),
-                    FormatSqlNumber(ofEndX),
-                    FormatSqlNumber(ofEndY),
-                    FormatSqlNumber(ofEndZ),
-                    FormatSqlNumber(ofUCoX),
-                    FormatSqlNumber(ofUCoY),
-                    FormatSqlNumber(ofUCoZ),
-                    FormatSqlNumber(ofVCoX),
-                    FormatSqlNumber(ofVCoY),
-                    FormatSqlNumber(ofVCoZ),
+                    FormatSqlNumber(startX),
+                    FormatSqlNumber(startY),
+                    FormatSqlNumber(startZ),
+                    FormatSqlNumber(endX),
+                    FormatSqlNumber(endY),
+                    FormatSqlNumber(endZ),
+                    FormatSqlNumber(minX),
+                    FormatSqlNumber(minY),
+                    FormatSqlNumber(minZ),
+                    FormatSqlNumber(maxX),
+                    FormatSqlNumber(maxY),
+                    FormatSqlNumber(maxZ),
                     extraValues
                 });
                 ExecuteSql(sql);
@@ -581,9 +581,9 @@ namespace GarbeTia
                     return 0;
                 }
 
-                double doMs = 0.0;
-                double wiMs = 0.0;
-                double hgMs = 0.0;
+                double sumX = 0.0;
+                double sumY = 0.0;
+                double sumZ = 0.0;
                 double solidValueX = 0.0;
                 double solidValueY = 0.0;
                 double solidValueZ = 0.0;
@@ -591,18 +591,18 @@ namespace GarbeTia
                 double centroidY = 0.0;
                 double centroidZ = 0.0;
                 int solidCount = 0;
-                double ofStrtX = 0.0;
-                double ofStrtY = 0.0;
-                double ofStrtZ = 0.0;
-                double ofEndX = 0.0;
-                double ofEndY = 0.0;
-                double ofEndZ = 0.0;
-                double ofUCoX = 0.0;
-                double ofUCoY = 0.0;
-                double ofUCoZ = 0.0;
-                double ofVCoX = 0.0;
-                double ofVCoY = 0.0;
-                double ofVCoZ = 0.0;
+                double startX = 0.0;
+                double startY = 0.0;
+                double startZ = 0.0;
+                double endX = 0.0;
+                double endY = 0.0;
+                double endZ = 0.0;
+                double minX = 0.0;
+                double minY = 0.0;
+                double minZ = 0.0;
+                double maxX = 0.0;
+                double maxY = 0.0;
+                double maxZ = 0.0;
 
                 // Beams come first, so here the loop index is already the overall progress index.
                 if (index % progressStep == 0)
@@ -613,7 +613,7 @@ namespace GarbeTia
                 SetControlText(progressLabel, index.ToString() + StringTable.Decode(4879) + total.ToString());
 
                 TSM.Beam beam = beams[index];
-                int quN = 0;
+                int pointCount = 0;
                 TSG.Point centroid = new TSG.Point();
                 // The solid's values and centroid are read before the beam geometry, and both feed
                 // the same row.
@@ -621,8 +621,8 @@ namespace GarbeTia
                 centroidX = centroid.X;
                 centroidY = centroid.Y;
                 centroidZ = centroid.Z;
-                CollectBeamGeometry(beam, ref doMs, ref wiMs, ref hgMs, ref quN, ref ofStrtX, ref ofStrtY, ref ofStrtZ, ref ofEndX, ref ofEndY, ref ofEndZ, ref ofUCoX, ref ofUCoY, ref ofUCoZ, ref ofVCoX, ref ofVCoY, ref ofVCoZ);
-                WritePartRecord(beam, sessionId, doMs, wiMs, hgMs, quN, solidValueX, solidValueY, solidValueZ, solidCount, centroidX, centroidY, centroidZ, ofStrtX, ofStrtY, ofStrtZ, ofEndX, ofEndY, ofEndZ, ofUCoX, ofUCoY, ofUCoZ, ofVCoX, ofVCoY, ofVCoZ);
+                CollectBeamGeometry(beam, ref sumX, ref sumY, ref sumZ, ref pointCount, ref startX, ref startY, ref startZ, ref endX, ref endY, ref endZ, ref minX, ref minY, ref minZ, ref maxX, ref maxY, ref maxZ);
+                WritePartRecord(beam, sessionId, sumX, sumY, sumZ, pointCount, solidValueX, solidValueY, solidValueZ, solidCount, centroidX, centroidY, centroidZ, startX, startY, startZ, endX, endY, endZ, minX, minY, minZ, maxX, maxY, maxZ);
             }
 
             return 1;
@@ -759,28 +759,28 @@ namespace GarbeTia
                     return 0;
                 }
 
-                double doMs = 0.0;
-                double wiMs = 0.0;
-                double hgMs = 0.0;
+                double sumX = 0.0;
+                double sumY = 0.0;
+                double sumZ = 0.0;
                 double solidValueX = 0.0;
                 double solidValueY = 0.0;
                 double solidValueZ = 0.0;
                 double centroidX = 0.0;
                 double centroidY = 0.0;
                 double centroidZ = 0.0;
-                double ofStrtX = 0.0;
-                double ofStrtY = 0.0;
-                double ofStrtZ = 0.0;
-                double ofEndX = 0.0;
-                double ofEndY = 0.0;
-                double ofEndZ = 0.0;
-                double ofUCoX = 0.0;
-                double ofUCoY = 0.0;
-                double ofUCoZ = 0.0;
-                double ofVCoX = 0.0;
-                double ofVCoY = 0.0;
-                double ofVCoZ = 0.0;
-                int quN = 0;
+                double startX = 0.0;
+                double startY = 0.0;
+                double startZ = 0.0;
+                double endX = 0.0;
+                double endY = 0.0;
+                double endZ = 0.0;
+                double minX = 0.0;
+                double minY = 0.0;
+                double minZ = 0.0;
+                double maxX = 0.0;
+                double maxY = 0.0;
+                double maxZ = 0.0;
+                int pointCount = 0;
                 int solidCount = 0;
 
                 if ((index + offset) % progressStep == 0)
@@ -796,8 +796,8 @@ namespace GarbeTia
                 centroidX = centroid.X;
                 centroidY = centroid.Y;
                 centroidZ = centroid.Z;
-                CollectContourPlateGeometry(contourPlate, ref doMs, ref wiMs, ref hgMs, ref quN, ref ofStrtX, ref ofStrtY, ref ofStrtZ, ref ofEndX, ref ofEndY, ref ofEndZ, ref ofUCoX, ref ofUCoY, ref ofUCoZ, ref ofVCoX, ref ofVCoY, ref ofVCoZ);
-                WritePartRecord(contourPlate, sessionId, doMs, wiMs, hgMs, quN, solidValueX, solidValueY, solidValueZ, solidCount, centroidX, centroidY, centroidZ, ofStrtX, ofStrtY, ofStrtZ, ofEndX, ofEndY, ofEndZ, ofUCoX, ofUCoY, ofUCoZ, ofVCoX, ofVCoY, ofVCoZ);
+                CollectContourPlateGeometry(contourPlate, ref sumX, ref sumY, ref sumZ, ref pointCount, ref startX, ref startY, ref startZ, ref endX, ref endY, ref endZ, ref minX, ref minY, ref minZ, ref maxX, ref maxY, ref maxZ);
+                WritePartRecord(contourPlate, sessionId, sumX, sumY, sumZ, pointCount, solidValueX, solidValueY, solidValueZ, solidCount, centroidX, centroidY, centroidZ, startX, startY, startZ, endX, endY, endZ, minX, minY, minZ, maxX, maxY, maxZ);
             }
 
             return 1;
@@ -824,28 +824,28 @@ namespace GarbeTia
                     return 0;
                 }
 
-                double doMs = 0.0;
-                double wiMs = 0.0;
-                double hgMs = 0.0;
+                double sumX = 0.0;
+                double sumY = 0.0;
+                double sumZ = 0.0;
                 double solidValueX = 0.0;
                 double solidValueY = 0.0;
                 double solidValueZ = 0.0;
                 double centroidX = 0.0;
                 double centroidY = 0.0;
                 double centroidZ = 0.0;
-                double ofStrtX = 0.0;
-                double ofStrtY = 0.0;
-                double ofStrtZ = 0.0;
-                double ofEndX = 0.0;
-                double ofEndY = 0.0;
-                double ofEndZ = 0.0;
-                double ofUCoX = 0.0;
-                double ofUCoY = 0.0;
-                double ofUCoZ = 0.0;
-                double ofVCoX = 0.0;
-                double ofVCoY = 0.0;
-                double ofVCoZ = 0.0;
-                int quN = 0;
+                double startX = 0.0;
+                double startY = 0.0;
+                double startZ = 0.0;
+                double endX = 0.0;
+                double endY = 0.0;
+                double endZ = 0.0;
+                double minX = 0.0;
+                double minY = 0.0;
+                double minZ = 0.0;
+                double maxX = 0.0;
+                double maxY = 0.0;
+                double maxZ = 0.0;
+                int pointCount = 0;
                 int solidCount = 0;
 
                 if ((index + offset) % progressStep == 0)
@@ -861,8 +861,8 @@ namespace GarbeTia
                 centroidX = centroid.X;
                 centroidY = centroid.Y;
                 centroidZ = centroid.Z;
-                CollectPolyBeamGeometry(polyBeam, ref doMs, ref wiMs, ref hgMs, ref quN, ref ofStrtX, ref ofStrtY, ref ofStrtZ, ref ofEndX, ref ofEndY, ref ofEndZ, ref ofUCoX, ref ofUCoY, ref ofUCoZ, ref ofVCoX, ref ofVCoY, ref ofVCoZ);
-                WritePartRecord(polyBeam, sessionId, doMs, wiMs, hgMs, quN, solidValueX, solidValueY, solidValueZ, solidCount, centroidX, centroidY, centroidZ, ofStrtX, ofStrtY, ofStrtZ, ofEndX, ofEndY, ofEndZ, ofUCoX, ofUCoY, ofUCoZ, ofVCoX, ofVCoY, ofVCoZ);
+                CollectPolyBeamGeometry(polyBeam, ref sumX, ref sumY, ref sumZ, ref pointCount, ref startX, ref startY, ref startZ, ref endX, ref endY, ref endZ, ref minX, ref minY, ref minZ, ref maxX, ref maxY, ref maxZ);
+                WritePartRecord(polyBeam, sessionId, sumX, sumY, sumZ, pointCount, solidValueX, solidValueY, solidValueZ, solidCount, centroidX, centroidY, centroidZ, startX, startY, startZ, endX, endY, endZ, minX, minY, minZ, maxX, maxY, maxZ);
             }
 
             return 1;

@@ -412,7 +412,7 @@ namespace GarbeTia
             param.Value = mark;
             int num2 = data.SubNames.FindIndex(param.Matches);
             int num = data.FooterNames.FindIndex(param.MatchesAlternate);
-            ArrayList idw = this.newParts[num] as ArrayList;
+            ArrayList partValues = this.newParts[num] as ArrayList;
             string text = string.Empty;
             string text2 = string.Empty;
             List<int> list = data.SubGroups[num2];
@@ -438,7 +438,7 @@ namespace GarbeTia
                             }
                         }
                         text = this.csLocalization.GetText(StringTable.Decode(19354)) + StringTable.Decode(19374);
-                        text = text + idw[0].ToString() + StringTable.Decode(7748);
+                        text = text + partValues[0].ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18925))
@@ -453,7 +453,7 @@ namespace GarbeTia
                     if (header.partNumber)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + idw[1].ToString() + StringTable.Decode(7748);
+                        text = text + partValues[1].ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18928))
@@ -461,7 +461,7 @@ namespace GarbeTia
                     if (header.assemblyNumber)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + idw[2].ToString() + StringTable.Decode(7748);
+                        text = text + partValues[2].ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18816))
@@ -469,7 +469,7 @@ namespace GarbeTia
                     if (header.phase)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + idw[3].ToString() + StringTable.Decode(7748);
+                        text = text + partValues[3].ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18830))
@@ -477,7 +477,7 @@ namespace GarbeTia
                     if (header.profile)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + idw[4].ToString() + StringTable.Decode(7748);
+                        text = text + partValues[4].ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18838))
@@ -485,7 +485,7 @@ namespace GarbeTia
                     if (header.material)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + idw[5].ToString() + StringTable.Decode(7748);
+                        text = text + partValues[5].ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18847))
@@ -493,7 +493,7 @@ namespace GarbeTia
                     if (header.length)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + parser.FormatRoundedValue(header.lengthUnit, idw[6].ToString(), header.lengthDec).ToString() + StringTable.Decode(7748);
+                        text = text + parser.FormatRoundedValue(header.lengthUnit, partValues[6].ToString(), header.lengthDec).ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18854))
@@ -501,7 +501,7 @@ namespace GarbeTia
                     if (header.weight)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + parser.FormatRoundedValue(header.weightUnit, idw[7].ToString(), header.weightDec).ToString() + StringTable.Decode(7748);
+                        text = text + parser.FormatRoundedValue(header.weightUnit, partValues[7].ToString(), header.weightDec).ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18861))
@@ -509,7 +509,7 @@ namespace GarbeTia
                     if (header.volume)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + parser.FormatRoundedValue(header.volumeUnit, idw[8].ToString(), header.volumeDec).ToString() + StringTable.Decode(7748);
+                        text = text + parser.FormatRoundedValue(header.volumeUnit, partValues[8].ToString(), header.volumeDec).ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18868))
@@ -517,7 +517,7 @@ namespace GarbeTia
                     if (header.area)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + parser.FormatRoundedValue(header.areaUnit, idw[9].ToString(), header.areaDec).ToString() + StringTable.Decode(7748);
+                        text = text + parser.FormatRoundedValue(header.areaUnit, partValues[9].ToString(), header.areaDec).ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18865))
@@ -525,7 +525,7 @@ namespace GarbeTia
                     if (header.name)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + idw[10].ToString() + StringTable.Decode(7748);
+                        text = text + partValues[10].ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(18878))
@@ -533,7 +533,7 @@ namespace GarbeTia
                     if (header.finish)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + idw[11].ToString() + StringTable.Decode(7748);
+                        text = text + partValues[11].ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(19013))
@@ -541,7 +541,7 @@ namespace GarbeTia
                     if (header.classNumber)
                     {
                         text2 += StringTable.Decode(5256);
-                        text = text + idw[12].ToString() + StringTable.Decode(7748);
+                        text = text + partValues[12].ToString() + StringTable.Decode(7748);
                     }
                 }
                 else if (text3 == StringTable.Decode(40053))
@@ -582,7 +582,7 @@ namespace GarbeTia
                 else if (header.uda && columns[i].ToUpper().StartsWith(StringTable.Decode(19091)) || header.template && columns[i].StartsWith(StringTable.Decode(19104)))
                 {
                     text2 += StringTable.Decode(5256);
-                    text = text + idw[idw.Count - udaOffset].ToString() + StringTable.Decode(7748);
+                    text = text + partValues[partValues.Count - udaOffset].ToString() + StringTable.Decode(7748);
                     udaOffset--;
                 }
             }

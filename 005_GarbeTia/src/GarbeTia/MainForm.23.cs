@@ -80,23 +80,23 @@ namespace GarbeTia
             // same order as the entries of rightListBox.
             int revisionIndex = GetListBoxSelectedIndex(rightListBox);
 
-            for (int ddd = 0; ddd < revinfo.SubNames.Count; ddd++)
+            for (int itemIndex = 0; itemIndex < revinfo.SubNames.Count; itemIndex++)
             {
                 var comparer = new MarkMatcher();
 
                 // The "Revision:" heading is written once, above the first item, and only when
                 // RowNames is not empty.
-                if (ddd == 0 && revinfo.RowNames.Count > 0)
+                if (itemIndex == 0 && revinfo.RowNames.Count > 0)
                 {
                     excel.WriteCell(csLocalization.GetText("Revision:"), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript, ExcelSheetWriter.CellStyle.Bold });
                     excel.NextRow();
                 }
 
-                // ddda counts down from main as custom attributes are met, so newParts1.Count -
-                // ddda steps through the last main entries in order. Example: Count 20 and main 3
+                // customSlotsLeft counts down from main as custom attributes are met, so newParts1.Count -
+                // customSlotsLeft steps through the last main entries in order. Example: Count 20 and main 3
                 // give positions 17, 18 and 19.
-                int ddda = main;
-                comparer.Value = revinfo.SubNames[ddd];
+                int customSlotsLeft = main;
+                comparer.Value = revinfo.SubNames[itemIndex];
                 // The item must be present in FooterNames. A result of -1 would be used directly
                 // as an index into newParts.
                 var indexNew = revinfo.FooterNames.FindIndex(comparer.Matches);     //Using Generic List FindIndex () Method
@@ -108,7 +108,7 @@ namespace GarbeTia
                 string newItem = string.Empty;
                 // Sort works on the list stored in revinfo.SubGroups, so the caller's list is left
                 // sorted.
-                var idsString = revinfo.SubGroups[ddd];
+                var idsString = revinfo.SubGroups[itemIndex];
                 idsString.Sort();
                 var idCount = 0;
 
@@ -133,11 +133,11 @@ namespace GarbeTia
 
                 // An item found in HeaderNames was also deleted. It is recorded in excludedMarks,
                 // and its deleted parts and sorted IDs are collected for the third row.
-                if (revinfo.HeaderNames.Contains(revinfo.SubNames[ddd]))
+                if (revinfo.HeaderNames.Contains(revinfo.SubNames[itemIndex]))
                 {
                     var indexD = revinfo.HeaderNames.FindIndex(comparer.MatchesAlternate);
                     itemNew = true;
-                    excludedMarks.Add(revinfo.SubNames[ddd]);
+                    excludedMarks.Add(revinfo.SubNames[itemIndex]);
                     delParts = deletedParts[indexD] as ArrayList;
                     delItem = string.Empty;
                     // As with SubGroups, this sorts the list held in revinfo.MainGroups in place.
@@ -163,7 +163,7 @@ namespace GarbeTia
                 SQLiteCommand sqlcmd = new SQLiteCommand();
                 sqlcmd.Connection = dbConnection;
                 sqlcmd.CommandText = "SELECT ModelObjectsIDs FROM revisions WHERE Item = @item AND Revision = @revision" + StringTable.Decode(39976);
-                sqlcmd.Parameters.AddWithValue("@item", revinfo.SubNames[ddd]);
+                sqlcmd.Parameters.AddWithValue("@item", revinfo.SubNames[itemIndex]);
                 sqlcmd.Parameters.AddWithValue("@revision", ids[revisionIndex]);
 
                 // Each returned row adds one entry, so idsChanged.Count is the number of matching
@@ -359,10 +359,10 @@ namespace GarbeTia
                                     // Each UDA_ or template_ attribute uses up one trailing slot,
                                     // so their order in atts must match the order of the trailing
                                     // values in newParts1.
-                                    var pos = newParts1.Count - ddda;
+                                    var pos = newParts1.Count - customSlotsLeft;
                                     excel.WriteCell(newParts1[pos].ToString(), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript, ExcelSheetWriter.CellStyle.Centered });
                                     change = change + newParts1[pos].ToString() + "; ";
-                                    ddda = ddda - 1;
+                                    customSlotsLeft = customSlotsLeft - 1;
                                 }
                             }
 
@@ -370,10 +370,10 @@ namespace GarbeTia
                             {
                                 if (att.StartsWith("template_"))
                                 {
-                                    var pos = newParts1.Count - ddda;
+                                    var pos = newParts1.Count - customSlotsLeft;
                                     excel.WriteCell(newParts1[pos].ToString(), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript, ExcelSheetWriter.CellStyle.Centered });
                                     change = change + newParts1[pos].ToString() + "; ";
-                                    ddda = ddda - 1;
+                                    customSlotsLeft = customSlotsLeft - 1;
                                 }
                             }
                             break;
@@ -381,9 +381,9 @@ namespace GarbeTia
                     }
                 }
 
-                // ddda is reset so that the second row reads the same trailing slots as the first
+                // customSlotsLeft is reset so that the second row reads the same trailing slots as the first
                 // row.
-                ddda = main;
+                customSlotsLeft = main;
                 excel.NextRow();
 
                 // Second row: the item's own sorted IDs and their count. The other columns are
@@ -549,17 +549,17 @@ namespace GarbeTia
                             }
                             break;
 
-                        // UDA_ and template_ attributes are stepped through here, so ddda decreases
+                        // UDA_ and template_ attributes are stepped through here, so customSlotsLeft decreases
                         // only for those.
                         default:
                             if (ph.uda)
                             {
                                 if (att.ToUpper().StartsWith("UDA_"))
                                 {
-                                    var pos = newParts1.Count - ddda;
+                                    var pos = newParts1.Count - customSlotsLeft;
                                     excel.NextColumn();
                                     change = change + newParts1[pos].ToString() + "; ";
-                                    ddda = ddda - 1;
+                                    customSlotsLeft = customSlotsLeft - 1;
                                 }
                             }
 
@@ -567,10 +567,10 @@ namespace GarbeTia
                             {
                                 if (att.StartsWith("template_"))
                                 {
-                                    var pos = newParts1.Count - ddda;
+                                    var pos = newParts1.Count - customSlotsLeft;
                                     excel.NextColumn();
                                     change = change + newParts1[pos].ToString() + "; ";
-                                    ddda = ddda - 1;
+                                    customSlotsLeft = customSlotsLeft - 1;
                                 }
                             }
                             break;
@@ -584,9 +584,9 @@ namespace GarbeTia
 
                 if (itemNew)
                 {
-                    // ddda is reset again, so the deleted row reads the same trailing positions as
+                    // customSlotsLeft is reset again, so the deleted row reads the same trailing positions as
                     // the rows above.
-                    ddda = main;
+                    customSlotsLeft = main;
 
                     for (int k = 0; k < atts.Count; k++)
                     {
@@ -755,10 +755,10 @@ namespace GarbeTia
                                         // The position is worked out from the length of newParts1
                                         // but is used to index delParts, so delParts is expected
                                         // to have the same length.
-                                        var pos = newParts1.Count - ddda;
+                                        var pos = newParts1.Count - customSlotsLeft;
                                         excel.NextColumn();
                                         change = change + delParts[pos].ToString() + "; ";
-                                        ddda = ddda - 1;
+                                        customSlotsLeft = customSlotsLeft - 1;
                                     }
                                 }
 
@@ -766,10 +766,10 @@ namespace GarbeTia
                                 {
                                     if (att.StartsWith("template_"))
                                     {
-                                        var pos = newParts1.Count - ddda;
+                                        var pos = newParts1.Count - customSlotsLeft;
                                         excel.NextColumn();
                                         change = change + delParts[pos].ToString() + "; ";
-                                        ddda = ddda - 1;
+                                        customSlotsLeft = customSlotsLeft - 1;
                                     }
                                 }
                                 break;

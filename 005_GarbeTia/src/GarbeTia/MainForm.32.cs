@@ -24,32 +24,32 @@ namespace GarbeTia
         /// <summary>
         /// Writes one localized heading line per selected bolt attribute, in the order of
         /// attributeNames2, and returns the position of the ID value in the value list. The return
-        /// is co + i, where co is the index of "ID" in attributeNames2 and i corrects for names
-        /// that take fewer or more value slots than one. For example, with names
-        /// ["StandardBolt.Bolt Distance", "ID"] and both headers on, i becomes 1 and co becomes 1,
-        /// so 2 is returned. If the ID header is off, co stays -1 and the result is -1 plus any
-        /// corrections.
+        /// is idNameIndex + i, where idNameIndex is the index of "ID" in attributeNames2 and i
+        /// corrects for names that take fewer or more value slots than one. For example, with names
+        /// ["StandardBolt.Bolt Distance", "ID"] and both headers on, i becomes 1 and idNameIndex
+        /// becomes 1, so 2 is returned. If the ID header is off, idNameIndex stays -1 and the result
+        /// is -1 plus any corrections.
         /// </summary>
         private int BuildSummary(ref string data)
         {
             // -1 marks that no ID heading has been written yet. The distance and move-bolt
             // corrections test this, so only columns before the ID shift its index.
-            int co = -1;
-            int hc = 0;
+            int idNameIndex = -1;
+            int nameIndex = 0;
             int i = 0;
             // The heading order must match the value order that AppendReportLines walks, or
             // headings and values will not line up.
-            while (hc < attributeNames2.Count)
+            while (nameIndex < attributeNames2.Count)
             {
-                string str = attributeNames2[hc];
+                string str = attributeNames2[nameIndex];
                 switch (str)
                 {
                     case "ID":
                         {
                             if (boltHeader.id)
                             {
-                                co = hc;
-                                // co records the ID's position among the names, not among the
+                                idNameIndex = nameIndex;
+                                // idNameIndex records the ID's position among the names, not among the
                                 // values. The corrections in i turn it into a value index.
                                 data = data + csLocalization.GetText("Bolt_ID") + "\n";
                             }
@@ -63,7 +63,7 @@ namespace GarbeTia
                                 // The origin entry gets a blank heading line but has no value
                                 // slot, so the index is reduced by one. Like the distance and
                                 // move-bolt cases, this applies only before the ID.
-                                if (co < 0)
+                                if (idNameIndex < 0)
                                 {
                                     i--;
                                 }
@@ -254,7 +254,7 @@ namespace GarbeTia
                                 // A bolt distance takes two value slots, so one extra is counted.
                                 // This is counted only while the ID has not been reached, because
                                 // later columns do not move the ID's index.
-                                if (co < 0)
+                                if (idNameIndex < 0)
                                 {
                                     i++;
                                 }
@@ -266,7 +266,7 @@ namespace GarbeTia
                             if (boltHeader.movedBolts)
                             {
                                 data = data + csLocalization.GetText("Bolt_Moved_Bolts") + "\n";
-                                if (co < 0)
+                                if (idNameIndex < 0)
                                 {
                                     // Moving bolts takes three value slots, so two extra are
                                     // counted, again only before the ID.
@@ -320,24 +320,24 @@ namespace GarbeTia
                             // The prefix test ignores case, so "ts" also matches. Substring(4)
                             // drops the first four characters and keeps the rest as the label
                             // suffix. A name shorter than four characters would throw here.
-                            if (boltHeader.uda && attributeNames2[hc].ToUpper().StartsWith("TS"))
+                            if (boltHeader.uda && attributeNames2[nameIndex].ToUpper().StartsWith("TS"))
                             {
-                                string digits = attributeNames2[hc].Substring(4, attributeNames2[hc].Length - 4);
+                                string digits = attributeNames2[nameIndex].Substring(4, attributeNames2[nameIndex].Length - 4);
                                 data = data + csLocalization.GetText("Bolt_Prefix") + " " + digits + "\n";
                             }
-                            else if (boltHeader.template && attributeNames2[hc].StartsWith(pelnovel.FP.CUT.BOLT.BS.prefixBDHP))
+                            else if (boltHeader.template && attributeNames2[nameIndex].StartsWith(pelnovel.FP.CUT.BOLT.BS.prefixBDHP))
                             {
                                 // Substring(9) drops the first nine characters of the template
                                 // name and keeps the remainder as the suffix.
-                                string digits = attributeNames2[hc].Substring(9, attributeNames2[hc].Length - 9);
+                                string digits = attributeNames2[nameIndex].Substring(9, attributeNames2[nameIndex].Length - 9);
                                 data = data + csLocalization.GetText("Bolt_Prefix_Distance") + " " + digits + "\n";
                             }
                         }
                         break;
                 }
-                hc++;
+                nameIndex++;
             }
-            return co + i;
+            return idNameIndex + i;
         }
 
         /// <summary>
