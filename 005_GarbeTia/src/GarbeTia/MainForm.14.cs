@@ -164,7 +164,7 @@ namespace GarbeTia
             ref double sumY, ref double sumZ, ref int pointCount, ref double startX, ref double startY, ref double startZ, ref double endX, ref double endY, ref double endZ, ref double minX,
             ref double minY, ref double minZ, ref double maxX, ref double maxY, ref double maxZ)
         {
-            bool selecta = beam1.Select();
+            bool selected = beam1.Select();
 
             sumX = beam1.StartPoint.X + beam1.EndPoint.X;
             sumY = beam1.StartPoint.Y + beam1.EndPoint.Y;
@@ -195,7 +195,7 @@ namespace GarbeTia
             ContourPlate cPlate1, ref double sumX, ref double sumY, ref double sumZ, ref int pointCount, ref double startX, ref double startY, ref double startZ, ref double endX,
             ref double endY, ref double endZ, ref double minX, ref double minY, ref double minZ, ref double maxX, ref double maxY, ref double maxZ)
         {
-            bool selecta = cPlate1.Select();
+            bool selected = cPlate1.Select();
 
             ArrayList ppoints = cPlate1.Contour.ContourPoints;
             double max = 0.0;
@@ -245,7 +245,7 @@ namespace GarbeTia
             PolyBeam polyBeam1, ref double sumX, ref double sumY, ref double sumZ, ref int pointCount, ref double startX, ref double startY, ref double startZ, ref double endX,
             ref double endY, ref double endZ, ref double minX, ref double minY, ref double minZ, ref double maxX, ref double maxY, ref double maxZ)
         {
-            bool selecta = polyBeam1.Select();
+            bool selected = polyBeam1.Select();
 
             ArrayList ppoints = polyBeam1.Contour.ContourPoints;
             Solid sol0 = polyBeam1.GetSolid();

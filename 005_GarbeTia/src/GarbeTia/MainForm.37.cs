@@ -312,10 +312,10 @@ namespace GarbeTia
                 {
                     string strDs = string.Empty;
                     revString = string.Empty;
-                    ArrayList arlAr = this.newWelds[i] as ArrayList;
+                    ArrayList weldValues = this.newWelds[i] as ArrayList;
                     // The trailing element is removed from the stored new-weld row in the same way
                     // as for the changed rows.
-                    arlAr.RemoveAt(arlAr.Count - 1);
+                    weldValues.RemoveAt(weldValues.Count - 1);
                     int valueIndex = 0;
                     if (!this.skipTokens.Contains("FIELD_TSUPDATED"))
                     {
@@ -331,21 +331,21 @@ namespace GarbeTia
                         switch (columnName)
                         {
                             case "FIELD_MODIFYED":
-                                strDs = strDs + arlAr[valueIndex].ToString() + "|";
+                                strDs = strDs + weldValues[valueIndex].ToString() + "|";
                                 revString = csLocalization.GetText("FIELD_MODIFYED") + "|";
-                                revString = revString + arlAr[valueIndex].ToString() + "|";
+                                revString = revString + weldValues[valueIndex].ToString() + "|";
                                 break;
                             case "FIELD_TSUPDATED":
-                                strDs = strDs + arlAr[valueIndex].ToString() + "|";
+                                strDs = strDs + weldValues[valueIndex].ToString() + "|";
                                 revString = csLocalization.GetText("FIELD_TSUPDATED") + "|";
-                                revString = revString + arlAr[valueIndex].ToString() + "|";
+                                revString = revString + weldValues[valueIndex].ToString() + "|";
                                 break;
                             case "TAG_PRO":
                                 strDs = strDs + csLocalization.GetText("NEW_REV") + "|";
                                 valueIndex--;
                                 break;
                             case "FIELD_DELETED":
-                                if (arlAr[valueIndex].ToString().ToUpper() == "TRUE")
+                                if (weldValues[valueIndex].ToString().ToUpper() == "TRUE")
                                 {
                                     strDs = strDs + csLocalization.GetText("WELD_DEL") + "|";
                                     revString = revString + csLocalization.GetText("WELD_DEL") + "|";
@@ -357,12 +357,12 @@ namespace GarbeTia
                                 }
                                 break;
                             case "WELD_PROP_LENGTH_ABOVE_ARROW":
-                                strDs = strDs + mathFunc.FormatRoundedValue(this.weldHeader.length_AboveUnit, arlAr[valueIndex].ToString(), this.weldHeader.length_AboveDec) + "|";
-                                revString = revString + mathFunc.FormatRoundedValue(this.weldHeader.length_AboveUnit, arlAr[valueIndex].ToString(), this.weldHeader.length_AboveDec) + "|";
+                                strDs = strDs + mathFunc.FormatRoundedValue(this.weldHeader.length_AboveUnit, weldValues[valueIndex].ToString(), this.weldHeader.length_AboveDec) + "|";
+                                revString = revString + mathFunc.FormatRoundedValue(this.weldHeader.length_AboveUnit, weldValues[valueIndex].ToString(), this.weldHeader.length_AboveDec) + "|";
                                 break;
                             case "WELD_PROP_LENGTH_BELOW_ARROW":
-                                strDs = strDs + mathFunc.FormatRoundedValue(this.weldHeader.length_BelowUnit, arlAr[valueIndex].ToString(), this.weldHeader.length_BelowDec) + "|";
-                                revString = revString + mathFunc.FormatRoundedValue(this.weldHeader.length_BelowUnit, arlAr[valueIndex].ToString(), this.weldHeader.length_BelowDec) + "|";
+                                strDs = strDs + mathFunc.FormatRoundedValue(this.weldHeader.length_BelowUnit, weldValues[valueIndex].ToString(), this.weldHeader.length_BelowDec) + "|";
+                                revString = revString + mathFunc.FormatRoundedValue(this.weldHeader.length_BelowUnit, weldValues[valueIndex].ToString(), this.weldHeader.length_BelowDec) + "|";
                                 break;
                             // The grouped columns only move the index forward here and add no cell
                             // to the line.
@@ -373,8 +373,8 @@ namespace GarbeTia
                                 valueIndex += 2;
                                 break;
                             default:
-                                strDs = strDs + arlAr[valueIndex].ToString() + "|";
-                                revString = revString + arlAr[valueIndex].ToString() + "|";
+                                strDs = strDs + weldValues[valueIndex].ToString() + "|";
+                                revString = revString + weldValues[valueIndex].ToString() + "|";
                                 break;
                         }
                     }
@@ -397,7 +397,7 @@ namespace GarbeTia
                 for (int i = 0; i < this.deletedWelds.Count; i++)
                 {
                     string strDs2 = string.Empty;
-                    ArrayList arlAr2 = this.deletedWelds[i] as ArrayList;
+                    ArrayList deletedWeldValues = this.deletedWelds[i] as ArrayList;
                     // Deleted rows keep their last element: unlike the other sections, nothing is
                     // removed before indexing.
                     int valueIndex = 0;
@@ -421,7 +421,7 @@ namespace GarbeTia
                                 valueIndex--;
                                 break;
                             case "FIELD_DELETED":
-                                if (arlAr2[valueIndex].ToString().ToUpper() == "TRUE")
+                                if (deletedWeldValues[valueIndex].ToString().ToUpper() == "TRUE")
                                 {
                                     strDs2 = strDs2 + csLocalization.GetText("WELD_DEL") + "|";
                                 }
@@ -431,10 +431,10 @@ namespace GarbeTia
                                 }
                                 break;
                             case "WELD_PROP_LENGTH_ABOVE_ARROW":
-                                strDs2 = strDs2 + mathFunc.FormatRoundedValue(this.weldHeader.length_AboveUnit, arlAr2[valueIndex].ToString(), this.weldHeader.length_AboveDec) + "|";
+                                strDs2 = strDs2 + mathFunc.FormatRoundedValue(this.weldHeader.length_AboveUnit, deletedWeldValues[valueIndex].ToString(), this.weldHeader.length_AboveDec) + "|";
                                 break;
                             case "WELD_PROP_LENGTH_BELOW_ARROW":
-                                strDs2 = strDs2 + mathFunc.FormatRoundedValue(this.weldHeader.length_BelowUnit, arlAr2[valueIndex].ToString(), this.weldHeader.length_BelowDec) + "|";
+                                strDs2 = strDs2 + mathFunc.FormatRoundedValue(this.weldHeader.length_BelowUnit, deletedWeldValues[valueIndex].ToString(), this.weldHeader.length_BelowDec) + "|";
                                 break;
                             case "TAG_PROPERTIES":
                                 valueIndex += 5;
@@ -445,7 +445,7 @@ namespace GarbeTia
                             // Deleted rows are not added to any summary list, so reportSections
                             // holds no deleted entries.
                             default:
-                                strDs2 = strDs2 + arlAr2[valueIndex].ToString() + "|";
+                                strDs2 = strDs2 + deletedWeldValues[valueIndex].ToString() + "|";
                                 break;
                         }
                     }

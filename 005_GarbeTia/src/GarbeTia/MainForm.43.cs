@@ -73,8 +73,8 @@ namespace GarbeTia
 
       // Each selected entry is split on spaces, and elements 0 and 1 are written below. An entry
       // with no space throws at that point.
-      string[] cuName = GetListBoxSelectedItem(this.rightListBox).ToString().Split(' ');
-      string[] curanklijst = GetListBoxSelectedItem(this.leftListBox).ToString().Split(' ');
+      string[] rightItemParts = GetListBoxSelectedItem(this.rightListBox).ToString().Split(' ');
+      string[] leftItemParts = GetListBoxSelectedItem(this.leftListBox).ToString().Split(' ');
 
       xls.WriteCell(csLocalization.GetText("REPORT_CU") + "\n");
       xls.NextRow();
@@ -84,14 +84,14 @@ namespace GarbeTia
       xls.NextRow();
       xls.WriteCell(csLocalization.GetText("REPORT_REINFORCEMENT_TYPE"));
       xls.NextColumn();
-      xls.WriteCell(cuName[0].ToString());
-      xls.WriteCell(cuName[1].ToString());
+      xls.WriteCell(rightItemParts[0].ToString());
+      xls.WriteCell(rightItemParts[1].ToString());
       xls.NextRow();
 
       xls.WriteCell(csLocalization.GetText("REPORT_NAME"));
       xls.NextColumn();
-      xls.WriteCell(curanklijst[0].ToString());
-      xls.WriteCell(curanklijst[1].ToString());
+      xls.WriteCell(leftItemParts[0].ToString());
+      xls.WriteCell(leftItemParts[1].ToString());
       xls.NextRow();
       xls.NextRow();
 

@@ -287,13 +287,13 @@ namespace GarbeTia
             // new and deleted results report them, so only the ids not yet reported remain.
             skippedPositions.AddRange(boltsIdParts);
 
-            int lc = GetListBoxSelectedIndex(leftListBox);
-            int lc1 = GetListBoxSelectedIndex(rightListBox);
+            int leftIndex = GetListBoxSelectedIndex(leftListBox);
+            int rightIndex = GetListBoxSelectedIndex(rightListBox);
 
             string strForCols = string.Empty;
             // The extra clause is appended only when the right revision comes after the left one
             // in the list. Otherwise the queries end without it.
-            if (lc1 > lc)
+            if (rightIndex > leftIndex)
             {
                 strForCols = StringTable.Decode(1079);
             }
@@ -334,23 +334,23 @@ namespace GarbeTia
 
             SQLiteCommand cmd11 = new SQLiteCommand();
             cmd11.Connection = dbConnection;
-            cmd11.CommandText = StringTable.Decode(23075) + cols[lc1].ToString() + StringTable.Decode(1732) + cols[lc].ToString() + StringTable.Decode(1745) + cols[lc].ToString() + StringTable.Decode(1732) + cols[lc1].ToString() + StringTable.Decode(23323) + colsNames + StringTable.Decode(14693) + strForCols;
+            cmd11.CommandText = StringTable.Decode(23075) + cols[rightIndex].ToString() + StringTable.Decode(1732) + cols[leftIndex].ToString() + StringTable.Decode(1745) + cols[leftIndex].ToString() + StringTable.Decode(1732) + cols[rightIndex].ToString() + StringTable.Decode(23323) + colsNames + StringTable.Decode(14693) + strForCols;
 
             SQLiteCommand cmd21 = new SQLiteCommand();
             cmd21.Connection = dbConnection;
-            cmd21.CommandText = StringTable.Decode(23966) + colsNamesVal + StringTable.Decode(24288) + cols[lc].ToString() + StringTable.Decode(14836) + cols[lc1].ToString() + StringTable.Decode(14761);
+            cmd21.CommandText = StringTable.Decode(23966) + colsNamesVal + StringTable.Decode(24288) + cols[leftIndex].ToString() + StringTable.Decode(14836) + cols[rightIndex].ToString() + StringTable.Decode(14761);
 
             SQLiteCommand cmd31 = new SQLiteCommand();
             cmd31.Connection = dbConnection;
-            cmd31.CommandText = StringTable.Decode(23966) + colsNamesVal + StringTable.Decode(24288) + cols[lc1].ToString() + StringTable.Decode(14836) + cols[lc].ToString() + StringTable.Decode(14761);
+            cmd31.CommandText = StringTable.Decode(23966) + colsNamesVal + StringTable.Decode(24288) + cols[rightIndex].ToString() + StringTable.Decode(14836) + cols[leftIndex].ToString() + StringTable.Decode(14761);
 
             SQLiteCommand cmd41 = new SQLiteCommand();
             cmd41.Connection = dbConnection;
-            cmd41.CommandText = StringTable.Decode(14309) + cols[lc].ToString();
+            cmd41.CommandText = StringTable.Decode(14309) + cols[leftIndex].ToString();
 
             SQLiteCommand cmd51 = new SQLiteCommand();
             cmd51.Connection = dbConnection;
-            cmd51.CommandText = StringTable.Decode(24204) + cols[lc1].ToString() + StringTable.Decode(1732) + cols[lc].ToString() + StringTable.Decode(1745) + cols[lc].ToString() + StringTable.Decode(1732) + cols[lc1].ToString() + StringTable.Decode(24452) + strForCols;
+            cmd51.CommandText = StringTable.Decode(24204) + cols[rightIndex].ToString() + StringTable.Decode(1732) + cols[leftIndex].ToString() + StringTable.Decode(1745) + cols[leftIndex].ToString() + StringTable.Decode(1732) + cols[rightIndex].ToString() + StringTable.Decode(24452) + strForCols;
 
 
             // newParts and deletedParts are replaced on every call, so rows from an earlier report
@@ -378,7 +378,7 @@ namespace GarbeTia
 
                     while (dr.Read())
                     {
-                        ProcessReportRow(cols[lc1], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
+                        ProcessReportRow(cols[rightIndex], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
                     }
                     dr.Close();
 
@@ -395,8 +395,8 @@ namespace GarbeTia
                                 // Each row is fed twice, so ctr advances by 2 and its parity is
                                 // kept. The same row acts as both halves of a pair, with the same
                                 // mark and id.
-                                ProcessReportRow(cols[lc1], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
-                                ProcessReportRow(cols[lc1], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
+                                ProcessReportRow(cols[rightIndex], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
+                                ProcessReportRow(cols[rightIndex], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
                             }
                         }
                         dr.Close();
@@ -412,7 +412,7 @@ namespace GarbeTia
                         cmd.Connection = dbConnection;
                         // The mark is joined into the SQL text directly, so a mark containing a
                         // quote changes the statement.
-                        cmd.CommandText = StringTable.Decode(24493) + cols[lc1].ToString() + StringTable.Decode(20572) + mark + StringTable.Decode(5315);
+                        cmd.CommandText = StringTable.Decode(24493) + cols[rightIndex].ToString() + StringTable.Decode(20572) + mark + StringTable.Decode(5315);
                         dr = cmd.ExecuteReader();
                         while (dr.Read())
                         {

@@ -103,14 +103,14 @@ public partial class MainForm : ApplicationFormBase
       eLogObject.NextRow();
       eLogObject.NextRow();
       eLogObject.NextRow();
-      int dex = 0;
-      // The modified-assemblies header is written only when there is something to list. dex keeps
-      // its value from AppendHeaderRows and sets where the UDA and template values are read from
-      // at the tail of each row list.
+      int udaColumnCount = 0;
+      // The modified-assemblies header is written only when there is something to list.
+      // udaColumnCount keeps its value from AppendHeaderRows and sets where the UDA and template
+      // values are read from at the tail of each row list.
       if (pendingRows.Count > 0 || allAssembly.Count > 0)
       {
          //Column titles of the modified assemblies
-         dex = AppendHeaderRows(eLogObject, unusedReportUdas, assemblyHeader, true, csLocalization.GetText("ModifiedAssemblies001"));
+         udaColumnCount = AppendHeaderRows(eLogObject, unusedReportUdas, assemblyHeader, true, csLocalization.GetText("ModifiedAssemblies001"));
          eLogObject.NextRow();
       }
       // Each pending row is written as two sheet rows: previous values first, then current values.
@@ -149,7 +149,7 @@ public partial class MainForm : ApplicationFormBase
             }
          }
          //save Dex
-         int saveDex = dex;
+         int udaColumnsLeft = udaColumnCount;
          callBackText = string.Empty;
 
          // Index 6 fills the first cell of both rows. It is compared as text, so numerically equal
@@ -329,9 +329,10 @@ public partial class MainForm : ApplicationFormBase
                   if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030"))))
                   {
                      // Reads UDA and template values from the end of the list, one step nearer the
-                     // end per column. For example, with Count 20 and dex 3 the indexes are 17, 18
-                     // and 19. If dex exceeds Count, the index is negative and the read throws.
-                     int tempX = innerList.Count - saveDex;
+                     // end per column. For example, with Count 20 and udaColumnCount 3 the indexes
+                     // are 17, 18 and 19. If udaColumnCount exceeds Count, the index is negative and
+                     // the read throws.
+                     int tempX = innerList.Count - udaColumnsLeft;
                      // The earlier list is read with an index computed from the later list's
                      // Count. This lines up only when both lists share the same tail layout.
                      if (previousValues[tempX].ToString() == innerList[tempX].ToString())
@@ -343,7 +344,7 @@ public partial class MainForm : ApplicationFormBase
                         eLogObject.WriteCell(previousValues[tempX].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      }
                      callBackText = callBackText + innerList[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
-                     saveDex--;
+                     udaColumnsLeft--;
                   }
                   break;
             }
@@ -353,7 +354,7 @@ public partial class MainForm : ApplicationFormBase
 
          // Resets the tail offset so the second row reads the same UDA and template indexes as the
          // first.
-         saveDex = dex;
+         udaColumnsLeft = udaColumnCount;
          //End of After Excel.
          //Befor Excel start
 
@@ -576,7 +577,7 @@ public partial class MainForm : ApplicationFormBase
                   // UDA
                   if (assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029")))
                   {
-                     int tempX = innerList.Count - saveDex;
+                     int tempX = innerList.Count - udaColumnsLeft;
                      if (previousValues[tempX].ToString() == innerList[tempX].ToString())
                      {
                         eLogObject.WriteCell(innerList[tempX].ToString(), new TextStyle[] { TextStyle.Text });
@@ -587,14 +588,14 @@ public partial class MainForm : ApplicationFormBase
                      }
 
                      callBackText = callBackText + innerList[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
-                     saveDex--;
+                     udaColumnsLeft--;
                   }
                   // Template
                   else if (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030")))
                   {
-                     // Uses the same tail index as the matching first-row column, because saveDex
+                     // Uses the same tail index as the matching first-row column, because udaColumnsLeft
                      // was reset and both loops decrement in the same order.
-                     int tempX = innerList.Count - saveDex;
+                     int tempX = innerList.Count - udaColumnsLeft;
                      if (advancedCheckBox.Checked)
                      {
                         if (previousValues[tempX].ToString() == innerList[tempX].ToString())
@@ -619,7 +620,7 @@ public partial class MainForm : ApplicationFormBase
                      }
 
                      callBackText = callBackText + innerList[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
-                     saveDex--;
+                     udaColumnsLeft--;
                   }
                   break;
             }
@@ -643,8 +644,8 @@ public partial class MainForm : ApplicationFormBase
             //start writing
             //After Excel start
             callBackText = string.Empty;
-            // saveDexTemp plays the same part as saveDex in the pending loop.
-            int saveDexTemp = dex;
+            // rowUdaColumnsLeft plays the same part as udaColumnsLeft in the pending loop.
+            int rowUdaColumnsLeft = udaColumnCount;
             if (BeforeTickTemp[6].ToString() == AfterTickTemp[6].ToString())
             {
                eLogObject.WriteCell(BeforeTickTemp[6].ToString(), new TextStyle[] { TextStyle.Text });
@@ -799,7 +800,7 @@ public partial class MainForm : ApplicationFormBase
                      {
                         // The tail index is taken from the later list's Count and also used on the
                         // earlier list.
-                        int tempX = AfterTickTemp.Count - saveDexTemp;
+                        int tempX = AfterTickTemp.Count - rowUdaColumnsLeft;
                         if (BeforeTickTemp[tempX].ToString() == AfterTickTemp[tempX].ToString())
                         {
                            eLogObject.WriteCell(BeforeTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text });
@@ -809,14 +810,14 @@ public partial class MainForm : ApplicationFormBase
                            eLogObject.WriteCell(BeforeTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                         }
                         callBackText = callBackText + AfterTickTemp[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
-                        saveDexTemp--;
+                        rowUdaColumnsLeft--;
                      }
                      break;
                }
             }
             eLogObject.NextRow();
             //Before Excel start
-            saveDexTemp = dex;
+            rowUdaColumnsLeft = udaColumnCount;
 
             // The second row's first cell is written from the earlier list. Index 6 of the later
             // list is appended to callBackText a second time.
@@ -1005,7 +1006,7 @@ public partial class MainForm : ApplicationFormBase
                      // UDA
                      if (assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029")))
                      {
-                        int tempX = AfterTickTemp.Count - saveDexTemp;
+                        int tempX = AfterTickTemp.Count - rowUdaColumnsLeft;
                         if (BeforeTickTemp[tempX].ToString() == AfterTickTemp[tempX].ToString())
                         {
                            eLogObject.WriteCell(AfterTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text });
@@ -1015,12 +1016,12 @@ public partial class MainForm : ApplicationFormBase
                            eLogObject.WriteCell(AfterTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                         }
                         callBackText = callBackText + AfterTickTemp[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
-                        saveDexTemp--;
+                        rowUdaColumnsLeft--;
                      }
                      // Template
                      else if (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030")))
                      {
-                        int tempX = AfterTickTemp.Count - saveDexTemp;
+                        int tempX = AfterTickTemp.Count - rowUdaColumnsLeft;
                         if (advancedCheckBox.Checked)
                         {
                            if (BeforeTickTemp[tempX].ToString() == AfterTickTemp[tempX].ToString())
@@ -1044,7 +1045,7 @@ public partial class MainForm : ApplicationFormBase
                            }
                         }
                         callBackText = callBackText + AfterTickTemp[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
-                        saveDexTemp--;
+                        rowUdaColumnsLeft--;
                      }
                      break;
                }
@@ -1060,11 +1061,11 @@ public partial class MainForm : ApplicationFormBase
       if (newAssembly.Count > 0)
       {
          // Three empty rows separate this section from the one above. The header's return value
-         // replaces dex because new-assembly rows have their own tail layout.
+         // replaces udaColumnCount because new-assembly rows have their own tail layout.
          eLogObject.NextRow();
          eLogObject.NextRow();
          eLogObject.NextRow();
-         dex = AppendHeaderRows(eLogObject, unusedReportUdas, assemblyHeader, false, csLocalization.GetText("NewAssemblies001"));
+         udaColumnCount = AppendHeaderRows(eLogObject, unusedReportUdas, assemblyHeader, false, csLocalization.GetText("NewAssemblies001"));
          eLogObject.NextRow();
       }
 
@@ -1075,7 +1076,7 @@ public partial class MainForm : ApplicationFormBase
          ArrayList BeforeTickTemp = newAssembly[r] as ArrayList;
          //Before Excel start
          callBackText = string.Empty;
-         int saveDexTemp = dex;
+         int rowUdaColumnsLeft = udaColumnCount;
          // New and deleted assembly lists use different indexes from modified ones. Index 5 is the
          // first cell, name is 1, prefix 2, start number 3, and length, profile, weight and volume
          // are 6 to 9.
@@ -1134,10 +1135,10 @@ public partial class MainForm : ApplicationFormBase
                   // UDA or Template
                   if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030"))))
                   {
-                     int tempX = BeforeTickTemp.Count - saveDexTemp;
+                     int tempX = BeforeTickTemp.Count - rowUdaColumnsLeft;
                      eLogObject.WriteCell(BeforeTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
                      callBackText = callBackText + BeforeTickTemp[tempX].ToString() + csLocalization.GetText("AssemblyReport014");
-                     saveDexTemp--;
+                     rowUdaColumnsLeft--;
                   }
                   break;
             }
@@ -1153,8 +1154,8 @@ public partial class MainForm : ApplicationFormBase
          eLogObject.NextRow();
          eLogObject.NextRow();
          eLogObject.NextRow();
-         // Deleted assemblies use the same header routine, and dex is recomputed for their layout.
-         dex = AppendHeaderRows(eLogObject, unusedReportUdas, assemblyHeader, false, csLocalization.GetText("DeletedAssemblies001"));
+         // Deleted assemblies use the same header routine, and udaColumnCount is recomputed for their layout.
+         udaColumnCount = AppendHeaderRows(eLogObject, unusedReportUdas, assemblyHeader, false, csLocalization.GetText("DeletedAssemblies001"));
          eLogObject.NextRow();
       }
 
@@ -1164,7 +1165,7 @@ public partial class MainForm : ApplicationFormBase
          ArrayList BeforeTickTemp = deleteAssembly[r] as ArrayList;
          //Before Excel start
 
-         int saveDexTemp = dex;
+         int rowUdaColumnsLeft = udaColumnCount;
          // The first cell is not bold. The fixed measurement columns below are bold.
          eLogObject.WriteCell(BeforeTickTemp[5].ToString(), new TextStyle[] { TextStyle.Text });
 
@@ -1209,9 +1210,9 @@ public partial class MainForm : ApplicationFormBase
                   // UDA or Template
                   if ((assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029"))) || (assemblyHeader.template && unusedReportUdas[t].StartsWith(csLocalization.GetText("AssemblyReportMainForm030"))))
                   {
-                     int tempX = BeforeTickTemp.Count - saveDexTemp;
+                     int tempX = BeforeTickTemp.Count - rowUdaColumnsLeft;
                      eLogObject.WriteCell(BeforeTickTemp[tempX].ToString(), new TextStyle[] { TextStyle.Text });
-                     saveDexTemp--;
+                     rowUdaColumnsLeft--;
                   }
                   break;
             }
