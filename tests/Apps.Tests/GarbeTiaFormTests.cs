@@ -117,7 +117,7 @@ namespace Apps.Tests
         [Fact]
         public void SaveSessionCollectsTheModelThenStopsAtTheHiddenSchema()
         {
-            // J1: after collecting every object the session insert (hidden SQL) fails inside the
+            // After collecting every object the session insert (hidden SQL) fails inside the
             // session's transaction; the saving thread has no handler, so nothing is committed and
             // GarbeTia.exe ends there (this test host outlives the thread's exception).
             Run(() =>
@@ -127,7 +127,7 @@ namespace Apps.Tests
                 Assert.Equal("s73684", Field<Control>("statusLabel2").Text);
                 Assert.True(File.Exists(Path.Combine(folder, "Towerrevision.db-journal")));
                 // The ended program would release the session's open transaction; this host does
-                // it, so the database is not left locked for the jobs that follow.
+                // it, so the database is not left locked for the tests that follow.
                 Field<SQLiteConnection>("dbConnection").Close();
             });
         }
@@ -135,7 +135,7 @@ namespace Apps.Tests
         [Fact]
         public void DeleteSessionEndsInTheHiddenSessionQuery()
         {
-            // J2: the deletes and the session list are hidden SQL; the list reload shows SQLite's error.
+            // The deletes and the session list are hidden SQL; the list reload shows SQLite's error.
             Run(() =>
             {
                 AddSessions();
@@ -148,7 +148,7 @@ namespace Apps.Tests
         [Fact]
         public void PartsReportWritesTheWorkbookAndOpensTheGrid()
         {
-            // J3: the workbook holds its headers; then ReportForm.PopulateReport meets a null
+            // The workbook holds its headers; then ReportForm.PopulateReport meets a null
             // newParts on the compare thread, which ends GarbeTia.exe (not this test host).
             Run(() =>
             {
@@ -161,8 +161,8 @@ namespace Apps.Tests
             });
         }
 
-        // J5, J6, J7: the comparing step reads the session rows through hidden SQL, so here it
-        // fails; the user is shown its error and no report is written from the empty results.
+        // Bolts, welds and rebars: the comparing step reads the session rows through hidden SQL, so
+        // here it fails; the user is shown its error and no report is written from the empty results.
         [Theory]
         [InlineData("filePathTextBox", "bolts.txt", "browseButton2", "CompareBolts")]
         [InlineData("modelPathTextBox", "welds.xls", "actionButton2", "LoadWeldChanges")]
@@ -184,7 +184,7 @@ namespace Apps.Tests
         [Fact]
         public void UdaReportMarksEachDeletedObject()
         {
-            // J9 with "only objects with revision": two sessions (PARTS) and two objects deleted
+            // The UDA report with "only objects with revision": two sessions (PARTS) and two objects deleted
             // between them (snapshots_objects), put into the database as a saved session would;
             // each deleted object gets a marker beam with its key and the deleted mark.
             string database = "Data Source=" + Path.Combine(folder, "Towerrevision.db");
@@ -198,7 +198,8 @@ namespace Apps.Tests
             Run(() =>
             {
                 AddSessions();
-                // J1 and J3 end the program but leave this host's connection open.
+                // Saving a session and the parts report end the program but leave this host's connection
+                // open.
                 Field<SQLiteConnection>("dbConnection").Close();
                 Field<CheckBox>("exportCheckBox").Checked = true;
                 Field<TextBox>("outputPathBox").Text = "NEW_REVISION";
@@ -227,7 +228,7 @@ namespace Apps.Tests
         [Fact]
         public void ValueColumnTakesItsUnitAndDecimalsFromTheUnitDialog()
         {
-            // J11: adding a value attribute asks for its unit and decimals; editing asks again,
+            // Adding a value attribute asks for its unit and decimals; editing asks again,
             // starting from the entry's own.
             Run(() =>
             {
@@ -268,7 +269,7 @@ namespace Apps.Tests
         [Fact]
         public void ColumnListKeepsTheOrderTheUserGives()
         {
-            // J11: settings loaded with the bar fill the part columns (their list index is one the
+            // Settings loaded with the bar fill the part columns (their list index is one the
             // shorter lists do not hold); moving one down is saved back.
             Run(() =>
             {
@@ -342,7 +343,7 @@ namespace Apps.Tests
             return answer;
         }
 
-        // The report the job wrote: its name holds the name the user gave (the rest of the name
+        // The report the run wrote: its name holds the name the user gave (the rest of the name
         // is made of hidden pieces).
         private string ReportText(string userName)
         {
