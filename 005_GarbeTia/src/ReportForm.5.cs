@@ -449,20 +449,20 @@ internal partial class ReportForm : Form
     private void GetWeldBounds(ref Point pt1, ref Point pt2, Weld o)
     {
         TransformationPlane currentTransformationPlane = this.ActiveModel.GetWorkPlaneHandler().GetCurrentTransformationPlane();
-        TransformationPlane transformationPlane = new TransformationPlane(((ModelObject)o).GetCoordinateSystem());
+        TransformationPlane transformationPlane = new TransformationPlane(o.GetCoordinateSystem());
         // The plane change must come before Select, because Select reloads the weld's values in
         // the current work plane.
         this.ActiveModel.GetWorkPlaneHandler().SetCurrentTransformationPlane(transformationPlane);
-        ((ModelObject)o).Select();
+        o.Select();
         // num1 and num2 are single axis components taken in the weld's own plane. They serve as
         // the half-width in X and the half-width in Y.
-        double num1 = ((Point)((ModelObject)o).GetCoordinateSystem().AxisX).X;
-        double num2 = ((Point)((ModelObject)o).GetCoordinateSystem().AxisY).Y;
+        double num1 = o.GetCoordinateSystem().AxisX.X;
+        double num2 = o.GetCoordinateSystem().AxisY.Y;
         // The original plane is restored before the origin is read, so the origin is expressed in
         // the model's working coordinates, not the weld's.
         this.ActiveModel.GetWorkPlaneHandler().SetCurrentTransformationPlane(currentTransformationPlane);
-        ((ModelObject)o).Select();
-        Point origin = new Point(((ModelObject)o).GetCoordinateSystem().Origin);
+        o.Select();
+        Point origin = new Point(o.GetCoordinateSystem().Origin);
         // Only X and Y are widened. Z stays at the origin height, so the box has no thickness.
         pt1 = new Point(origin);
         pt2 = new Point(origin);
@@ -529,9 +529,9 @@ internal partial class ReportForm : Form
             double y2 = solid.MaximumPoint.Y;
             double z2 = solid.MaximumPoint.Z;
             ArrayList bList = new ArrayList();
-            bList.AddRange((ICollection)o.GetSecondaries());
+            bList.AddRange(o.GetSecondaries());
             ArrayList aList = new ArrayList();
-            aList.AddRange((ICollection)o.GetSubAssemblies());
+            aList.AddRange(o.GetSubAssemblies());
             // Sub-assemblies are expanded so that their secondaries and main parts are added to
             // bList.
             this.CollectAssemblyParts(ref aList, ref bList);
@@ -577,13 +577,11 @@ internal partial class ReportForm : Form
     {
         while (aList.Count > 0)
         {
-            Assembly current = aList[0] as Assembly;
-            ArrayList arrayList = bList;
-            Assembly assembly = current;
+            Assembly assembly = aList[0] as Assembly;
             ArrayList secondaries = assembly.GetSecondaries();
-            arrayList.AddRange((ICollection)secondaries);
-            bList.Add((object)assembly.GetMainPart());
-            aList.AddRange((ICollection)assembly.GetSubAssemblies());
+            bList.AddRange(secondaries);
+            bList.Add(assembly.GetMainPart());
+            aList.AddRange(assembly.GetSubAssemblies());
             // The head is removed only after its children have been appended, so an item is never
             // lost from the queue.
             aList.RemoveAt(0);

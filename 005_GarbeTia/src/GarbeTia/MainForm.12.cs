@@ -1169,7 +1169,7 @@ namespace GarbeTia
 
 				// Unlike the pair loop, this replaces the status text with just "n" plus the
 				// separator plus the total.
-				SetStatus(statusLabel2, string.Concat((object)(1 + index + pendingRows.Count / 2), (object)StringTable.Decode(4879), (object)totalSteps));
+				SetStatus(statusLabel2, string.Concat(1 + index + pendingRows.Count / 2, StringTable.Decode(4879), totalSteps));
 
 				ArrayList part = newParts[index] as ArrayList;
 
@@ -1433,7 +1433,7 @@ namespace GarbeTia
 					Application.DoEvents();
 				}
 
-				SetStatus(statusLabel2, string.Concat((object)(1 + index + pendingRows.Count / 2 + newParts.Count), (object)StringTable.Decode(4879), (object)totalSteps));
+				SetStatus(statusLabel2, string.Concat(1 + index + pendingRows.Count / 2 + newParts.Count, StringTable.Decode(4879), totalSteps));
 
 				ArrayList part = deletedParts[index] as ArrayList;
 
