@@ -121,7 +121,7 @@ namespace GarbeTia
                     // change together if a column name changes.
                     uint casesObjectAttr = StringHasher.ComputeHash(objectAttr);
 
-                    if (casesObjectAttr == 1458105184 && objectAttr == StringTable.Decode(18914))
+                    if (casesObjectAttr == IdColumnHash && objectAttr == StringTable.Decode(18914))
                     {
                         if (getChanges.partsId)
                         {
@@ -132,7 +132,7 @@ namespace GarbeTia
                             propertyValues += deletedPart[0].ToString() + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 2476693356 && objectAttr == StringTable.Decode(18925))
+                    else if (casesObjectAttr == NewOriginColumnHash && objectAttr == StringTable.Decode(18925))
                     {
                         if (getChanges.originNew)
                         {
@@ -173,7 +173,7 @@ namespace GarbeTia
                             propertyValues += deletedPart[4].ToString() + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 3419754368 && objectAttr == StringTable.Decode(18838))
+                    else if (casesObjectAttr == ProfileColumnHash && objectAttr == StringTable.Decode(18838))
                     {
                         if (getChanges.material)
                         {
@@ -181,7 +181,7 @@ namespace GarbeTia
                             propertyValues += deletedPart[5].ToString() + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 3428718901 && objectAttr == StringTable.Decode(18847))
+                    else if (casesObjectAttr == LengthColumnHash && objectAttr == StringTable.Decode(18847))
                     {
                         if (getChanges.length)
                         {
@@ -192,7 +192,7 @@ namespace GarbeTia
                             propertyValues += parser.FormatRoundedValue(getChanges.lengthUnit, deletedPart[6].ToString(), getChanges.lengthDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)) + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 2570065113 && objectAttr == StringTable.Decode(18854))
+                    else if (casesObjectAttr == WeightColumnHash && objectAttr == StringTable.Decode(18854))
                     {
                         if (getChanges.weight)
                         {
@@ -200,7 +200,7 @@ namespace GarbeTia
                             propertyValues += parser.FormatRoundedValue(getChanges.weightUnit, deletedPart[7].ToString(), getChanges.weightDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)) + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 1962243759 && objectAttr == StringTable.Decode(18861))
+                    else if (casesObjectAttr == VolumeColumnHash && objectAttr == StringTable.Decode(18861))
                     {
                         if (getChanges.volume)
                         {
@@ -304,7 +304,7 @@ namespace GarbeTia
                     string objectAttr = cols[x];
                     uint casesObjectAttr = StringHasher.ComputeHash(objectAttr);
 
-                    if (casesObjectAttr == 1458105184 && objectAttr == StringTable.Decode(18914))
+                    if (casesObjectAttr == IdColumnHash && objectAttr == StringTable.Decode(18914))
                     {
                         if (getChanges.partsId)
                         {
@@ -314,7 +314,7 @@ namespace GarbeTia
                             propertyValues += deletedPart[0].ToString() + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 2476693356 && objectAttr == StringTable.Decode(18925))
+                    else if (casesObjectAttr == NewOriginColumnHash && objectAttr == StringTable.Decode(18925))
                     {
                         if (getChanges.originNew)
                         {
@@ -356,7 +356,7 @@ namespace GarbeTia
                             propertyValues += deletedPart[4].ToString() + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 3419754368 && objectAttr == StringTable.Decode(18838))
+                    else if (casesObjectAttr == ProfileColumnHash && objectAttr == StringTable.Decode(18838))
                     {
                         if (getChanges.material)
                         {
@@ -364,7 +364,7 @@ namespace GarbeTia
                             propertyValues += deletedPart[5].ToString() + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 3428718901 && objectAttr == StringTable.Decode(18847))
+                    else if (casesObjectAttr == LengthColumnHash && objectAttr == StringTable.Decode(18847))
                     {
                         if (getChanges.length)
                         {
@@ -372,7 +372,7 @@ namespace GarbeTia
                             propertyValues += parser.FormatRoundedValue(getChanges.lengthUnit, deletedPart[6].ToString(), getChanges.lengthDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)) + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 2570065113 && objectAttr == StringTable.Decode(18854))
+                    else if (casesObjectAttr == WeightColumnHash && objectAttr == StringTable.Decode(18854))
                     {
                         if (getChanges.weight)
                         {
@@ -380,7 +380,7 @@ namespace GarbeTia
                             propertyValues += parser.FormatRoundedValue(getChanges.weightUnit, deletedPart[7].ToString(), getChanges.weightDec).ToString().Replace(StringTable.Decode(20156), StringTable.Decode(7786)) + StringTable.Decode(7748);
                         }
                     }
-                    else if (casesObjectAttr == 1962243759 && objectAttr == StringTable.Decode(18861))
+                    else if (casesObjectAttr == VolumeColumnHash && objectAttr == StringTable.Decode(18861))
                     {
                         if (getChanges.volume)
                         {
@@ -512,7 +512,7 @@ namespace GarbeTia
                 string objectAttr = cols[x];
                 uint casesObjectAttr = StringHasher.ComputeHash(objectAttr);
 
-                if (casesObjectAttr == 1458105184 && objectAttr == StringTable.Decode(18914))
+                if (casesObjectAttr == IdColumnHash && objectAttr == StringTable.Decode(18914))
                 {
                     if (getChanges.partsId)
                     {
@@ -521,7 +521,7 @@ namespace GarbeTia
                         propertyValues += deletedPart[0].ToString() + StringTable.Decode(7748);
                     }
                 }
-                else if (casesObjectAttr == 2476693356 && objectAttr == StringTable.Decode(18925))
+                else if (casesObjectAttr == NewOriginColumnHash && objectAttr == StringTable.Decode(18925))
                 {
                     if (getChanges.originNew)
                     {
@@ -560,7 +560,7 @@ namespace GarbeTia
                         propertyValues += deletedPart[4].ToString() + StringTable.Decode(7748);
                     }
                 }
-                else if (casesObjectAttr == 3419754368 && objectAttr == StringTable.Decode(18838))
+                else if (casesObjectAttr == ProfileColumnHash && objectAttr == StringTable.Decode(18838))
                 {
                     if (getChanges.material)
                     {
@@ -568,7 +568,7 @@ namespace GarbeTia
                         propertyValues += deletedPart[5].ToString() + StringTable.Decode(7748);
                     }
                 }
-                else if (casesObjectAttr == 3428718901 && objectAttr == StringTable.Decode(18847))
+                else if (casesObjectAttr == LengthColumnHash && objectAttr == StringTable.Decode(18847))
                 {
                     if (getChanges.length)
                     {
@@ -578,7 +578,7 @@ namespace GarbeTia
                         propertyValues += parser.FormatRoundedValue(getChanges.lengthUnit, deletedPart[6].ToString(), getChanges.lengthDec).ToString() + StringTable.Decode(7748);
                     }
                 }
-                else if (casesObjectAttr == 2570065113 && objectAttr == StringTable.Decode(18854))
+                else if (casesObjectAttr == WeightColumnHash && objectAttr == StringTable.Decode(18854))
                 {
                     if (getChanges.weight)
                     {
@@ -586,7 +586,7 @@ namespace GarbeTia
                         propertyValues += parser.FormatRoundedValue(getChanges.weightUnit, deletedPart[7].ToString(), getChanges.weightDec).ToString() + StringTable.Decode(7748);
                     }
                 }
-                else if (casesObjectAttr == 1962243759 && objectAttr == StringTable.Decode(18861))
+                else if (casesObjectAttr == VolumeColumnHash && objectAttr == StringTable.Decode(18861))
                 {
                     if (getChanges.volume)
                     {

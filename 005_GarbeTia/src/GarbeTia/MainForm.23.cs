@@ -28,16 +28,16 @@ namespace GarbeTia
         /// </summary>
         private static readonly Dictionary<uint, int> attributeTextIds = new Dictionary<uint, int>
         {
-            { 1458105184u, 18914 },
-            { 2476693356u, 18925 },
+            { IdColumnHash, 18914 },
+            { NewOriginColumnHash, 18925 },
             { 404900476u, 39783 },
             { 3730554907u, 18928 },
             { 2918522264u, 18816 },
             { 3440849550u, 18830 },
-            { 3419754368u, 18838 },
-            { 3428718901u, 18847 },
-            { 2570065113u, 18854 },
-            { 1962243759u, 18861 },
+            { ProfileColumnHash, 18838 },
+            { LengthColumnHash, 18847 },
+            { WeightColumnHash, 18854 },
+            { VolumeColumnHash, 18861 },
             { 498456164u, 18868 },
             { 266367750u, 18865 },
             { 2670325426u, 18878 },
@@ -191,7 +191,7 @@ namespace GarbeTia
                     uint attName = GetAttributeKey(att);
                     switch (attName)
                     {
-                        case 1458105184:
+                        case IdColumnHash:
                             if (ph.partsId == true)
                             {
                                 // The ID column on this row shows the IDs read from the database.
@@ -201,7 +201,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 2476693356:
+                        case NewOriginColumnHash:
                             if (ph.originNew == true)
                             {
                                 // This column on the first row shows how many database rows
@@ -242,7 +242,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 3419754368:
+                        case ProfileColumnHash:
                             if (ph.material == true)
                             {
                                 excel.WriteCell(newParts1[5].ToString(), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript, ExcelSheetWriter.CellStyle.Centered });
@@ -250,7 +250,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 3428718901:
+                        case LengthColumnHash:
                             if (ph.length == true)
                             {
                                 // The formatted number has "." replaced by "," so it shows a
@@ -260,7 +260,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 2570065113:
+                        case WeightColumnHash:
                             if (ph.weight == true)
                             {
                                 excel.WriteCell(cv.FormatRoundedValue(ph.weightUnit, newParts1[7].ToString(), ph.weightDec).ToString().Replace(".", ","), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Italic, ExcelSheetWriter.CellStyle.Centered });
@@ -269,7 +269,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 1962243759:
+                        case VolumeColumnHash:
                             if (ph.volume == true)
                             {
                                 excel.WriteCell(cv.FormatRoundedValue(ph.volumeUnit, newParts1[8].ToString(), ph.volumeDec).ToString().Replace(".", ","), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Italic, ExcelSheetWriter.CellStyle.Centered });
@@ -394,7 +394,7 @@ namespace GarbeTia
                     uint attName = GetAttributeKey(att);
                     switch (attName)
                     {
-                        case 1458105184:
+                        case IdColumnHash:
                             if (ph.partsId == true)
                             {
                                 excel.WriteCell(newItem, new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript });
@@ -403,7 +403,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 2476693356:
+                        case NewOriginColumnHash:
                             if (ph.originNew == true)
                             {
                                 // Skipped because the count for this column was already written on
@@ -446,7 +446,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 3419754368:
+                        case ProfileColumnHash:
                             if (ph.material == true)
                             {
                                 excel.NextColumn();
@@ -454,7 +454,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 3428718901:
+                        case LengthColumnHash:
                             if (ph.length == true)
                             {
                                 excel.NextColumn();
@@ -462,7 +462,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 2570065113:
+                        case WeightColumnHash:
                             if (ph.weight == true)
                             {
                                 excel.NextColumn();
@@ -471,7 +471,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 1962243759:
+                        case VolumeColumnHash:
                             if (ph.volume == true)
                             {
                                 excel.NextColumn();
@@ -594,7 +594,7 @@ namespace GarbeTia
                         uint attName = GetAttributeKey(att);
                         switch (attName)
                         {
-                            case 1458105184:
+                            case IdColumnHash:
                                 if (ph.partsId == true)
                                 {
                                     excel.WriteCell(delItem, new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript });
@@ -603,7 +603,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 2476693356:
+                            case NewOriginColumnHash:
                                 if (ph.originNew == true)
                                 {
                                     // The count column on the deleted row is labelled, and the
@@ -644,7 +644,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 3419754368:
+                            case ProfileColumnHash:
                                 if (ph.material == true)
                                 {
                                     excel.NextColumn();
@@ -652,7 +652,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 3428718901:
+                            case LengthColumnHash:
                                 if (ph.length == true)
                                 {
                                     excel.NextColumn();
@@ -660,7 +660,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 2570065113:
+                            case WeightColumnHash:
                                 if (ph.weight == true)
                                 {
                                     excel.NextColumn();
@@ -669,7 +669,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 1962243759:
+                            case VolumeColumnHash:
                                 if (ph.volume == true)
                                 {
                                     excel.NextColumn();

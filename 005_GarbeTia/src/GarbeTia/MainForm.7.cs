@@ -268,7 +268,7 @@ namespace GarbeTia
                         switch (StringHasher.ComputeHash(prop))
                         {
                             //if matched Part Position Number
-                            case 1458105184:
+                            case IdColumnHash:
                                 // Punkt25
                                 //if checkbox for Position number in report header was chosen then:
                                 if (ph.partsId == true)
@@ -289,7 +289,7 @@ namespace GarbeTia
                                 break;
 
                             //if matched Part Origin
-                            case 2476693356:
+                            case NewOriginColumnHash:
                                 //if checkbox for Part Origin (new, changed, not changed/actual state) in report header was chosen then:
                                 if (ph.originNew)
                                 {
@@ -361,7 +361,7 @@ namespace GarbeTia
                                 break;
 
                             //if matched material name
-                            case 3419754368:
+                            case ProfileColumnHash:
                                 //if checkbox for material in report header was chosen then:
                                 if (ph.material)
                                 {
@@ -381,7 +381,7 @@ namespace GarbeTia
                                 break;
 
                             //if matched length
-                            case 3428718901:
+                            case LengthColumnHash:
                                 //if checkbox for length in report header was chosen then:
                                 if (ph.length)
                                 {
@@ -401,7 +401,7 @@ namespace GarbeTia
                                 break;
 
                             //if matched weight
-                            case 2570065113:
+                            case WeightColumnHash:
                                 //if checkbox for weight in report header was chosen then:
                                 if (ph.weight)
                                 {
@@ -421,7 +421,7 @@ namespace GarbeTia
                                 break;
 
                             //if matched volume
-                            case 1962243759:
+                            case VolumeColumnHash:
                                 //if checkbox for volume in report header was chosen then:
                                 if (ph.volume)
                                 {
@@ -715,7 +715,7 @@ namespace GarbeTia
                     switch (StringHasher.ComputeHash(prop))
                     {
                         //if matched Part Position Number
-                        case 1458105184:
+                        case IdColumnHash:
                             //if checkbox for Position number in report header was chosen then:
                             if (ph.partsId == true)
                             {
@@ -730,7 +730,7 @@ namespace GarbeTia
                             break;
 
                         //if matched Part Origin
-                        case 2476693356:
+                        case NewOriginColumnHash:
                             //if checkbox for Part Origin (new, changed, not changed/actual state) in report header was chosen then:
                             if (ph.originNew)
                             {
@@ -775,7 +775,7 @@ namespace GarbeTia
                             break;
 
                         //if matched material name
-                        case 3419754368:
+                        case ProfileColumnHash:
                             //if checkbox for material in report header was chosen then:
                             if (ph.material)
                             {
@@ -787,7 +787,7 @@ namespace GarbeTia
                             break;
 
                         //if matched length
-                        case 3428718901:
+                        case LengthColumnHash:
                             //if checkbox for length in report header was chosen then:
                             if (ph.length)
                             {
@@ -799,7 +799,7 @@ namespace GarbeTia
                             break;
 
                         //if matched weight
-                        case 2570065113:
+                        case WeightColumnHash:
                             //if checkbox for weight in report header was chosen then:
                             if (ph.weight)
                             {
@@ -811,7 +811,7 @@ namespace GarbeTia
                             break;
 
                         //if matched volume
-                        case 1962243759:
+                        case VolumeColumnHash:
                             //if checkbox for volume in report header was chosen then:
                             if (ph.volume)
                             {
@@ -960,7 +960,7 @@ namespace GarbeTia
                     switch (StringHasher.ComputeHash(prop))
                     {
                         //if matched Part Position Number
-                        case 1458105184:
+                        case IdColumnHash:
                             //if checkbox for Position number in report header was chosen then:
                             if (ph.partsId == true)
                             {
@@ -970,7 +970,7 @@ namespace GarbeTia
                             break;
 
                         //if matched Part Origin
-                        case 2476693356:
+                        case NewOriginColumnHash:
                             //if checkbox for Part Origin (new, changed, not changed/actual state) in report header was chosen then:
                             if (ph.originNew)
                             {
@@ -1009,7 +1009,7 @@ namespace GarbeTia
                             break;
 
                         //if matched material name
-                        case 3419754368:
+                        case ProfileColumnHash:
                             //if checkbox for material in report header was chosen then:
                             if (ph.material)
                             {
@@ -1019,7 +1019,7 @@ namespace GarbeTia
                             break;
 
                         //if matched length
-                        case 3428718901:
+                        case LengthColumnHash:
                             //if checkbox for length in report header was chosen then:
                             if (ph.length)
                             {
@@ -1029,7 +1029,7 @@ namespace GarbeTia
                             break;
 
                         //if matched weight
-                        case 2570065113:
+                        case WeightColumnHash:
                             //if checkbox for weight in report header was chosen then:
                             if (ph.weight)
                             {
@@ -1039,7 +1039,7 @@ namespace GarbeTia
                             break;
 
                         //if matched volume
-                        case 1962243759:
+                        case VolumeColumnHash:
                             //if checkbox for volume in report header was chosen then:
                             if (ph.volume)
                             {
