@@ -240,8 +240,8 @@ namespace GarbeTia
             WriteReportGroup(ref writer, headerColumns, partHeader, parser, reportData, date);
             if (exportCheckBox.Checked)
             {
-                string str23 = StringTable.Decode(18756) + date[rightIndex].ToString() + StringTable.Decode(14836) + date[leftIndex].ToString() + StringTable.Decode(14761);
-                LoadDeletedParts(str23, outputPathTextBox2.Text);
+                string deletedPartsQuery = StringTable.Decode(18756) + date[rightIndex].ToString() + StringTable.Decode(14836) + date[leftIndex].ToString() + StringTable.Decode(14761);
+                LoadDeletedParts(deletedPartsQuery, outputPathTextBox2.Text);
             }
             try { dbConnection.Close(); } catch { }
             writer.Close();

@@ -238,10 +238,10 @@ namespace GarbeTia
       }
 
       /// <summary>
-      /// Builds the whole workbook, saves it to sn and can open it. The database connection stays
-      /// open from the first step until the close after both report sections are written.
+      /// Builds the whole workbook, saves it to reportPath and can open it. The database connection
+      /// stays open from the first step until the close after both report sections are written.
       /// </summary>
-      void GenerateReport(string sn, string templateFileName, List<string> uids, ReportData exportData)
+      void GenerateReport(string reportPath, string templateFileName, List<string> uids, ReportData exportData)
       {
           dbConnection.Open();
 
@@ -363,7 +363,7 @@ namespace GarbeTia
           {
               // If the save fails, only a message is shown, and the report can still be opened
               // below if the option is checked.
-              excelDocument.SaveWorkbook(sn);
+              excelDocument.SaveWorkbook(reportPath);
           }
           catch (Exception)
           {
@@ -372,7 +372,7 @@ namespace GarbeTia
 
           if (openReportCheckBox.Checked)
           {
-              System.Diagnostics.Process.Start(sn);
+              System.Diagnostics.Process.Start(reportPath);
           }
 
           // When called from a worker thread, the progress reset is marshalled to the UI thread,

@@ -357,10 +357,10 @@ namespace GarbeTia
         /// one label per entry in headers, in that order. Most labels appear only when the matching
         /// AssemblyHeader flag is set. "new", "del", "WELD" and "BOLT" are always written.
         /// </summary>
-        private void WriteHeaderChanges(ref StreamWriter file, AssemblyHeader assemblyProperties, List<string> headers, string marck)
+        private void WriteHeaderChanges(ref StreamWriter file, AssemblyHeader assemblyProperties, List<string> headers, string mark)
         {
 
-            string createLetters = marck + "\r\n";
+            string createLetters = mark + "\r\n";
             createLetters = createLetters + csLocalization.GetText("HEADER1") + "\r\n";
             createLetters = createLetters + csLocalization.GetText("HEADER2") + "\r\n";
             for (int i = 0; i < headers.Count; ++i)

@@ -216,7 +216,7 @@ namespace GarbeTia
 			if (sourceItemCount <= 0 || sourceListBox.SelectedItem == null)
 				return;
 
-			int si = sourceListBox.SelectedIndex;
+			int selectedIndex = sourceListBox.SelectedIndex;
 
 			string temporarySelectedItem = sourceListBox.SelectedItem.ToString();
 
@@ -224,24 +224,24 @@ namespace GarbeTia
 			if (attributeSplit.Length <= 1)
 				return;
 
-			string ui = attributeSplit[0].Trim();
-			string un = attributeSplit[1].Trim();
+			string itemName = attributeSplit[0].Trim();
+			string oldUnit = attributeSplit[1].Trim();
 			// The third field is always written as an int by AddSelectedItems or by this method.
-			int dn = int.Parse(attributeSplit[2]);
+			int oldDecimals = int.Parse(attributeSplit[2]);
 
-			string ut = GetUnitType(ui);
+			string unitType = GetUnitType(itemName);
 
-			UnitDialog dialogForm = new UnitDialog(this, ut, un, dn);
+			UnitDialog dialogForm = new UnitDialog(this, unitType, oldUnit, oldDecimals);
 			if (dialogForm.ShowDialog(this) != DialogResult.OK)
 				return;
 
-			string units = dialogForm.GetUnits(ut);
+			string units = dialogForm.GetUnits(unitType);
 			int decimals = dialogForm.GetDecimals();
 
 			// Removing and inserting at the same index keeps the entry's position in the report
 			// order.
-			sourceListBox.Items.RemoveAt(si);
-			sourceListBox.Items.Insert(si, ui + ";" + units + ";" + decimals);
+			sourceListBox.Items.RemoveAt(selectedIndex);
+			sourceListBox.Items.Insert(selectedIndex, itemName + ";" + units + ";" + decimals);
 		}
 
 		/// <summary>
