@@ -67,36 +67,36 @@ namespace GarbeTia
                         // remaining rows and readers unread.
                         int guidFromDate1 = int.Parse(reader[0].ToString());
                         string markFromDate1 = reader[1].ToString();
-                        int arraangementCounter = int.Parse(reader[2].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[2].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[3].ToString() != string.Empty) && (reader[3].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[3].ToString());
                         string markFromDate1 = reader[4].ToString();
-                        int arraangementCounter = int.Parse(reader[5].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[5].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[6].ToString() != string.Empty) && (reader[6].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[6].ToString());
                         string markFromDate1 = reader[7].ToString();
-                        int arraangementCounter = int.Parse(reader[8].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[8].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[9].ToString() != string.Empty) && (reader[9].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[9].ToString());
                         string markFromDate1 = reader[10].ToString();
-                        int arraangementCounter = int.Parse(reader[11].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[11].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[12].ToString() != string.Empty) && (reader[12].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[12].ToString());
                         string markFromDate1 = reader[13].ToString();
-                        int arraangementCounter = int.Parse(reader[14].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[14].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                 }
                 reader.Close();
@@ -109,36 +109,36 @@ namespace GarbeTia
                     {
                         int guidFromDate1 = int.Parse(reader[0].ToString());
                         string markFromDate1 = reader[1].ToString();
-                        int arraangementCounter = int.Parse(reader[2].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[2].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[3].ToString() != string.Empty) && (reader[3].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[3].ToString());
                         string markFromDate1 = reader[4].ToString();
-                        int arraangementCounter = int.Parse(reader[5].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[5].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[6].ToString() != string.Empty) && (reader[6].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[6].ToString());
                         string markFromDate1 = reader[7].ToString();
-                        int arraangementCounter = int.Parse(reader[8].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[8].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[9].ToString() != string.Empty) && (reader[9].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[9].ToString());
                         string markFromDate1 = reader[10].ToString();
-                        int arraangementCounter = int.Parse(reader[11].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[11].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[12].ToString() != string.Empty) && (reader[12].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[12].ToString());
                         string markFromDate1 = reader[13].ToString();
-                        int arraangementCounter = int.Parse(reader[14].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[14].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                 }
                 reader.Close();
@@ -151,36 +151,36 @@ namespace GarbeTia
                     {
                         int guidFromDate1 = int.Parse(reader[0].ToString());
                         string markFromDate1 = reader[1].ToString();
-                        int arraangementCounter = int.Parse(reader[2].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[2].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[3].ToString() != string.Empty) && (reader[3].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[3].ToString());
                         string markFromDate1 = reader[4].ToString();
-                        int arraangementCounter = int.Parse(reader[5].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[5].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[6].ToString() != string.Empty) && (reader[6].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[6].ToString());
                         string markFromDate1 = reader[7].ToString();
-                        int arraangementCounter = int.Parse(reader[8].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[8].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[9].ToString() != string.Empty) && (reader[9].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[9].ToString());
                         string markFromDate1 = reader[10].ToString();
-                        int arraangementCounter = int.Parse(reader[11].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[11].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[12].ToString() != string.Empty) && (reader[12].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[12].ToString());
                         string markFromDate1 = reader[13].ToString();
-                        int arraangementCounter = int.Parse(reader[14].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[14].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                 }
                 reader.Close();
