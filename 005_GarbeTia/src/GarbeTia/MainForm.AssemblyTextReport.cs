@@ -67,36 +67,36 @@ namespace GarbeTia
                         // remaining rows and readers unread.
                         int guidFromDate1 = int.Parse(reader[0].ToString());
                         string markFromDate1 = reader[1].ToString();
-                        int arraangementCounter = int.Parse(reader[2].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[2].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[3].ToString() != string.Empty) && (reader[3].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[3].ToString());
                         string markFromDate1 = reader[4].ToString();
-                        int arraangementCounter = int.Parse(reader[5].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[5].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[6].ToString() != string.Empty) && (reader[6].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[6].ToString());
                         string markFromDate1 = reader[7].ToString();
-                        int arraangementCounter = int.Parse(reader[8].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[8].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[9].ToString() != string.Empty) && (reader[9].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[9].ToString());
                         string markFromDate1 = reader[10].ToString();
-                        int arraangementCounter = int.Parse(reader[11].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[11].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[12].ToString() != string.Empty) && (reader[12].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[12].ToString());
                         string markFromDate1 = reader[13].ToString();
-                        int arraangementCounter = int.Parse(reader[14].ToString());
-                        AddPartEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[14].ToString());
+                        AddPartEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                 }
                 reader.Close();
@@ -109,36 +109,36 @@ namespace GarbeTia
                     {
                         int guidFromDate1 = int.Parse(reader[0].ToString());
                         string markFromDate1 = reader[1].ToString();
-                        int arraangementCounter = int.Parse(reader[2].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[2].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[3].ToString() != string.Empty) && (reader[3].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[3].ToString());
                         string markFromDate1 = reader[4].ToString();
-                        int arraangementCounter = int.Parse(reader[5].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[5].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[6].ToString() != string.Empty) && (reader[6].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[6].ToString());
                         string markFromDate1 = reader[7].ToString();
-                        int arraangementCounter = int.Parse(reader[8].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[8].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[9].ToString() != string.Empty) && (reader[9].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[9].ToString());
                         string markFromDate1 = reader[10].ToString();
-                        int arraangementCounter = int.Parse(reader[11].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[11].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[12].ToString() != string.Empty) && (reader[12].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[12].ToString());
                         string markFromDate1 = reader[13].ToString();
-                        int arraangementCounter = int.Parse(reader[14].ToString());
-                        AddComponentEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[14].ToString());
+                        AddComponentEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                 }
                 reader.Close();
@@ -151,36 +151,36 @@ namespace GarbeTia
                     {
                         int guidFromDate1 = int.Parse(reader[0].ToString());
                         string markFromDate1 = reader[1].ToString();
-                        int arraangementCounter = int.Parse(reader[2].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[2].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[3].ToString() != string.Empty) && (reader[3].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[3].ToString());
                         string markFromDate1 = reader[4].ToString();
-                        int arraangementCounter = int.Parse(reader[5].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[5].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[6].ToString() != string.Empty) && (reader[6].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[6].ToString());
                         string markFromDate1 = reader[7].ToString();
-                        int arraangementCounter = int.Parse(reader[8].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[8].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[9].ToString() != string.Empty) && (reader[9].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[9].ToString());
                         string markFromDate1 = reader[10].ToString();
-                        int arraangementCounter = int.Parse(reader[11].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[11].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                     if ((reader[12].ToString() != string.Empty) && (reader[12].ToString() != null))
                     {
                         int guidFromDate1 = int.Parse(reader[12].ToString());
                         string markFromDate1 = reader[13].ToString();
-                        int arraangementCounter = int.Parse(reader[14].ToString());
-                        AddAssemblyEntry(guidFromDate1, markFromDate1, arraangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
+                        int arrangementCounter = int.Parse(reader[14].ToString());
+                        AddAssemblyEntry(guidFromDate1, markFromDate1, arrangementCounter, ref assemblyInformations, ref strMarks, ref intersection);
                     }
                 }
                 reader.Close();
@@ -198,11 +198,11 @@ namespace GarbeTia
         private void AddPartEntry(int guidFromDate1, string markFromDate1, int arrangementCounter, ref List<RevisionGroup> assemblyInformations, ref List<string> strMarks, ref List<int> guidFromBothDate)
         {
             string mark1 = markFromDate1;
-            // Every id that passes through here is added once to PartIdRegistry.IdList15,
+            // Every id that passes through here is added once to PartIdRegistry.ChangedIds,
             // whichever group it ends up in.
-            if (!PartIdRegistry.IdList15.Contains(guidFromDate1))
+            if (!PartIdRegistry.ChangedIds.Contains(guidFromDate1))
             {
-                PartIdRegistry.IdList15.Add(guidFromDate1);
+                PartIdRegistry.ChangedIds.Add(guidFromDate1);
             }
             if (strMarks.Contains(mark1))
             {
@@ -256,9 +256,9 @@ namespace GarbeTia
         private void AddComponentEntry(int guidFromDate1, string markFromDate1, int arrangementCounter, ref List<RevisionGroup> assemblyInformations, ref List<string> strMarks, ref List<int> guidFromBothDate)
         {
             string mark1 = markFromDate1;
-            if (!PartIdRegistry.IdList15.Contains(guidFromDate1))
+            if (!PartIdRegistry.ChangedIds.Contains(guidFromDate1))
             {
-                PartIdRegistry.IdList15.Add(guidFromDate1);
+                PartIdRegistry.ChangedIds.Add(guidFromDate1);
             }
             if (strMarks.Contains(mark1))
             {
@@ -308,9 +308,9 @@ namespace GarbeTia
         private void AddAssemblyEntry(int guidFromDate1, string markFromDate1, int arrangementCounter, ref List<RevisionGroup> assemblyInformations, ref List<string> strMarks, ref List<int> guidFromBothDate)
         {
             string mark1 = markFromDate1;
-            if (!PartIdRegistry.IdList15.Contains(guidFromDate1))
+            if (!PartIdRegistry.ChangedIds.Contains(guidFromDate1))
             {
-                PartIdRegistry.IdList15.Add(guidFromDate1);
+                PartIdRegistry.ChangedIds.Add(guidFromDate1);
             }
             if (strMarks.Contains(mark1))
             {
@@ -357,10 +357,10 @@ namespace GarbeTia
         /// one label per entry in headers, in that order. Most labels appear only when the matching
         /// AssemblyHeader flag is set. "new", "del", "WELD" and "BOLT" are always written.
         /// </summary>
-        private void WriteHeaderChanges(ref StreamWriter file, AssemblyHeader assemblyProperties, List<string> headers, string marck)
+        private void WriteHeaderChanges(ref StreamWriter file, AssemblyHeader assemblyProperties, List<string> headers, string mark)
         {
 
-            string createLetters = marck + "\r\n";
+            string createLetters = mark + "\r\n";
             createLetters = createLetters + csLocalization.GetText("HEADER1") + "\r\n";
             createLetters = createLetters + csLocalization.GetText("HEADER2") + "\r\n";
             for (int i = 0; i < headers.Count; ++i)

@@ -287,13 +287,13 @@ namespace GarbeTia
             // new and deleted results report them, so only the ids not yet reported remain.
             skippedPositions.AddRange(boltsIdParts);
 
-            int lc = GetListBoxSelectedIndex(leftListBox);
-            int lc1 = GetListBoxSelectedIndex(rightListBox);
+            int leftIndex = GetListBoxSelectedIndex(leftListBox);
+            int rightIndex = GetListBoxSelectedIndex(rightListBox);
 
             string strForCols = string.Empty;
             // The extra clause is appended only when the right revision comes after the left one
             // in the list. Otherwise the queries end without it.
-            if (lc1 > lc)
+            if (rightIndex > leftIndex)
             {
                 strForCols = StringTable.Decode(1079);
             }
@@ -334,23 +334,23 @@ namespace GarbeTia
 
             SQLiteCommand cmd11 = new SQLiteCommand();
             cmd11.Connection = dbConnection;
-            cmd11.CommandText = StringTable.Decode(23075) + cols[lc1].ToString() + StringTable.Decode(1732) + cols[lc].ToString() + StringTable.Decode(1745) + cols[lc].ToString() + StringTable.Decode(1732) + cols[lc1].ToString() + StringTable.Decode(23323) + colsNames + StringTable.Decode(14693) + strForCols;
+            cmd11.CommandText = StringTable.Decode(23075) + cols[rightIndex].ToString() + StringTable.Decode(1732) + cols[leftIndex].ToString() + StringTable.Decode(1745) + cols[leftIndex].ToString() + StringTable.Decode(1732) + cols[rightIndex].ToString() + StringTable.Decode(23323) + colsNames + StringTable.Decode(14693) + strForCols;
 
             SQLiteCommand cmd21 = new SQLiteCommand();
             cmd21.Connection = dbConnection;
-            cmd21.CommandText = StringTable.Decode(23966) + colsNamesVal + StringTable.Decode(24288) + cols[lc].ToString() + StringTable.Decode(14836) + cols[lc1].ToString() + StringTable.Decode(14761);
+            cmd21.CommandText = StringTable.Decode(23966) + colsNamesVal + StringTable.Decode(24288) + cols[leftIndex].ToString() + StringTable.Decode(14836) + cols[rightIndex].ToString() + StringTable.Decode(14761);
 
             SQLiteCommand cmd31 = new SQLiteCommand();
             cmd31.Connection = dbConnection;
-            cmd31.CommandText = StringTable.Decode(23966) + colsNamesVal + StringTable.Decode(24288) + cols[lc1].ToString() + StringTable.Decode(14836) + cols[lc].ToString() + StringTable.Decode(14761);
+            cmd31.CommandText = StringTable.Decode(23966) + colsNamesVal + StringTable.Decode(24288) + cols[rightIndex].ToString() + StringTable.Decode(14836) + cols[leftIndex].ToString() + StringTable.Decode(14761);
 
             SQLiteCommand cmd41 = new SQLiteCommand();
             cmd41.Connection = dbConnection;
-            cmd41.CommandText = StringTable.Decode(14309) + cols[lc].ToString();
+            cmd41.CommandText = StringTable.Decode(14309) + cols[leftIndex].ToString();
 
             SQLiteCommand cmd51 = new SQLiteCommand();
             cmd51.Connection = dbConnection;
-            cmd51.CommandText = StringTable.Decode(24204) + cols[lc1].ToString() + StringTable.Decode(1732) + cols[lc].ToString() + StringTable.Decode(1745) + cols[lc].ToString() + StringTable.Decode(1732) + cols[lc1].ToString() + StringTable.Decode(24452) + strForCols;
+            cmd51.CommandText = StringTable.Decode(24204) + cols[rightIndex].ToString() + StringTable.Decode(1732) + cols[leftIndex].ToString() + StringTable.Decode(1745) + cols[leftIndex].ToString() + StringTable.Decode(1732) + cols[rightIndex].ToString() + StringTable.Decode(24452) + strForCols;
 
 
             // newParts and deletedParts are replaced on every call, so rows from an earlier report
@@ -378,7 +378,7 @@ namespace GarbeTia
 
                     while (dr.Read())
                     {
-                        ProcessReportRow(cols[lc1], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
+                        ProcessReportRow(cols[rightIndex], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
                     }
                     dr.Close();
 
@@ -395,8 +395,8 @@ namespace GarbeTia
                                 // Each row is fed twice, so ctr advances by 2 and its parity is
                                 // kept. The same row acts as both halves of a pair, with the same
                                 // mark and id.
-                                ProcessReportRow(cols[lc1], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
-                                ProcessReportRow(cols[lc1], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
+                                ProcessReportRow(cols[rightIndex], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
+                                ProcessReportRow(cols[rightIndex], dr, ref ctr, ref markPrev, posn1, columnsForMark1, groupedSkippedPosn1, posnGroupsForMark1, skippedPositions, markGroupsForMark1);
                             }
                         }
                         dr.Close();
@@ -412,7 +412,7 @@ namespace GarbeTia
                         cmd.Connection = dbConnection;
                         // The mark is joined into the SQL text directly, so a mark containing a
                         // quote changes the statement.
-                        cmd.CommandText = StringTable.Decode(24493) + cols[lc1].ToString() + StringTable.Decode(20572) + mark + StringTable.Decode(5315);
+                        cmd.CommandText = StringTable.Decode(24493) + cols[rightIndex].ToString() + StringTable.Decode(20572) + mark + StringTable.Decode(5315);
                         dr = cmd.ExecuteReader();
                         while (dr.Read())
                         {
@@ -444,9 +444,9 @@ namespace GarbeTia
                             {
                                 skippedPositions.Remove(int.Parse(dr[j].ToString()));
                             }
-                            if ((j == 0) && (!PartIdRegistry.IdList3.Contains(int.Parse(dr[0].ToString()))))
+                            if ((j == 0) && (!PartIdRegistry.NewIds.Contains(int.Parse(dr[0].ToString()))))
                             {
-                                PartIdRegistry.IdList3.Add(int.Parse(dr[0].ToString()));
+                                PartIdRegistry.NewIds.Add(int.Parse(dr[0].ToString()));
                             }
 
                             temp.Add(dr[j]);
@@ -490,10 +490,10 @@ namespace GarbeTia
                         newParts.Add(temp);
                     }
                     dr.Close();
-                    // Any ids still left over are added to IdList15 only inside the new-parts
+                    // Any ids still left over are added to ChangedIds only inside the new-parts
                     // branch. With the new check box cleared, they are not added, which changes
                     // what the final pass counts as vanished.
-                    PartIdRegistry.IdList15.AddRange(skippedPositions);
+                    PartIdRegistry.ChangedIds.AddRange(skippedPositions);
                 }
                 if (deletedCheckBox.Checked)
                 {
@@ -511,14 +511,14 @@ namespace GarbeTia
                                 skippedPositions.Remove(int.Parse(dr[j].ToString()));
                             }
                             // deletedIds takes every row's id without a duplicate check, while
-                            // IdList9 keeps each id only once.
+                            // DeletedIds keeps each id only once.
                             if ((j == 0))
                             {
                                 deletedIds.Add(int.Parse(dr[j].ToString()));
                             }
-                            if ((j == 0) && (!PartIdRegistry.IdList9.Contains(int.Parse(dr[0].ToString()))))
+                            if ((j == 0) && (!PartIdRegistry.DeletedIds.Contains(int.Parse(dr[0].ToString()))))
                             {
-                                PartIdRegistry.IdList9.Add(int.Parse(dr[0].ToString()));
+                                PartIdRegistry.DeletedIds.Add(int.Parse(dr[0].ToString()));
                             }
                             temp.Add(dr[j]);
                         }
@@ -557,15 +557,15 @@ namespace GarbeTia
                 }
 
                 // This pass runs whatever the check boxes say. An id from the left revision goes
-                // to IdList21 only when it is in none of IdList3, IdList9 or IdList15, and it is
+                // to OtherIds only when it is in none of NewIds, DeletedIds or ChangedIds, and it is
                 // added without a Contains check, so repeated rows repeat the id.
                 dr = cmd41.ExecuteReader();
                 while (dr.Read())
                 {
                     int i = int.Parse(dr[0].ToString());
-                    if (!PartIdRegistry.IdList3.Contains(i) && !PartIdRegistry.IdList9.Contains(i) && !PartIdRegistry.IdList15.Contains(i))
+                    if (!PartIdRegistry.NewIds.Contains(i) && !PartIdRegistry.DeletedIds.Contains(i) && !PartIdRegistry.ChangedIds.Contains(i))
                     {
-                        PartIdRegistry.IdList21.Add(i);
+                        PartIdRegistry.OtherIds.Add(i);
                     }
                 }
 
@@ -615,13 +615,13 @@ namespace GarbeTia
             {
                 if (j == 1)
                 {
-                    // Every column 1 id seen here is recorded in IdList15 once, whatever the row's
+                    // Every column 1 id seen here is recorded in ChangedIds once, whatever the row's
                     // parity.
-                    bool isNewPart = PartIdRegistry.IdList15.Contains(int.Parse(dr[1].ToString()));
+                    bool isNewPart = PartIdRegistry.ChangedIds.Contains(int.Parse(dr[1].ToString()));
 
                     if (!isNewPart)
                     {
-                        PartIdRegistry.IdList15.Add(int.Parse(dr[1].ToString()));
+                        PartIdRegistry.ChangedIds.Add(int.Parse(dr[1].ToString()));
                     }
                 }
                 if (ctr % 2 == 0)

@@ -28,16 +28,16 @@ namespace GarbeTia
         /// </summary>
         private static readonly Dictionary<uint, int> attributeTextIds = new Dictionary<uint, int>
         {
-            { 1458105184u, 18914 },
-            { 2476693356u, 18925 },
+            { IdColumnHash, 18914 },
+            { NewOriginColumnHash, 18925 },
             { 404900476u, 39783 },
             { 3730554907u, 18928 },
             { 2918522264u, 18816 },
             { 3440849550u, 18830 },
-            { 3419754368u, 18838 },
-            { 3428718901u, 18847 },
-            { 2570065113u, 18854 },
-            { 1962243759u, 18861 },
+            { ProfileColumnHash, 18838 },
+            { LengthColumnHash, 18847 },
+            { WeightColumnHash, 18854 },
+            { VolumeColumnHash, 18861 },
             { 498456164u, 18868 },
             { 266367750u, 18865 },
             { 2670325426u, 18878 },
@@ -80,23 +80,23 @@ namespace GarbeTia
             // same order as the entries of rightListBox.
             int revisionIndex = GetListBoxSelectedIndex(rightListBox);
 
-            for (int ddd = 0; ddd < revinfo.SubNames.Count; ddd++)
+            for (int itemIndex = 0; itemIndex < revinfo.SubNames.Count; itemIndex++)
             {
                 var comparer = new MarkMatcher();
 
                 // The "Revision:" heading is written once, above the first item, and only when
                 // RowNames is not empty.
-                if (ddd == 0 && revinfo.RowNames.Count > 0)
+                if (itemIndex == 0 && revinfo.RowNames.Count > 0)
                 {
                     excel.WriteCell(csLocalization.GetText("Revision:"), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript, ExcelSheetWriter.CellStyle.Bold });
                     excel.NextRow();
                 }
 
-                // ddda counts down from main as custom attributes are met, so newParts1.Count -
-                // ddda steps through the last main entries in order. Example: Count 20 and main 3
+                // customSlotsLeft counts down from main as custom attributes are met, so newParts1.Count -
+                // customSlotsLeft steps through the last main entries in order. Example: Count 20 and main 3
                 // give positions 17, 18 and 19.
-                int ddda = main;
-                comparer.Value = revinfo.SubNames[ddd];
+                int customSlotsLeft = main;
+                comparer.Value = revinfo.SubNames[itemIndex];
                 // The item must be present in FooterNames. A result of -1 would be used directly
                 // as an index into newParts.
                 var indexNew = revinfo.FooterNames.FindIndex(comparer.Matches);     //Using Generic List FindIndex () Method
@@ -108,7 +108,7 @@ namespace GarbeTia
                 string newItem = string.Empty;
                 // Sort works on the list stored in revinfo.SubGroups, so the caller's list is left
                 // sorted.
-                var idsString = revinfo.SubGroups[ddd];
+                var idsString = revinfo.SubGroups[itemIndex];
                 idsString.Sort();
                 var idCount = 0;
 
@@ -133,11 +133,11 @@ namespace GarbeTia
 
                 // An item found in HeaderNames was also deleted. It is recorded in excludedMarks,
                 // and its deleted parts and sorted IDs are collected for the third row.
-                if (revinfo.HeaderNames.Contains(revinfo.SubNames[ddd]))
+                if (revinfo.HeaderNames.Contains(revinfo.SubNames[itemIndex]))
                 {
                     var indexD = revinfo.HeaderNames.FindIndex(comparer.MatchesAlternate);
                     itemNew = true;
-                    excludedMarks.Add(revinfo.SubNames[ddd]);
+                    excludedMarks.Add(revinfo.SubNames[itemIndex]);
                     delParts = deletedParts[indexD] as ArrayList;
                     delItem = string.Empty;
                     // As with SubGroups, this sorts the list held in revinfo.MainGroups in place.
@@ -163,7 +163,7 @@ namespace GarbeTia
                 SQLiteCommand sqlcmd = new SQLiteCommand();
                 sqlcmd.Connection = dbConnection;
                 sqlcmd.CommandText = "SELECT ModelObjectsIDs FROM revisions WHERE Item = @item AND Revision = @revision" + StringTable.Decode(39976);
-                sqlcmd.Parameters.AddWithValue("@item", revinfo.SubNames[ddd]);
+                sqlcmd.Parameters.AddWithValue("@item", revinfo.SubNames[itemIndex]);
                 sqlcmd.Parameters.AddWithValue("@revision", ids[revisionIndex]);
 
                 // Each returned row adds one entry, so idsChanged.Count is the number of matching
@@ -191,7 +191,7 @@ namespace GarbeTia
                     uint attName = GetAttributeKey(att);
                     switch (attName)
                     {
-                        case 1458105184:
+                        case IdColumnHash:
                             if (ph.partsId == true)
                             {
                                 // The ID column on this row shows the IDs read from the database.
@@ -201,7 +201,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 2476693356:
+                        case NewOriginColumnHash:
                             if (ph.originNew == true)
                             {
                                 // This column on the first row shows how many database rows
@@ -242,7 +242,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 3419754368:
+                        case ProfileColumnHash:
                             if (ph.material == true)
                             {
                                 excel.WriteCell(newParts1[5].ToString(), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript, ExcelSheetWriter.CellStyle.Centered });
@@ -250,7 +250,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 3428718901:
+                        case LengthColumnHash:
                             if (ph.length == true)
                             {
                                 // The formatted number has "." replaced by "," so it shows a
@@ -260,7 +260,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 2570065113:
+                        case WeightColumnHash:
                             if (ph.weight == true)
                             {
                                 excel.WriteCell(cv.FormatRoundedValue(ph.weightUnit, newParts1[7].ToString(), ph.weightDec).ToString().Replace(".", ","), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Italic, ExcelSheetWriter.CellStyle.Centered });
@@ -269,7 +269,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 1962243759:
+                        case VolumeColumnHash:
                             if (ph.volume == true)
                             {
                                 excel.WriteCell(cv.FormatRoundedValue(ph.volumeUnit, newParts1[8].ToString(), ph.volumeDec).ToString().Replace(".", ","), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Italic, ExcelSheetWriter.CellStyle.Centered });
@@ -359,10 +359,10 @@ namespace GarbeTia
                                     // Each UDA_ or template_ attribute uses up one trailing slot,
                                     // so their order in atts must match the order of the trailing
                                     // values in newParts1.
-                                    var pos = newParts1.Count - ddda;
+                                    var pos = newParts1.Count - customSlotsLeft;
                                     excel.WriteCell(newParts1[pos].ToString(), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript, ExcelSheetWriter.CellStyle.Centered });
                                     change = change + newParts1[pos].ToString() + "; ";
-                                    ddda = ddda - 1;
+                                    customSlotsLeft = customSlotsLeft - 1;
                                 }
                             }
 
@@ -370,10 +370,10 @@ namespace GarbeTia
                             {
                                 if (att.StartsWith("template_"))
                                 {
-                                    var pos = newParts1.Count - ddda;
+                                    var pos = newParts1.Count - customSlotsLeft;
                                     excel.WriteCell(newParts1[pos].ToString(), new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript, ExcelSheetWriter.CellStyle.Centered });
                                     change = change + newParts1[pos].ToString() + "; ";
-                                    ddda = ddda - 1;
+                                    customSlotsLeft = customSlotsLeft - 1;
                                 }
                             }
                             break;
@@ -381,9 +381,9 @@ namespace GarbeTia
                     }
                 }
 
-                // ddda is reset so that the second row reads the same trailing slots as the first
+                // customSlotsLeft is reset so that the second row reads the same trailing slots as the first
                 // row.
-                ddda = main;
+                customSlotsLeft = main;
                 excel.NextRow();
 
                 // Second row: the item's own sorted IDs and their count. The other columns are
@@ -394,7 +394,7 @@ namespace GarbeTia
                     uint attName = GetAttributeKey(att);
                     switch (attName)
                     {
-                        case 1458105184:
+                        case IdColumnHash:
                             if (ph.partsId == true)
                             {
                                 excel.WriteCell(newItem, new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript });
@@ -403,7 +403,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 2476693356:
+                        case NewOriginColumnHash:
                             if (ph.originNew == true)
                             {
                                 // Skipped because the count for this column was already written on
@@ -446,7 +446,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 3419754368:
+                        case ProfileColumnHash:
                             if (ph.material == true)
                             {
                                 excel.NextColumn();
@@ -454,7 +454,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 3428718901:
+                        case LengthColumnHash:
                             if (ph.length == true)
                             {
                                 excel.NextColumn();
@@ -462,7 +462,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 2570065113:
+                        case WeightColumnHash:
                             if (ph.weight == true)
                             {
                                 excel.NextColumn();
@@ -471,7 +471,7 @@ namespace GarbeTia
                             }
                             break;
 
-                        case 1962243759:
+                        case VolumeColumnHash:
                             if (ph.volume == true)
                             {
                                 excel.NextColumn();
@@ -549,17 +549,17 @@ namespace GarbeTia
                             }
                             break;
 
-                        // UDA_ and template_ attributes are stepped through here, so ddda decreases
+                        // UDA_ and template_ attributes are stepped through here, so customSlotsLeft decreases
                         // only for those.
                         default:
                             if (ph.uda)
                             {
                                 if (att.ToUpper().StartsWith("UDA_"))
                                 {
-                                    var pos = newParts1.Count - ddda;
+                                    var pos = newParts1.Count - customSlotsLeft;
                                     excel.NextColumn();
                                     change = change + newParts1[pos].ToString() + "; ";
-                                    ddda = ddda - 1;
+                                    customSlotsLeft = customSlotsLeft - 1;
                                 }
                             }
 
@@ -567,10 +567,10 @@ namespace GarbeTia
                             {
                                 if (att.StartsWith("template_"))
                                 {
-                                    var pos = newParts1.Count - ddda;
+                                    var pos = newParts1.Count - customSlotsLeft;
                                     excel.NextColumn();
                                     change = change + newParts1[pos].ToString() + "; ";
-                                    ddda = ddda - 1;
+                                    customSlotsLeft = customSlotsLeft - 1;
                                 }
                             }
                             break;
@@ -584,9 +584,9 @@ namespace GarbeTia
 
                 if (itemNew)
                 {
-                    // ddda is reset again, so the deleted row reads the same trailing positions as
+                    // customSlotsLeft is reset again, so the deleted row reads the same trailing positions as
                     // the rows above.
-                    ddda = main;
+                    customSlotsLeft = main;
 
                     for (int k = 0; k < atts.Count; k++)
                     {
@@ -594,7 +594,7 @@ namespace GarbeTia
                         uint attName = GetAttributeKey(att);
                         switch (attName)
                         {
-                            case 1458105184:
+                            case IdColumnHash:
                                 if (ph.partsId == true)
                                 {
                                     excel.WriteCell(delItem, new ExcelSheetWriter.CellStyle[] { ExcelSheetWriter.CellStyle.Subscript });
@@ -603,7 +603,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 2476693356:
+                            case NewOriginColumnHash:
                                 if (ph.originNew == true)
                                 {
                                     // The count column on the deleted row is labelled, and the
@@ -644,7 +644,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 3419754368:
+                            case ProfileColumnHash:
                                 if (ph.material == true)
                                 {
                                     excel.NextColumn();
@@ -652,7 +652,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 3428718901:
+                            case LengthColumnHash:
                                 if (ph.length == true)
                                 {
                                     excel.NextColumn();
@@ -660,7 +660,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 2570065113:
+                            case WeightColumnHash:
                                 if (ph.weight == true)
                                 {
                                     excel.NextColumn();
@@ -669,7 +669,7 @@ namespace GarbeTia
                                 }
                                 break;
 
-                            case 1962243759:
+                            case VolumeColumnHash:
                                 if (ph.volume == true)
                                 {
                                     excel.NextColumn();
@@ -755,10 +755,10 @@ namespace GarbeTia
                                         // The position is worked out from the length of newParts1
                                         // but is used to index delParts, so delParts is expected
                                         // to have the same length.
-                                        var pos = newParts1.Count - ddda;
+                                        var pos = newParts1.Count - customSlotsLeft;
                                         excel.NextColumn();
                                         change = change + delParts[pos].ToString() + "; ";
-                                        ddda = ddda - 1;
+                                        customSlotsLeft = customSlotsLeft - 1;
                                     }
                                 }
 
@@ -766,10 +766,10 @@ namespace GarbeTia
                                 {
                                     if (att.StartsWith("template_"))
                                     {
-                                        var pos = newParts1.Count - ddda;
+                                        var pos = newParts1.Count - customSlotsLeft;
                                         excel.NextColumn();
                                         change = change + delParts[pos].ToString() + "; ";
-                                        ddda = ddda - 1;
+                                        customSlotsLeft = customSlotsLeft - 1;
                                     }
                                 }
                                 break;
