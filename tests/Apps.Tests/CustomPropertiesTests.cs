@@ -15,7 +15,7 @@ namespace Apps.Tests
     public class CustomPropertiesTests
     {
         [Fact]
-        public void J1_EndCutsGiveAnglesAndSkews()
+        public void EndCutsGiveAnglesAndSkews()
         {
             Beam square = Beam(0, 0, 0, 4000, 0, 0);
             Fitting(square, 3900, 0);
@@ -34,7 +34,7 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void J2_UnnotchedBeamHasNoNotchDistances()
+        public void UnnotchedBeamHasNoNotchDistances()
         {
             Beam beam = Beam(0, 0, 0, 4000, 0, 0);
             Assert.Equal("0", Text("CUSTOM.TOPB1", beam));
@@ -42,7 +42,7 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void J3_ShapeFlags()
+        public void ShapeFlags()
         {
             Beam beam = Beam(0, 0, 0, 4000, 0, 0);
             Assert.Equal("0", Text("CUSTOM.PART_IS_PROFILED", beam));
@@ -75,7 +75,7 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void J4_CogInAssemblyIsMeasuredFromTheAssemblyCorner()
+        public void CogInAssemblyIsMeasuredFromTheAssemblyCorner()
         {
             Beam beam = Beam(1000, 500, 0, 5000, 500, 0);
             Assert.Equal("2000.0", Text("CUSTOM.PART_COG_X_IN_ASSEMBLY", beam));
@@ -86,7 +86,7 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void J5_DirectionAngles()
+        public void DirectionAngles()
         {
             Assert.Equal("315.00", Text("CUSTOM.IP_ANGLE", Beam(0, 0, 0, 1000, -1000, 0)));
             Assert.Equal("45.00", Text("CUSTOM.OOP_ANGLE", Beam(0, 0, 0, 1000, 0, 1000)));
@@ -94,7 +94,7 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void J6_MostUsedDiameterCountsTheBars()
+        public void MostUsedDiameterCountsTheBars()
         {
             // Three 12 bars and five 16 bars in one layer: 16 is the most used, its actual
             // diameter (catalog) is 18.5.
@@ -106,14 +106,14 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void J7_DiameterDifferenceOfABarWithoutFatherValueIsItsNominalDiameter()
+        public void DiameterDifferenceOfABarWithoutFatherValueIsItsNominalDiameter()
         {
             Beam slab = Beam(0, 0, 0, 3000, 0, 0, "200*1000");
             Assert.Equal(16, Number("CUSTOM.DIFF_REBAR_DIAM_MOST_USED", Bars(slab, "16", 2, 0)), 6);
         }
 
         [Fact]
-        public void J8_CutbackComesFromTheLastBoolean()
+        public void CutbackComesFromTheLastBoolean()
         {
             Beam beam = Beam(0, 0, 0, 4000, 0, 0);
             Assert.Equal("-1", Text("CUSTOM.CUTBACK", beam));
@@ -126,7 +126,7 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void J9_PlateOrientationOfFilteredPlates()
+        public void PlateOrientationOfFilteredPlates()
         {
             Assert.Equal("clockwise", Text("CUSTOM.CPORIENTATION", Plate("PLATE", "PL20", 0, 0, 0, 200, 200, 200, 200, 0)));
             Assert.Equal("", Text("CUSTOM.CPORIENTATION", Plate("PLATE", "PL20", 0, 0, 200, 0, 200, 200, 0, 200)));
@@ -134,7 +134,7 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void J10_Bricks()
+        public void Bricks()
         {
             // A 200 square plate: height 200 falls in the rule "> 115 and <= 240" of the shipped rule file.
             Assert.Equal("2", Text("CUSTOM.CS_BRICK_TYPE", Plate("BRICK", "PL20", 0, 0, 0, 200, 200, 200, 200, 0)));
@@ -144,7 +144,7 @@ namespace Apps.Tests
         }
 
         [Fact]
-        public void J11_LevelAndPrefixedPosition()
+        public void LevelAndPrefixedPosition()
         {
             Beam beam = new Beam(new Point(0, 0, 0), new Point(1000, 0, 0));
             beam.Profile.ProfileString = "300*200";
