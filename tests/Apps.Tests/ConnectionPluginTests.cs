@@ -65,8 +65,8 @@ namespace Apps.Tests
         static ConnectionData Select(CS_Part_to_part_fitting_Net_j003Plugin plugin)
         {
             ConnectionData connection = Connection(plugin);
-            connection.lt = connection.ank.SelectModelObject(plugin.Primary) as Beam;
-            connection.lu = connection.ank.SelectModelObject(plugin.Secondaries[0]) as Beam;
+            connection.PrimaryBeam = connection.Model.SelectModelObject(plugin.Primary) as Beam;
+            connection.SecondaryBeam = connection.Model.SelectModelObject(plugin.Secondaries[0]) as Beam;
             return connection;
         }
 
@@ -177,7 +177,7 @@ namespace Apps.Tests
         {
             CS_Part_to_part_fitting_Net_j003Plugin plugin = Plugin("PrimaryPartFit", 0, "SecondaryPartFit", 1);
             ConnectionData connection = Select(plugin);
-            foreach (Beam beam in new[] { connection.lt, connection.lu })
+            foreach (Beam beam in new[] { connection.PrimaryBeam, connection.SecondaryBeam })
             {
                 Call(plugin, "cuttingPlan", beam, J, new Vector(0, 0, 1), new Vector(1, 0, 0), Call(plugin, "getCutPlateOffSet", beam));
             }

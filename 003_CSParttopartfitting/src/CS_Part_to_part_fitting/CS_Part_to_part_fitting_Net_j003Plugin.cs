@@ -88,12 +88,12 @@ namespace CS_Part_to_part_fitting
                 var val = Security.ObtainPermission(true);
                 if (val)
                 {
-                    connection.lt = connection.ank.SelectModelObject(Primary) as TSM.Beam;
-                    connection.lt.Name = StringTable.aju(3632);
-                    connection.lu = connection.ank.SelectModelObject(Secondaries[0]) as TSM.Beam;
-                    connection.lu.Name = StringTable.aju(3660);
-                    // Cuts are made only when anl allows it.
-                    if (connection.anl)
+                    connection.PrimaryBeam = connection.Model.SelectModelObject(Primary) as TSM.Beam;
+                    connection.PrimaryBeam.Name = StringTable.aju(3632);
+                    connection.SecondaryBeam = connection.Model.SelectModelObject(Secondaries[0]) as TSM.Beam;
+                    connection.SecondaryBeam.Name = StringTable.aju(3660);
+                    // Cuts are made only when ModelConnected allows it.
+                    if (connection.ModelConnected)
                     {
                         BeamModif();
                     }
@@ -115,140 +115,140 @@ namespace CS_Part_to_part_fitting
         {
             if (!TwoBeamRelation())
             {
-                cutPart1(connection.lt, connection.lu, false);
+                cutPart1(connection.PrimaryBeam, connection.SecondaryBeam, false);
             }
         }
 
         void ButtCutTop()
         {
-            // The cases are ks + 1 (1..6) and choose how each beam is finished. Any other value
+            // The cases are ExtraFittingOption + 1 (1..6) and choose how each beam is finished. Any other value
             // makes no cut.
-            switch (connection.ks + 1)
+            switch (connection.ExtraFittingOption + 1)
             {
                 case 1:
-                    createFitting(connection.lu, connection.lt, false, true, connection.ko);
-                    createFitting(connection.lt, connection.lu, true, false, 0);
+                    createFitting(connection.SecondaryBeam, connection.PrimaryBeam, false, true, connection.Gap);
+                    createFitting(connection.PrimaryBeam, connection.SecondaryBeam, true, false, 0);
                     break;
                 case 2:
-                    createFitting(connection.lt, connection.lu, true, false, 0);
-                    cutPart1PivotUp90Plate(connection.lt, connection.lu, connection.ko);
+                    createFitting(connection.PrimaryBeam, connection.SecondaryBeam, true, false, 0);
+                    cutPart1PivotUp90Plate(connection.PrimaryBeam, connection.SecondaryBeam, connection.Gap);
                     break;
                 case 3:
-                    createFitting(connection.lu, connection.lt, false, true, connection.ko);
-                    cutPart3(connection.lt, connection.lu);
+                    createFitting(connection.SecondaryBeam, connection.PrimaryBeam, false, true, connection.Gap);
+                    cutPart3(connection.PrimaryBeam, connection.SecondaryBeam);
                     break;
                 case 4:
-                    cutPart3(connection.lt, connection.lu);
-                    cutPart1PivotUp90Plate(connection.lt, connection.lu, connection.ko);
+                    cutPart3(connection.PrimaryBeam, connection.SecondaryBeam);
+                    cutPart1PivotUp90Plate(connection.PrimaryBeam, connection.SecondaryBeam, connection.Gap);
                     break;
                 case 5:
-                    createFitting(connection.lu, connection.lt, false, true, connection.ko);
-                    cutPart1PivotUp90(connection.lt, connection.lu);
+                    createFitting(connection.SecondaryBeam, connection.PrimaryBeam, false, true, connection.Gap);
+                    cutPart1PivotUp90(connection.PrimaryBeam, connection.SecondaryBeam);
                     break;
                 case 6:
-                    cutPart1PivotUp90(connection.lt, connection.lu);
-                    cutPart1PivotUp90Plate(connection.lt, connection.lu, connection.ko);
+                    cutPart1PivotUp90(connection.PrimaryBeam, connection.SecondaryBeam);
+                    cutPart1PivotUp90Plate(connection.PrimaryBeam, connection.SecondaryBeam, connection.Gap);
                     break;
             }
         }
 
         void ButtCutBottom()
         {
-            switch (connection.ks + 1)
+            switch (connection.ExtraFittingOption + 1)
             {
                 case 1:
-                    createFitting(connection.lt, connection.lu, true, true, connection.ko);
-                    createFitting(connection.lu, connection.lt, false, false, 0);
+                    createFitting(connection.PrimaryBeam, connection.SecondaryBeam, true, true, connection.Gap);
+                    createFitting(connection.SecondaryBeam, connection.PrimaryBeam, false, false, 0);
                     break;
                 case 2:
-                    createFitting(connection.lu, connection.lt, false, false, 0);
-                    cutPart1PivotDown90Plate(connection.lu, connection.lt, connection.ko);
+                    createFitting(connection.SecondaryBeam, connection.PrimaryBeam, false, false, 0);
+                    cutPart1PivotDown90Plate(connection.SecondaryBeam, connection.PrimaryBeam, connection.Gap);
                     break;
                 case 3:
-                    createFitting(connection.lt, connection.lu, true, true, connection.ko);
-                    cutPart3(connection.lu, connection.lt);
+                    createFitting(connection.PrimaryBeam, connection.SecondaryBeam, true, true, connection.Gap);
+                    cutPart3(connection.SecondaryBeam, connection.PrimaryBeam);
                     break;
                 case 4:
-                    cutPart3(connection.lu, connection.lt);
-                    cutPart1PivotDown90Plate(connection.lu, connection.lt, connection.ko);
+                    cutPart3(connection.SecondaryBeam, connection.PrimaryBeam);
+                    cutPart1PivotDown90Plate(connection.SecondaryBeam, connection.PrimaryBeam, connection.Gap);
                     break;
                 case 5:
-                    createFitting(connection.lt, connection.lu, true, true, connection.ko);
-                    cutPart1PivotUp90(connection.lu, connection.lt);
+                    createFitting(connection.PrimaryBeam, connection.SecondaryBeam, true, true, connection.Gap);
+                    cutPart1PivotUp90(connection.SecondaryBeam, connection.PrimaryBeam);
                     break;
                 case 6:
-                    cutPart1PivotUp90(connection.lu, connection.lt);
-                    cutPart1PivotDown90Plate(connection.lu, connection.lt, connection.ko);
+                    cutPart1PivotUp90(connection.SecondaryBeam, connection.PrimaryBeam);
+                    cutPart1PivotDown90Plate(connection.SecondaryBeam, connection.PrimaryBeam, connection.Gap);
                     break;
             }
         }
 
         void WeldPart()
         {
-            // ks = 1 cuts at a plate offset; every other value makes a fitting.
-            if (connection.ks + 1 == 2)
+            // ExtraFittingOption = 1 cuts at a plate offset; every other value makes a fitting.
+            if (connection.ExtraFittingOption + 1 == 2)
             {
-                cutPart1PivotDown90Plate(connection.lt, connection.lu, connection.ko);
+                cutPart1PivotDown90Plate(connection.PrimaryBeam, connection.SecondaryBeam, connection.Gap);
                 return;
             }
-            createFitting(connection.lu, connection.lt, false, true, connection.ko);
+            createFitting(connection.SecondaryBeam, connection.PrimaryBeam, false, true, connection.Gap);
         }
 
         void ButtWeldTop()
         {
-            if (connection.ks + 1 == 2)
+            if (connection.ExtraFittingOption + 1 == 2)
             {
-                cutPart1PivotDown90Plate(connection.lu, connection.lt, connection.ko);
+                cutPart1PivotDown90Plate(connection.SecondaryBeam, connection.PrimaryBeam, connection.Gap);
                 return;
             }
-            createFitting(connection.lt, connection.lu, true, true, connection.ko);
+            createFitting(connection.PrimaryBeam, connection.SecondaryBeam, true, true, connection.Gap);
         }
 
         void WeldTop()
         {
-            switch (connection.ks + 1)
+            switch (connection.ExtraFittingOption + 1)
             {
                 case 1:
-                    createFitting(connection.lu, connection.lt, false, false, 0);
-                    createFitting(connection.lt, connection.lu, true, false, 0);
+                    createFitting(connection.SecondaryBeam, connection.PrimaryBeam, false, false, 0);
+                    createFitting(connection.PrimaryBeam, connection.SecondaryBeam, true, false, 0);
                     break;
                 case 2:
-                    cutPart2(connection.lu, connection.lt);
-                    createFitting(connection.lt, connection.lu, true, false, 0);
+                    cutPart2(connection.SecondaryBeam, connection.PrimaryBeam);
+                    createFitting(connection.PrimaryBeam, connection.SecondaryBeam, true, false, 0);
                     break;
                 case 3:
-                    createFitting(connection.lu, connection.lt, false, false, 0);
-                    cutPart2(connection.lt, connection.lu);
+                    createFitting(connection.SecondaryBeam, connection.PrimaryBeam, false, false, 0);
+                    cutPart2(connection.PrimaryBeam, connection.SecondaryBeam);
                     break;
                 case 4:
-                    cutPart2(connection.lu, connection.lt);
-                    cutPart2(connection.lt, connection.lu);
+                    cutPart2(connection.SecondaryBeam, connection.PrimaryBeam);
+                    cutPart2(connection.PrimaryBeam, connection.SecondaryBeam);
                     break;
             }
         }
 
         void ButtWeldBottom()
         {
-            switch (connection.ks + 1)
+            switch (connection.ExtraFittingOption + 1)
             {
                 case 1:
-                    createFitting(connection.lu, connection.lt, false, false, 0);
+                    createFitting(connection.SecondaryBeam, connection.PrimaryBeam, false, false, 0);
                     break;
                 case 2:
-                    cutPart2(connection.lu, connection.lt);
+                    cutPart2(connection.SecondaryBeam, connection.PrimaryBeam);
                     break;
             }
         }
 
         void WeldBottom()
         {
-            switch (connection.ks + 1)
+            switch (connection.ExtraFittingOption + 1)
             {
                 case 1:
-                    createFitting(connection.lt, connection.lu, true, false, 0);
+                    createFitting(connection.PrimaryBeam, connection.SecondaryBeam, true, false, 0);
                     break;
                 case 2:
-                    cutPart2(connection.lt, connection.lu);
+                    cutPart2(connection.PrimaryBeam, connection.SecondaryBeam);
                     break;
             }
         }
@@ -256,37 +256,37 @@ namespace CS_Part_to_part_fitting
         #endregion
 
         /// <summary>
-        /// Finds the points that a temporary boolean cut of lu adds to lt's solid, then places one
+        /// Finds the points that a temporary boolean cut of SecondaryBeam adds to PrimaryBeam's solid, then places one
         /// fitting through three of those points on both beams. The boolean is deleted before the
         /// fittings are inserted.
         /// </summary>
         void fittingPrimary()
         {
-            connection.lu.Class = StringTable.aju(3678);
+            connection.SecondaryBeam.Class = StringTable.aju(3678);
             BooleanPart BooleanPa = new BooleanPart();
-            BooleanPa.Father = connection.lt;
-            BooleanPa.SetOperativePart(connection.lu);
+            BooleanPa.Father = connection.PrimaryBeam;
+            BooleanPa.SetOperativePart(connection.SecondaryBeam);
             BooleanPa.Insert();
 
-            List<Point> FirstPoint = Intersect.GetPartFacesPoints(connection.lt, Solid.SolidCreationTypeEnum.RAW).SelectMany(a => a).ToList();
+            List<Point> FirstPoint = Intersect.GetPartFacesPoints(connection.PrimaryBeam, Solid.SolidCreationTypeEnum.RAW).SelectMany(a => a).ToList();
             FirstPoint = FirstPoint.Distinct().ToList();
 
-            List<Point> SecPoint = Intersect.GetPartFacesPoints(connection.lt, Solid.SolidCreationTypeEnum.NORMAL).SelectMany(a => a).ToList();
+            List<Point> SecPoint = Intersect.GetPartFacesPoints(connection.PrimaryBeam, Solid.SolidCreationTypeEnum.NORMAL).SelectMany(a => a).ToList();
             SecPoint = SecPoint.Distinct().ToList();
             var TotalPoint = Homework(FirstPoint, SecPoint);
 
             BooleanPa.Delete();
 
-            var p = Geo.GetCenterPoint3D(connection.lu.StartPoint, connection.lu.EndPoint);
-            LineSegment _work_line = look_line(connection.lt.GetCenterLine(false), p);
-            var centerPoint = Geo.GetCenterPoint3D(connection.lt.StartPoint, connection.lt.EndPoint);
-            LineSegment _sub_line = look_line(connection.lu.GetCenterLine(false), centerPoint);
+            var p = Geo.GetCenterPoint3D(connection.SecondaryBeam.StartPoint, connection.SecondaryBeam.EndPoint);
+            LineSegment _work_line = look_line(connection.PrimaryBeam.GetCenterLine(false), p);
+            var centerPoint = Geo.GetCenterPoint3D(connection.PrimaryBeam.StartPoint, connection.PrimaryBeam.EndPoint);
+            LineSegment _sub_line = look_line(connection.SecondaryBeam.GetCenterLine(false), centerPoint);
 
             Vector _1_vector = new Vector(_work_line.Point1 - _work_line.Point2);
             Vector _2_vector = new Vector(_sub_line.Point1 - _sub_line.Point2);
 
-            SetPlane CP = new SetPlane(connection.ank);
-            CP.Add(connection.lt, connection.lu);
+            SetPlane CP = new SetPlane(connection.Model);
+            CP.Add(connection.PrimaryBeam, connection.SecondaryBeam);
             CP.Add(TotalPoint);
             CP.Begin(_work_line.Point2, _1_vector, _2_vector);
 
@@ -294,9 +294,9 @@ namespace CS_Part_to_part_fitting
 
             Plane newCplane = GetMiddlePlane(Nmae1);
             Fitting ws2311 = new Fitting() { Plane = newCplane };
-            ws2311.Father = connection.lt;
+            ws2311.Father = connection.PrimaryBeam;
             ws2311.Insert();
-            ws2311.Father = connection.lu;
+            ws2311.Father = connection.SecondaryBeam;
             ws2311.Insert();
             CP.End();
         }
@@ -308,7 +308,7 @@ namespace CS_Part_to_part_fitting
         /// </summary>
         void AdjustPlaneDirection(TS.Beam beam, Plane plane)
         {
-            SetPlane setPlane = new SetPlane(connection.ank);
+            SetPlane setPlane = new SetPlane(connection.Model);
             setPlane.Add(beam);
             setPlane.Begin(new CoordinateSystem(plane.Origin, plane.AxisX, plane.AxisY));
             ArrayList centerLine = beam.GetCenterLine(true);
@@ -339,33 +339,33 @@ namespace CS_Part_to_part_fitting
             Weld weld = new Weld();
             try
             {
-                weld.MainObject = connection.lt;
-                weld.SecondaryObject = connection.lu;
-                weld.SizeAbove = connection.kx;
-                weld.SizeBelow = connection.ky;
-                weld.TypeAbove = WeldType(connection.kz);
-                weld.TypeBelow = WeldType(connection.la);
-                weld.AngleAbove = connection.lb;
-                weld.AngleBelow = connection.lc;
-                weld.ContourAbove = (BaseWeld.WeldContourEnum)connection.ld;
-                weld.ContourBelow = (BaseWeld.WeldContourEnum)connection.le;
-                weld.FinishAbove = (BaseWeld.WeldFinishEnum)connection.lf;
-                weld.FinishBelow = (BaseWeld.WeldFinishEnum)connection.lg;
-                weld.LengthAbove = connection.lh;
-                weld.LengthBelow = connection.li;
-                weld.PitchAbove = connection.lj;
-                weld.PitchBelow = connection.lk;
-                weld.AroundWeld = connection.ll == 0;
-                weld.ShopWeld = connection.lm == 1;
-                weld.RootFaceAbove = connection.ln;
-                weld.RootFaceBelow = connection.ln;
-                weld.IntermittentType = WeldIntermittentType(connection.lo);
-                weld.ReferenceText = connection.lp;
-                weld.EffectiveThroatAbove = connection.lq;
-                weld.EffectiveThroatBelow = connection.lq;
-                weld.RootOpeningAbove = connection.lr;
-                weld.RootOpeningBelow = connection.lr;
-                weld.ConnectAssemblies = connection.ls == 1;
+                weld.MainObject = connection.PrimaryBeam;
+                weld.SecondaryObject = connection.SecondaryBeam;
+                weld.SizeAbove = connection.WeldingSizeAbove;
+                weld.SizeBelow = connection.WeldingSizeBelow;
+                weld.TypeAbove = WeldType(connection.WeldingTypeAbove);
+                weld.TypeBelow = WeldType(connection.WeldingTypeBelow);
+                weld.AngleAbove = connection.WeldingAngleAbove;
+                weld.AngleBelow = connection.WeldingAngleBelow;
+                weld.ContourAbove = (BaseWeld.WeldContourEnum)connection.WeldingContourAbove;
+                weld.ContourBelow = (BaseWeld.WeldContourEnum)connection.WeldingContourBelow;
+                weld.FinishAbove = (BaseWeld.WeldFinishEnum)connection.WeldingFinishAbove;
+                weld.FinishBelow = (BaseWeld.WeldFinishEnum)connection.WeldingFinishBelow;
+                weld.LengthAbove = connection.WeldingLengthAbove;
+                weld.LengthBelow = connection.WeldingLengthBelow;
+                weld.PitchAbove = connection.WeldingPitchAbove;
+                weld.PitchBelow = connection.WeldingPitchBelow;
+                weld.AroundWeld = connection.WeldingEdge == 0;
+                weld.ShopWeld = connection.WeldingShop == 1;
+                weld.RootFaceAbove = connection.WeldingRFT;
+                weld.RootFaceBelow = connection.WeldingRFT;
+                weld.IntermittentType = WeldIntermittentType(connection.WeldingStitch);
+                weld.ReferenceText = connection.WeldingText;
+                weld.EffectiveThroatAbove = connection.WeldingEfThroat;
+                weld.EffectiveThroatBelow = connection.WeldingEfThroat;
+                weld.RootOpeningAbove = connection.WeldingRootOpening;
+                weld.RootOpeningBelow = connection.WeldingRootOpening;
+                weld.ConnectAssemblies = connection.WeldingConnect == 1;
                 weld.Position = Weld.WeldPositionEnum.WELD_POSITION_MINUS_X;
                 weld.Insert();
             }
@@ -388,7 +388,7 @@ namespace CS_Part_to_part_fitting
         Vector GetRotatedAxis(TS.Beam beam, TS.Beam otherBeam)
         {
             Point origin = new Point(0, 0, 0);
-            SetPlane setPlane = new SetPlane(connection.ank);
+            SetPlane setPlane = new SetPlane(connection.Model);
             setPlane.Add(origin);
             setPlane.Add(beam, otherBeam);
             setPlane.Begin(beam.GetCoordinateSystem());
@@ -430,7 +430,7 @@ namespace CS_Part_to_part_fitting
         #region Assembling
 
         /// <summary>
-        /// Applies the kt choice: add the secondary beam, add its whole assembly, detach it, or
+        /// Applies the FittingWhichEdge choice: add the secondary beam, add its whole assembly, detach it, or
         /// weld. A failure is ignored.
         /// </summary>
         void assembly1(TS.Beam beam1, TS.Beam beam2)
@@ -438,7 +438,7 @@ namespace CS_Part_to_part_fitting
             try
             {
                 var assembly1 = beam1.GetAssembly();
-                switch ((AssemblyAction)connection.kt)
+                switch ((AssemblyAction)connection.FittingWhichEdge)
                 {
                     case AssemblyAction.ASSEMBLY_SECONDARY:
                         assembly1.Add(beam2);
@@ -501,7 +501,7 @@ namespace CS_Part_to_part_fitting
             {
                 try
                 {
-                    var mode = (FittingMode)connection.kr;
+                    var mode = (FittingMode)connection.ConnectionType;
                     var _plane = new Plane() { Origin = interSec_line.Origin };
                     Point get_intersection = null;
                     if (lt_case)
@@ -517,10 +517,10 @@ namespace CS_Part_to_part_fitting
                         get_intersection = Intersection.LineToPlane(new Line(_tuple_1.Item1.Point1, _tuple_1.Item1.Point2), new GeometricPlane(_plane.Origin, _plane.AxisX, _plane.AxisY));
                     }
 
-                    // With dif and kq == 0, the plane is tilted towards oppositeLine (set by the
+                    // With dif and EdgeGapSet == 0, the plane is tilted towards oppositeLine (set by the
                     // last GetFaceLine call). The tilt applies only when the gap between the two
-                    // face hits is larger than kp.
-                    if (dif && connection.kq == 0)
+                    // face hits is larger than EdgeGap.
+                    if (dif && connection.EdgeGapSet == 0)
                     {
                         if (mode == FittingMode.Kaynak_Parca || mode == FittingMode.Dayali_Kaynak_Ust)
                         {
@@ -545,12 +545,12 @@ namespace CS_Part_to_part_fitting
                                 _4_vector = get_vector_12;
                             }
 
-                            // The offset is clamped to kp. For example, a 40 gap with kp = 25 puts
+                            // The offset is clamped to EdgeGap. For example, a 40 gap with EdgeGap = 25 puts
                             // the tilt point 25 from the other face's hit, along the chosen
                             // direction.
-                            if (Compare.GT(_4_vector.GetLength(), connection.kp))
+                            if (Compare.GT(_4_vector.GetLength(), connection.EdgeGap))
                             {
-                                _4_vector.Normalize(connection.kp);
+                                _4_vector.Normalize(connection.EdgeGap);
                                 Point _calculate_point = new Point(_3_get_inter_line + _4_vector);
                                 _plane.AxisY = new Vector(_plane.Origin - _calculate_point);
                             }
@@ -590,9 +590,9 @@ namespace CS_Part_to_part_fitting
                             {
                                 _4_vector = get_vector_12;
                             }
-                            if (Compare.GT(_4_vector.GetLength(), connection.kp))
+                            if (Compare.GT(_4_vector.GetLength(), connection.EdgeGap))
                             {
-                                _4_vector.Normalize(connection.kp);
+                                _4_vector.Normalize(connection.EdgeGap);
                                 Point _calculate_point = new Point(get_ine_line);
                                 _plane.AxisY = new Vector(_plane.Origin - _calculate_point);
                             }
@@ -605,15 +605,15 @@ namespace CS_Part_to_part_fitting
                         double _open_calculate;
                         int cutting_value = 1;
 
-                        int k1 = connection.ks;
+                        int k1 = connection.ExtraFittingOption;
 
-                        if (_Beam.Equals(connection.lt))
+                        if (_Beam.Equals(connection.PrimaryBeam))
                         {
                             _compare_distance = Distance.PointToPoint(get_intersection, firstStart);
                             _open_calculate = Distance.PointToPoint(get_intersection, firstEnd);
                             if (k == 2)
                             {
-                                // These mode and ks combinations need the cut normal reversed so
+                                // These mode and ExtraFittingOption combinations need the cut normal reversed so
                                 // that the kept side is the right one. The table is empirical and
                                 // tied to the FittingMode numbering.
                                 if ((mode == FittingMode.Dayali_Kesim_Ust && k1 > 1)
@@ -645,7 +645,7 @@ namespace CS_Part_to_part_fitting
 
                         // Mid-span joints (k > 0), or a crossing nearer the end point, get a plain
                         // cut plane. Any other case falls through to AdjustPlaneDirection and the
-                        // ku/kv choice.
+                        // PrimaryPartFit/SecondaryPartFit choice.
                         if (Compare.LT(_open_calculate, _compare_distance) || k > 0)
                         {
                             _plane.AxisY *= cutting_value;
@@ -703,7 +703,7 @@ namespace CS_Part_to_part_fitting
         {
             bool result = false;
             double angle = 0;
-            SetPlane setPlane = new SetPlane(connection.ank);
+            SetPlane setPlane = new SetPlane(connection.Model);
             setPlane.Add(beam);
             setPlane.Begin();
 
@@ -772,7 +772,7 @@ namespace CS_Part_to_part_fitting
             bool nearest = true;
             if (crossing != null)
             {
-                SetPlane sidePlane = new SetPlane(connection.ank);
+                SetPlane sidePlane = new SetPlane(connection.Model);
                 sidePlane.Add(subLine.Point1, mainLine.Point1, crossing.Point1);
                 sidePlane.Begin(sub_beam.GetCoordinateSystem());
                 if (Compare.LE(Math.Abs(mainLine.Point1.X - subLine.Point1.X), Math.Abs(mainLine.Point1.X - crossing.Point1.X)))
@@ -789,7 +789,7 @@ namespace CS_Part_to_part_fitting
             Tuple<LineSegment, Point> mainFace = GetFaceLine(mainLine.Point1, main_beam, nearest, 0);
             if (Compare.NZ(vec0))
             {
-                SetPlane offsetPlane = new SetPlane(connection.ank);
+                SetPlane offsetPlane = new SetPlane(connection.Model);
                 offsetPlane.Add(subFace.Item1.Point1, subFace.Item1.Point2, subFacePoint, subLine.Point1);
                 Point offsetPoint = new Point(0, vec0, 0);
                 offsetPlane.Add(offsetPoint);
@@ -872,7 +872,7 @@ namespace CS_Part_to_part_fitting
         /// </summary>
         void cutPart1PivotDown90Plate(TS.Beam sub_beam, TS.Beam main_beam, double vec0 = 0)
         {
-            var mode = (FittingMode)connection.kr;
+            var mode = (FittingMode)connection.ConnectionType;
             LineSegment mainLine = GetLineConveFace1(main_beam, sub_beam);
             int side;
             LineSegment subLine = GetLineConveFace2(sub_beam, main_beam, out side);
@@ -882,7 +882,7 @@ namespace CS_Part_to_part_fitting
             bool nearest = true;
             if (crossing != null)
             {
-                SetPlane sidePlane = new SetPlane(connection.ank);
+                SetPlane sidePlane = new SetPlane(connection.Model);
                 sidePlane.Add(subLine.Point1, mainLine.Point1, crossing.Point1);
                 sidePlane.Begin(sub_beam.GetCoordinateSystem());
                 if (Compare.LE(Distance.PointToPoint(new Point(mainLine.Point1.X, 0), new Point(subLine.Point1.X, 0)), Distance.PointToPoint(new Point(mainLine.Point1.X, 0), new Point(crossing.Point1.X, 0))))
@@ -912,7 +912,7 @@ namespace CS_Part_to_part_fitting
                     {
                         offsetVector *= -1;
                     }
-                    if (side > 0 && main_beam.Equals(connection.lt))
+                    if (side > 0 && main_beam.Equals(connection.PrimaryBeam))
                     {
                         if (mode == FittingMode.Dayali_Kesim_Alt || mode == FittingMode.Dayali_Kaynak_Ust)
                         {
@@ -921,7 +921,7 @@ namespace CS_Part_to_part_fitting
                     }
                 }
 
-                SetPlane offsetPlane = new SetPlane(connection.ank);
+                SetPlane offsetPlane = new SetPlane(connection.Model);
                 offsetPlane.Add(subFace.Item1.Point1, subFace.Item1.Point2, subFacePoint, subLine.Point1);
                 Point offsetPoint;
                 if (mode == FittingMode.Dayali_Kesim_Alt)
@@ -960,7 +960,7 @@ namespace CS_Part_to_part_fitting
         {
             try
             {
-                var mode = (FittingMode)connection.kr;
+                var mode = (FittingMode)connection.ConnectionType;
                 LineSegment beamLine = GetLineConveFace1(beam, otherBeam);
                 int side;
                 LineSegment otherLine = GetLineConveFace2(otherBeam, beam, out side);
@@ -976,7 +976,7 @@ namespace CS_Part_to_part_fitting
                     {
                         offsetVector *= -1;
                     }
-                    if (side > 0 && beam.Equals(connection.lt))
+                    if (side > 0 && beam.Equals(connection.PrimaryBeam))
                     {
                         if (mode == FittingMode.Dayali_Kesim_Alt || mode == FittingMode.Dayali_Kaynak_Ust)
                         {
@@ -1026,9 +1026,9 @@ namespace CS_Part_to_part_fitting
                     double startDistance;
                     double endDistance;
                     int cutSign = 1;
-                    int k1 = connection.ks;
+                    int k1 = connection.ExtraFittingOption;
 
-                    if (beam.Equals(connection.lt))
+                    if (beam.Equals(connection.PrimaryBeam))
                     {
                         startDistance = Distance.PointToPoint(planeCrossing, firstStart);
                         endDistance = Distance.PointToPoint(planeCrossing, firstEnd);
@@ -1064,7 +1064,7 @@ namespace CS_Part_to_part_fitting
                     }
 
                     // Dayali_Kaynak_Ust never takes the direct cut plane; it always goes through
-                    // cuttingPlan and the ku/kv choice.
+                    // cuttingPlan and the PrimaryPartFit/SecondaryPartFit choice.
                     if (mode != FittingMode.Dayali_Kaynak_Ust && (Compare.LT(endDistance, startDistance) || side > 0))
                     {
                         plane.AxisY *= cutSign;
@@ -1091,8 +1091,8 @@ namespace CS_Part_to_part_fitting
 
         /// <summary>
         /// Cuts both beams at a common plane built from where sub_beam's long edges 0 and 2 meet
-        /// main_beam's faces. With ko &gt; 0, the two cut planes are offset by ko/2 to either side,
-        /// so a gap of ko is left between the beams.
+        /// main_beam's faces. With Gap &gt; 0, the two cut planes are offset by Gap/2 to either side,
+        /// so a gap of Gap is left between the beams.
         /// </summary>
         void cutPart1(TS.Beam sub_beam, TS.Beam main_beam, bool checkSide = true)
         {
@@ -1180,7 +1180,7 @@ namespace CS_Part_to_part_fitting
                 direction.Z = 0;
                 direction.Normalize();
                 Vector offset = new Vector(0, 0, 0);
-                if (Compare.GT(connection.ko, 0))
+                if (Compare.GT(connection.Gap, 0))
                 {
                     int sign = 1;
                     offset = new Vector(-direction.Y, direction.X, 0);
@@ -1190,7 +1190,7 @@ namespace CS_Part_to_part_fitting
                     {
                         sign = -1;
                     }
-                    offset *= connection.ko / 2 * sign;
+                    offset *= connection.Gap / 2 * sign;
                 }
 
                 Plane cutting = new Plane()
@@ -1207,16 +1207,16 @@ namespace CS_Part_to_part_fitting
                     // result.
                     Plane subCutting = cutting;
                     AdjustPlaneDirection(sub_beam, subCutting);
-                    // For an end joint, ku (the primary beam's choice) decides whether this is a
+                    // For an end joint, PrimaryPartFit (the primary beam's choice) decides whether this is a
                     // fitting or a cut plane.
-                    cuttingPlan(sub_beam, subCutting.Origin, subCutting.AxisX, subCutting.AxisY, connection.ku);
+                    cuttingPlan(sub_beam, subCutting.Origin, subCutting.AxisX, subCutting.AxisY, connection.PrimaryPartFit);
                 }
                 else
                 {
                     int sign = 1;
-                    // The secondary beam is always cut with the normal reversed; for lt, this
+                    // The secondary beam is always cut with the normal reversed; for PrimaryBeam, this
                     // happens only when the crossing is mid-span on side 1.
-                    if (sub_beam.Equals(connection.lu))
+                    if (sub_beam.Equals(connection.SecondaryBeam))
                     {
                         sign = -1;
                     }
@@ -1238,8 +1238,8 @@ namespace CS_Part_to_part_fitting
                     // - offset, on the other side of the gap.
                     mainCutting.Origin -= offset * 2;
                     AdjustPlaneDirection(main_beam, mainCutting);
-                    // For an end joint, kv decides whether this is a fitting or a cut plane.
-                    cuttingPlan(main_beam, mainCutting.Origin, mainCutting.AxisX, mainCutting.AxisY, connection.kv);
+                    // For an end joint, SecondaryPartFit decides whether this is a fitting or a cut plane.
+                    cuttingPlan(main_beam, mainCutting.Origin, mainCutting.AxisX, mainCutting.AxisY, connection.SecondaryPartFit);
                 }
                 else
                 {
@@ -1366,7 +1366,7 @@ namespace CS_Part_to_part_fitting
             List<LineSegment> lines = new List<LineSegment>();
             try
             {
-                var mode = (FittingMode)connection.kr;
+                var mode = (FittingMode)connection.ConnectionType;
                 workPlane.Add(beam);
                 workPlane.Add(referencePoint);
                 lines = Part1Line(beam);
@@ -1837,15 +1837,15 @@ namespace CS_Part_to_part_fitting
 
         /// <summary>
         /// Returns true only if the two centre lines intersect and both fittings were inserted. In
-        /// that case each beam gets a fitting at the shared end plane, and the two fittings are ko
+        /// that case each beam gets a fitting at the shared end plane, and the two fittings are Gap
         /// apart.
         /// </summary>
         bool TwoBeamRelation()
         {
-            var p = Geo.GetCenterPoint3D(connection.lu.StartPoint, connection.lu.EndPoint);
-            LineSegment listLS = look_line(connection.lt.GetCenterLine(false), p);
-            var mm = Geo.GetCenterPoint3D(connection.lt.StartPoint, connection.lt.EndPoint);
-            LineSegment ll = look_line(connection.lu.GetCenterLine(false), mm);
+            var p = Geo.GetCenterPoint3D(connection.SecondaryBeam.StartPoint, connection.SecondaryBeam.EndPoint);
+            LineSegment listLS = look_line(connection.PrimaryBeam.GetCenterLine(false), p);
+            var mm = Geo.GetCenterPoint3D(connection.PrimaryBeam.StartPoint, connection.PrimaryBeam.EndPoint);
+            LineSegment ll = look_line(connection.SecondaryBeam.GetCenterLine(false), mm);
             var _user_vector = new Vector(listLS.Point1 - listLS.Point2);
             var _base_vector = new Vector(ll.Point1 - ll.Point2);
             LineSegment inter = Intersection.LineToLine(new Line(listLS), new Line(ll));
@@ -1853,13 +1853,13 @@ namespace CS_Part_to_part_fitting
             {
                 try
                 {
-                    SetPlane CParts1 = new SetPlane(connection.ank);
+                    SetPlane CParts1 = new SetPlane(connection.Model);
                     CParts1.Add(listLS, ll, inter);
                     CParts1.Add(mm, p);
                     CParts1.Begin(new Point(), _user_vector, _base_vector);
 
-                    var _part1 = Part1Line(connection.lt);
-                    var _part2 = Part1Line(connection.lu);
+                    var _part1 = Part1Line(connection.PrimaryBeam);
+                    var _part2 = Part1Line(connection.SecondaryBeam);
 
                     Vector _get_vector = new Vector(_user_vector + _base_vector);
                     var _inter_vector_length_1 = Math.Round(Geo.GetDistanceBeetveenTwoPoints3D(listLS.Point1, listLS.Point2) / 2);
@@ -1893,21 +1893,21 @@ namespace CS_Part_to_part_fitting
                     };
 
                     // The shift is perpendicular to the joint line in the XY plane, half the gap
-                    // each way. For example, ko = 10 puts lt's fitting 5 to one side and lu's
+                    // each way. For example, Gap = 10 puts PrimaryBeam's fitting 5 to one side and SecondaryBeam's
                     // fitting 5 to the other.
-                    Vector _offset_y = VectorExtensions.SetLength(new Vector(_cutting_planle_1.AxisX.Cross(new Vector(0, 0, 1))), connection.ko / 2);
+                    Vector _offset_y = VectorExtensions.SetLength(new Vector(_cutting_planle_1.AxisX.Cross(new Vector(0, 0, 1))), connection.Gap / 2);
                     _cutting_planle_1.Origin += _offset_y;
 
                     Fitting _first_cutting = new Fitting() { Plane = _cutting_planle_1 };
-                    _first_cutting.Father = connection.lt;
+                    _first_cutting.Father = connection.PrimaryBeam;
                     _first_cutting.Insert();
 
                     // The same Fitting object is reused: it is moved to the opposite side and
-                    // inserted again, this time under lu.
+                    // inserted again, this time under SecondaryBeam.
                     _cutting_planle_1.Origin -= _offset_y * 2;
                     _first_cutting.Plane = _cutting_planle_1;
 
-                    _first_cutting.Father = connection.lu;
+                    _first_cutting.Father = connection.SecondaryBeam;
                     _first_cutting.Insert();
 
                     CParts1.End();
@@ -1949,7 +1949,7 @@ namespace CS_Part_to_part_fitting
         CoordinateSystem GetWorkCoordinateSystem(TS.Beam beam, TS.Beam otherBeam)
         {
             Point origin = new Point(0, 0, 0);
-            SetPlane setPlane = new SetPlane(connection.ank);
+            SetPlane setPlane = new SetPlane(connection.Model);
             setPlane.Add(origin);
             setPlane.Add(beam, otherBeam);
             setPlane.Begin(beam.GetCoordinateSystem());
@@ -1993,19 +1993,19 @@ namespace CS_Part_to_part_fitting
         /// <summary>
         /// Main flow. It chooses which beam is a and which is c, sets up a work plane along the
         /// first line, runs the mode-specific cuts, and then joins the parts. Modes 1, 2 and 4 work
-        /// with the roles swapped and in a plane oriented along lu.
+        /// with the roles swapped and in a plane oriented along SecondaryBeam.
         /// </summary>
         void BeamModif()
         {
-            TS.Beam a = connection.lt;
-            TS.Beam c = connection.lu;
-            SetPlane d = new SetPlane(connection.ank);
-            var mode = (FittingMode)connection.kr;
+            TS.Beam a = connection.PrimaryBeam;
+            TS.Beam c = connection.SecondaryBeam;
+            SetPlane d = new SetPlane(connection.Model);
+            var mode = (FittingMode)connection.ConnectionType;
 
             if (mode == FittingMode.Dayali_Kaynak_Ust || mode == FittingMode.Dayali_Kesim_Ust || mode == FittingMode.Dayali_Kesim_Alt)
             {
-                a = connection.lu;
-                c = connection.lt;
+                a = connection.SecondaryBeam;
+                c = connection.PrimaryBeam;
                 CoordinateSystem workSystem = GetWorkCoordinateSystem(a, c);
                 if (firstStart != null)
                 {
@@ -2037,7 +2037,7 @@ namespace CS_Part_to_part_fitting
             secondStart = secondLine.Point1;
             secondEnd = secondLine.Point2;
 
-            SetPlane alignPlane = new SetPlane(connection.ank);
+            SetPlane alignPlane = new SetPlane(connection.Model);
             Vector direction = new Vector(firstEnd - firstStart);
             bool aligned = false;
             // The extra plane is set up only if the first line is not already along local Y.
@@ -2062,7 +2062,7 @@ namespace CS_Part_to_part_fitting
                 secondEnd = secondLine.Point1;
             }
 
-            workPlane = new SetPlane(connection.ank);
+            workPlane = new SetPlane(connection.Model);
             workPlane.Add(firstStart, firstEnd, secondStart, secondEnd);
             workPlane.Add(a, c);
             direction = new Vector(firstEnd - firstStart);
@@ -2118,9 +2118,9 @@ namespace CS_Part_to_part_fitting
                 axisY = new Vector(Math.Abs(direction.Y), direction.X, direction.Z);
             }
 
-            // With kw == 0, a beam rotated off the 90° steps and skewed more than 5° against the
+            // With FittingType == 0, a beam rotated off the 90° steps and skewed more than 5° against the
             // other beam takes its axis from its own rotated profile instead.
-            if (connection.kw == 0)
+            if (connection.FittingType == 0)
             {
                 if (mode == FittingMode.Kaynak_Parca || mode == FittingMode.Dayali_Kaynak_Ust || mode == FittingMode.Dayali_Kesim_Ust || mode == FittingMode.Dayali_Kesim_Alt)
                 {
@@ -2176,16 +2176,16 @@ namespace CS_Part_to_part_fitting
         }
 
         /// <summary>
-        /// Uses reference identity, so only the exact lt instance gets ku; every other beam gets
-        /// kv.
+        /// Uses reference identity, so only the exact PrimaryBeam instance gets PrimaryPartFit; every other beam gets
+        /// SecondaryPartFit.
         /// </summary>
         int getCutPlateOffSet(TS.Beam beam)
         {
-            if (ReferenceEquals(beam, connection.lt))
+            if (ReferenceEquals(beam, connection.PrimaryBeam))
             {
-                return connection.ku;
+                return connection.PrimaryPartFit;
             }
-            return connection.kv;
+            return connection.SecondaryPartFit;
         }
 
         /// <summary>
@@ -2194,7 +2194,7 @@ namespace CS_Part_to_part_fitting
         /// </summary>
         List<LineSegment> Part1Line(TS.Beam beam)
         {
-            SetPlane setPlane = new SetPlane(connection.ank);
+            SetPlane setPlane = new SetPlane(connection.Model);
             List<LineSegment> lines = new List<LineSegment>();
             try
             {
@@ -2231,7 +2231,7 @@ namespace CS_Part_to_part_fitting
         bool IsAngled(TS.Beam beam, TS.Beam otherBeam)
         {
             bool result = false;
-            SetPlane setPlane = new SetPlane(connection.ank);
+            SetPlane setPlane = new SetPlane(connection.Model);
             setPlane.Add(beam, otherBeam);
             setPlane.Begin(beam.GetCoordinateSystem());
 
@@ -2274,7 +2274,7 @@ namespace CS_Part_to_part_fitting
 
             CoordinateSystem localSystem = new CoordinateSystem();
             Vector normal = localSystem.AxisX.Cross(localSystem.AxisY);
-            SetPlane sidePlane = new SetPlane(connection.ank);
+            SetPlane sidePlane = new SetPlane(connection.Model);
             sidePlane.Add(origin, farPoint, sidePoint);
             sidePlane.Begin(localSystem.Origin, localSystem.AxisY, normal);
             if (Compare.GT(Geo.GetAngle2D(origin, farPoint, sidePoint) * 180 / Math.PI, 5))

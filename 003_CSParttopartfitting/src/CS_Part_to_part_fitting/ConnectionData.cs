@@ -9,60 +9,64 @@ namespace CS_Part_to_part_fitting
     /// </summary>
     public class ConnectionData
     {
-        public Model ank;
-        public Beam lt, lu;
+        public Model Model;
+        public Beam PrimaryBeam, SecondaryBeam;
 
-        public int kr, ks, kq, kt, ku, kv, kw;
-        public double ko, kp;
+        public int ConnectionType, ExtraFittingOption, EdgeGapSet, FittingWhichEdge;
+        public int PrimaryPartFit, SecondaryPartFit, FittingType;
+        public double Gap, EdgeGap;
 
-        public double kx, ky, lb, lc, lh, li, lj, lk, ln, lq, lr;
-        public int kz, la, ld, le, lf, lg, ll, lm, lo, ls;
-        public string lp;
+        public double WeldingSizeAbove, WeldingSizeBelow, WeldingAngleAbove, WeldingAngleBelow;
+        public double WeldingLengthAbove, WeldingLengthBelow, WeldingPitchAbove, WeldingPitchBelow;
+        public double WeldingRFT, WeldingEfThroat, WeldingRootOpening;
+        public int WeldingTypeAbove, WeldingTypeBelow, WeldingContourAbove, WeldingContourBelow;
+        public int WeldingFinishAbove, WeldingFinishBelow, WeldingEdge, WeldingShop, WeldingStitch, WeldingConnect;
+        public string WeldingText;
 
         public ConnectionData(CS_Part_to_part_fitting_Net_j003Plugin plugin, StructuresData data)
         {
-            ank = new Model();
+            Model = new Model();
 
-            kr = Value(plugin, data.ConnectionType, 0);
-            ks = Value(plugin, data.ExtraFittingOption, 0);
-            ko = Value(plugin, data.Gap, 0);
-            kp = Value(plugin, data.EdgeGap, 0);
-            kq = Value(plugin, data.EdgeGapSet, 0);
-            kt = Value(plugin, data.FittingWhichEdge, 0);
-            ku = Value(plugin, data.PrimaryPartFit, 0);
-            kv = Value(plugin, data.SecondaryPartFit, 0);
-            kw = Value(plugin, data.FittingType, 0);
+            ConnectionType = Value(plugin, data.ConnectionType, 0);
+            ExtraFittingOption = Value(plugin, data.ExtraFittingOption, 0);
+            Gap = Value(plugin, data.Gap, 0);
+            EdgeGap = Value(plugin, data.EdgeGap, 0);
+            EdgeGapSet = Value(plugin, data.EdgeGapSet, 0);
+            FittingWhichEdge = Value(plugin, data.FittingWhichEdge, 0);
+            PrimaryPartFit = Value(plugin, data.PrimaryPartFit, 0);
+            SecondaryPartFit = Value(plugin, data.SecondaryPartFit, 0);
+            FittingType = Value(plugin, data.FittingType, 0);
 
-            kx = Value(plugin, data.WeldingSizeAbove, 0);
-            ky = Value(plugin, data.WeldingSizeBelow, 0);
-            kz = Value(plugin, data.WeldingTypeAbove, 0);
-            la = Value(plugin, data.WeldingTypeBelow, 0);
-            lb = Value(plugin, data.WeldingAngleAbove, 60);
-            lc = Value(plugin, data.WeldingAngleBelow, 60);
-            ld = Value(plugin, data.WeldingContourAbove, 0);
-            le = Value(plugin, data.WeldingContourBelow, 0);
-            lf = Value(plugin, data.WeldingFinishAbove, 0);
-            lg = Value(plugin, data.WeldingFinishBelow, 0);
-            lh = Value(plugin, data.WeldingLengthAbove, 0);
-            li = Value(plugin, data.WeldingLengthBelow, 0);
-            lj = Value(plugin, data.WeldingPitchAbove, 0);
-            lk = Value(plugin, data.WeldingPitchBelow, 0);
-            ll = Value(plugin, data.WeldingEdge, 0);
-            lm = Value(plugin, data.WeldingShop, 1);
-            ln = Value(plugin, data.WeldingRFT, 3);
-            lo = Value(plugin, data.WeldingStitch, 0);
-            lp = plugin.IsDefaultValue(data.WeldingText) ? string.Empty : data.WeldingText;
-            lq = Value(plugin, data.WeldingEfThroat, 5);
-            lr = Value(plugin, data.WeldingRootOpening, 0);
-            ls = Value(plugin, data.WeldingConnect, 0);
+            WeldingSizeAbove = Value(plugin, data.WeldingSizeAbove, 0);
+            WeldingSizeBelow = Value(plugin, data.WeldingSizeBelow, 0);
+            WeldingTypeAbove = Value(plugin, data.WeldingTypeAbove, 0);
+            WeldingTypeBelow = Value(plugin, data.WeldingTypeBelow, 0);
+            WeldingAngleAbove = Value(plugin, data.WeldingAngleAbove, 60);
+            WeldingAngleBelow = Value(plugin, data.WeldingAngleBelow, 60);
+            WeldingContourAbove = Value(plugin, data.WeldingContourAbove, 0);
+            WeldingContourBelow = Value(plugin, data.WeldingContourBelow, 0);
+            WeldingFinishAbove = Value(plugin, data.WeldingFinishAbove, 0);
+            WeldingFinishBelow = Value(plugin, data.WeldingFinishBelow, 0);
+            WeldingLengthAbove = Value(plugin, data.WeldingLengthAbove, 0);
+            WeldingLengthBelow = Value(plugin, data.WeldingLengthBelow, 0);
+            WeldingPitchAbove = Value(plugin, data.WeldingPitchAbove, 0);
+            WeldingPitchBelow = Value(plugin, data.WeldingPitchBelow, 0);
+            WeldingEdge = Value(plugin, data.WeldingEdge, 0);
+            WeldingShop = Value(plugin, data.WeldingShop, 1);
+            WeldingRFT = Value(plugin, data.WeldingRFT, 3);
+            WeldingStitch = Value(plugin, data.WeldingStitch, 0);
+            WeldingText = plugin.IsDefaultValue(data.WeldingText) ? string.Empty : data.WeldingText;
+            WeldingEfThroat = Value(plugin, data.WeldingEfThroat, 5);
+            WeldingRootOpening = Value(plugin, data.WeldingRootOpening, 0);
+            WeldingConnect = Value(plugin, data.WeldingConnect, 0);
         }
 
         /// <summary>
         /// Cuts are made only while the model is reachable.
         /// </summary>
-        public bool anl
+        public bool ModelConnected
         {
-            get { return ank.GetConnectionStatus(); }
+            get { return Model.GetConnectionStatus(); }
         }
 
         static int Value(CS_Part_to_part_fitting_Net_j003Plugin plugin, int value, int defaultValue)
