@@ -273,7 +273,7 @@ namespace CS_Part_to_part_fitting
 
             List<Point> SecPoint = Intersect.GetPartFacesPoints(connection.PrimaryBeam, Solid.SolidCreationTypeEnum.NORMAL).SelectMany(a => a).ToList();
             SecPoint = SecPoint.Distinct().ToList();
-            var TotalPoint = Homework(FirstPoint, SecPoint);
+            var addedPoints = AddedPoints(FirstPoint, SecPoint);
 
             BooleanPa.Delete();
 
@@ -287,17 +287,17 @@ namespace CS_Part_to_part_fitting
 
             SetPlane CP = new SetPlane(connection.Model);
             CP.Add(connection.PrimaryBeam, connection.SecondaryBeam);
-            CP.Add(TotalPoint);
+            CP.Add(addedPoints);
             CP.Begin(_work_line.Point2, _1_vector, _2_vector);
 
-            List<Point> Nmae1 = Convex_Hull_3D(TotalPoint);
+            List<Point> hullPoints = Convex_Hull_3D(addedPoints);
 
-            Plane newCplane = GetMiddlePlane(Nmae1);
-            Fitting ws2311 = new Fitting() { Plane = newCplane };
-            ws2311.Father = connection.PrimaryBeam;
-            ws2311.Insert();
-            ws2311.Father = connection.SecondaryBeam;
-            ws2311.Insert();
+            Plane newCplane = GetMiddlePlane(hullPoints);
+            Fitting fitting = new Fitting() { Plane = newCplane };
+            fitting.Father = connection.PrimaryBeam;
+            fitting.Insert();
+            fitting.Father = connection.SecondaryBeam;
+            fitting.Insert();
             CP.End();
         }
 
@@ -395,7 +395,7 @@ namespace CS_Part_to_part_fitting
 
             Point startPoint = new Point((Point)beam.GetCenterLine(false)[0]) { X = origin.X };
             List<LineSegment> endLines = GetEndFacePlateLineSegments(beam);
-            List<CoordinateSystem> systems = Coord_Syaster(beam.GetCoordinateSystem());
+            List<CoordinateSystem> systems = QuarterTurnSystems(beam.GetCoordinateSystem());
             double length = Geo.GetDistanceBeetveenTwoPoints2D(beam.StartPoint, beam.EndPoint);
             FilterCoordinateSystems(startPoint, endLines, ref systems, length);
 
@@ -433,18 +433,18 @@ namespace CS_Part_to_part_fitting
         /// Applies the FittingWhichEdge choice: add the secondary beam, add its whole assembly, detach it, or
         /// weld. A failure is ignored.
         /// </summary>
-        void assembly1(TS.Beam beam1, TS.Beam beam2)
+        void JoinBeams(TS.Beam beam1, TS.Beam beam2)
         {
             try
             {
-                var assembly1 = beam1.GetAssembly();
+                var assembly = beam1.GetAssembly();
                 switch ((AssemblyAction)connection.FittingWhichEdge)
                 {
                     case AssemblyAction.ASSEMBLY_SECONDARY:
-                        assembly1.Add(beam2);
+                        assembly.Add(beam2);
                         break;
                     case AssemblyAction.ASSEMBLY:
-                        assembly1.Add(beam2.GetAssembly());
+                        assembly.Add(beam2.GetAssembly());
                         break;
                     case AssemblyAction.NONE:
                         // When there are no secondaries, the whole other assembly is removed
@@ -456,13 +456,13 @@ namespace CS_Part_to_part_fitting
                             {
                                 if (_ass2.Identifier.Equals(beam2.Identifier))
                                 {
-                                    assembly1.Remove(_ass2);
+                                    assembly.Remove(_ass2);
                                 }
                             }
                         }
                         else
                         {
-                            assembly1.Remove(beam2.GetAssembly());
+                            assembly.Remove(beam2.GetAssembly());
                         }
                         break;
                     case AssemblyAction.WELD:
@@ -471,7 +471,7 @@ namespace CS_Part_to_part_fitting
                     default:
                         break;
                 }
-                assembly1.Modify();
+                assembly.Modify();
             }
             catch (Exception exception)
             {
@@ -483,20 +483,20 @@ namespace CS_Part_to_part_fitting
 
         /// <summary>
         /// Builds the cut from two face lines. Each face is the plane through its line and the Z
-        /// axis, and the planes' intersection line gives the origin. lt_case chooses which face
+        /// axis, and the planes' intersection line gives the origin. firstFaceAxes chooses which face
         /// supplies the cut plane's axes. k is the side value from GetLineConveFace2.
         /// </summary>
-        void GetLookLine(Tuple<LineSegment, Point> _tuple, Tuple<LineSegment, Point> _tuple_1, TS.Beam _Beam, bool lt_case, int k, bool dif = false)
+        void GetLookLine(Tuple<LineSegment, Point> face, Tuple<LineSegment, Point> otherFace, TS.Beam beam, bool firstFaceAxes, int k, bool tilt = false)
         {
-            Vector get_vector_1 = new Vector(_tuple.Item1.Point2 - _tuple.Item1.Point1);
+            Vector get_vector_1 = new Vector(face.Item1.Point2 - face.Item1.Point1);
             // The second axis lies along Z only. Its sign flips when the line's Z is above 1000,
             // but it always spans the same vertical plane.
-            Vector get_vector_2 = new Vector(0, 0, (_tuple.Item1.Point1.Z - 1000));
+            Vector get_vector_2 = new Vector(0, 0, (face.Item1.Point1.Z - 1000));
 
-            Vector get_vector_3 = new Vector(_tuple_1.Item1.Point2 - _tuple_1.Item1.Point1);
-            Vector get_vector_4 = new Vector(0, 0, (_tuple_1.Item1.Point1.Z - 1000));
+            Vector get_vector_3 = new Vector(otherFace.Item1.Point2 - otherFace.Item1.Point1);
+            Vector get_vector_4 = new Vector(0, 0, (otherFace.Item1.Point1.Z - 1000));
 
-            Line interSec_line = Intersection.PlaneToPlane(new GeometricPlane(_tuple.Item1.Point1, get_vector_1, get_vector_2), new GeometricPlane(_tuple_1.Item1.Point1, get_vector_3, get_vector_4));
+            Line interSec_line = Intersection.PlaneToPlane(new GeometricPlane(face.Item1.Point1, get_vector_1, get_vector_2), new GeometricPlane(otherFace.Item1.Point1, get_vector_3, get_vector_4));
             if (interSec_line != null)
             {
                 try
@@ -504,32 +504,32 @@ namespace CS_Part_to_part_fitting
                     var mode = (FittingMode)connection.ConnectionType;
                     var _plane = new Plane() { Origin = interSec_line.Origin };
                     Point get_intersection = null;
-                    if (lt_case)
+                    if (firstFaceAxes)
                     {
                         _plane.AxisX = get_vector_2;
                         _plane.AxisY = new Vector(Vector.Cross(get_vector_1, get_vector_2));
-                        get_intersection = Intersection.LineToPlane(new Line(_tuple.Item1.Point1, _tuple.Item1.Point2), new GeometricPlane(_plane.Origin, _plane.AxisX, _plane.AxisY));
+                        get_intersection = Intersection.LineToPlane(new Line(face.Item1.Point1, face.Item1.Point2), new GeometricPlane(_plane.Origin, _plane.AxisX, _plane.AxisY));
                     }
                     else
                     {
                         _plane.AxisX = get_vector_4;
                         _plane.AxisY = new Vector(Vector.Cross(get_vector_3, get_vector_4));
-                        get_intersection = Intersection.LineToPlane(new Line(_tuple_1.Item1.Point1, _tuple_1.Item1.Point2), new GeometricPlane(_plane.Origin, _plane.AxisX, _plane.AxisY));
+                        get_intersection = Intersection.LineToPlane(new Line(otherFace.Item1.Point1, otherFace.Item1.Point2), new GeometricPlane(_plane.Origin, _plane.AxisX, _plane.AxisY));
                     }
 
-                    // With dif and EdgeGapSet == 0, the plane is tilted towards oppositeLine (set by the
+                    // With tilt and EdgeGapSet == 0, the plane is tilted towards oppositeLine (set by the
                     // last GetFaceLine call). The tilt applies only when the gap between the two
                     // face hits is larger than EdgeGap.
-                    if (dif && connection.EdgeGapSet == 0)
+                    if (tilt && connection.EdgeGapSet == 0)
                     {
                         if (mode == FittingMode.Kaynak_Parca || mode == FittingMode.Dayali_Kaynak_Ust)
                         {
                             GeometricPlane get_plane_2 = new GeometricPlane(_plane.Origin, _plane.AxisX, _plane.AxisY);
                             Point get_inter_line = Intersection.LineToPlane(new Line(oppositeLine), get_plane_2);
-                            GeometricPlane get_plane_3 = new GeometricPlane(_tuple_1.Item1.Point1, get_vector_3, get_vector_4);
+                            GeometricPlane get_plane_3 = new GeometricPlane(otherFace.Item1.Point1, get_vector_3, get_vector_4);
                             Point _3_get_inter_line = Intersection.LineToPlane(new Line(oppositeLine), get_plane_3);
                             Vector _4_vector = new Vector();
-                            Point[] _page_list = getXYZCode(interSec_line.Origin, _Beam);
+                            Point[] _page_list = getXYZCode(interSec_line.Origin, beam);
                             Vector get_vector_11 = new Vector(get_inter_line - _3_get_inter_line);
                             Vector get_vector_12 = new Vector(_3_get_inter_line - get_inter_line);
                             double _1_return_2_distance = Geo.GetDistanceBeetveenTwoPoints3D(new Point(interSec_line.Origin + get_vector_11), _page_list[0]);
@@ -561,12 +561,12 @@ namespace CS_Part_to_part_fitting
                             GeometricPlane _1_get_plane_2;
                             if (mode == FittingMode.Dayali_Kesim_Ust)
                             {
-                                _inter_Line = new Line(_tuple.Item1.Point1, _tuple.Item1.Point2);
+                                _inter_Line = new Line(face.Item1.Point1, face.Item1.Point2);
                                 _1_get_plane_2 = new GeometricPlane(_plane.Origin, _plane.AxisX, _plane.AxisY);
                             }
                             else
                             {
-                                _inter_Line = new Line(_tuple_1.Item1.Point1, _tuple_1.Item1.Point2);
+                                _inter_Line = new Line(otherFace.Item1.Point1, otherFace.Item1.Point2);
                                 _1_get_plane_2 = new GeometricPlane(_plane.Origin, _plane.AxisX, _plane.AxisY);
                             }
                             Point get_ine_line = Intersection.LineToPlane(_inter_Line, new GeometricPlane(lastCut));
@@ -577,7 +577,7 @@ namespace CS_Part_to_part_fitting
                             get_inter_line.Z = 0;
 
                             Vector _4_vector = new Vector();
-                            Point[] _page_list = getXYZCode(interSec_line.Origin, _Beam);
+                            Point[] _page_list = getXYZCode(interSec_line.Origin, beam);
                             Vector get_vector_11 = new Vector(get_ine_line - get_inter_line);
                             Vector get_vector_12 = new Vector(get_inter_line - get_ine_line);
                             double _1_return_2_distance = Geo.GetDistanceBeetveenTwoPoints3D(new Point(interSec_line.Origin + get_vector_11), _page_list[0]);
@@ -607,7 +607,7 @@ namespace CS_Part_to_part_fitting
 
                         int k1 = connection.ExtraFittingOption;
 
-                        if (_Beam.Equals(connection.PrimaryBeam))
+                        if (beam.Equals(connection.PrimaryBeam))
                         {
                             _compare_distance = Distance.PointToPoint(get_intersection, firstStart);
                             _open_calculate = Distance.PointToPoint(get_intersection, firstEnd);
@@ -651,7 +651,7 @@ namespace CS_Part_to_part_fitting
                             _plane.AxisY *= cutting_value;
 
                             CutPlane _cutting_planle_1 = new CutPlane();
-                            _cutting_planle_1.Father = _Beam;
+                            _cutting_planle_1.Father = beam;
                             _cutting_planle_1.Plane = _plane;
                             _cutting_planle_1.Insert();
                             // lastCut is recorded so that a later Dayali_Kesim cut can measure
@@ -662,10 +662,10 @@ namespace CS_Part_to_part_fitting
                         }
                     }
 
-                    AdjustPlaneDirection(_Beam, _plane);
-                    int i = getCutPlateOffSet(_Beam);
+                    AdjustPlaneDirection(beam, _plane);
+                    int i = getCutPlateOffSet(beam);
                     lastCut = new CoordinateSystem(_plane.Origin, _plane.AxisX, _plane.AxisY);
-                    cuttingPlan(_Beam, _plane.Origin, _plane.AxisX, _plane.AxisY, i);
+                    cuttingPlan(beam, _plane.Origin, _plane.AxisX, _plane.AxisY, i);
                 }
                 catch
                 {
@@ -675,23 +675,23 @@ namespace CS_Part_to_part_fitting
         }
 
         /// <summary>
-        /// Returns the items of names1 that are not in names, keeping their order.
+        /// Returns the points of after that are not in before, keeping their order.
         /// </summary>
-        List<Point> Homework(List<Point> names, List<Point> names1)
+        List<Point> AddedPoints(List<Point> before, List<Point> after)
         {
-            List<Point> NameList = new List<Point>();
-            for (int i = 0; i < names1.Count; i++)
+            List<Point> added = new List<Point>();
+            for (int i = 0; i < after.Count; i++)
             {
-                if (names.Contains(names1[i]))
+                if (before.Contains(after[i]))
                 {
                     continue;
                 }
                 else
                 {
-                    NameList.Add(names1[i]);
+                    added.Add(after[i]);
                 }
             }
-            return NameList;
+            return added;
         }
 
         /// <summary>
@@ -1310,7 +1310,7 @@ namespace CS_Part_to_part_fitting
         /// Returns the given system followed by three copies. Each copy keeps AxisX, with AxisY
         /// turned 90° about X, so the list holds four Y directions 90° apart.
         /// </summary>
-        List<CoordinateSystem> Coord_Syaster(CoordinateSystem coordinateSystem)
+        List<CoordinateSystem> QuarterTurnSystems(CoordinateSystem coordinateSystem)
         {
             List<CoordinateSystem> systems = new List<CoordinateSystem>();
             systems.Add(coordinateSystem);
@@ -1505,9 +1505,9 @@ namespace CS_Part_to_part_fitting
             return new Tuple<LineSegment, Point>(faceLine, upperPoint);
         }
 
-        Plane GetMiddlePlane(List<Point> names)
+        Plane GetMiddlePlane(List<Point> points)
         {
-            return new Plane() { Origin = names[1], AxisX = new Vector(names[0] - names[1]), AxisY = new Vector(names[2] - names[1]) };
+            return new Plane() { Origin = points[1], AxisX = new Vector(points[0] - points[1]), AxisY = new Vector(points[2] - points[1]) };
         }
 
         /// <summary>
@@ -1967,7 +1967,7 @@ namespace CS_Part_to_part_fitting
                 direction.Normalize();
             }
 
-            List<CoordinateSystem> systems = Coord_Syaster(new CoordinateSystem());
+            List<CoordinateSystem> systems = QuarterTurnSystems(new CoordinateSystem());
             Point originPoint = new Point();
             Point axisXPoint = new Point();
             Point axisYPoint = new Point();
@@ -2160,7 +2160,7 @@ namespace CS_Part_to_part_fitting
                     break;
             }
             // Joining happens inside workPlane, after all cuts have been made.
-            assembly1(a, c);
+            JoinBeams(a, c);
             workPlane.End();
             if (aligned)
             {
