@@ -194,10 +194,10 @@ internal class PlaneNormalComparer : IComparer<GeometricPlane>
 
     private double weightValue(GeometricPlane plane)
     {
-        double fi = plane.Normal.GetAngleBetween(this.Xvektor) * this.IxWeight;
-        double fi2 = plane.Normal.GetAngleBetween(this.Yvektor) * this.IyWeight;
-        double fi3 = plane.Normal.GetAngleBetween(this.Zvektor) * this.IzWeight;
-        return fi + fi2 + fi3;
+        double angleX = plane.Normal.GetAngleBetween(this.Xvektor) * this.IxWeight;
+        double angleY = plane.Normal.GetAngleBetween(this.Yvektor) * this.IyWeight;
+        double angleZ = plane.Normal.GetAngleBetween(this.Zvektor) * this.IzWeight;
+        return angleX + angleY + angleZ;
     }
 }
 

@@ -42,7 +42,7 @@ internal class RebarDiameterReport2 : IMeshReportable
 	{
 		// Ordering by count puts the most frequent diameter first, which FirstOrDefault relies on
 		// below, though Dictionary enumeration order is not guaranteed.
-		var dic = _reportBarsGroup
+		var allCounts = _reportBarsGroup
 			.
 			SelectMany(b => b.Items)
 			.
@@ -52,37 +52,37 @@ internal class RebarDiameterReport2 : IMeshReportable
 			.
 			ToDictionary(list => list.Key, list => list.Count());
 
-		var dic1 = GetUsedLongitudialDiameter();
-		var dic2 = GetUsedCrossDiameter();
+		var longitudinalCounts = GetUsedLongitudialDiameter();
+		var crossCounts = GetUsedCrossDiameter();
 
 
 
-		Dictionary<double, int> longwhat = new Dictionary<double, int>();
-		var all = dic.FirstOrDefault();
-		var lon = dic1.FirstOrDefault();
+		Dictionary<double, int> larger = new Dictionary<double, int>();
+		var topAll = allCounts.FirstOrDefault();
+		var topLongitudinal = longitudinalCounts.FirstOrDefault();
 
 		// Compares only the first entry of each table, its most frequent diameter; an empty table
 		// gives a count of zero.
-		longwhat = all.Value > lon.Value ? dic : dic1;
+		larger = topAll.Value > topLongitudinal.Value ? allCounts : longitudinalCounts;
 
-		var toMax = longwhat.FirstOrDefault();
-		var toMax1 = dic2.FirstOrDefault();
+		var topLarger = larger.FirstOrDefault();
+		var topCross = crossCounts.FirstOrDefault();
 
 		// Returns whichever of the combined, longitudinal or cross tables has the highest single
 		// count, with ties going to the cross table.
-		return toMax.Value > toMax1.Value ? longwhat : dic2;
+		return topLarger.Value > topCross.Value ? larger : crossCounts;
 	}
 
 
 	public Dictionary<double,int> GetUsedCrossDiameter()
 	{
-		var dic0 = new Dictionary<double, int>();
+		var crossCounts = new Dictionary<double, int>();
 		var c = _crossBarsGroup.Count;
 		// The loop runs at most once, so the table is built only when there is at least one group
 		// and is empty otherwise.
 		for (int i = 0; i < c; i++)
 		{
-			dic0 = _crossBarsGroup
+			crossCounts = _crossBarsGroup
 				.
 				SelectMany(b => b.Items)
 				.
@@ -95,16 +95,16 @@ internal class RebarDiameterReport2 : IMeshReportable
 		}
 
 
-		return dic0;
+		return crossCounts;
 
 	}
 
 	public Dictionary<double,int> GetUsedLongitudialDiameter()
 	{
-		var dic00 = new Dictionary<double, int>();
+		var longitudinalCounts = new Dictionary<double, int>();
 		for (int i = 0; i < _longiBarsGroup.Count; i++)
 		{
-			dic00 = _longiBarsGroup
+			longitudinalCounts = _longiBarsGroup
 			.
 			SelectMany(b => b.Items)
 			.
@@ -116,7 +116,7 @@ internal class RebarDiameterReport2 : IMeshReportable
 			break;
 		}
 
-		return dic00;
+		return longitudinalCounts;
 	}
 
 	public void ClearAll()
