@@ -491,7 +491,7 @@ namespace Tekla.Structures.Model
             Vector n = Normal();
             double start = Position.Depth == Position.DepthEnum.FRONT ? 0.0 : Position.Depth == Position.DepthEnum.BEHIND ? -thickness : -thickness / 2;
             start += Position.DepthOffset;
-            List<Point> section = Contour.ContourPoints.Cast<Point>().Select(p => (Point)(new Point(p) + n * start)).ToList();
+            List<Point> section = Contour.ContourPoints.Cast<Point>().Select(p => new Point(p) + n * start).ToList();
             return new List<Solid.Prism> { new Solid.Prism(section, n * thickness) };
         }
 

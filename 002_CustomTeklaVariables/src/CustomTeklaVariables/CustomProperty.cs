@@ -30,9 +30,7 @@ using Tekla.Structures.Dialog.UIControls;
 	    	/// Both numeric forms always return 0. Only the string form carries the orientation.
 	    	/// </summary>
 	    	public double GetDoubleProperty(int objectId){
-	    		double returnvalue = 0.0;
-	    		
-	    		return returnvalue;
+	    		return 0.0;
 	    	}
 	    	
 	    	public int GetIntegerProperty(int objectId){
