@@ -36,10 +36,10 @@ namespace CustomTeklaVariables
             // failing.
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator cs_mark = new BeamAngleCalculator();
-                cs_mark.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes TopRightSkew despite the elevation-style variable name.
-                ElevMeasureDist = cs_mark.TopRightSkew;
+                ElevMeasureDist = calculator.TopRightSkew;
             }
 
             return ElevMeasureDist;
@@ -75,10 +75,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator cs_mark = new BeamAngleCalculator();
-                cs_mark.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes EndSkew.
-                PointYDistance = cs_mark.EndSkew;
+                PointYDistance = calculator.EndSkew;
             }
 
             return PointYDistance;
@@ -110,10 +110,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator cs_mark = new BeamAngleCalculator();
-                cs_mark.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes BottomLeftSkew.
-                ElevMarkDist = cs_mark.BottomLeftSkew;
+                ElevMarkDist = calculator.BottomLeftSkew;
             }
 
             return ElevMarkDist;
@@ -146,10 +146,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator cs_mark = new BeamAngleCalculator();
-                cs_mark.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes StartComplementSkew.
-                Angle = cs_mark.StartComplementSkew;
+                Angle = calculator.StartComplementSkew;
             }
 
             return Angle;

@@ -35,10 +35,10 @@ namespace CustomTeklaVariables
             // Non-beam parts and ids that do not resolve report zero.
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator bpm = new BeamAngleCalculator();
-                bpm.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes BottomRightSkew.
-                PointX = bpm.BottomRightSkew;                
+                PointX = calculator.BottomRightSkew;                
             }
 
             return PointX;
@@ -70,10 +70,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator bpm = new BeamAngleCalculator();
-                bpm.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes EndComplementSkew.
-                PointXDistance = bpm.EndComplementSkew;
+                PointXDistance = calculator.EndComplementSkew;
             }
 
             return PointXDistance;
@@ -104,10 +104,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator bpm = new BeamAngleCalculator();
-                bpm.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes TopLeftSkew.
-                ElevBp = bpm.TopLeftSkew;
+                ElevBp = calculator.TopLeftSkew;
             }
 
             return ElevBp;

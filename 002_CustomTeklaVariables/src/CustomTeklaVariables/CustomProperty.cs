@@ -120,9 +120,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.BottomRightAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.BottomRightAngle;
 		}
 
 		
@@ -158,9 +158,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.EndComplementAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.EndComplementAngle;
 		}
 		
 			return profilValue2;
@@ -192,9 +192,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.TopLeftAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.TopLeftAngle;
 		}
 		
 			return profilValue2;
@@ -226,9 +226,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.StartAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.StartAngle;
 		}
 
             return profilValue2;
@@ -261,9 +261,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.TopRightAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.TopRightAngle;
 		}
 		
 			return profilValue2;

@@ -38,10 +38,10 @@ namespace CustomTeklaVariables
                 {
                     // CalculateSectionBounds must run before any bound is read; the instance is
                     // local, so no values carry over between parts.
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports UpperLeftX of the computed section bounds.
-                    corr = Tekla.UpperLeftX;
+                    corr = extractor.UpperLeftX;
                 }
             }
             return corr;
@@ -82,10 +82,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports ProfileZ of the computed section bounds.
-                    corr = Tekla.ProfileZ;
+                    corr = extractor.ProfileZ;
                 }
             }
             return corr;
@@ -122,10 +122,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports LowerLeftX of the computed section bounds.
-                    corr = Tekla.LowerLeftX;
+                    corr = extractor.LowerLeftX;
                 }
             }
             return corr;
@@ -162,10 +162,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports UpperRightY of the computed section bounds.
-                    corr = Tekla.UpperRightY;
+                    corr = extractor.UpperRightY;
                 }
             }
             return corr;
@@ -202,10 +202,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports LowerRightX of the computed section bounds.
-                    corr = Tekla.LowerRightX;
+                    corr = extractor.LowerRightX;
                 }
             }
             return corr;
@@ -242,10 +242,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports LowerLeftY of the computed section bounds.
-                    corr = Tekla.LowerLeftY;
+                    corr = extractor.LowerLeftY;
                 }
             }
             return corr;
@@ -282,10 +282,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports SideDistance of the computed section bounds.
-                    corr = Tekla.SideDistance;
+                    corr = extractor.SideDistance;
                 }
             }
             return corr;
@@ -322,10 +322,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports BottomDistance of the computed section bounds.
-                    corr = Tekla.BottomDistance;
+                    corr = extractor.BottomDistance;
                 }
             }
             return corr;
@@ -362,10 +362,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports TopDistance of the computed section bounds.
-                    corr = Tekla.TopDistance;
+                    corr = extractor.TopDistance;
                 }
             }
             return corr;
@@ -402,10 +402,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports LowerRightY of the computed section bounds.
-                    corr = Tekla.LowerRightY;
+                    corr = extractor.LowerRightY;
                 }
             }
             return corr;
@@ -442,10 +442,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports ExtentDistance of the computed section bounds.
-                    corr = Tekla.ExtentDistance;
+                    corr = extractor.ExtentDistance;
                 }
             }
             return corr;
@@ -482,10 +482,10 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    ProfileExtractor Tekla = new ProfileExtractor();
-                    Tekla.CalculateSectionBounds(part as Beam);
+                    ProfileExtractor extractor = new ProfileExtractor();
+                    extractor.CalculateSectionBounds(part as Beam);
                     // This property reports AltDistance of the computed section bounds.
-                    corr = Tekla.AltDistance;
+                    corr = extractor.AltDistance;
                 }
             }
             return corr;

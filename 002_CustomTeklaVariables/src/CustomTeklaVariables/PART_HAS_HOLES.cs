@@ -30,11 +30,11 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    BeamClassifier Tekla = new BeamClassifier();
+                    BeamClassifier classifier = new BeamClassifier();
                     // Uses the bolt-free classification, and the result is read from
                     // HasLibraryProfile.
-                    Tekla.ClassifyBeamIfNoBolts(part as Beam);
-                    result = Tekla.HasLibraryProfile;
+                    classifier.ClassifyBeamIfNoBolts(part as Beam);
+                    result = classifier.HasLibraryProfile;
                 }
             }
             return result;

@@ -32,11 +32,11 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    BeamClassifier Tekla = new BeamClassifier();
+                    BeamClassifier classifier = new BeamClassifier();
                     // Only the last classification flag is set here, and the result is read from
                     // IsClear.
-                    Tekla.ClassifyBeam(part as Beam, false, false, true);
-                    result = Tekla.IsClear;
+                    classifier.ClassifyBeam(part as Beam, false, false, true);
+                    result = classifier.IsClear;
                 }
             }
             return result;

@@ -30,11 +30,11 @@ namespace CustomTeklaVariables
             {
                 if (part is Beam)
                 {
-                    BeamClassifier Tekla = new BeamClassifier();
+                    BeamClassifier classifier = new BeamClassifier();
                     // Only the middle classification flag is set here, and the result is read from
                     // HasCutPlane.
-                    Tekla.ClassifyBeam(part as Beam, false, true, false);
-                    result = Tekla.HasCutPlane;
+                    classifier.ClassifyBeam(part as Beam, false, true, false);
+                    result = classifier.HasCutPlane;
                 }
             }
             return result;

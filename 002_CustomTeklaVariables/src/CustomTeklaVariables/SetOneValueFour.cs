@@ -37,9 +37,9 @@ namespace CustomTeklaVariables
             // from an object that does not apply.
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator bpm = new BeamAngleCalculator();
-                bpm.CalculateBeamAngles(part);
-                AngleMeasure = bpm.StartSkew;
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
+                AngleMeasure = calculator.StartSkew;
             }
 
             return AngleMeasure;

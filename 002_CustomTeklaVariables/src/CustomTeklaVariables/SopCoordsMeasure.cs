@@ -35,10 +35,10 @@ namespace CustomTeklaVariables
             {
                 // A new calculator and a fresh angle calculation are made per request, so each
                 // property read recomputes every angle for the beam.
-                BeamAngleCalculator cs_sop = new BeamAngleCalculator();
-                cs_sop.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes EndAngle even though the local variable is named as a distance.
-                PointXDistance = cs_sop.EndAngle;
+                PointXDistance = calculator.EndAngle;
             }
 
             return PointXDistance;
@@ -72,10 +72,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator cs_sop = new BeamAngleCalculator();
-                cs_sop.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes BottomLeftAngle.
-                ElevDist = cs_sop.BottomLeftAngle;
+                ElevDist = calculator.BottomLeftAngle;
             }
 
             return ElevDist;
@@ -106,10 +106,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator cs_sop = new BeamAngleCalculator();
-                cs_sop.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes StartComplementAngle.
-                AngleMeasure = cs_sop.StartComplementAngle;
+                AngleMeasure = calculator.StartComplementAngle;
             }
 
             return AngleMeasure;

@@ -34,11 +34,11 @@ namespace CustomTeklaVariables
             // Only beams are measured; other parts report zero.
             if (part != null && part is Beam)
             {
-                ProfileExtractor TP = new ProfileExtractor();
+                ProfileExtractor extractor = new ProfileExtractor();
                 // Takes the part cast to Beam; the check above guarantees the cast is not null.
-                TP.CalculateSectionBounds(part as Beam);
+                extractor.CalculateSectionBounds(part as Beam);
                 // TOPB1 is taken from ProfileY.
-                TOPBdim = TP.ProfileY;
+                TOPBdim = extractor.ProfileY;
             }
 
             return TOPBdim;
@@ -71,10 +71,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                ProfileExtractor TP = new ProfileExtractor();
-                TP.CalculateSectionBounds(part as Beam);
+                ProfileExtractor extractor = new ProfileExtractor();
+                extractor.CalculateSectionBounds(part as Beam);
                 // TOPH1 is taken from ProfileX, not from a Y value.
-                TOPHdim = TP.ProfileX;
+                TOPHdim = extractor.ProfileX;
             }
 
             return TOPHdim;
@@ -105,10 +105,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                ProfileExtractor TP = new ProfileExtractor();
-                TP.CalculateSectionBounds(part as Beam);
+                ProfileExtractor extractor = new ProfileExtractor();
+                extractor.CalculateSectionBounds(part as Beam);
                 // TOPB2 is taken from UpperLeftY.
-                TOPBdim = TP.UpperLeftY;
+                TOPBdim = extractor.UpperLeftY;
             }
 
             return TOPBdim;
@@ -139,10 +139,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                ProfileExtractor TP = new ProfileExtractor();
-                TP.CalculateSectionBounds(part as Beam);
+                ProfileExtractor extractor = new ProfileExtractor();
+                extractor.CalculateSectionBounds(part as Beam);
                 // TOPH2 is taken from UpperRightX.
-                TOPHdim = TP.UpperRightX;
+                TOPHdim = extractor.UpperRightX;
             }
 
             return TOPHdim;

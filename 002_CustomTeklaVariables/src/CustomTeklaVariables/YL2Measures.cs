@@ -34,9 +34,9 @@ namespace CustomTeklaVariables
             // Non-beam parts and ids that do not resolve report zero.
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator bpm = new BeamAngleCalculator();
-                bpm.CalculateBeamAngles(part);
-                YL2PointX = bpm.BottomDepth;
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
+                YL2PointX = calculator.BottomDepth;
             }
 
             return YL2PointX;
@@ -68,10 +68,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator bpm = new BeamAngleCalculator();
-                bpm.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes SideDepth.
-                YLPointXDistance = bpm.SideDepth;
+                YLPointXDistance = calculator.SideDepth;
             }
 
             return YLPointXDistance;
@@ -102,10 +102,10 @@ namespace CustomTeklaVariables
 
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator bpm = new BeamAngleCalculator();
-                bpm.CalculateBeamAngles(part);
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
                 // Publishes OtherDepth.
-                ElevYL = bpm.OtherDepth;
+                ElevYL = calculator.OtherDepth;
             }
 
             return ElevYL;

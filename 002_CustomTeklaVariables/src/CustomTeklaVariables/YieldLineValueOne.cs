@@ -36,9 +36,9 @@ namespace CustomTeklaVariables
             // Non-beam parts report zero, which cannot be told apart from a zero depth.
             if (part != null && part is Beam)
             {
-                BeamAngleCalculator bpm = new BeamAngleCalculator();
-                bpm.CalculateBeamAngles(part);
-                PointX = bpm.TopDepth;                
+                BeamAngleCalculator calculator = new BeamAngleCalculator();
+                calculator.CalculateBeamAngles(part);
+                PointX = calculator.TopDepth;                
             }
 
             return PointX;
