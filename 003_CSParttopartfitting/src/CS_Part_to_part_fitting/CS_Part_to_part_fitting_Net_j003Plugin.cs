@@ -2277,7 +2277,7 @@ namespace CS_Part_to_part_fitting
             SetPlane sidePlane = new SetPlane(connection.Model);
             sidePlane.Add(origin, farPoint, sidePoint);
             sidePlane.Begin(localSystem.Origin, localSystem.AxisY, normal);
-            if (Compare.GT(Geo.GetAngle2D(origin, farPoint, sidePoint) * 180 / Math.PI, 5))
+            if (Compare.GT(Geo.GetAngle2D(origin, farPoint, sidePoint) * Constants.RAD_TO_DEG, 5))
             {
                 result = true;
             }
