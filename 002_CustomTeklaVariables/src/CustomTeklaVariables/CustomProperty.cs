@@ -30,9 +30,7 @@ using Tekla.Structures.Dialog.UIControls;
 	    	/// Both numeric forms always return 0. Only the string form carries the orientation.
 	    	/// </summary>
 	    	public double GetDoubleProperty(int objectId){
-	    		double returnvalue = 0.0;
-	    		
-	    		return returnvalue;
+	    		return 0.0;
 	    	}
 	    	
 	    	public int GetIntegerProperty(int objectId){
@@ -122,9 +120,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.BottomRightAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.BottomRightAngle;
 		}
 
 		
@@ -160,9 +158,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.EndComplementAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.EndComplementAngle;
 		}
 		
 			return profilValue2;
@@ -194,9 +192,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.TopLeftAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.TopLeftAngle;
 		}
 		
 			return profilValue2;
@@ -228,9 +226,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.StartAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.StartAngle;
 		}
 
             return profilValue2;
@@ -263,9 +261,9 @@ using Tekla.Structures.Dialog.UIControls;
 			ModelObject original = myModel.SelectModelObject(new Identifier(objectId));
 			Part debeam = original as Part;
 			if (debeam !=null && debeam is Beam){
-		        BeamAngleCalculator cp = new BeamAngleCalculator();
-		        cp.CalculateBeamAngles(debeam);
-		        profilValue2 = cp.TopRightAngle;
+		        BeamAngleCalculator calculator = new BeamAngleCalculator();
+		        calculator.CalculateBeamAngles(debeam);
+		        profilValue2 = calculator.TopRightAngle;
 		}
 		
 			return profilValue2;
