@@ -81,8 +81,8 @@ namespace Apps.Tests
             MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
             form.csLocalization = new pelnovel.CSLocalization("none");
             form.boltsIdParts = new List<int>();
-            form.newParts = new System.Collections.ArrayList();
-            form.deletedParts = new System.Collections.ArrayList();
+            form.newParts = new ArrayList();
+            form.deletedParts = new ArrayList();
             form.saveSessionProgressBar = new System.Windows.Forms.ProgressBar();
             System.Windows.Forms.ListBox sessions = new System.Windows.Forms.ListBox();
             sessions.Items.Add("2024-01-01 10:00:00");
@@ -91,8 +91,8 @@ namespace Apps.Tests
             SetField(form, "leftListBox", sessions);
             SetField(form, "statusLabel2", new System.Windows.Forms.Label());
             SetField(form, "openReportCheckBox", new System.Windows.Forms.CheckBox());
-            System.Collections.ArrayList oldRow = new System.Collections.ArrayList();
-            System.Collections.ArrayList newRow = new System.Collections.ArrayList();
+            ArrayList oldRow = new ArrayList();
+            ArrayList newRow = new ArrayList();
             for (int i = 0; i < 24; i++)
             {
                 oldRow.Add("1");
@@ -100,12 +100,12 @@ namespace Apps.Tests
             }
             oldRow.AddRange(new object[] { "old grade", "x" });
             newRow.AddRange(new object[] { "new grade", "x" });
-            SetField(form, "pendingRows", new System.Collections.ArrayList { oldRow, newRow });
+            SetField(form, "pendingRows", new ArrayList { oldRow, newRow });
 
             typeof(MainForm).GetMethod("WriteRevisionReport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form,
                 new object[] { "parts.xls", "parts", false, new List<string> { StringTable.Decode(19104) + "GRADE" } });
 
-            System.Collections.ArrayList sections = (System.Collections.ArrayList)typeof(MainForm).GetField("reportSections", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            ArrayList sections = (ArrayList)typeof(MainForm).GetField("reportSections", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
             Assert.Equal(new List<string> { "1" + StringTable.Decode(7748) + "new grade" + StringTable.Decode(7748) }, sections[0]);
         }
 
@@ -123,7 +123,7 @@ namespace Apps.Tests
             {
                 MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
                 SetField(form, "model", new Tekla.Structures.Model.Model());
-                SetField(form, "reportSections", new System.Collections.ArrayList { new List<string> { "BEAM 1" }, new List<string> { "COLUMN 2" }, "Model" });
+                SetField(form, "reportSections", new ArrayList { new List<string> { "BEAM 1" }, new List<string> { "COLUMN 2" }, "Model" });
 
                 typeof(MainForm).GetMethod("ExportRevisionFile", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
 
@@ -156,11 +156,11 @@ namespace Apps.Tests
             }
             SetField(form, "advancedCheckBox", new System.Windows.Forms.CheckBox());
             SetField(form, "OpenReportCheckBox", new System.Windows.Forms.CheckBox());
-            System.Collections.ArrayList row = new System.Collections.ArrayList { "7", "", "", "", "", "MARK-1", "", "", "", "", "", "", StringTable.Decode(10447), "", "" };
-            SetField(form, "pendingRows", new System.Collections.ArrayList { row });
-            SetField(form, "allAssembly", new System.Collections.ArrayList());
-            SetField(form, "newAssembly", new System.Collections.ArrayList());
-            SetField(form, "deleteAssembly", new System.Collections.ArrayList());
+            ArrayList row = new ArrayList { "7", "", "", "", "", "MARK-1", "", "", "", "", "", "", StringTable.Decode(10447), "", "" };
+            SetField(form, "pendingRows", new ArrayList { row });
+            SetField(form, "allAssembly", new ArrayList());
+            SetField(form, "newAssembly", new ArrayList());
+            SetField(form, "deleteAssembly", new ArrayList());
             string file = Path.GetTempFileName();
             try
             {
@@ -214,8 +214,8 @@ namespace Apps.Tests
             BoltHeader header = new BoltHeader(ref names);
             header.size = true;
             header.id = true;
-            typeof(MainForm).GetField("boltHeader", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, header);
-            typeof(MainForm).GetField("attributeNames2", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, new List<string> { "Profile", "ID" });
+            SetField(form, "boltHeader", header);
+            SetField(form, "attributeNames2", new List<string> { "Profile", "ID" });
             object[] arguments = { string.Empty, string.Empty, new RevisionReportParser(form), new ArrayList { "M20", 7 }, true };
             typeof(MainForm).GetMethod("AppendReportLines", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, arguments);
 
