@@ -65,9 +65,12 @@ namespace Apps.Tests
 
         public void Run(Action job)
         {
-            Environment.SetEnvironmentVariable("TS_MODEL_PATH", Folder);
-            Messages.Clear();
-            job();
+            WindowThread.Run(() =>
+            {
+                Environment.SetEnvironmentVariable("TS_MODEL_PATH", Folder);
+                Messages.Clear();
+                job();
+            });
         }
 
         public void Dispose()
