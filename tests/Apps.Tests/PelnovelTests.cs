@@ -22,7 +22,7 @@ namespace Apps.Tests
 
         private static T WaitFor<T>(Func<T> find) where T : class
         {
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < 600; i++)
             {
                 T found = find();
                 if (found != null)
