@@ -13,7 +13,8 @@ using Xunit;
 namespace Apps.Tests
 {
     /// <summary>
-    /// 001's dialog behind the licence check, driven through its own controls on a stand-in model.
+    /// 001's dialog behind the licence check, driven through its own controls on the window thread
+    /// (WindowThread), on a stand-in model.
     /// </summary>
     [Collection("BelriRen")]
     public class BelriRenDialogTests
