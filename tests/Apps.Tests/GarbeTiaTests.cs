@@ -32,7 +32,7 @@ namespace Apps.Tests
         public void PartLogRowFlagsLocalGeometryChangeBeyondTolerance(string newZ, string expected)
         {
             // The text parts report (MainForm.PartLogHeader.cs) compares old and new coordinates of a part.
-            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            MainForm form = UnbuiltForm();
             form.csLocalization = new pelnovel.CSLocalization("none");
             List<string> columns = new List<string> { "U_GEOMETRY_LOCAL" };
             PartHeader header = new PartHeader(ref columns);
@@ -67,6 +67,15 @@ namespace Apps.Tests
             Assert.Equal(ColorTranslator.ToOle(Color.Yellow), second.Interior.Color);
         }
 
+        // A form whose constructor never ran, for the methods under test; it is kept from the
+        // finalizer, whose WinForms teardown would run against window state that was never made.
+        private static MainForm UnbuiltForm()
+        {
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            GC.SuppressFinalize(form);
+            return form;
+        }
+
         private static void SetField(object target, string name, object value)
         {
             typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
@@ -78,7 +87,7 @@ namespace Apps.Tests
             // The parts report when the report file cannot be opened (createWorkbook false): the
             // text rows of changed parts still take their template value from the end of each row,
             // one before the row's last field, as the workbook's header count gives it.
-            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            MainForm form = UnbuiltForm();
             form.csLocalization = new pelnovel.CSLocalization("none");
             form.boltsIdParts = new List<int>();
             form.newParts = new ArrayList();
@@ -121,7 +130,7 @@ namespace Apps.Tests
             Environment.SetEnvironmentVariable(StringTable.Decode(6695), folder);
             try
             {
-                MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+                MainForm form = UnbuiltForm();
                 SetField(form, "model", new Tekla.Structures.Model.Model());
                 SetField(form, "reportSections", new ArrayList { new List<string> { "BEAM 1" }, new List<string> { "COLUMN 2" }, "Model" });
 
@@ -144,7 +153,7 @@ namespace Apps.Tests
         {
             // The assembly text report (MainForm.ExportRevisionReport.cs) with only the weld-changed column chosen:
             // a changed assembly's second line gets that column's cell.
-            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            MainForm form = UnbuiltForm();
             form.csLocalization = new pelnovel.CSLocalization("none");
             SetField(form, "model", new Tekla.Structures.Model.Model());
             foreach (string box in new[] { "rightListBox", "leftListBox" })
@@ -183,7 +192,7 @@ namespace Apps.Tests
         {
             // The text parts report's row for a new part (MainForm.PartTextSections.cs): a template column comes
             // after the nineteen standard ones, its value is the last of the part's fourteen values.
-            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            MainForm form = UnbuiltForm();
             List<string> columns = new List<string>();
             PartHeader header = new PartHeader(ref columns);
             header.template = true;
@@ -208,7 +217,7 @@ namespace Apps.Tests
         public void TextBoltReportKeepsTheLinesBeforeTheId()
         {
             // The text bolt report (MainForm.BoltTextReport.cs) with the profile listed before the ID.
-            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            MainForm form = UnbuiltForm();
             form.csLocalization = new pelnovel.CSLocalization("none");
             List<string> names = new List<string>();
             BoltHeader header = new BoltHeader(ref names);
