@@ -255,6 +255,26 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void EditingASegmentTitleKeepsItsCategory()
+        {
+            WindowThread.Run(() =>
+            {
+                List<Beam> beams;
+                using (MainDialog dialog = Picked(out beams))
+                {
+                    Click(dialog, "button14");
+                    DataGridView segments = Get<DataGridView>(dialog, "dataGridView1");
+                    DataGridViewComboBoxColumn category = Get<DataGridViewComboBoxColumn>(dialog, "column5");
+                    int title = Get<DataGridViewColumn>(dialog, "column2").Index;
+                    segments[category.Index, 0].Value = category.Items[2];
+                    segments[title, 0].Value = "Renamed";
+                    Raise(segments, "OnCellEndEdit", title, 0);
+                    Assert.Equal(2, Get<PartManager>(dialog, "modelTools").Segments[0].Category);
+                }
+            });
+        }
+
+        [Fact]
         public void RowAndModelSelectionFollowEachOther()
         {
             WindowThread.Run(() =>

@@ -744,10 +744,9 @@ namespace BelriRen
                 }
                 else if (cell.ColumnIndex == column5.Index)
                 {
-                    // This reads the cell that was edited, e.ColumnIndex, not the category cell in
-                    // the loop. So it is only a combo box when the category column itself was
-                    // edited.
-                    DataGridViewComboBoxCell combo = dataGridView1[e.ColumnIndex, e.RowIndex] as DataGridViewComboBoxCell;
+                    // The category is read from this row's category cell whichever cell was
+                    // edited; the parts take it over only when the category itself was edited.
+                    DataGridViewComboBoxCell combo = cell as DataGridViewComboBoxCell;
                     lastComboIndex = -1;
                     if (combo != null)
                     {
@@ -756,7 +755,8 @@ namespace BelriRen
                             // The category is stored as the position of the chosen text in the
                             // items. Index 0 is the empty entry, which means no category.
                             record.Category = combo.Items.IndexOf(combo.EditedFormattedValue.ToString());
-                            modelTools.ApplySegmentValues(record);
+                            if (e.ColumnIndex == column5.Index)
+                                modelTools.ApplySegmentValues(record);
                         }
                         catch { }
                     }
