@@ -275,6 +275,21 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void DroppingAFileOnThePartsMovesNothing()
+        {
+            WindowThread.Run(() =>
+            {
+                List<Beam> beams;
+                using (MainDialog dialog = Picked(out beams))
+                {
+                    DataObject file = new DataObject(DataFormats.FileDrop, new[] { "parts.txt" });
+                    Parts(dialog).GetType().GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Parts(dialog), new object[] { new DragEventArgs(file, 0, 0, 0, DragDropEffects.All, DragDropEffects.Move) });
+                    Assert.Equal(new[] { "P1", "P2", "P3" }, Column(dialog, "column32"));
+                }
+            });
+        }
+
+        [Fact]
         public void RowAndModelSelectionFollowEachOther()
         {
             WindowThread.Run(() =>

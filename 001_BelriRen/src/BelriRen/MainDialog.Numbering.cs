@@ -92,7 +92,7 @@ namespace BelriRen
             dragEndRow = resultGrid.HitTest(
                 clientPoint.X, clientPoint.Y).RowIndex;
 
-            if (e.Effect == DragDropEffects.Move)
+            if (e.Effect == DragDropEffects.Move && e.Data.GetDataPresent(typeof(DataGridViewRow)))
             {
                 DataGridViewRow draggedRow =
                     e.Data.GetData(
