@@ -332,9 +332,9 @@ public partial class MainForm : ApplicationFormBase
                      // end per column. For example, with Count 20 and udaColumnCount 3 the indexes
                      // are 17, 18 and 19. If udaColumnCount exceeds Count, the index is negative and
                      // the read throws.
-                     int tempX = innerList.Count - udaColumnsLeft;
-                     // The earlier list is read with an index computed from the later list's
-                     // Count. This lines up only when both lists share the same tail layout.
+                     int tempX = previousValues.Count - udaColumnsLeft;
+                     // The index comes from the earlier list, which never has the four status
+                     // values appended, and is used on both lists.
                      if (previousValues[tempX].ToString() == innerList[tempX].ToString())
                      {
                         eLogObject.WriteCell(previousValues[tempX].ToString(), new TextStyle[] { TextStyle.Text });
@@ -577,7 +577,7 @@ public partial class MainForm : ApplicationFormBase
                   // UDA
                   if (assemblyHeader.uda && unusedReportUdas[t].ToUpper().StartsWith(csLocalization.GetText("AssemblyReportMainForm029")))
                   {
-                     int tempX = innerList.Count - udaColumnsLeft;
+                     int tempX = previousValues.Count - udaColumnsLeft;
                      if (previousValues[tempX].ToString() == innerList[tempX].ToString())
                      {
                         eLogObject.WriteCell(innerList[tempX].ToString(), new TextStyle[] { TextStyle.Text });
@@ -595,7 +595,7 @@ public partial class MainForm : ApplicationFormBase
                   {
                      // Uses the same tail index as the matching first-row column, because udaColumnsLeft
                      // was reset and both loops decrement in the same order.
-                     int tempX = innerList.Count - udaColumnsLeft;
+                     int tempX = previousValues.Count - udaColumnsLeft;
                      if (advancedCheckBox.Checked)
                      {
                         if (previousValues[tempX].ToString() == innerList[tempX].ToString())
