@@ -819,17 +819,16 @@ public partial class MainForm : ApplicationFormBase
             //Before Excel start
             rowUdaColumnsLeft = udaColumnCount;
 
-            // The second row's first cell is written from the earlier list. Index 6 of the later
-            // list is appended to callBackText a second time.
+            // The second row's first cell is written from the later list. Index 6 is already in
+            // callBackText from the first row.
             if (BeforeTickTemp[6].ToString() == AfterTickTemp[6].ToString())
             {
-               eLogObject.WriteCell(BeforeTickTemp[6].ToString(), new TextStyle[] { TextStyle.Text });
+               eLogObject.WriteCell(AfterTickTemp[6].ToString(), new TextStyle[] { TextStyle.Text });
             }
             else
             {
-               eLogObject.WriteCell(BeforeTickTemp[6].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
+               eLogObject.WriteCell(AfterTickTemp[6].ToString(), new TextStyle[] { TextStyle.Text, TextStyle.Bold });
             }
-            callBackText = callBackText + AfterTickTemp[6].ToString() + csLocalization.GetText("AssemblyReport014");
 
             for (int t = 0; t < unusedReportUdas.Count; t++)
             {
