@@ -131,6 +131,16 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void ButtCutTopLeansTheSecondarysPlateCutByTheEdgeGap()
+        {
+            Run("ConnectionType", 1, "ExtraFittingOption", 1, "Gap", 10.0, "TxtEdgeGap", 5.0);
+
+            // The cut's second axis leans 5 (the edge gap) across the secondary off the upright.
+            Vector axisY = Single<Fitting>(secondary).Plane.AxisY;
+            Assert.Equal(5, Math.Abs(new Vector(axisY.X, axisY.Y, 0).Dot(Across)), 3);
+        }
+
+        [Fact]
         public void WeldPartFitsOnlyTheSecondaryAGapOffThePrimary()
         {
             Run("ConnectionType", 3, "ExtraFittingOption", 0, "Gap", 10.0);

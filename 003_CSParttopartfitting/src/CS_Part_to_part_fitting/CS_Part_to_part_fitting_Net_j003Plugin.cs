@@ -593,7 +593,7 @@ namespace CS_Part_to_part_fitting
                             if (Compare.GT(_4_vector.GetLength(), connection.EdgeGap))
                             {
                                 _4_vector.Normalize(connection.EdgeGap);
-                                Point _calculate_point = new Point(get_ine_line);
+                                Point _calculate_point = new Point(get_ine_line + _4_vector);
                                 _plane.AxisY = new Vector(_plane.Origin - _calculate_point);
                             }
                         }
