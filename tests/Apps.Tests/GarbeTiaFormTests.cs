@@ -185,6 +185,24 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void AssemblyReportShowsAFailedSessionQuery()
+        {
+            // The assembly report's last reading pass (ExecuteRevisionQueries) on sessions whose
+            // tables are missing: the user is shown SQLite's error.
+            Run(() =>
+            {
+                AddSessions();
+                Field<List<string>>("selectedNames").Clear();
+                SQLiteConnection connection = Field<SQLiteConnection>("dbConnection");
+                connection.Open();
+                object[] arguments = { new List<int> { 1, 2 }, new List<int>(), new List<MainForm.RevisionGroup>(), new List<string>() };
+                typeof(MainForm).GetMethod("ExecuteRevisionQueries", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, arguments);
+                connection.Close();
+                Assert.Contains(messages, message => message.Contains("no such table"));
+            });
+        }
+
+        [Fact]
         public void UdaReportMarksEachDeletedObject()
         {
             // The UDA report with "only objects with revision": two sessions (PARTS) and two objects deleted

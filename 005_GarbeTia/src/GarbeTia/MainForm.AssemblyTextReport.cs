@@ -63,7 +63,7 @@ namespace GarbeTia
                     if ((reader[0].ToString() != string.Empty) && (reader[0].ToString() != null))
                     {
                         // The id and counter columns must hold integers. A parse failure throws
-                        // into the empty catch below, which ends the method and leaves the
+                        // into the catch below, which shows it and ends the method, leaving the
                         // remaining rows and readers unread.
                         int guidFromDate1 = int.Parse(reader[0].ToString());
                         string markFromDate1 = reader[1].ToString();
@@ -185,8 +185,9 @@ namespace GarbeTia
                 }
                 reader.Close();
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.ToString());
             }
         }
 
