@@ -95,9 +95,7 @@ namespace GarbeTia
 
             SQLiteCommand newUDACommand = new SQLiteCommand();
             newUDACommand.Connection = dbConnection;
-            // The second table id here comes from rightListBox, while oldUDACommand below uses the
-            // combo box in that place.
-            newUDACommand.CommandText = StringTable.Decode(13975) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(14177) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(14114);
+            newUDACommand.CommandText = StringTable.Decode(13975) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(14177) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(14114);
 
             SQLiteCommand oldUDACommand = new SQLiteCommand();
             oldUDACommand.Connection = dbConnection;
@@ -320,9 +318,7 @@ namespace GarbeTia
                  
                 if (exportCheckBox.Checked)
                 {
-                    // The deleted-parts query takes its snapshot ids from the list boxes, not from
-                    // the combo boxes used for the other queries.
-                    string deletedPartsQuery = StringTable.Decode(14228) + listTableID[GetListBoxSelectedIndex(rightListBox)] + StringTable.Decode(10247) + listTableID[GetListBoxSelectedIndex(leftListBox)] + StringTable.Decode(15824);
+                    string deletedPartsQuery = StringTable.Decode(14228) + listTableID[GetComboBoxSelectedIndex(oldUDADatecomboBox)] + StringTable.Decode(10247) + listTableID[GetComboBoxSelectedIndex(newUDADatecomboBox)] + StringTable.Decode(15824);
                     LoadDeletedParts(deletedPartsQuery, outputPathBox.Text);
                 }
 
