@@ -214,6 +214,41 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void TextPartsReportCountsTheDeletedGroupsParts()
+        {
+            // The text parts report's group of deleted parts (MainForm.PartTextGroups.cs): three ids
+            // of one mark; the part count column gives their number on both of the group's lines.
+            MainForm form = UnbuiltForm();
+            List<string> columns = new List<string>();
+            PartHeader header = new PartHeader(ref columns);
+            header.partCount = true;
+            columns.Add("Original Part Count:");
+            form.deletedParts = new ArrayList { new ArrayList() };
+            MainForm.ReportData data = new MainForm.ReportData();
+            data.MainNames.Add("B1");
+            data.HeaderNames.Add("B1");
+            data.MainGroups.Add(new List<int> { 5, 6, 7 });
+            System.Data.SQLite.SQLiteConnection connection = new System.Data.SQLite.SQLiteConnection("Data Source=:memory:");
+            connection.Open();
+            new System.Data.SQLite.SQLiteCommand("CREATE TABLE Partlist (id TEXT, mark TEXT, headerId INTEGER)", connection).ExecuteNonQuery();
+            SetField(form, "dbConnection", connection);
+            SetField(form, "excludedMarks", new List<string>());
+            System.Windows.Forms.ListBox sessions = new System.Windows.Forms.ListBox();
+            sessions.Items.Add("2024-01-01 10:00:00");
+            sessions.SelectedIndex = 0;
+            SetField(form, "rightListBox", sessions);
+            StreamWriter writer = new StreamWriter(new MemoryStream());
+            object[] arguments = { writer, columns, header, new RevisionReportParser(form), data, new List<int> { 1 } };
+            typeof(MainForm).GetMethod("WriteReportGroup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, arguments);
+
+            writer.Flush();
+            writer.BaseStream.Position = 0;
+            StreamReader lines = new StreamReader(writer.BaseStream);
+            Assert.Equal(new[] { "3\t", "3\t" }, new[] { lines.ReadLine(), lines.ReadLine() });
+            connection.Close();
+        }
+
+        [Fact]
         public void TextBoltReportKeepsTheLinesBeforeTheId()
         {
             // The text bolt report (MainForm.BoltTextReport.cs) with the profile listed before the ID.

@@ -248,9 +248,9 @@ namespace GarbeTia
 						if (partheader.partCount)
 						{
 							fabricateString += idList.Count + Constants.TAB_SPACING;
-							// Original minus current: with 5 marks found and 3 ids, the data line
-							// shows 2 under the 3 written on the id line.
-							dataFabricateString += (marks.Count - idList.Count) + Constants.TAB_SPACING;
+							// Both lines carry the number of parts in the group, as the single
+							// line of WriteAndRemoveGroup does.
+							dataFabricateString += idList.Count + Constants.TAB_SPACING;
 						}
 					}
 					else if (currentProp == "referenceLine" + Constants.COLON)
