@@ -249,6 +249,47 @@ namespace Apps.Tests
         }
 
         [Fact]
+        public void TextWeldReportGivesTheMaterialColumnACellForNewAndDeletedWelds()
+        {
+            // The text weld report (MainForm.WeldTextReport.cs) with the material column before the
+            // size column: new and deleted welds show their size in the size column's cell.
+            MainForm form = UnbuiltForm();
+            form.csLocalization = new pelnovel.CSLocalization("none");
+            SetField(form, "model", new Tekla.Structures.Model.Model());
+            foreach (string box in new[] { "rightListBox", "leftListBox" })
+            {
+                System.Windows.Forms.ListBox list = new System.Windows.Forms.ListBox();
+                list.Items.Add("2024-01-01 10:00:00");
+                list.SelectedIndex = 0;
+                SetField(form, box, list);
+            }
+            SetField(form, "changedCheckBox", new System.Windows.Forms.CheckBox());
+            SetField(form, "clearOnStartCheck", new System.Windows.Forms.CheckBox());
+            SetField(form, "newCheckBox", new System.Windows.Forms.CheckBox { Checked = true });
+            SetField(form, "deletedCheckBox", new System.Windows.Forms.CheckBox { Checked = true });
+            List<string> tokens = new List<string> { "FIELD_TSUPDATED" };
+            SetField(form, "skipTokens", tokens);
+            SetField(form, "weldHeader", new WeldHeader(ref tokens));
+            SetField(form, "activeColumns", new List<string> { "MATERIAL", "SIZE" });
+            form.changedWelds = new ArrayList();
+            form.newWelds = new ArrayList { new ArrayList { "S355", "E70", "1", "6", "x" } };
+            form.deletedWelds = new ArrayList { new ArrayList { "S355", "E70", "1", "8" } };
+            string file = Path.GetTempFileName();
+            try
+            {
+                typeof(MainForm).GetMethod("WriteReport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { file });
+
+                string[] lines = File.ReadAllLines(file);
+                Assert.Contains("|6|", lines);
+                Assert.Contains("|8|", lines);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TextBoltReportKeepsTheLinesBeforeTheId()
         {
             // The text bolt report (MainForm.BoltTextReport.cs) with the profile listed before the ID.

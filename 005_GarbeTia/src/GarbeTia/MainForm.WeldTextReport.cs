@@ -364,12 +364,14 @@ namespace GarbeTia
                                 strDs = strDs + mathFunc.FormatRoundedValue(this.weldHeader.length_BelowUnit, weldValues[valueIndex].ToString(), this.weldHeader.length_BelowDec) + "|";
                                 revString = revString + mathFunc.FormatRoundedValue(this.weldHeader.length_BelowUnit, weldValues[valueIndex].ToString(), this.weldHeader.length_BelowDec) + "|";
                                 break;
-                            // The grouped columns only move the index forward here and add no cell
-                            // to the line.
+                            // The grouped columns take an empty cell, as on the current-revision
+                            // line of a changed weld, and move the index past their values.
                             case "TAG_PROPERTIES":
+                                strDs += "|";
                                 valueIndex += 5;
                                 break;
                             case "MATERIAL":
+                                strDs += "|";
                                 valueIndex += 2;
                                 break;
                             default:
@@ -437,9 +439,11 @@ namespace GarbeTia
                                 strDs2 = strDs2 + mathFunc.FormatRoundedValue(this.weldHeader.length_BelowUnit, deletedWeldValues[valueIndex].ToString(), this.weldHeader.length_BelowDec) + "|";
                                 break;
                             case "TAG_PROPERTIES":
+                                strDs2 += "|";
                                 valueIndex += 5;
                                 break;
                             case "MATERIAL":
+                                strDs2 += "|";
                                 valueIndex += 2;
                                 break;
                             // Deleted rows are not added to any summary list, so reportSections
