@@ -213,6 +213,46 @@ namespace Apps.Tests
             Assert.Empty(data.SubNames);
         }
 
+        [Theory]
+        [InlineData(new[] { 45660, 45657 }, "X1\tY1", "X2\tY2")]  // no id column
+        public void BoltWorkbookWritesAChangedPairFieldByField(int[] columns, string oldRow, string newRow)
+        {
+            // The Excel bolt report (MainForm.BoltExcelReport.cs): a changed bolt's old row, then its new row.
+            MainForm form = UnbuiltForm();
+            form.csLocalization = new pelnovel.CSLocalization("none");
+            SetField(form, "model", new Tekla.Structures.Model.Model());
+            foreach (string box in new[] { "rightListBox", "leftListBox" })
+            {
+                System.Windows.Forms.ListBox list = new System.Windows.Forms.ListBox();
+                list.Items.Add("2024-01-01 10:00:00");
+                list.SelectedIndex = 0;
+                SetField(form, box, list);
+            }
+            SetField(form, "includeDeletedCheckBox", new System.Windows.Forms.CheckBox());
+            List<string> names = new List<string>();
+            BoltHeader header = new BoltHeader(ref names);
+            new RevisionReportParser(form).ParseBoltHeader(ref header, ref names, new List<int>(columns).ConvertAll<string>(StringTable.Decode));
+            SetField(form, "boltHeader", header);
+            SetField(form, "attributeNames2", names);
+            form.changedBolts = new ArrayList { new ArrayList { "7", "X1", "Y1" }, new ArrayList { "7", "X2", "Y2" } };
+            form.newBolts = new ArrayList();
+            form.deletedBolts = new ArrayList();
+            string file = Path.GetTempFileName();
+            try
+            {
+                typeof(MainForm).GetMethod("ExportReport", BindingFlags.Instance | BindingFlags.NonPublic, null,
+                    new[] { typeof(string), typeof(string), typeof(List<string>), typeof(BoltHeader) }, null).Invoke(form, new object[] { file, "bolts", names, header });
+
+                List<string> rows = new List<string>(File.ReadAllLines(file)).ConvertAll(row => row.TrimEnd('\t'));
+                Assert.Contains(oldRow, rows);
+                Assert.Contains(newRow, rows);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         [Fact]
         public void TextPartsReportCountsTheDeletedGroupsParts()
         {

@@ -468,9 +468,8 @@ namespace GarbeTia
                     // the entry holds only the text gathered after that reset.
                     markingInfo.Add(cellString);
                     xlWorkSheet.NextRow();
-                    // The second pass always starts at 0, unlike the first pass. So when the 18914
-                    // column is absent, the old and new rows read fields one index apart.
-                    newMarkMarkLoc = 0;
+                    // The second pass starts where the first did, so both rows read the same fields.
+                    newMarkMarkLoc = reportOrder.Contains(StringTable.Decode(18914)) ? 0 : 1;
                     // Second pass writes the new row under the old one in the same column order.
                     // Changed values are bolded again, so a difference shows in both rows.
                     for (int j = 0; j < reportOrder.Count; j++)

@@ -23,12 +23,13 @@ namespace GarbeTia
 		#region private functions
 		/// <summary>
 		/// Writes one heading cell per enabled bolt attribute, in the order of attributeNames2.
-		/// Returns the index of "No." in that list (or -1 when it is absent or disabled) plus an
-		/// offset from the "O", distance and moved-bolt entries.
+		/// Returns the index of "No." in that list plus an offset from the "O", distance and
+		/// moved-bolt entries before it, which is the id's place in a bolt row; 0 when "No." is
+		/// absent, as the id is then the row's first field.
 		/// </summary>
 		private int CountMarkedItems(ExcelSheetWriter writer)
 		{
-			// Stays -1 unless "No." is found and enabled, so the return value can be negative.
+			// Stays -1 until "No." is found and enabled.
 			int headerCount = -1;
 			int height = 0;
 
@@ -326,8 +327,7 @@ namespace GarbeTia
 							if (boltHeader.movedBolts)
 							{
 								writer.WriteCell(csLocalization.GetText("Moved_Bolts"), new ExcelSheetWriter.CellStyle[0]);
-								// Moved bolts add two to the offset, again only before "No.". With
-								// "No." absent and moved bolts enabled, the result is -1 + 2 = 1.
+								// Moved bolts add two to the offset, again only before "No.".
 								if (headerCount < 0)
 								{
 									height += 2;
@@ -360,7 +360,7 @@ namespace GarbeTia
 				}
 			}
 
-			return headerCount + height;
+			return headerCount < 0 ? 0 : headerCount + height;
 		}
 
 		/// <summary>
