@@ -318,9 +318,7 @@ namespace GarbeTia
                         }
                         else if (reportOrder[j] == StringTable.Decode(45785) || reportOrder[j] == StringTable.Decode(45794) || reportOrder[j] == StringTable.Decode(45803))
                         {
-                            // Any one washer flag turns on all three washer columns. The second
-                            // pass checks only washer1, so with washer1 off and washer2 or washer3
-                            // on, the old row gets cells that the new row does not.
+                            // Any one washer flag turns on all three washer columns, in both passes.
                             if (boltHeader.washer1 || boltHeader.washer2 || boltHeader.washer3)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
@@ -647,7 +645,7 @@ namespace GarbeTia
                         }
                         else if (reportOrder[j] == StringTable.Decode(45785) || reportOrder[j] == StringTable.Decode(45794) || reportOrder[j] == StringTable.Decode(45803))
                         {
-                            if (boltHeader.washer1)
+                            if (boltHeader.washer1 || boltHeader.washer2 || boltHeader.washer3)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
