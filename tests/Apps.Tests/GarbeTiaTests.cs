@@ -216,6 +216,7 @@ namespace Apps.Tests
         [Theory]
         [InlineData(new[] { 45660, 45657 }, "X1\tY1", "X2\tY2")]  // no id column
         [InlineData(new[] { 18914, 45794, 45660 }, "7\ts19340\tY1", "\ts19340\tY2")]  // washer 2 without washer 1
+        [InlineData(new[] { 18914, 45712, 45660 }, "7\tX1\tY1", "\tX2\tY2")]  // part 1 without the part bolted to
         public void BoltWorkbookWritesAChangedPairFieldByField(int[] columns, string oldRow, string newRow)
         {
             // The Excel bolt report (MainForm.BoltExcelReport.cs): a changed bolt's old row, then its new row.

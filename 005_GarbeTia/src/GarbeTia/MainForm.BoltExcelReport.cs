@@ -366,9 +366,7 @@ namespace GarbeTia
                         }
                         else if (reportOrder[j] == StringTable.Decode(45696) || reportOrder[j] == StringTable.Decode(45712) || reportOrder[j] == StringTable.Decode(45727) || reportOrder[j] == StringTable.Decode(45734) || reportOrder[j] == StringTable.Decode(45741))
                         {
-                            // Any part flag turns on all five part columns in the old row, while
-                            // the second pass checks only partToBoldTo. With only part1–part4 set,
-                            // the old row gets cells the new row lacks.
+                            // Any part flag turns on all five part columns, in both passes.
                             if (boltHeader.partToBoldTo || boltHeader.part1 || boltHeader.part2 || boltHeader.part3 || boltHeader.part4)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
@@ -687,7 +685,7 @@ namespace GarbeTia
                         }
                         else if (reportOrder[j] == StringTable.Decode(45696) || reportOrder[j] == StringTable.Decode(45712) || reportOrder[j] == StringTable.Decode(45727) || reportOrder[j] == StringTable.Decode(45734) || reportOrder[j] == StringTable.Decode(45741))
                         {
-                            if (boltHeader.partToBoldTo)
+                            if (boltHeader.partToBoldTo || boltHeader.part1 || boltHeader.part2 || boltHeader.part3 || boltHeader.part4)
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
