@@ -304,14 +304,11 @@ namespace GarbeTia
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    // The written value is the new bolt's flag turned into
-                                    // localized 19350 or 19340 text, even though this is the old
-                                    // row. Only the bold style shows that old and new differ.
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
                                 cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340))) + StringTable.Decode(7748);
                             }
@@ -323,11 +320,11 @@ namespace GarbeTia
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
                                 cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340))) + StringTable.Decode(7748);
                             }
@@ -340,11 +337,11 @@ namespace GarbeTia
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
                                 cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340))) + StringTable.Decode(7748);
                             }
@@ -355,11 +352,11 @@ namespace GarbeTia
                             {
                                 if (oldBolt[newMarkMarkLoc].ToString() == newBolt[newMarkMarkLoc].ToString())
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft });
                                 }
                                 else
                                 {
-                                    xlWorkSheet.WriteCell(newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
+                                    xlWorkSheet.WriteCell(oldBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340)), new TextStyle[] { TextStyle.AlignLeft, TextStyle.Bold });
                                 }
                                 cellString = cellString + (newBolt[newMarkMarkLoc].ToString().ToUpper() == StringTable.Decode(41573) ? csLocalization.GetText(StringTable.Decode(19350)) : csLocalization.GetText(StringTable.Decode(19340))) + StringTable.Decode(7748);
                             }
