@@ -74,7 +74,7 @@ namespace GarbeTia
             {
             }
 
-            bolt.GetReportProperty("MASS", ref angle);
+            bolt.GetReportProperty("BOLT_LENGTH", ref angle);
 
             midPointX = bolt.FirstPosition.X + bolt.SecondPosition.X;
             midPointY = bolt.FirstPosition.Y + bolt.SecondPosition.Y;
