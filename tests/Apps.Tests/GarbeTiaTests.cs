@@ -76,6 +76,23 @@ namespace Apps.Tests
             return form;
         }
 
+        // An unbuilt form with the localization, the model and both session lists on one
+        // session, as the report writers read them.
+        private static MainForm SessionReportForm()
+        {
+            MainForm form = UnbuiltForm();
+            form.csLocalization = new pelnovel.CSLocalization("none");
+            SetField(form, "model", new Tekla.Structures.Model.Model());
+            foreach (string box in new[] { "rightListBox", "leftListBox" })
+            {
+                System.Windows.Forms.ListBox list = new System.Windows.Forms.ListBox();
+                list.Items.Add("2024-01-01 10:00:00");
+                list.SelectedIndex = 0;
+                SetField(form, box, list);
+            }
+            return form;
+        }
+
         private static void SetField(object target, string name, object value)
         {
             typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
@@ -153,16 +170,7 @@ namespace Apps.Tests
         {
             // The assembly text report (MainForm.ExportRevisionReport.cs) with only the weld-changed column chosen:
             // a changed assembly's second line gets that column's cell.
-            MainForm form = UnbuiltForm();
-            form.csLocalization = new pelnovel.CSLocalization("none");
-            SetField(form, "model", new Tekla.Structures.Model.Model());
-            foreach (string box in new[] { "rightListBox", "leftListBox" })
-            {
-                System.Windows.Forms.ListBox list = new System.Windows.Forms.ListBox();
-                list.Items.Add("2024-01-01 10:00:00");
-                list.SelectedIndex = 0;
-                SetField(form, box, list);
-            }
+            MainForm form = SessionReportForm();
             SetField(form, "advancedCheckBox", new System.Windows.Forms.CheckBox());
             SetField(form, "OpenReportCheckBox", new System.Windows.Forms.CheckBox());
             ArrayList row = new ArrayList { "7", "", "", "", "", "MARK-1", "", "", "", "", "", "", StringTable.Decode(10447), "", "" };
@@ -220,16 +228,7 @@ namespace Apps.Tests
         public void BoltWorkbookWritesAChangedPairFieldByField(int[] columns, string oldRow, string newRow)
         {
             // The Excel bolt report (MainForm.BoltExcelReport.cs): a changed bolt's old row, then its new row.
-            MainForm form = UnbuiltForm();
-            form.csLocalization = new pelnovel.CSLocalization("none");
-            SetField(form, "model", new Tekla.Structures.Model.Model());
-            foreach (string box in new[] { "rightListBox", "leftListBox" })
-            {
-                System.Windows.Forms.ListBox list = new System.Windows.Forms.ListBox();
-                list.Items.Add("2024-01-01 10:00:00");
-                list.SelectedIndex = 0;
-                SetField(form, box, list);
-            }
+            MainForm form = SessionReportForm();
             SetField(form, "includeDeletedCheckBox", new System.Windows.Forms.CheckBox());
             List<string> names = new List<string>();
             BoltHeader header = new BoltHeader(ref names);
@@ -295,16 +294,7 @@ namespace Apps.Tests
         {
             // The text weld report (MainForm.WeldTextReport.cs) with the material column before the
             // size column: new and deleted welds show their size in the size column's cell.
-            MainForm form = UnbuiltForm();
-            form.csLocalization = new pelnovel.CSLocalization("none");
-            SetField(form, "model", new Tekla.Structures.Model.Model());
-            foreach (string box in new[] { "rightListBox", "leftListBox" })
-            {
-                System.Windows.Forms.ListBox list = new System.Windows.Forms.ListBox();
-                list.Items.Add("2024-01-01 10:00:00");
-                list.SelectedIndex = 0;
-                SetField(form, box, list);
-            }
+            MainForm form = SessionReportForm();
             SetField(form, "changedCheckBox", new System.Windows.Forms.CheckBox());
             SetField(form, "clearOnStartCheck", new System.Windows.Forms.CheckBox());
             SetField(form, "newCheckBox", new System.Windows.Forms.CheckBox { Checked = true });
