@@ -69,13 +69,11 @@ namespace GarbeTia
 				}
 
 				string fabricateString = string.Empty;
-				List<string> marks = new List<string>();
 				string containedIds = string.Empty;
 
 				SQLiteCommand command = new SQLiteCommand();
 				command.Connection = dbConnection;
-				// DISTINCT means each mark appears once per id and header, so marks.Count counts
-				// distinct marks, not part instances.
+				// DISTINCT means each mark appears once per id and header.
 				command.CommandText = "SELECT DISTINCT(mark) FROM Partlist WHERE id=@id AND headerId=@headerId;";
 				command.Parameters.AddWithValue("@id", currentOriginalId);
 				command.Parameters.AddWithValue("@headerId", counts[selectedIndex]);
@@ -90,7 +88,6 @@ namespace GarbeTia
 						containedIds += Constants.HEADER_NEW_LINE;
 					}
 					containedIds += reader[0].ToString();
-					marks.Add(reader[0].ToString());
 				}
 				// The reader is closed before the next query, because the same connection is
 				// reused on every pass of the loop.
