@@ -422,11 +422,14 @@ internal partial class ReportForm : Form
             beginNum = 1;
         }
 
-        for (int i = beginNum; i < currentColumns.Count; i++)
+        // i walks the row's values: without a listed id the row holds the id first, so column
+        // i - beginNum reads value i. A column that the grid did not add gets no cell.
+        for (int i = beginNum; i < currentColumns.Count + beginNum; i++)
         {
+            if (!reportGrid.Columns.Contains(currentColumns[i - beginNum])) continue;
             // Length-type values are converted to the unit and number of decimals chosen for their
             // column. Every other column is copied as text without change.
-            switch (currentColumns[i])
+            switch (currentColumns[i - beginNum])
             {
                 case Strings.id:
                     // The id is recorded for this row as well as shown. A value that is not an

@@ -325,6 +325,20 @@ namespace Apps.Tests
             });
         }
 
+        [Fact]
+        public void ReportGridGivesNoCellToAColumnItDoesNotShow()
+        {
+            // Catalog name and class are chosen but have no grid column: their values stay out of
+            // the one column shown, the face object.
+            Run(() =>
+            {
+                ReportForm grid = Field<ReportForm>("reportForm");
+                ArrayList added = new ArrayList { new ArrayList { "7", "B500", "A" } };
+                grid.BuildReport(new ArrayList(), added, new ArrayList(), new Model(), new List<string> { StringTable.Decode(50724), StringTable.Decode(19013) });
+                Assert.Equal(new object[] { string.Empty }, grid.reportGrid.Rows[0].Cells.Cast<DataGridViewCell>().Select(cell => cell.Value));
+            });
+        }
+
         private static void Sql(string database, string sql, params object[] values)
         {
             using (SQLiteConnection connection = new SQLiteConnection(database))
