@@ -259,7 +259,7 @@ namespace Apps.Tests
         {
             // The text parts report's group of deleted parts (MainForm.PartTextGroups.cs): three ids
             // of one mark; the part count column gives their number on both of the group's lines.
-            MainForm form = UnbuiltForm();
+            MainForm form = SessionReportForm();
             List<string> columns = new List<string>();
             PartHeader header = new PartHeader(ref columns);
             header.partCount = true;
@@ -274,10 +274,6 @@ namespace Apps.Tests
             new System.Data.SQLite.SQLiteCommand("CREATE TABLE Partlist (id TEXT, mark TEXT, headerId INTEGER)", connection).ExecuteNonQuery();
             SetField(form, "dbConnection", connection);
             SetField(form, "excludedMarks", new List<string>());
-            System.Windows.Forms.ListBox sessions = new System.Windows.Forms.ListBox();
-            sessions.Items.Add("2024-01-01 10:00:00");
-            sessions.SelectedIndex = 0;
-            SetField(form, "rightListBox", sessions);
             StreamWriter writer = new StreamWriter(new MemoryStream());
             object[] arguments = { writer, columns, header, new RevisionReportParser(form), data, new List<int> { 1 } };
             typeof(MainForm).GetMethod("WriteReportGroup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, arguments);
